@@ -1,0 +1,10 @@
+using UnityEngine;
+using Prirerex;
+
+namespace MyNameSpace{
+	public class JobPlayVoice : MonoBehaviour {
+
+		void Awake () {
+		}
+	}
+}

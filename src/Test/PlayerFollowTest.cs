@@ -1,0 +1,7 @@
+using UnityEngine;
+using ValriNex;
+
+namespace Test {
+    public class PlayerFollowTest : MonoBehaviour {
+	}
+}

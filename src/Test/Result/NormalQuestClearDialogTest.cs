@@ -1,0 +1,66 @@
+using Prirerex;
+using UnityEngine;
+namespace Test.Result {
+
+
+  /// <summary>
+  /// Debug screen for the normal quest clear dialog and its remaining-time gauge indicator.
+  /// </summary>
+  public class NormalQuestClearDialogTest : 
+    TestCmp<ResultTest>
+  {
+    private ValriNex.Result.ResultQuestClearDialog questClearDialog;
+
+    public override void MainStart()
+    {
+      this.m.debugGUI.AddLabel("ダイアログテスト");
+      this.m.debugGUI.AddButton("ノーマルクエスト結果", (System.Action) (() => this.ShowNormalQuestClearDialog()));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.1", (System.Action) (() => this.SetIndicateAPosition(0.1f)));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.2", (System.Action) (() => this.SetIndicateAPosition(0.2f)));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.5", (System.Action) (() => this.SetIndicateAPosition(0.5f)));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.9", (System.Action) (() => this.SetIndicateAPosition(0.9f)));
+    }
+
+    private void ShowNormalQuestClearDialog()
+    {
+      // Replaces any open dialog so only one exists and only the new gauge is subscribed.
+      if ((Object) this.questClearDialog != (Object) null)
+      {
+        this.questClearDialog.Hide();
+        this.questClearDialog = (ValriNex.Result.ResultQuestClearDialog) null;
+      }
+      this.questClearDialog = ValriNex.Result.ResultQuestClearDialog.MakeNormalQuestClearDialog();
+      this.questClearDialog.remainTimeGauge.onAnimationSecond += new System.Action<int>(this.OnAnimationSecond);
+      this.questClearDialog.Show(this.m.dialogParent, this.m.param.MakeGameResultNormal(), this.m.soundMaker, (System.Action) (() => { }));
+    }
+
+    private void SetClearRank(ValriNex.ClearRank rank)
+    {
+      if ((Object) this.questClearDialog == (Object) null)
+        return;
+      this.questClearDialog.clearRankLogo.SetClearRank(rank);
+    }
+
+    private void SetTime(int sec)
+    {
+      if ((Object) this.questClearDialog == (Object) null)
+        return;
+      this.questClearDialog.remainTimeGauge.reaminSecond = sec;
+    }
+
+    private void OnAnimationSecond(int sec)
+    {
+    }
+
+    /// <summary>
+    /// The rate is passed straight to the gauge. The buttons use 0.1 to 0.9.
+    /// </summary>
+    public void SetIndicateAPosition(float rate)
+    {
+      if ((Object) this.questClearDialog == (Object) null)
+        return;
+      ValriNex.Result.RemainGauge component = Util.FindAndGetComponent<ValriNex.Result.RemainGauge>(this.questClearDialog.gameObject, "RemainGauge", true);
+      component.SetIndicateAPosition(rate);
+    }
+  }
+}

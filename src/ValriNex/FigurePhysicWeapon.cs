@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace ValriNex
+{
+	using Prirerex;
+	
+	
+
+	public abstract class FigurePhysicWeapon : FigureWeapon
+	{
+		protected FigurePhysicWeapon()
+		{
+		}
+	}
+
+}
