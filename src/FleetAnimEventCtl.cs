@@ -1,4 +1,5 @@
 using UnityEngine;
+using ValriNex;
 using System;
 using Prirerex;
 

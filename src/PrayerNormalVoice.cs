@@ -1,4 +1,5 @@
 using UnityEngine;
+using ValriNex;
 
 
 /// <summary>
@@ -91,7 +92,7 @@ public class PrayerNormalVoice {
 				isbreak = true;
 			}
 		}
-		else if (damage.reason == Damage.Reason.DirectToFighter) {
+		else if (damage.reason == Damage.Reason.FighterToEnemy) {
 			if (damage.fighterInfo == work.fighterInfo && !damage.isAlive) {
 				// 敵を倒しちゃった
 				isbreak = true;

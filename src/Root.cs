@@ -347,7 +347,7 @@ public class Root : MonoBehaviour
 		TutorialManager.ChangeScene(this.sceneName);
 	}
 
-	public static void Initialize(Type initialtask)
+	public static void Initialize(Type initialtask = null)
 	{
 		if (Root.rootInstance != null)
 		{

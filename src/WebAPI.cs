@@ -2062,8 +2062,8 @@ public class WebAPI {
 	public void PartySet(
 		int party_id,
  		string warrior1_serial_id,
- 		string warrior2_serial_id,
- 		string warrior3_serial_id)
+ 		string warrior2_serial_id = "",
+ 		string warrior3_serial_id = "")
 	{
 		string api = "/party/set";
 		Dictionary<string, string> param = new Dictionary<string, string>();

@@ -15,6 +15,7 @@ public class WebAPIStatus
         /// </summary>
         Ok                      = 0  , // 成功
         VersionError            = 1  , // バージョンアップの必要あり
+        TermsNotAgree           = 2  , // 利用規約に未同意
   
         BadRequest              = 100, // 引数の不正(書式・値の範囲)
         InvalidData             = 101, // データの不正(件数・文字数・文字列)

@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Collections.Generic;
 using Prirerex;
 using GeneDB;
-using Logger;
 
 #pragma warning disable 618
 

@@ -32,7 +32,7 @@ public class AssetBundleCachingTask : Prirerex.TaskNode {
 	public override void OnReady(Prirerex.TaskTransitionInfo info) {
 		// A download list is collected only for AssetBundle mapping outside the web player;
 		// otherwise the loading UI is built at once.
-		if (Prirerex.AssetResource.setting.mappingType != Prirerex.AssetResource.MappingType.AssetBundle || Application.isWebPlayer) {
+		if (Prirerex.AssetResource.setting.mappingType != Prirerex.MappingType.AssetBundle || Application.isWebPlayer) {
 			SceneLoad();
 		} else {
 			this.assetBundleCaching.CollectDownloadList(() => {

@@ -50,7 +50,7 @@ namespace Game
 
             UIButton btnClose = Util.FindAndGetComponent<UIButton>(this.gameObject, "btn_close");
             GeneUtil.SetButtonScale(btnClose);
-            GeneUtil.SetButtonSe(btnClose, Game.GeneSound.SE.CANCEL);
+            GeneUtil.SetButtonSe(btnClose, GeneSound.SE.CANCEL);
             GeneUtil._EventDelegate.Set(
                 btnClose.onClick,
                 () => OnBtnReturn()
@@ -79,7 +79,7 @@ namespace Game
             UIButton buttonOk = Util.FindAndGetComponent<UIButton>(GetGoods, "btn_ok");
             
             GeneUtil.SetButtonScale(buttonOk);
-            GeneUtil.SetButtonSe(buttonOk, Game.GeneSound.SE.CLICK);
+            GeneUtil.SetButtonSe(buttonOk, GeneSound.SE.CLICK);
 
             GeneUtil._EventDelegate.Set(
                 buttonOk.onClick,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Prirerex;
 using UnityEngine;
 using ValriNex;
-using DeviceKit;
 
 namespace Game {
     [RequireComponent(typeof(Dialog))]

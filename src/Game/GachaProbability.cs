@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using ValriNex;
-using DeviceKit;
 
 namespace Game {
     [RequireComponent(typeof(Dialog))]

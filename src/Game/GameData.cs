@@ -793,6 +793,18 @@ namespace Game
             public WebAPIData.MasterPrayerList master;
             public WebAPIData.MasterSkillList skill;
             public string image;
+
+            // Values of param.status; 2 is pregnant, waiting for the birth.
+            public static class Status
+            {
+                public const int Wait = 2;
+            }
+        }
+
+        // Modes of the prayer list dialog besides the plain selection (0).
+        public enum PrayerDeckMode
+        {
+            Halidom = 1,
         }
         
         public static PrayerParam DummyPrayerParam()

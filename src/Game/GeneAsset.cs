@@ -382,7 +382,7 @@ namespace Game
 		public static void GetWarriorIcon( UITexture uiTex, GameData.WarriorParam param ) {
 			GetWarriorIcon (uiTex, param.master.warrior_type, param.param.warrior_attribute);
 		}
-		public static void GetWarriorIcon( UITexture uiTex, int type, int attribute ) {
+		public static void GetWarriorIcon( UITexture uiTex, int type, int attribute = 0 ) {
 			// A type of 0 is asserted against. Fighter folders use a two-digit type, so type 5
 			// gives "/Archive/Fighter/05/".
 			Prirerex.Log.Assert( type != 0 );

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Prirerex;
-using Prirerex.serialize;
-using Logger;
 
 
 namespace Game

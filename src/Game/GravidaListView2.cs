@@ -1,6 +1,6 @@
 using UnityEngine;
 using Prirerex;
-using GameData;
+using static Game.GameData;
 
 namespace Game{
 	/// <summary>妊娠情報リスト</summary>

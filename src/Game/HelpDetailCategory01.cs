@@ -2,7 +2,6 @@ using System;
 using Prirerex;
 using UnityEngine;
 using ValriNex;
-using DeviceKit;
 
 namespace Game {
     [RequireComponent(typeof(Dialog))]

@@ -3,8 +3,6 @@ using Prirerex;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON;
-using Logger;
 
 namespace Game
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Prirerex;
 using System;
-using MiniJSON;
-using Logger;
 
 namespace Game
 {

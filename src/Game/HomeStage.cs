@@ -988,12 +988,12 @@ namespace Game
 		}
 		private void PyramidLevelupResult(int level)
 		{
-			CommonDialog dialog = CommonDialog.GetDialog();
-			dialog.Title = "ピラミッドレベルアップ";
-			dialog.Detail = string.Format("レベル{0}になりました。", level);
-			dialog.onBtnClose = () => {
+			CommonDialog dialog = CommonDialog.ShowDialog();
+			dialog.title = "ピラミッドレベルアップ";
+			dialog.message = string.Format("レベル{0}になりました。", level);
+			dialog.SetCloseAction((CommonDialog.BUTTON _button) => {
 				DispFloat(true, true);
-			};
+			});
 			
 		}
 	

@@ -97,7 +97,7 @@ namespace Game
 		/// <summary>
 		/// 表示
 		/// </summary>
-		public void Show(Prirerex.DialogParent dialogparent, System.Action<Button> action)
+		public void Show(Prirerex.DialogParent dialogparent, System.Action<Button> action = null)
 		{
 			Prirerex.Util.SetLayerRecursive(this.gameObject, dialogparent.gameObject.layer);
 

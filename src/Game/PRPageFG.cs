@@ -103,7 +103,7 @@ namespace Game
         }
 
         /// <summary>ページをズームするアニメーション</summary>
-        public void ZoomAnimation(float scale, float dulation1, float dulation2, Action updatescale, Action end)
+        public void ZoomAnimation(float scale, float dulation1, float dulation2, Action updatescale, Action end = null)
         {
             // A zoom that starts while another is running resumes from the elapsed time instead of
             // 0, capped at dulation2. With 0.2s elapsed and dulation2 0.15, the new run starts at

@@ -1,9 +1,6 @@
-using Logger;
-using MiniJSON;
 using Newtonsoft.Json;
 using UnityEngine;
 using Prirerex;
-using Sage;
 
 namespace Game
 {

@@ -14,6 +14,11 @@ namespace Game {
 		bool           isLocalTest = false;
 		private Dialog selfDialog;
 		private int mode = 0;
+		// Modes given to SetMode; Confirm is the plain selection.
+		public static class Mode
+		{
+			public const int Confirm = 0;
+		}
 		//銘刻ロゴリスト汎用の場合の情報(出撃してるキャラの選択中の祈りID,祈りを(加護によって)すり替えて無効化している銘刻slot_labelのlist)
 		public List<string> listSlotSetUserPrayerID = null;
 

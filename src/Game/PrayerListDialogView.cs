@@ -198,9 +198,9 @@ namespace Game
 
                 // 開花前表示
                 GameObject seed = Util.Find(this.gameObject, "seed", true);
-                GameObject before_label = Util.Find(this.gameObject, "Label_before", true);
+                GameObject label_before = Util.Find(this.gameObject, "Label_before", true);
                 seed.SetActive(false);
-                before_label.SetActive(false);
+                label_before.SetActive(false);
 
                 return;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Prirerex;
-using Logger;
 using UnityEngine;
 
 namespace Game
@@ -517,8 +516,8 @@ namespace Game
             }
             sortFilter.p_sort_list = _sort_list;
             sortFilter.Init();
-            sortFilter.InitFilter();
-            sortFilter.InitSort();
+            sortFilter.InitFilter(true);
+            sortFilter.InitSort(true);
 
             sortFilter.onPrayerFilter = OnPrayerFilter;
             sortFilter.onPrayerSort = OnPrayerSort;

@@ -1,5 +1,3 @@
-using Apis;
-using Message;
 using System;
 using Prirerex;
 using UnityEngine;

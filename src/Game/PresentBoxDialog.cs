@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Prirerex;
-using MiniJSON;
-using Belsavio.Dio;
 
 namespace Game
 {

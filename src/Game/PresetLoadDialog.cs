@@ -226,7 +226,7 @@ namespace Game
 			UnityEngine.GameObject warrior_base_3 = Prirerex.Util.Find(obj, "warrior_base03");
 			UnityEngine.BoxCollider col = GeneUtil.AddCollider(obj);
 			Prirerex.Util.AddComponentIfNotExist<UIDragScrollView>(obj);
-			Prirerex.Util.AddComponentIfNotExist<DragCheck>(obj);
+			Prirerex.Util.AddComponentIfNotExist<WarriorSelectDialog.DragCheck>(obj);
 			WarriorView warrior_view_1 = Prirerex.Util.FindAndAddComponentIfNotExist<WarriorView>(warrior_base_1, "warrior");
 			WarriorView warrior_view_2 = Prirerex.Util.FindAndAddComponentIfNotExist<WarriorView>(warrior_base_2, "warrior");
 			WarriorView warrior_view_3 = Prirerex.Util.FindAndAddComponentIfNotExist<WarriorView>(warrior_base_3, "warrior");

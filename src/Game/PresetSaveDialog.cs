@@ -138,7 +138,7 @@ namespace Game {
 			// expand cell.
 			BoxCollider collider = GeneUtil.AddCollider(obj);
 			Util.AddComponentIfNotExist<UIDragScrollView>(obj);
-			Util.AddComponentIfNotExist<DragCheck>(obj);
+			Util.AddComponentIfNotExist<WarriorSelectDialog.DragCheck>(obj);
 
 			var btn = Util.FindAndGetComponent<UIButton>(obj2.gameObject, "BG");
             GeneUtil.SetButtonScale(btn);
@@ -387,7 +387,7 @@ namespace Game {
 		{
             // This uses the load dialog's prefab and adds this component to it;
             // AddComponentIfNotExist avoids adding a second copy.
-            GameObject prefab = Util.ResourceInstantiate("UI/Dialog/PresetLoadDialog");
+            GameObject prefab = Util.ResourceInstantiate<GameObject>("UI/Dialog/PresetLoadDialog");
             PresetSaveDialog dialog = Util.AddComponentIfNotExist<PresetSaveDialog>(prefab);
 			return dialog;
 		}

@@ -91,7 +91,7 @@ namespace Game
 
 				// The catalogue must be in GeneDB before SetPaymentMobileItemList, which reads its
 				// table.
-				GeneDB.MasterArticle.Initialize(Game.WebAPI._MasterArticleData.master_article_list);
+				GeneDB.MasterArticle.Initialize(WebAPI._MasterArticleData.master_article_list);
 
 				InitPaymentMobilePurchase((_flg1)=> {
 					if(_flg1 == false) {

@@ -134,7 +134,7 @@ namespace Game
 			if (first_prayer != null) {
 				conversation.Speak(false,
 				                   false,
-				                   (int)first_prayer.param.user_prayers_id,
+				                   first_prayer.param.user_prayers_id,
 				                   () => {
 					SoundUtil.StopVoiceAll ();
 					if (conversation != null) {

@@ -9,6 +9,7 @@ namespace Game
 	    //-------------------------------------------------
 	    public enum EpisodeType
 	    {
+	        None = -1,       ///< なし
 	        Normal = 0,      ///< 通常
 	        Evolution,       ///< 進化
 			Event,           ///< イベント

@@ -1,6 +1,4 @@
-using Logger;
 using UnityEngine;
-using Sage;
 using Prirerex;
 
 namespace Game {

@@ -29,7 +29,7 @@ public class TypewriterLabel : MonoBehaviour
 		private set;
 	}
 	
-	public void Show(string text, bool anim, Action endaction)
+	public void Show(string text, bool anim = false, Action endaction = null)
 	{
 		// 禁則処理をかけます.
 		text = kinsokuFormatter.GetFormatText(label, text);

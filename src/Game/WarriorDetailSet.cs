@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Logger;
 
 namespace Game
 {
@@ -360,7 +359,7 @@ namespace Game
 		{
 			_dialogParent = dialogParent;
 			// Puts the whole hierarchy on the dialog parent's layer so the same camera renders it.
-			gameObject.SetLayerRecursive(dialogParent.gameObject.layer);
+			Prirerex.Util.SetLayerRecursive(gameObject, dialogParent.gameObject.layer);
 			_dialog = Prirerex.Util.AddComponentIfNotExist<Prirerex.Dialog>(gameObject);
 			_dialog.Show(dialogParent);
 			// The help dialog exists only outside the tutorial. Close uses the same test, so

@@ -451,26 +451,26 @@ namespace Game
 			// メニューボタン
 			//---------------
 			UIButton button1 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn1");
-			UIButton button2 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn2");
+			UIButton button_sel2 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn2");
 			UIButton button3 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn3");
 			UIButton button4 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn4");
 			UIButton button5 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn5");
 			UIButton button6 = Prirerex.Util.FindAndGetComponent<UIButton>(this.gameObject, "selecter/btn6");
 			group_btn = new List<UIButton>();
 			group_btn.Add(button1);
-			group_btn.Add(button2);
+			group_btn.Add(button_sel2);
 			group_btn.Add(button3);
 			group_btn.Add(button4);
 			group_btn.Add(button5);
 			group_btn.Add(button6);
 			GeneUtil.SetButtonScale(button1);
-			GeneUtil.SetButtonScale(button2);
+			GeneUtil.SetButtonScale(button_sel2);
 			GeneUtil.SetButtonScale(button3);
 			GeneUtil.SetButtonScale(button4);
 			GeneUtil.SetButtonScale(button5);
 			GeneUtil.SetButtonScale(button6);
 			GeneUtil.SetButtonSe(button1, GeneSound.SE.CLICK, false);
-			GeneUtil.SetButtonSe(button2, GeneSound.SE.CLICK, false);
+			GeneUtil.SetButtonSe(button_sel2, GeneSound.SE.CLICK, false);
 			GeneUtil.SetButtonSe(button3, GeneSound.SE.CLICK, false);
 			GeneUtil.SetButtonSe(button4, GeneSound.SE.CLICK, false);
 			GeneUtil.SetButtonSe(button5, GeneSound.SE.CLICK, false);
@@ -480,7 +480,7 @@ namespace Game
 					OnSelectGroup(1);
 				}
 			);
-			GeneUtil._EventDelegate.Set(button2.onClick,
+			GeneUtil._EventDelegate.Set(button_sel2.onClick,
 				delegate() {
 					OnSelectGroup(2);
 				}

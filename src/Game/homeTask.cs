@@ -1,11 +1,8 @@
 using System;
-using Logger;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using MiniJSON;
 using UnityEngine;
-using Sage;
 using Prirerex;
 
 namespace Game {
@@ -32,7 +29,7 @@ public class HomeTask : TaskNode
 	{
 		Prirerex.Log.Info( "HomeTask OnReady" );
 
-		Root.Get().SceneLoad( Root.SceneType.homemain, OnSceneLoadEnd, SceneLoader.LoadType.Additive );
+		Root.Get().SceneLoad<HomeStage>( Root.SceneType.homemain, OnSceneLoadEnd, SceneLoader.LoadType.Additive );
 	}
 
 	void OnSceneLoadEnd( HomeStage homestage )

@@ -193,7 +193,7 @@ namespace Prirerex
 		/// BGMを再生する
 		/// </summary>
 		/// <returns>The BGM.</returns>
-		public static int PlayBGM(AudioClip clip, bool loop)
+		public static int PlayBGM(AudioClip clip, bool loop = false)
 		{
 			if(GetSoundPlayer() == null || clip == null)
 				return -1;
@@ -219,7 +219,7 @@ namespace Prirerex
 		/// <summary>
 		/// まだ再生してない場合だけbgmを再生する
 		/// </summary>
-		public static void PlayBGMIfNotPlaying(AudioClip clip, bool loop)
+		public static void PlayBGMIfNotPlaying(AudioClip clip, bool loop = false)
 		{
 			if(GetSoundPlayer() == null || clip == null)
 				return;
@@ -312,7 +312,7 @@ namespace Prirerex
 
 		public static void NextBGM(
 			AudioClip clip,
-			bool loop,
+			bool loop = false,
 			float duration = -1.0f
 			)
 		{

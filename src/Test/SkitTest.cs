@@ -76,7 +76,7 @@ namespace Skit
 
 			// The asset bundle table is loaded only in asset bundle mapping mode. Other mapping
 			// modes skip it.
-			if ( AssetResource.setting.mappingType == AssetResouceSetting.MappingType.ASSET_BUNDLE )
+			if ( AssetResource.setting.mappingType == MappingType.AssetBundle )
 			{
 				AssetResource.containerFactory.assetBundleContainerFactory.assetBundleTable.Load( null );
 			}

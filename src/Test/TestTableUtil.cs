@@ -19,18 +19,49 @@ namespace Test
 	
 		static public void Clear()
 		{
-			Prirerex.Log.Error();
+			alreadyLoaded = false;
+			assetHolder.Clear();
 		}
 	
 		static public void Initialize( System.Action end )
 		{
-			Prirerex.Log.Error();
+			// The tables are loaded once until Clear; later calls end straight away.
+			if ( alreadyLoaded )
+			{
+				if ( end != null )
+				{
+					end();
+				}
+				return;
+			}
+			assetHolder.Clear();
+			assetHolder.AddLoadAsset( TestDefEpisodeList.Path );
+			assetHolder.AddLoadAsset( TestDefMasterPrayer.Path );
+			assetHolder.AddLoadAsset( TestDefSkitViewerList.Path );
+			// The script folder stays loaded in the holder for GetSkitScript.
+			assetHolder.AddLoadAsset( ScriptAssetDir );
+			assetHolder.StartLoadAsset( () =>
+			{
+				TestDefEpisodeList.Initialize( assetHolder );
+				TestDefMasterPrayer.Initialize( assetHolder );
+				TestDefSkitViewerList.Initialize( assetHolder );
+				alreadyLoaded = true;
+				if ( end != null )
+				{
+					end();
+				}
+			} );
 		}
 		
 		static public string GetSkitScript( int skitid )
 		{
-			Prirerex.Log.Error();
-			return string.Empty;
+			var row = TestDefSkitViewerList.BySkitID( skitid );
+			if ( row == null )
+			{
+				Prirerex.Log.Warning( "skitid:{0} のスクリプトがない", skitid );
+				return string.Empty;
+			}
+			return assetHolder.GetString( ScriptAssetDir + row.scriptName );
 		}
 	}
 }

@@ -73,7 +73,7 @@ public class ActionTitleTask : TaskNode {
 
 	/// 破棄
     public override void OnExit(TaskTransitionInfo info){
-		if( titleUI!=null ) Destroy(titleUI.gameObject);
+		if( titleUI!=null ) GameObject.Destroy(titleUI.gameObject);
 	}
 
 

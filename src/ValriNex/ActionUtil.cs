@@ -117,7 +117,7 @@ public static class ActionUtil
 	}
 	
 	// A から位置 B に飛び道具を当たるベクトルを求める。発射速度（ｖ）、重力加速度（ｇ）と、着弾場所が必要
-	public static Vector2 ShootToTargetVelocity( float v, float g, Vector2 p1, Vector2 p2, bool arch )
+	public static Vector2 ShootToTargetVelocity( float v, float g, Vector2 p1, Vector2 p2, bool arch = false )
 	{
 		return ShootToTargetFromOriginVelocity( v, g, p2 - p1, arch );
 	}
@@ -345,7 +345,7 @@ public static class ActionUtil
 	}
 
 	// 最大の高さから必要な y 速度を求める
-	public static float MaxHeightToVelocityY( float h, float gravity_scale )
+	public static float MaxHeightToVelocityY( float h, float gravity_scale = 1.0f )
 	{
 		return Mathf.Sqrt( -Physics2D.gravity.y * gravity_scale * 2.0f * h );
 	}

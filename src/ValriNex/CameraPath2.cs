@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Pivot = UIWidget.Pivot;
 using Prirerex;
 
 namespace ValriNex

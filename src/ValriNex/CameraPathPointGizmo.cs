@@ -1,4 +1,5 @@
 using UnityEngine;
+using Pivot = UIWidget.Pivot;
 using Prirerex;
 
 namespace ValriNex {

@@ -43,7 +43,7 @@ namespace ValriNex{
 		/// are already that close gives 0. For centres 0 and 10, extents 2 and 3 and margin 1, x is
 		/// 10+1-0-5=6.
 		/// </summary>
-		public static Vector2 StickyVector(BoxCollider2D c1,BoxCollider2D c2,float margin){
+		public static Vector2 StickyVector(BoxCollider2D c1,BoxCollider2D c2,float margin = 0f){
 			Log.Assert(c1 != null,"c1がnull");
 			Log.Assert(c2 != null,"c2がnull");
 

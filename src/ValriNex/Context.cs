@@ -1,6 +1,6 @@
 using UnityEngine;
 using Prirerex;
-using Logic;
+using Game;
 
 namespace ValriNex
 {

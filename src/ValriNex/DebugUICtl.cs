@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Prirerex;
-using Logic;
 using Game;
 
 namespace ValriNex

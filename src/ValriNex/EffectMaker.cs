@@ -264,7 +264,7 @@ namespace ValriNex
 		/// <summary>
 		/// 分類なしのエフェクトを作る
 		/// </summary>
-		public EtcEffect MakeEtcEffect( string effectid, bool force )
+		public EtcEffect MakeEtcEffect( string effectid, bool force = false )
 		{
 			InitializedCheck();
 

@@ -50,13 +50,13 @@ public abstract class FieldEffect : MonoBehaviour
 	protected abstract void StopMain();
 
 	// エフェクトを再生して自動破棄する。
-	public void PlayAndDestroy( Action end )
+	public void PlayAndDestroy( Action end = null )
 	{
 		CallPlayMain( end, true );
 	}
 
 	// エフェクトを再生する。
-	public void Play( Action end )
+	public void Play( Action end = null )
 	{
 		CallPlayMain( end, false );
 	}

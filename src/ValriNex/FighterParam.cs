@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Define;
-using Data;
-using Service;
 using Prirerex;
 
 namespace ValriNex

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 using Prirerex;
 
 namespace ValriNex
@@ -70,7 +69,7 @@ namespace ValriNex
 			// test for an empty string.
 			if (string.IsNullOrEmpty(voiceid)) return string.Empty;
 			
-			Data.DefFighterVoiceSet.Row voicerow = Data.DefFighterVoiceSet.ByFighterVoiceID(resourceRow.fighterVoiceSetID, voiceid);
+			DefFighterVoiceSet.Row voicerow = DefFighterVoiceSet.ByFighterVoiceID(resourceRow.fighterVoiceSetID, voiceid);
 			if (voicerow == null || string.IsNullOrEmpty(voicerow.fileName))
 			{
 				return string.Empty;
@@ -84,9 +83,9 @@ namespace ValriNex
 		/// <summary>
 		/// リソース定義 行.
 		/// </summary>
-		private Data.DefFighterResource.Row resourceRow
+		private DefFighterResource.Row resourceRow
 		{
-			get { return Data.DefFighterResource.ByFighterResourceID(this.fighterResourceID); }
+			get { return DefFighterResource.ByFighterResourceID(this.fighterResourceID); }
 		}
 		#endregion
 	}

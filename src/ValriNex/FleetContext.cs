@@ -1,4 +1,5 @@
 using UnityEngine;
+using Prirerex;
 using Game;
 
 namespace ValriNex

@@ -2,7 +2,6 @@ namespace ValriNex
 {
 	using UnityEngine;
 	using Prirerex;
-	using DG.Tweening;
 
 	/// <summary>
 	/// 現状はGachaResultSceneのFleetエフェクト制御

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Game;
 using Prirerex;
-using ValriNex.TitleSendPrayer;
 
 namespace ValriNex
 {

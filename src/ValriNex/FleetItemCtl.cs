@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game;
 using Prirerex;
-using ValriNex.TitleSendPrayer;
 using System.Linq;
 
 namespace ValriNex

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Prirerex;
 using ValriNex.Result;
-using ValriNex.TitleSendPrayer;
 
 namespace ValriNex
 {

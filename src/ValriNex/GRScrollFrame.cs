@@ -2,7 +2,6 @@ namespace ValriNex
 {
 	using UnityEngine;
 	using Prirerex;
-	using DG.Tweening;
 
 	/// <summary>
 	/// Wraps the scroll view and dot slider and owns the block collider that stops input.

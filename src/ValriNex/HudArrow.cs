@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Prirerex;
-using Prirerex.Logic;
 
 namespace ValriNex
 {

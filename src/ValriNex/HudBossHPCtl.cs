@@ -1,6 +1,5 @@
 using UnityEngine;
 using Prirerex;
-using Logic;
 
 namespace ValriNex
 {

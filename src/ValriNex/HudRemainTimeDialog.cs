@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Game;
 using Prirerex;
-using Gen.Table;
 
 namespace ValriNex
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Game;
 using Prirerex;
-using Gen.Table;
 
 namespace ValriNex
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Prirerex;
-using Gen.Table;
 using Game;
 
 namespace ValriNex {

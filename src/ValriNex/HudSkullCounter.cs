@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game;
 using Prirerex;
-using Gen.Table;
 
 namespace ValriNex
 {

@@ -53,7 +53,7 @@ namespace ValriNex
             }
         }
 
-        public void SetUruScore(MatterType type, int score, bool anim)
+        public void SetUruScore(MatterType type, int score, bool anim = true)
         {
             if (scoreBase == null) {
                 return;

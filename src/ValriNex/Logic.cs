@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using Prirerex;
-using LunaUtil;
 
 #endregion
 

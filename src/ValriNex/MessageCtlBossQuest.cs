@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using Prirerex;
-using Prirerex.MessageEngine;
-using Logic;
-using Service;
 using Game;
 
 namespace ValriNex

@@ -1,5 +1,6 @@
 namespace ValriNex {
 using UnityEngine;
+using Pivot = UIWidget.Pivot;
 
 /// <summary>
 /// An anchor utility that can be used to make one object stick to another. This is an improved version of

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Data;
-using Define;
 
 namespace ValriNex
 {

@@ -86,7 +86,7 @@ namespace ValriNex {
         if (fighter.Value.isAlive && !fighter.Value.isEnterGoal)
         {
           Damage damage = new Damage();
-          damage.AttackTimeUpToFighter(0.2f, fighter.Value);
+          damage.AttackDeathWindToFighter(0.2f, fighter.Value);
           this.tmpDamageList.Add(damage);
         }
       }

@@ -65,7 +65,7 @@ namespace ValriNex
 
 			messageDialog = ActionMessageDialog.MakeDialog();
 			messageDialog.text = "アセットバンドルのキャッシュをクリアしました。";
-			messageDialog.Show(settingUI.dialogParent);
+			messageDialog.Show(settingUI.dialogParent, null);
 		}
 
 		void OnChange()

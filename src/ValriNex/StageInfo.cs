@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Define;
-using Data;
 using Prirerex;
+using Asset = Prirerex.Asset;
 
 namespace ValriNex
 {

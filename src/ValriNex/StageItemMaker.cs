@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Prirerex;
+using Asset = Prirerex.Asset;
 
 namespace ValriNex
 {

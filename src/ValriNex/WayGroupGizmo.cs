@@ -1,6 +1,7 @@
 namespace ValriNex
 {
 	using UnityEngine;
+	using Pivot = UIWidget.Pivot;
 	using System.Collections.Generic;
 
 	/// <summary>

@@ -1,6 +1,7 @@
 namespace ValriNex
 {
 	using UnityEngine;
+	using Pivot = UIWidget.Pivot;
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;

@@ -66,12 +66,12 @@ namespace ValriNexTest
 			// the touch flag passed to Show.
 			debugGUI.AddButton( "ShowDetail touch:true", delegate() {
 				ValriNex.Hud.PrayerDetailDialog dialog = ValriNex.Hud.PrayerDetailDialog.MakeDialog();
-				ValriNex.PrayerInfo prayerInfo = actionData.MakePrayerInfo("PRAYER1");
+				ValriNex.PrayerInfo prayerInfo = actionData.MakePrayerInfo("PRAYER1", -1);
 				dialog.Show( testDialogParent, Vector3.zero, prayerInfo, true, characterDataMaker );
 			});
 			debugGUI.AddButton( "ShowDetail touch:false", delegate() {
 				ValriNex.Hud.PrayerDetailDialog dialog = ValriNex.Hud.PrayerDetailDialog.MakeDialog();
-				ValriNex.PrayerInfo prayerInfo = actionData.MakePrayerInfo("PRAYER1");
+				ValriNex.PrayerInfo prayerInfo = actionData.MakePrayerInfo("PRAYER1", -1);
 				dialog.Show( testDialogParent, Vector3.zero, prayerInfo, false, characterDataMaker );
 			});
 		}

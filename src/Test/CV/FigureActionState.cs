@@ -118,7 +118,7 @@ namespace Test.CV
                 GameObject.Destroy(beam.gameObject);
             };
 
-            GameObject stickyTransform = moveFigure.gameObject.Find(enemyInfo.beamInfo.stickyTransformName);
+            GameObject stickyTransform = Util.Find(moveFigure.gameObject, enemyInfo.beamInfo.stickyTransformName);
             // When the named child is missing, the beam never starts and is left in place.
             if (stickyTransform != null)
             {

@@ -1,6 +1,5 @@
 using System;
 using ValriNex;
-using DataQuery;
 using Prirerex;
 using UnityEngine;
 using Debug = Prirerex.DebugEx;

@@ -1,7 +1,6 @@
 using System;
 using ValriNex;
 using ValriNex.Hud;
-using DataQuery;
 using Prirerex;
 using UnityEngine;
 using Random = System.Random;

@@ -1,5 +1,4 @@
 using ValriNex;
-using DataQuery;
 using Prirerex;
 using UnityEngine;
 using Debug = Prirerex.DebugEx;

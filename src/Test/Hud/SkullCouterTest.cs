@@ -1,6 +1,5 @@
 using ValriNex;
 using ValriNex.Hud;
-using DataQuery;
 using Prirerex;
 using UnityEngine;
 using Debug = Prirerex.DebugEx;

@@ -29,9 +29,9 @@ namespace Test.Result {
         this.questClearDialog.Hide();
         this.questClearDialog = (ValriNex.Result.ResultQuestClearDialog) null;
       }
-      this.questClearDialog = ValriNex.Result.ResultQuestClearDialog.MakeNormalQuestClearDialog();
-      this.questClearDialog.remainTimeGauge.onAnimationSecond += new System.Action<int>(this.OnAnimationSecond);
-      this.questClearDialog.Show(this.m.dialogParent, this.m.param.MakeGameResultNormal(), this.m.soundMaker, (System.Action) (() => { }));
+      this.questClearDialog = ValriNex.Result.ResultQuestClearDialog.MakeQuestClearDialog();
+      this.questClearDialog.remainTimeGauge.onAnimationClearRank += new System.Action<ValriNex.ClearRank>(this.OnAnimationClearRank);
+      this.questClearDialog.Show(this.m.dialogParent, this.m.param.MakeGameResultNormal(), this.m.characterDataMaker, this.m.soundMaker);
     }
 
     private void SetClearRank(ValriNex.ClearRank rank)
@@ -45,10 +45,10 @@ namespace Test.Result {
     {
       if ((Object) this.questClearDialog == (Object) null)
         return;
-      this.questClearDialog.remainTimeGauge.reaminSecond = sec;
+      this.questClearDialog.remainTimeGauge.remainSecond = sec;
     }
 
-    private void OnAnimationSecond(int sec)
+    private void OnAnimationClearRank(ValriNex.ClearRank rank)
     {
     }
 

@@ -121,7 +121,7 @@ namespace Test.Skit
 
 			m.debugGUI.AddLabel("ADVMessageTest");
 			m.debugGUI.AddButton("Message", () => {
-				m.skitMessage.Show(m.advMessageText);
+				m.skitMessage.Show(m.advMessageText, null);
 			});
 		}
 	}

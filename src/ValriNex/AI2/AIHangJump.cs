@@ -90,7 +90,7 @@ namespace ValriNex.AI2
 
 			// エッジぶら下がり時
 			// 揺れの向きが反転する回数を数えて、飛び降りるタイミングを待つ
-			this.jobLinear.Add(new JobLogicInvervalCoroutine(0.05f, this.WaitJumpCoroutine()));
+			this.jobLinear.Add(new JobLogicInvervalCoroutine(0.05f, this.WaitJumpCoroutine(), null));
 
 			// 飛びたい方向に飛ぶ
 			var jobjump = new JobAction(this.JumpToNextPoint);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Prirerex;
 using ValriNex;
-using ValriNex.AI;
 
 namespace ValriNex.AI2
 {

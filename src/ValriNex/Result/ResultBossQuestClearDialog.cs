@@ -67,7 +67,7 @@ namespace ValriNex.Result {
       this.endAction = endaction;
       this.gameResult = result;
       this.clearRankLogo.UpdateText(this.gameResult.stageInfo.remainTime1, this.gameResult.stageInfo.remainTime2);
-      this.treasureBoxParent.SetTreasureBoxes(this.gameResult.resultReward.treasureInfoList.ToArray());
+      this.treasureBoxParent.SetTreasureBoxes(ResultContext.characterDataMaker, this.gameResult.resultReward.treasureInfoList.ToArray());
       this.dialog.Show(dlgparent);
     }
 

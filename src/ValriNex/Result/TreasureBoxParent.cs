@@ -52,13 +52,13 @@ public class TreasureBoxParent : MonoBehaviour {
 	/// <summary>
 	/// まだ開いていない宝箱を全開放
 	/// </summary>
-	public void OpenAllTreasureBoxes() {
+	public void OpenAllTreasureBoxes( System.Action end = null ) {
 		// Once set, ExistsClosedTreasureBox reports false straight away, even while boxes are
 		// still opening on the timer.
 		allOpenFlg = true;
 		// Clearing first stops an earlier run, so two sequences never overlap.
 		frameCoroutine.Clear();
-		frameCoroutine.Start( OpenAllTreasureBoxesCoroutine() );
+		frameCoroutine.Start( OpenAllTreasureBoxesCoroutine( end ) );
 	}
 
 	/// <summary>
@@ -98,7 +98,7 @@ public class TreasureBoxParent : MonoBehaviour {
 		}
 	}
 
-	private IEnumerator OpenAllTreasureBoxesCoroutine() {
+	private IEnumerator OpenAllTreasureBoxesCoroutine( System.Action end ) {
 		for( int i=0; i<treasureBoxes.Length && i<treasureInfos.Length; i++ ) {
 			if( i != 0 ) {
 				float t = 0;
@@ -112,6 +112,8 @@ public class TreasureBoxParent : MonoBehaviour {
 			}
 			treasureBoxes[i].StartOpenAnimation();
 		}
+		// end runs once every box has started opening.
+		if( end != null ) { end(); }
 	}
 
 	// メンバー変数 ------------------------------

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Prirerex;
-using Gen.Table;
 
 namespace ValriNex.TutorialJob {
 	/// <summary>

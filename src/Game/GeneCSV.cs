@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+
+namespace Game
+{
+	/// <summary>
+	/// The game's CSV reading: csvparse splits a text into rows of fields, ToObject maps the rows
+	/// under a header line onto objects by field name.
+	/// </summary>
+	public static class GeneCSV
+	{
+		/// <summary>
+		/// Splits the text into rows and fields. Fields may be quoted with '"' (a doubled quote is a
+		/// quote, commas and line breaks inside quotes are kept); empty lines are skipped.
+		/// </summary>
+		public static List<List<string>> csvparse(string text)
+		{
+			List<List<string>> rows = new List<List<string>>();
+			if (string.IsNullOrEmpty(text))
+			{
+				return rows;
+			}
+			List<string> row = new List<string>();
+			StringBuilder field = new StringBuilder();
+			bool quoted = false;
+			bool rowHasData = false;
+			for (int i = 0; i < text.Length; i++)
+			{
+				char c = text[i];
+				if (quoted)
+				{
+					if (c == '"')
+					{
+						if (i + 1 < text.Length && text[i + 1] == '"')
+						{
+							field.Append('"');
+							i++;
+						}
+						else
+						{
+							quoted = false;
+						}
+					}
+					else
+					{
+						field.Append(c);
+					}
+					continue;
+				}
+				if (c == '"')
+				{
+					quoted = true;
+					rowHasData = true;
+				}
+				else if (c == ',')
+				{
+					row.Add(field.ToString());
+					field.Length = 0;
+					rowHasData = true;
+				}
+				else if (c == '\r' || c == '\n')
+				{
+					if (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n')
+					{
+						i++;
+					}
+					if (rowHasData || field.Length > 0)
+					{
+						row.Add(field.ToString());
+						rows.Add(row);
+					}
+					row = new List<string>();
+					field.Length = 0;
+					rowHasData = false;
+				}
+				else
+				{
+					field.Append(c);
+					rowHasData = true;
+				}
+			}
+			if (rowHasData || field.Length > 0)
+			{
+				row.Add(field.ToString());
+				rows.Add(row);
+			}
+			return rows;
+		}
+
+		/// <summary>
+		/// The first row names the columns; each further row becomes a T whose public fields and
+		/// properties of those names get the values. A T that is a string dictionary also gets
+		/// every column as an entry.
+		/// </summary>
+		public static List<T> ToObject<T>(string text) where T : new()
+		{
+			List<T> list = new List<T>();
+			List<List<string>> rows = csvparse(text);
+			if (rows.Count == 0)
+			{
+				return list;
+			}
+			List<string> header = rows[0];
+			Type type = typeof(T);
+			BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
+			for (int r = 1; r < rows.Count; r++)
+			{
+				List<string> row = rows[r];
+				T obj = new T();
+				IDictionary<string, string> dict = obj as IDictionary<string, string>;
+				for (int c = 0; c < header.Count && c < row.Count; c++)
+				{
+					string name = header[c].Trim();
+					string value = row[c];
+					if (dict != null)
+					{
+						dict[name] = value;
+					}
+					FieldInfo fi = type.GetField(name, flags);
+					if (fi != null)
+					{
+						fi.SetValue(obj, Convert(value, fi.FieldType));
+						continue;
+					}
+					PropertyInfo pi = type.GetProperty(name, flags);
+					if (pi != null && pi.CanWrite)
+					{
+						pi.SetValue(obj, Convert(value, pi.PropertyType), null);
+					}
+				}
+				list.Add(obj);
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// An empty value gives the type's default.
+		/// </summary>
+		static object Convert(string value, Type type)
+		{
+			if (type == typeof(string))
+			{
+				return value;
+			}
+			string v = value.Trim();
+			if (v.Length == 0)
+			{
+				return type.IsValueType ? Activator.CreateInstance(type) : null;
+			}
+			if (type.IsEnum)
+			{
+				return Enum.Parse(type, v, true);
+			}
+			if (type == typeof(bool))
+			{
+				int n;
+				if (int.TryParse(v, out n))
+				{
+					return n != 0;
+				}
+				return bool.Parse(v);
+			}
+			return System.Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
+		}
+	}
+}

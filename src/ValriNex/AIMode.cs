@@ -1,0 +1,13 @@
+namespace ValriNex
+{
+	/// <summary>
+	/// How a figure's AI drives it.
+	/// </summary>
+	public enum AIMode
+	{
+		Auto,
+		Manual,
+		NoMove,
+		Yuba,
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace ValriNex{
+	/// <summary>
+	/// 救出点. A fighter stuck for too long is moved here.
+	/// </summary>
+	public class ArticleRescue : Article {
+		/// <summary>
+		/// x of this point less x of pos; positive when the point is to the right.
+		/// </summary>
+		public float GetDiffx(Vector3 pos){
+			return transform.position.x - pos.x;
+		}
+
+		/// <summary>
+		/// x の距離
+		/// </summary>
+		public float GetDistanceX(Vector3 pos){
+			return Mathf.Abs(GetDiffx(pos));
+		}
+	}
+}

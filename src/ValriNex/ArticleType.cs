@@ -1,0 +1,11 @@
+namespace ValriNex {
+	/// <summary>
+	/// アーティクルの種類
+	/// </summary>
+	public enum ArticleType {
+		Uru,
+		EventCamera,
+		TutorialMessage,
+		Rescue,
+	}
+}

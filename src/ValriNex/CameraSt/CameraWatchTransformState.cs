@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace ValriNex.CameraSt {
+	/// <summary>
+	/// 指定トランスフォームを画面の中心に保ち続けるカメラステート
+	/// </summary>
+	public class CameraWatchTransformState : CameraWatchPositionState {
+		public CameraWatchTransformState(MainCamera mc) : base(mc) {
+		}
+
+		public Transform targetTransform { get; set; }
+
+		public override Vector3 CalcNextCameraPosition () {
+			// The target is read each step, so a moving transform is followed; without one the
+			// last position is kept as the target.
+			if(targetTransform != null) {
+				targetPosition = targetTransform.position;
+			}
+			return base.CalcNextCameraPosition();
+		}
+	}
+}

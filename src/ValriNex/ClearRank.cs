@@ -1,0 +1,14 @@
+namespace ValriNex {
+	/// <summary>
+	/// クリアランク. S is the best and E the worst; None is no rank.
+	/// </summary>
+	public enum ClearRank {
+		None,
+		S,
+		A,
+		B,
+		C,
+		D,
+		E,
+	}
+}

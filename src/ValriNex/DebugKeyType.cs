@@ -1,0 +1,10 @@
+namespace ValriNex {
+	/// <summary>
+	/// デバッグキーの表示タイプ
+	/// </summary>
+	public enum DebugKeyType {
+		None,
+		ShowOption,
+		ShowAll,
+	}
+}

@@ -1,0 +1,11 @@
+namespace ValriNex
+{
+	/// <summary>
+	/// The size of a goal gate.
+	/// </summary>
+	public enum GoalGateType
+	{
+		Small,
+		Big,
+	}
+}

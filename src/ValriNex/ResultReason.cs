@@ -1,0 +1,11 @@
+namespace ValriNex {
+	/// <summary>
+	/// リザルト理由
+	/// </summary>
+	public enum ResultReason {
+		Clear,
+		Dead,
+		TimeOut,
+		Retreat,
+	}
+}

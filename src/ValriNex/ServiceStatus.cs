@@ -1,0 +1,14 @@
+namespace ValriNex {
+	/// <summary>
+	/// サービスの状態. NotStart and Wait name the cleared state, from which a service may start.
+	/// </summary>
+	public enum ServiceStatus {
+		None,
+		NotStart = None,
+		Wait = None,
+		Ready,
+		Game,
+		End,
+		SingleMCCE1,
+	}
+}

@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine (UnityEngine.Resources): a plain replacement so the game's scripts run outside Unity.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	// Loads from <program folder>/resources/: text files become TextAssets; art that is not
+	// shipped (textures, sounds, materials, ...) comes back as a blank placeholder; anything
+	// else that is not there (text) is null. A prefab that is not shipped is a blank object.
+	public static class Resources
+	{
+		static readonly string[] TextExtensions = { ".txt", ".csv", ".json", ".bytes", ".xml" };
+
+		static string Folder
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "resources"); }
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (path == null) return null;
+			string file = FindTextFile(path);
+			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+				return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+			return Placeholders.Make(systemTypeInstance, Path.GetFileName(path));
+		}
+
+		static string FindTextFile(string path)
+		{
+			string basePath = Path.Combine(Folder, path.TrimStart('/'));
+			foreach (string ext in TextExtensions)
+				if (File.Exists(basePath + ext)) return basePath + ext;
+			if (File.Exists(basePath) && Array.IndexOf(TextExtensions, Path.GetExtension(basePath).ToLowerInvariant()) >= 0) return basePath;
+			return null;
+		}
+
+		// Nothing is held beyond what the game references; done at the next frame.
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			AsyncOperation op = new AsyncOperation();
+			PlayerLoop.CompleteNextFrame(op);
+			return op;
+		}
+	}
+
+	// Blank stand-ins for art that the engine would load from its asset files.
+	internal static class Placeholders
+	{
+		internal static Object Make(Type type, string name)
+		{
+			if (type == typeof(GameObject)) return new GameObject(name);
+			if (type == typeof(Object) || typeof(Component).IsAssignableFrom(type)
+				|| type == typeof(TextAsset) || type == typeof(AssetBundle) || !typeof(Object).IsAssignableFrom(type))
+				return null;
+			Object blank = null;
+			if (type.IsAssignableFrom(typeof(Texture2D))) blank = new Texture2D(1, 1);
+			else if (type == typeof(Material)) blank = new Material((Shader)null);
+			else if (!type.IsAbstract && type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				blank = (Object)Activator.CreateInstance(type, true);
+			if ((object)blank != null) blank.name = name;
+			return blank;
+		}
+	}
+}
