@@ -62,16 +62,23 @@ public static class Program
 
 	static void PrintTree()
 	{
-		Prirerex.TaskNode root = Root.isInitialized ? (Prirerex.TaskNode)Root.Get().taskRootNode : null;
+		Prirerex.TaskNode root = Root.isInitialized ? Root.Get().taskRootNode
+			: ValriNex.ActionPartRoot.isInitialized ? ValriNex.ActionPartRoot.Get().taskRootNode : null;
 		if (root == null)
 		{
 			return;
 		}
 		Console.WriteLine("[Host] task tree:");
-		for (int i = 0; i < root.childNodeList.nodeCount; i++)
+		PrintNode(root, "  ");
+	}
+
+	static void PrintNode(Prirerex.TaskNode parent, string indent)
+	{
+		for (int i = 0; i < parent.childNodeList.nodeCount; i++)
 		{
-			Prirerex.TaskNode node = root.childNodeList[i];
-			Console.WriteLine("  {0}{1}", node, node.isActive ? " (current)" : "");
+			Prirerex.TaskNode node = parent.childNodeList[i];
+			Console.WriteLine("{0}{1}", indent, node);
+			PrintNode(node, indent + "  ");
 		}
 	}
 }

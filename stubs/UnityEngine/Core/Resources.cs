@@ -6,7 +6,8 @@ namespace UnityEngine
 {
 	// Loads from <program folder>/resources/: text files become TextAssets; art that is not
 	// shipped (textures, sounds, materials, ...) comes back as a blank placeholder; anything
-	// else that is not there (text) is null. A prefab that is not shipped is a blank object.
+	// else that is not there (text) is null. A prefab is read from PATH.prefab.json (PrefabFile); one
+	// that is not shipped is a blank object.
 	public static class Resources
 	{
 		static readonly string[] TextExtensions = { ".txt", ".csv", ".json", ".bytes", ".xml" };
@@ -32,6 +33,12 @@ namespace UnityEngine
 			string file = FindTextFile(path);
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+			string prefab = Path.Combine(Folder, path.TrimStart('/')) + ".prefab.json";
+			if (File.Exists(prefab) && (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(systemTypeInstance)))
+			{
+				GameObject go = PrefabFile.Load(prefab);
+				return systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(systemTypeInstance);
+			}
 			return Placeholders.Make(systemTypeInstance, Path.GetFileName(path));
 		}
 
