@@ -124,7 +124,7 @@ namespace Game
 						continue;
 					}
 					GameData.PrayerParam prayer = GameData.GetPrayerParam(p.user_prayers_id);
-					fighter.prayerInfoList.Add(maker.MakePrayerInfo(stageinfo, i, p.master_prayer_id, prayer.param));
+					fighter.prayerInfoList.Add(maker.MakePrayerInfo(stageinfo, fighter.serial, p.master_prayer_id, prayer.param));
 				}
 				partyinfo.fighterInfoList.Add(fighter);
 			}

@@ -18,6 +18,8 @@ namespace Prirerex
 		FrameCoroutine frameCoroutine = new FrameCoroutine();
 		RequestWWWParam sendingParam;
 		bool running;
+		// True while stopped on a failed request.
+		bool isError;
 
 		public RequestWWWBuffer()
 		{
@@ -35,12 +37,6 @@ namespace Prirerex
 		public event Action<RequestWWWParam> onSend;
 		public event Action<RequestWWWBufferError> onError;
 
-		public int requestCount{get{return requestList.Count;}}
-
-		/// <summary>
-		/// True while stopped on a failed request.
-		/// </summary>
-		public bool isError{get; private set;}
 
 		/// <summary>
 		/// Adds a request at the end of the queue.
@@ -108,17 +104,6 @@ namespace Prirerex
 				param.onAbort();
 
 			Next();
-		}
-
-		/// <summary>
-		/// Takes every request out of the queue.
-		/// </summary>
-		public void Clear()
-		{
-			foreach(var param in requestList.ToArray())
-			{
-				Remove(param);
-			}
 		}
 
 		// 送信していなければ先頭から送る

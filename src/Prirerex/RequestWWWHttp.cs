@@ -48,8 +48,6 @@ namespace Prirerex
 		/// </summary>
 		public bool isTimeout{get; private set;}
 
-		public bool nowSending{get{return www != null;}}
-
 		/// <summary>
 		/// Sends the request and runs until it is received, failed or timed out.
 		/// </summary>

@@ -18,7 +18,7 @@ namespace Prirerex
 		// Search
 
 		/// <summary>
-		/// Finds a descendant by a path relative to parent ("a/b/c").
+		/// Finds a descendant by a path relative to parent ("a/b/c"), or else by the same path below any descendant.
 		/// </summary>
 		public static GameObject Find(GameObject parent, string path, bool force = true)
 		{
@@ -32,6 +32,13 @@ namespace Prirerex
 
 			Transform child = parent.transform.Find(path);
 
+			// A dialog shown under a DialogParent is looked up from the object above it, so the path is
+			// also looked for further down.
+			if(child == null)
+			{
+				child = FindBelow(parent.transform, path);
+			}
+
 			if(child == null)
 			{
 				if(force){
@@ -41,6 +48,23 @@ namespace Prirerex
 			}
 
 			return child.gameObject;
+		}
+
+		static Transform FindBelow(Transform parent, string path)
+		{
+			for(int i = 0; i < parent.childCount; i++)
+			{
+				Transform child = parent.GetChild(i).Find(path);
+				if(child == null)
+				{
+					child = FindBelow(parent.GetChild(i), path);
+				}
+				if(child != null)
+				{
+					return child;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

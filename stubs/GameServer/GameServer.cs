@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServerStandIn
 {
-	public class GameServer : IDisposable
+	public partial class GameServer : IDisposable
 	{
 		/// <summary>
 		/// The port resources/APIServerURL.txt points at.
@@ -60,12 +60,28 @@ namespace GameServerStandIn
 			{ PaymentFinished, "already reported" },
 			{ PaymentChargeLimit, "payment is not available" },
 			{ UndefinedError, "server error" },
+			{ InvalidData, "invalid data" },
+			{ InvalidOperation, "invalid operation" },
+			{ UnknownUserPresent, "unknown present" },
+			{ PyramidLevelLimit, "pyramid level limit" },
+			{ UnknownOrdeal, "unknown ordeal" },
+			{ NotConditionOrdeal, "ordeal not reached" },
+			{ UnknownAchievement, "unknown achievement" },
+			{ NotConditionAchievement, "achievement not reached" },
+			{ UnknownPyramidEpisode, "unknown pyramid episode" },
+			{ CampaignCodeUsed, "code already used" },
+			{ ShortageDokuro, "not enough skulls" },
 		};
 
 		/// <summary>
 		/// The asset bundle folder resources/AssetBundleDirectoryURL.txt names (AssetBundle/PLATFORM).
 		/// </summary>
 		public const string AssetBundlePath = "/AssetBundle/";
+
+		/// <summary>
+		/// The terms of use the title asks to accept (resources/UrlList.csv, row 200): data/user_policy.json.
+		/// </summary>
+		public const string UserPolicyPath = "/UserPolicy.txt";
 
 		// Paths answered without a session.
 		static readonly string[] openPaths = { "/master/", "/announce/" };
@@ -177,23 +193,27 @@ namespace GameServerStandIn
 				body = reader.ReadToEnd();
 			}
 			string path = context.Request.Url.AbsolutePath;
-			string text;
+			byte[] answer;
 			if (path.StartsWith(AssetBundlePath))
 			{
-				// The asset bundle folder: its table lists no bundles (no art is held here).
-				text = path.EndsWith("/AssetBundleTable.txt") ? LoadData("asset_bundle_table") : null;
-				if (text == null)
+				// The asset bundle folder: its table and the bundles it lists (AssetBundleFiles; no art is held here).
+				answer = path.EndsWith("/AssetBundleTable.txt") ? Encoding.UTF8.GetBytes(AssetBundleFiles.Table(LoadData("asset_bundle_table")))
+					: AssetBundleFiles.Make(path.Substring(path.LastIndexOf('/') + 1));
+				if (answer == null)
 				{
 					context.Response.StatusCode = 404;
 					context.Response.Close();
 					return;
 				}
 			}
+			else if (path == UserPolicyPath)
+			{
+				answer = Encoding.UTF8.GetBytes((string)Data("user_policy")["text"]);
+			}
 			else
 			{
-				text = Handle(path, body);
+				answer = Encoding.UTF8.GetBytes(Handle(path, body));
 			}
-			byte[] answer = Encoding.UTF8.GetBytes(text);
 			context.Response.StatusCode = 200;
 			context.Response.ContentType = "application/json; charset=utf-8";
 			context.Response.ContentLength64 = answer.Length;
@@ -339,10 +359,18 @@ namespace GameServerStandIn
 				data = texts[Param(p, "type")] ?? texts["default"];
 				return Ok;
 			}
+			string key = Param(p, "key");
+			if (api == "/master/article" && DataAnswer(api, out data) == Ok)
+			{
+				// Each article's purchase count is that of the session's user (none without a session).
+				ServerUser buyer = users.FirstOrDefault(u => u.session_key.Length > 0 && u.session_key == key);
+				foreach (var article in data["master_article_list"])
+					article["purchase_num"] = buyer == null ? 0 : buyer.payment_list.Count(b => (int)b["charge_article_id"] == (int)article["charge_article_id"]);
+				return Ok;
+			}
 			if (openPaths.Any(o => api.StartsWith(o)))
 				return DataAnswer(api, out data);
 
-			string key = Param(p, "key");
 			ServerUser user = users.FirstOrDefault(u => u.session_key.Length > 0 && u.session_key == key);
 			if (user == null)
 				return RequiredLogin;
@@ -364,6 +392,7 @@ namespace GameServerStandIn
 			case "/home/info":
 				data = Data("home_info");
 				data["tutorial_no"] = user.tutorial_no;
+				data["present_num"] = Rows(user, "present_list").Count;
 				return Ok;
 			case "/tutorial/get":
 				data = new JObject { ["tutorial_no"] = user.tutorial_no };
@@ -383,8 +412,9 @@ namespace GameServerStandIn
 				}
 			case "/passcode/get":
 			case "/passcode/get2":
+				// As long as the client's input dialog takes it: 12 characters, 15 for the second version; upper case.
 				if (string.IsNullOrEmpty(user.pass_code))
-					user.pass_code = UniqueToken(u => u.pass_code, 10, "0123456789abcdefghijklmnopqrstuvwxyz");
+					user.pass_code = UniqueToken(u => u.pass_code, api == "/passcode/get2" ? 15 : 12, "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ");
 				data = new JObject { ["pass_code"] = user.pass_code };
 				return Ok;
 			case "/passcode/put":
@@ -403,13 +433,27 @@ namespace GameServerStandIn
 					if (code.Length == 0 || code == user.friendcode || !users.Any(u => u.friendcode == code))
 						return FriendCodeMistake;
 					user.friendcode_entered = true;
-					return DataAnswer(api, out data);
+					// The friend code's presents go into the box.
+					AddPresents(user, Data("friend_code_put")["present_list"]);
+					data = new JObject { ["present_num"] = Rows(user, "present_list").Count };
+					return Ok;
 				}
 			case "/execute/campaign/code":
 				{
-					var answer = Data("execute_campaign_code")["codes"][Param(p, "campaign_code")];
+					string campaign_code = Param(p, "campaign_code");
+					var answer = Data("execute_campaign_code")["codes"][campaign_code];
 					if (answer == null)
 						return CampaignCodeMistake;
+					// A code is used once a user; its presents go into the box.
+					if (user.lists["campaign_codes"] == null)
+						user.lists["campaign_codes"] = new JArray();
+					var used = (JArray)user.lists["campaign_codes"];
+					if (used.Any(c => (string)c == campaign_code))
+						return CampaignCodeUsed;
+					used.Add(campaign_code);
+					AddPresents(user, answer["present_list"]);
+					answer["present_count"] = ((JArray)answer["present_list"]).Count;
+					answer["present_num"] = Rows(user, "present_list").Count;
 					data = answer;
 					return Ok;
 				}
@@ -432,6 +476,11 @@ namespace GameServerStandIn
 				};
 				return Ok;
 			}
+			int listed;
+			if (UserListCall(user, api, p, out data, out listed))
+				return listed;
+			if (HomeCall(user, api, p, out data, out listed))
+				return listed;
 			return DataAnswer(api, out data);
 		}
 
@@ -473,7 +522,8 @@ namespace GameServerStandIn
 			var info = (JObject)Data("user_info");
 			var user = new ServerUser();
 			user.uuid = uuid;
-			user.user_unique_name = UniqueToken(u => u.user_unique_name, 12, "0123456789abcdefghijklmnopqrstuvwxyz");
+			// 8 upper-case characters, as the transfer dialog takes it.
+			user.user_unique_name = UniqueToken(u => u.user_unique_name, 8, "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ");
 			user.user_name = string.IsNullOrEmpty(user_name) ? (string)info["user_name"] : user_name;
 			user.tutorial_no = (int)Data("server")["new_user_tutorial_no"];
 			info["user_name"] = user.user_name;

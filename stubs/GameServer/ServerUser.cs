@@ -43,5 +43,11 @@ namespace GameServerStandIn
 		public JArray payment_list = new JArray();
 		public System.Collections.Generic.List<string> receipts = new System.Collections.Generic.List<string>();
 		public JObject reservations = new JObject();
+
+		/// <summary>
+		/// This user's own warriors, prayers, parties, presets and pregnancies (list name -> rows),
+		/// each made from its data file on first use and changed by the execute calls.
+		/// </summary>
+		public JObject lists = new JObject();
 	}
 }

@@ -101,9 +101,10 @@ namespace UnityEngine
 			get { return Path.Combine(Application.persistentDataPath, "Caching"); }
 		}
 
+		// Keyed by the URL without its query: a bundle asked for as "URL?version" is cached as URL.
 		internal static string PathFor(string url, int version)
 		{
-			byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(url));
+			byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(url.Split('?')[0]));
 			return Path.Combine(Folder, Convert.ToHexString(hash).ToLowerInvariant() + "_" + version);
 		}
 

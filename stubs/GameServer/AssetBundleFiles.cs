@@ -1,0 +1,79 @@
+// Stand-in for the game's asset bundle server: the bundles data/asset_bundle_table.json lists, each made from the
+// files GameServer.csproj embeds as data/AssetBundle/NAME/ the way the client reads it: a bundle in the engine stand-in's form (a zip of named
+// assets) holding the asset "data", which is the bundle of those files encrypted with the client's own
+// AssetBundleEncrypt (src/Prirerex/AssetBundleEncrypt.cs).
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace GameServerStandIn
+{
+	public static class AssetBundleFiles
+	{
+		const string Folder = "data/AssetBundle/";
+
+		/// <summary>
+		/// The bundle NAME, or null when no file is embedded as data/AssetBundle/NAME/.
+		/// </summary>
+		public static byte[] Make(string name)
+		{
+			var assembly = typeof(AssetBundleFiles).Assembly;
+			string prefix = Folder + name + "/";
+			var files = assembly.GetManifestResourceNames().Where(n => n.StartsWith(prefix)).ToList();
+			if (name.Length == 0 || files.Count == 0)
+				return null;
+			var assets = new Dictionary<string, byte[]>();
+			foreach (string file in files)
+			{
+				using (var stream = assembly.GetManifestResourceStream(file))
+				using (var ms = new MemoryStream())
+				{
+					stream.CopyTo(ms);
+					assets[file.Substring(prefix.Length)] = ms.ToArray();
+				}
+			}
+			byte[] data = Prirerex.Asset.AssetBundleEncrypt.Encrypt(Zip(assets));
+			return Zip(new Dictionary<string, byte[]> { { "data", data } });
+		}
+
+		/// <summary>
+		/// The table with the size of each bundle it lists.
+		/// </summary>
+		public static string Table(string json)
+		{
+			var table = JObject.Parse(json);
+			foreach (JObject entry in table["table"])
+			{
+				byte[] bundle = Make((string)entry["fileName"]);
+				entry["size"] = bundle == null ? 0 : bundle.Length;
+			}
+			return table.ToString(Formatting.None);
+		}
+
+		static byte[] Zip(Dictionary<string, byte[]> assets)
+		{
+			using (var ms = new MemoryStream())
+			{
+				using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+				{
+					foreach (var asset in assets.OrderBy(a => a.Key))
+					{
+						using (var s = zip.CreateEntry(asset.Key).Open())
+						{
+							s.Write(asset.Value, 0, asset.Value.Length);
+						}
+					}
+				}
+				return ms.ToArray();
+			}
+		}
+	}
+}
+
+// AssetBundleEncrypt.cs names the engine's namespace, which this project does not hold.
+namespace UnityEngine
+{
+}

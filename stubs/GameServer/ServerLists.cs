@@ -1,0 +1,391 @@
+// Stand-in for the game's HTTP server: the calls that read and change a user's own warriors, prayers, parties, presets
+// and pregnancies. Each user's rows start from data/*.json; the execute calls change them, so the next list or info
+// call answers what the client did (a sacrificed warrior has status 3, a birth adds a warrior, and so on).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		// Prayer status of a prayer carrying a child (WebAPIData.PrayerList.status).
+		const int PrayerPregnant = 2;
+		// Warrior status of a sacrificed warrior, which the client leaves out of its lists.
+		const int WarriorSacrificed = 3;
+
+		/// <summary>
+		/// Answers the calls on the user's own rows; false for any other path.
+		/// </summary>
+		bool UserListCall(ServerUser user, string api, Dictionary<string, string> p, out JToken data, out int code)
+		{
+			data = null;
+			code = Ok;
+			switch (api)
+			{
+			case "/warrior/list":
+				// Sacrificed warriors are no longer listed; their info still answers.
+				data = ListAnswer(user, "warrior_list", w => (int)w["status"] != WarriorSacrificed);
+				return true;
+			case "/prayer/list":
+				data = ListAnswer(user, "prayer_list");
+				return true;
+			case "/party/list":
+				data = ListAnswer(user, "party_list");
+				return true;
+			case "/party/prelist":
+				data = ListAnswer(user, "preset_list");
+				return true;
+			case "/pregnancy/list":
+				data = ListAnswer(user, "pregnancy_list");
+				return true;
+			case "/warrior/info":
+				code = InfoAnswer(Row(user, "warrior_list", "user_warriors_id", Param(p, "user_warriors_id")), "warrior_info", out data);
+				return true;
+			case "/prayer/info":
+				code = InfoAnswer(Row(user, "prayer_list", "user_prayers_id", Param(p, "user_prayers_id")), "prayer_info", out data);
+				return true;
+			case "/party/set":
+				{
+					JObject party = PartyRow(user, "party_list", "party_id", Param(p, "party_id"));
+					if (party == null)
+						code = BadRequest;
+					else
+					{
+						for (int i = 1; i <= 3; i++)
+							party["warrior" + i + "_serial_id"] = Param(p, "warrior" + i + "_serial_id");
+						data = Data("party_set");
+					}
+					return true;
+				}
+			case "/party/preset":
+				{
+					JObject preset = PartyRow(user, "preset_list", "preset_id", Param(p, "preset_id"));
+					if (preset == null)
+						code = BadRequest;
+					else
+					{
+						foreach (var field in PartyFields())
+							preset[field] = Param(p, field);
+						data = Data("party_preset");
+					}
+					return true;
+				}
+			case "/party/select":
+				{
+					// The preset becomes the first party.
+					JObject preset = Row(user, "preset_list", "preset_id", Param(p, "preset_id"));
+					if (preset == null)
+						code = BadRequest;
+					else
+					{
+						JObject party = PartyRow(user, "party_list", "party_id", "1");
+						foreach (var field in PartyFields())
+							party[field] = preset[field];
+						data = Data("party_select");
+					}
+					return true;
+				}
+			}
+
+			if (api.StartsWith("/execute/warrior/") && (api.EndsWith("/heal") || api.EndsWith("/sacrifice")))
+			{
+				JObject warrior = Row(user, "warrior_list", "user_warriors_id", Param(p, "warrior_serial_id"));
+				if (warrior == null)
+				{
+					code = BadRequest;
+					return true;
+				}
+				if (api.EndsWith("/heal"))
+				{
+					warrior["warrior_hp_now"] = warrior["warrior_hp_max"];
+					warrior["warrior_hp_max_remain"] = 0;
+				}
+				else
+					warrior["status"] = WarriorSacrificed;
+				data = Data(api.Trim('/').Replace('/', '_'));
+				return true;
+			}
+			if (api.StartsWith("/execute/prayer/") && api != "/execute/prayer/curegroup")
+			{
+				code = PrayerExecute(user, api.Substring("/execute/prayer/".Length), p, out data);
+				return true;
+			}
+			if (api == "/execute/user/extend")
+			{
+				code = UserExtend(user, Param(p, "extend_type"), out data);
+				return true;
+			}
+			if (api == "/execute/sharebed")
+			{
+				code = Sharebed(user, Param(p, "user_warriors_id"), Param(p, "user_prayers_id"), out data);
+				return true;
+			}
+			if (api == "/execute/childbearing")
+			{
+				code = Childbearing(user, Param(p, "user_child_warriors_id"), out data);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The user's rows of a list (data/NAME.json's field NAME, copied on first use).
+		/// </summary>
+		JArray Rows(ServerUser user, string name)
+		{
+			if (user.lists[name] == null)
+			{
+				string file = name == "preset_list" ? "party_prelist" : name;
+				user.lists[name] = Data(file)[name].DeepClone();
+			}
+			return (JArray)user.lists[name];
+		}
+
+		JObject Row(ServerUser user, string name, string key, string id)
+		{
+			return (JObject)Rows(user, name).FirstOrDefault(r => (string)r[key] == id);
+		}
+
+		JObject ListAnswer(ServerUser user, string name, Func<JToken, bool> listed = null)
+		{
+			var rows = new JArray(Rows(user, name).Where(r => listed == null || listed(r)).Select(r => r.DeepClone()));
+			return new JObject { ["total"] = rows.Count, ["count"] = rows.Count, [name] = rows };
+		}
+
+		/// <summary>
+		/// The info of one row: the fields the list row has, over data/FILE.json for the rest.
+		/// </summary>
+		int InfoAnswer(JObject row, string file, out JToken data)
+		{
+			data = null;
+			if (row == null)
+				return BadRequest;
+			var info = (JObject)Data(file);
+			foreach (var field in row.Properties())
+				info[field.Name] = field.Value.DeepClone();
+			data = info;
+			return Ok;
+		}
+
+		static IEnumerable<string> PartyFields()
+		{
+			for (int w = 1; w <= 3; w++)
+			{
+				yield return "warrior" + w + "_serial_id";
+				for (int s = 1; s <= 4; s++)
+					yield return "warrior" + w + "_slot" + s + "_prayer_id";
+			}
+		}
+
+		/// <summary>
+		/// The party (or preset) with this 1-based id, made empty when the user has none yet; null
+		/// for an id outside 1 to the user's number of parties (user_party_max + user_party_charge_add).
+		/// </summary>
+		JObject PartyRow(ServerUser user, string name, string key, string id)
+		{
+			int no;
+			if (!int.TryParse(id, out no) || no < 1 || no > (int)user.info["user_party_max"] + (int)user.info["user_party_charge_add"])
+				return null;
+			JObject row = Row(user, name, key, id);
+			if (row == null)
+			{
+				row = new JObject { [key] = no };
+				foreach (var field in PartyFields())
+					row[field] = string.Empty;
+				Rows(user, name).Add(row);
+			}
+			return row;
+		}
+
+		/// <summary>
+		/// A prayer action: the prayer's row changes and the answer (data/execute_prayer_NAME.json)
+		/// reports its new values.
+		/// </summary>
+		int PrayerExecute(ServerUser user, string action, Dictionary<string, string> p, out JToken data)
+		{
+			data = null;
+			string id = action == "levelup" || action == "evolution" ? Param(p, "user_prayers_id") : Param(p, "prayer_serial_id");
+			JObject prayer = Row(user, "prayer_list", "user_prayers_id", id);
+			if (prayer == null || LoadData("execute_prayer_" + action) == null)
+				return prayer == null ? BadRequest : InvalidApi;
+			var answer = (JObject)Data("execute_prayer_" + action);
+			switch (action)
+			{
+			case "evolution":
+				prayer["prayer_evolution_level"] = (int)prayer["prayer_evolution_level"] + 1;
+				break;
+			case "levelmaxup":
+				prayer["prayer_level_max"] = (int)prayer["prayer_level_max"] + 5;
+				break;
+			case "levelup":
+				{
+					int levelup;
+					if (!int.TryParse(Param(p, "levelup"), out levelup) || levelup < 1)
+						return BadRequest;
+					answer["prayer_level_before"] = prayer["prayer_level"];
+					prayer["prayer_level"] = Math.Min((int)prayer["prayer_level"] + levelup, (int)prayer["prayer_level_max"]);
+					break;
+				}
+			case "lifeseed":
+				// life_seed holds one character a seed.
+				prayer["life_seed"] = new string('1', (int)prayer["life_seed_max"]);
+				break;
+			case "curetiredness":
+				prayer["prayer_tiredness"] = 0;
+				prayer["prayer_tiredness_level"] = 0;
+				break;
+			case "lock":
+				prayer["is_lock"] = Param(p, "is_lock") == "1" ? 1 : 0;
+				break;
+			case "favorite":
+				{
+					JToken before = Rows(user, "prayer_list").FirstOrDefault(r => (int)r["is_favorite"] == 1);
+					answer["prayer_serial_id_before"] = before == null ? string.Empty : before["user_prayers_id"];
+					if (before != null)
+						before["is_favorite"] = 0;
+					prayer["is_favorite"] = 1;
+					answer["prayer_serial_id"] = id;
+					break;
+				}
+			case "sacrifice":
+				if ((int)prayer["status"] == PrayerPregnant)
+					return BadRequest;
+				prayer.Remove();
+				// Its slots on warriors are emptied.
+				foreach (var warrior in Rows(user, "warrior_list"))
+				{
+					var slots = (JArray)warrior["slot_list"];
+					foreach (var slot in slots.Where(s => (string)s["user_prayers_id"] == id).ToList())
+						slot.Remove();
+					warrior["slot_count"] = slots.Count;
+				}
+				break;
+			}
+			// The answer's fields that the row also has report the row's new values.
+			foreach (var field in answer.Properties().ToList())
+			{
+				if (prayer.Parent != null && prayer[field.Name] != null)
+					answer[field.Name] = prayer[field.Name].DeepClone();
+			}
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// Buys more room: extend_type 1 warriors, 2 prayers, 3 parties, 4 pregnancies, each by the
+		/// step of its charge_extend_* setting up to its maximum.
+		/// </summary>
+		int UserExtend(ServerUser user, string type, out JToken data)
+		{
+			data = null;
+			string[] kinds = { "warrior", "prayer", "party", "pregnant" };
+			int t;
+			if (!int.TryParse(type, out t) || t < 1 || t > kinds.Length)
+				return BadRequest;
+			string kind = kinds[t - 1];
+			string[] step = ((string)Data("master_setting")["charge_extend_" + kind]).Split(',');
+			string field = kind == "pregnant" ? "pregnant_charge_add" : "user_" + kind + "_charge_add";
+			int before = (int)user.info[field];
+			int after = Math.Min(before + int.Parse(step[0]), int.Parse(step[1]));
+			user.info[field] = after;
+			var answer = (JObject)Data("execute_user_extend");
+			answer["extend_type"] = t;
+			answer["extend_charge_add"] = after;
+			answer["extend_charge_add_before"] = before;
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// A warrior and a prayer share a bed: the prayer carries a child (a new pregnancy row)
+		/// until /execute/childbearing.
+		/// </summary>
+		int Sharebed(ServerUser user, string warrior_id, string prayer_id, out JToken data)
+		{
+			data = null;
+			JObject warrior = Row(user, "warrior_list", "user_warriors_id", warrior_id);
+			JObject prayer = Row(user, "prayer_list", "user_prayers_id", prayer_id);
+			string seeds = (string)prayer?["life_seed"] ?? string.Empty;
+			if (warrior == null || seeds.Length == 0 || (int)prayer["status"] == PrayerPregnant)
+				return BadRequest;
+			// One seed is used.
+			prayer["life_seed"] = seeds.Substring(1);
+			JArray pregnancies = Rows(user, "pregnancy_list");
+			string term = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			prayer["status"] = PrayerPregnant;
+			pregnancies.Add(new JObject
+			{
+				["user_child_warriors_id"] = NewSerial(pregnancies, "user_child_warriors_id", "c"),
+				["childbearing_term"] = term,
+				["childbearing_remain"] = 0,
+				["user_warriors_id"] = warrior_id,
+				["master_warrior_id"] = warrior["master_warrior_id"],
+				["warrior_name"] = warrior["warrior_name"],
+				["warrior_level"] = warrior["warrior_level"],
+				["user_prayers_id"] = prayer_id,
+				["master_prayer_id"] = prayer["master_prayer_id"],
+				["prayer_level"] = prayer["prayer_level"],
+			});
+			var answer = (JObject)Data("execute_sharebed");
+			answer["childbearing_term"] = term;
+			answer["childbearing_remain"] = 0;
+			answer["life_seed"] = prayer["life_seed"];
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// The child is born: the pregnancy ends, the prayer is free again and a new warrior of the
+		/// father's kind joins the user's warriors.
+		/// </summary>
+		int Childbearing(ServerUser user, string child_id, out JToken data)
+		{
+			data = null;
+			JObject pregnancy = Row(user, "pregnancy_list", "user_child_warriors_id", child_id);
+			if (pregnancy == null)
+				return BadRequest;
+			JArray warriors = Rows(user, "warrior_list");
+			JObject father = Row(user, "warrior_list", "user_warriors_id", (string)pregnancy["user_warriors_id"]);
+			JObject prayer = Row(user, "prayer_list", "user_prayers_id", (string)pregnancy["user_prayers_id"]);
+			if (father == null || prayer == null)
+				return BadRequest;
+			pregnancy.Remove();
+			prayer["status"] = 1;
+
+			var answer = (JObject)Data("execute_childbearing");
+			var child = (JObject)father.DeepClone();
+			child["user_warriors_id"] = NewSerial(warriors, "user_warriors_id", "w");
+			child["status"] = 1;
+			child["is_lock"] = 0;
+			child["warrior_name"] = answer["warrior_name"];
+			child["warrior_level"] = answer["warrior_level"];
+			child["warrior_hp_now"] = child["warrior_hp_max"];
+			child["warrior_hp_max_remain"] = 0;
+			child["slot_count"] = 0;
+			child["slot_list"] = new JArray();
+			warriors.Add(child);
+
+			var master = Data("master_warrior")["master_warrior_list"].First(m => (int)m["master_warrior_id"] == (int)child["master_warrior_id"]);
+			answer["user_warriors_id"] = child["user_warriors_id"];
+			answer["warrior_type"] = master["warrior_type"];
+			answer["warrior_attribute"] = child["warrior_attribute"];
+			answer["master_prayer_id"] = prayer["master_prayer_id"];
+			answer["prayer_level"] = prayer["prayer_level"];
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// A serial id (prefix and a number) that no row of the list has.
+		/// </summary>
+		static string NewSerial(JArray rows, string key, string prefix)
+		{
+			int n = rows.Count + 1;
+			while (rows.Any(r => (string)r[key] == prefix + n))
+				n++;
+			return prefix + n;
+		}
+	}
+}

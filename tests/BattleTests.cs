@@ -1,0 +1,142 @@
+// Job 15, the quest battle: its scene-free core, as src/Test/LogicTest.cs and src/Test/ReadyAndStart.cs drive it:
+// the action tables loaded, a stage and a party made from them, Logic.Initialize, Ready and Start, the requests a scene
+// sends (attack, hit, catch, goal, retreat, dead end), and the logic controllers on the frame loop until a GameResult.
+using System.Collections.Generic;
+using System.Linq;
+using ValriNex;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+	ActionData data;
+	bool result;
+
+	public BattleTests()
+	{
+		ActionTableUtil.Clear();
+		Prirerex.AssetResource.Clear();
+		bool loaded = false;
+		Prirerex.AssetResource.Initialize(null, ok => ActionTableUtil.Initialize(() => loaded = ok));
+		Assert.True(RunUntil(() => loaded, 300), "the action tables did not load");
+		this.data = new ActionData();
+		Logic.Initialize();
+		Logic.logicEvent.onResult += () => this.result = true;
+	}
+
+	public override void Dispose()
+	{
+		Logic.Clear();
+		ActionTableUtil.Clear();
+		Prirerex.AssetResource.Clear();
+		base.Dispose();
+	}
+
+	void ReadyAndStart(string stageID)
+	{
+		Logic.Ready(this.data.MakeStageInfo(stageID), this.data.MakePartyInfo("PARTY1"), 1, 1.0f, new UruSkullScore(), null, null);
+		Logic.Start();
+		Logic.request.StartRemainTimeCountDown();
+	}
+
+	[Fact]
+	public void AQuestRunsFromStartToAGameResult()
+	{
+		List<EnemyInfo> spawned = new List<EnemyInfo>();
+		Logic.logicEvent.onNeedSpawnEnemy += spawned.Add;
+		this.ReadyAndStart("STAGE1");
+		Assert.Equal(GameStatus.Game, Logic.status.gameStatus);
+		EnemyInfo enemy = Assert.Single(spawned);
+		Assert.Same(enemy, Logic.status.enemies.Single().Value);
+		// The next row of the spawn table comes after its interval (1 s) on the frame loop.
+		Assert.True(RunUntil(() => spawned.Count == 2, 60), "the second enemy was not spawned");
+		Assert.InRange(Logic.status.progressTime, 1f, 1.1f);
+		Assert.Equal(2, Logic.status.enemies.Count);
+		FighterInfo[] fighters = Logic.status.fighters.fighterInfoList.ToArray();
+		Assert.Equal(2, fighters.Length);
+
+		// A fighter touches the enemy and catches the uru it gives, once.
+		MatterType matter = Logic.request.EnemySpawnTouchUru(enemy, 0);
+		Assert.NotEqual(MatterType.None, matter);
+		UruInfo uru = Logic.request.AddUru(matter);
+		Assert.True(Logic.request.CatchUru(fighters[0], uru));
+		Assert.False(Logic.request.CatchUru(fighters[1], uru));
+
+		// The fighter swings until the enemy is down.
+		for (int i = 0; i < 20 && enemy.isAlive; i++)
+		{
+			Assert.NotNull(Logic.request.StartFighterAttack(fighters[0]));
+			Assert.True(Logic.request.HitFighterAttackToEnemy(fighters[0], enemy).hitHP > 0);
+		}
+		Assert.False(enemy.isAlive);
+		Assert.Null(Logic.request.HitFighterAttackToEnemy(fighters[0], enemy));
+
+		// The quest ends when the last fighter is in the goal; the result is told on the frame loop.
+		Assert.True(Logic.request.FighterEnterGoal(fighters[0]));
+		Assert.Equal(GameStatus.Game, Logic.status.gameStatus);
+		Assert.True(Logic.request.FighterEnterGoal(fighters[1]));
+		Assert.True(RunUntil(() => this.result, 300), "the quest did not end");
+		GameResult gameResult = Logic.status.gameResult;
+		Assert.Equal(GameStatus.Result, Logic.status.gameStatus);
+		Assert.Equal(ResultReason.Clear, gameResult.resultReason);
+		Assert.Equal(1, gameResult.stageScore.GetUruScore(matter));
+		Assert.InRange(gameResult.remainTime, 178, 179);
+		Assert.Equal(2, gameResult.afterFighterInfoList.Count(f => f.isEnterGoal));
+		// Two of a party at the goal rank C, whatever the time left.
+		Assert.Equal(ClearRank.C, gameResult.clearRank);
+		Assert.Null(Logic.request.StartFighterAttack(fighters[0]));
+	}
+
+	// The logic controllers end a quest on their own as the frames pass: a reserved retreat after its wait, the death
+	// wind killing the party (whose figures then report their dead end), the time limit run out.
+	[Theory]
+	[InlineData("STAGE1", true, ResultReason.Retreat)]
+	[InlineData("STAGE3", false, ResultReason.Dead)]
+	[InlineData("STAGE2", false, ResultReason.TimeOut)]
+	public void TheControllersEndAQuestOnTheFrameLoop(string stageID, bool retreat, ResultReason reason)
+	{
+		Logic.logicEvent.onDamage += d => { if (!d.fighterInfo.isAlive) { Logic.request.FighterDeadEnd(d.fighterInfo); } };
+		this.ReadyAndStart(stageID);
+		if (retreat)
+		{
+			Logic.request.ReserveRetreat();
+		}
+
+		Assert.True(RunUntil(() => this.result, 400), "the quest did not end");
+		Assert.Equal(reason, Logic.status.gameResult.resultReason);
+	}
+
+	// A boss quest (STAGE4): the boss, set up as ActionPartTask does, comes at the countdown; once it is down and gone
+	// and the party has cheered, the quest ends, ranked by the number of fights.
+	[Fact]
+	public void ABossQuestEndsWhenTheBossIsDownAndGone()
+	{
+		List<EnemyInfo> spawned = new List<EnemyInfo>();
+		Logic.logicEvent.onNeedSpawnEnemy += spawned.Add;
+		Logic.logicEvent.onBattleCry += end => end();
+		StageInfo stage = this.data.MakeStageInfo("STAGE4");
+		stage.SetUseBoss(1, 100, 40);
+		Logic.Ready(stage, this.data.MakePartyInfo("PARTY1"), 2, 1.0f, new UruSkullScore(), null, null);
+		Logic.Start();
+		Logic.request.StartRemainTimeCountDown();
+		EnemyInfo boss = Assert.Single(spawned);
+		Assert.Same(boss, Logic.status.activeBossInfo);
+		Assert.Equal(40, boss.hp);
+
+		FighterInfo fighter = Logic.status.fighters.fighterInfoList[0];
+		for (int i = 0; i < 30 && boss.isAlive; i++)
+		{
+			Logic.request.StartFighterAttack(fighter);
+			Logic.request.HitFighterAttackToEnemy(fighter, boss);
+		}
+		Assert.Equal(GameStatus.Result, Logic.status.gameStatus);
+		Assert.False(RunUntil(() => this.result, 10), "the result came before the boss was gone");
+		Logic.request.RemoveEnemy(boss);
+		Assert.True(RunUntil(() => this.result, 30), "the quest did not end");
+
+		GameResult gameResult = Logic.status.gameResult;
+		Assert.Equal(ResultReason.Clear, gameResult.resultReason);
+		Assert.True(gameResult.bossDead);
+		Assert.Equal(100, gameResult.maxBossHP);
+		Assert.Equal(ClearRank.A, gameResult.clearRank);
+	}
+}

@@ -1,0 +1,100 @@
+// Job 18, the gacha: GachaDialog's buttons -> /gacha/start -> GachaTask (filled by the dialog, entered through the
+// loading task; GachaLogic made ready by its fleet task) -> the end report (/gacha/end, /prayer/list).
+using System.Linq;
+using Game;
+using UnityEngine;
+using ValriNex;
+using Xunit;
+
+public class GachaTests : MapTest
+{
+	static Prirerex.DialogParent DialogParent()
+	{
+		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
+	}
+
+	static void Press(Component dialog, string button)
+	{
+		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, button).onClick);
+	}
+
+	public override void Dispose()
+	{
+		GachaLogic.Clear();
+		base.Dispose();
+	}
+
+	public GachaTests()
+	{
+		// The Logo scene's root, as the engine would load it: LogoTask comes in and the tree is free to move.
+		GameObject logo = new GameObject("Logo");
+		new GameObject("UI").transform.parent = logo.transform;
+		new GameObject("Logo").transform.parent = logo.transform;
+		logo.AddComponent<LogoUI>();
+		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is LogoTask, 30), "LogoTask");
+	}
+
+	// GachaDialog's draw button for n (1, 5, or 10 for the ticket draw); the confirm dialog it opens, or null.
+	static GachaConfirmDialog Draw(GachaDialog dialog, int n)
+	{
+		dialog.Show(DialogParent());
+		Press(dialog, "gacha/GachaGrid/" + (n == 10 ? "GachaDC1" : "Gacha" + n) + "/ok/btn_gacha");
+		return Object.FindObjectsOfType<GachaConfirmDialog>().SingleOrDefault();
+	}
+
+	[Fact]
+	public void ADrawFillsTheGachaTaskAndReportsItsEnd()
+	{
+		Press(Draw(GachaDialog.create(), 1), "ConfirmMessage/btn_OK");
+		GachaTask gacha = Root.Get().taskRootNode.GetChild<GachaTask>();
+		// The loading task brings GachaTask in; its fleet task makes GachaLogic ready with what the dialog filled in.
+		Assert.True(RunUntil(() => GachaLogic.nowBusy, 300), "GachaLogic made ready");
+		Assert.Equal(WebAPI._GachaStartData.candidate_count, GachaLogic.status.prayerInfoList.Count);
+		Assert.Same(gacha.fighterInfo, GachaLogic.status.fighterInfo);
+		Assert.IsType<LogoTask>(gacha.nextTask);
+
+		// The result task's end report: /gacha/end and the new prayer list.
+		bool ended = false;
+		UserData.userData.prayerList = null;
+		gacha.gachaEndReport(GachaLogic.status.prayerInfoList.ToArray(), () => ended = true);
+		Assert.True(RunUntil(() => ended, 300));
+		Assert.Same(WebAPI._PrayerListData.prayer_list, UserData.userData.prayerList);
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_end_flag"));
+	}
+
+	// The collection may overflow its size by the setting's allowance; the ticket draw counts as one prayer.
+	[Theory]
+	[InlineData(1, false)]
+	[InlineData(5, true)]
+	[InlineData(10, false)]
+	public void ADrawThatWouldOverfillTheCollectionIsRefused(int n, bool refused)
+	{
+		UserData user = UserData.userData;
+		user.data.user_prayer_max = user.prayerList.Count + 1 - user.data.user_prayer_charge_add - GameData.GetSetting().user_prayer_over_limit;
+		GachaConfirmDialog confirm = Draw(GachaDialog.create(), n);
+		Assert.Equal(refused, confirm == null);
+		CommonMessageDialog limit = Object.FindObjectsOfType<CommonMessageDialog>().SingleOrDefault();
+		Assert.Equal(refused, limit != null && limit.transform.Find("common_prayerlimit").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ARedirectDrawTakesTheQuestCandidatesAndStartsAtTheResult()
+	{
+		GachaDialog.create().SetContinue(true);
+		GachaTask gacha = Root.Get().taskRootNode.GetChild<GachaTask>();
+		Assert.True(RunUntil(() => GachaLogic.nowBusy, 600), "GachaLogic made ready");
+		Assert.True(gacha.redirectResult);
+		Assert.IsType<HomeTask>(gacha.nextTask);
+		Assert.Equal(WebAPI._QuestPrayerCandidateData.candidate_count, GachaLogic.status.prayerInfoList.Count);
+	}
+
+	[Fact]
+	public void TheRatesShownAreTheLatestThatHaveStarted()
+	{
+		GachaProbability dialog = GachaProbability.create();
+		dialog.Show(DialogParent());
+		UILabel ssr = Prirerex.Util.FindAndGetComponent<UILabel>(dialog.gameObject, "SSR/label1");
+		RunUntil(() => !string.IsNullOrEmpty(ssr.text), 300);
+		Assert.Equal("SSR 5%", ssr.text);
+	}
+}

@@ -1,0 +1,150 @@
+// Job 14, the world map and the quest choice: WorldMapStage2.WebLoad's calls (/quest/list, /event/list, /text/message)
+// into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in CommonMessageDialog.
+// MapTest logs in as the program does (GameLogin) and loads the home batch headless (_Debug.DebugWebAPI in web mode).
+using System;
+using System.Reflection;
+using Game;
+using UnityEngine;
+using Xunit;
+
+public abstract class MapTest : GameTest
+{
+	protected MapTest()
+	{
+		Root.Initialize(typeof(LogoTask));
+		PlayerLoop.Run(3);
+		bool ok = false, fail = false;
+		var login = new GameLogin();
+		login.onLoginFailure += () => fail = true;
+		login.Login(() => ok = true);
+		Assert.True(RunUntil(() => ok || fail) && ok, "login");
+		// The assets from the local resources (no asset bundles are served).
+		Prirerex.AssetResource.Initialize(null, _ok => ok = _ok);
+		bool done = false;
+		_Debug.DebugWebAPI.SetWebMode(true);
+		_Debug.DebugWebAPI.Login(() => done = true);
+		Assert.True(RunUntil(() => done, 1800), "home batch");
+	}
+
+	public override void Dispose()
+	{
+		_Debug.DebugWebAPI.SetWebMode(false);
+		base.Dispose();
+	}
+
+	/// <summary>Queues calls on one WebAPI and runs frames until the batch ends.</summary>
+	protected static void Call(Action<WebAPI> queue)
+	{
+		bool done = false;
+		var api = new WebAPI();
+		queue(api);
+		api.RequestAllEnd(() => done = true);
+		Assert.True(RunUntil(() => done), "batch");
+	}
+
+	protected static object Invoke(object target, string method, params object[] args)
+	{
+		return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+	}
+
+	protected static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+}
+
+public class WorldMapTests : MapTest
+{
+	MasterQuestData.RowData started;
+
+	// The calls of WorldMapStage2.WebLoad, in its order.
+	void WebLoad()
+	{
+		Call(api => { api.QuestList(0, 1000); api.EventList(0, 1000); api.TextMessage(20); });
+		Assert.Contains("quest_id", WebAPI._TextMessageData.message);
+		Call(api => api.TextMessage(21));
+		MasterQuestData.SetQuestData(WebAPI._QuestListData);
+		MasterQuestData.AddEventQuestData(WebAPI._EventListData);
+		MasterQuestData.SplitYubaQuest();
+	}
+
+	// QuestInfo.QuestStart as the go button calls it, on the map's dialog parent; the shown panel or null.
+	string QuestStart(int questID)
+	{
+		var stage = new GameObject("WorldMap").AddComponent<WorldMapStage2>();
+		stage.onQuestStart = q => this.started = q;
+		typeof(WorldMapStage2).GetField("UI_Effect", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SingleObject.getObject("DialogCamera").gameObject);
+		var info = new GameObject("QuestInfo").AddComponent<WorldMapStage2.QuestInfo>();
+		Set(info, "_quest", MasterQuestData.ByQuestID(questID));
+		Invoke(info, "QuestStart");
+		PlayerLoop.Run(5);
+		foreach (CommonMessageDialog dialog in UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>())
+		{
+			foreach (Transform panel in dialog.transform)
+			{
+				if (panel.name.StartsWith("common_") && panel.gameObject.activeSelf)
+				{
+					return panel.name;
+				}
+			}
+			return "?";
+		}
+		return null;
+	}
+
+	[Fact]
+	public void TheMapLoadsItsQuestsAndAPartyStartsAQuest()
+	{
+		WebLoad();
+		Assert.Equal("1-1", MasterQuestData.ByQuestID(1).quest_number);
+		// The event quest carries its event and cost; an event from 100000 on is split off as the Yuba quests.
+		Assert.Equal(1000, MasterQuestData.ByQuestID(2).entry_cost_num);
+		Assert.Equal(1, Assert.Single(WebAPI._EventListData.event_list).master_event_id);
+		Assert.True(MasterQuestData.checkYubaQuest(MasterQuestData.ByQuestID(3)));
+		// What LimitedQuestDialog asks for an event: its prologue and its rewards.
+		Call(api => { api.EventEpisodeGet(1, 1); api.EventRewardList(1, 0, 1000); });
+		Assert.NotNull(WebAPI._EventEpisodeGetData.episode_text);
+		Assert.NotNull(WebAPI._EventRewardListData.event_reward_list);
+		Assert.Null(QuestStart(1));
+		Assert.Same(MasterQuestData.ByQuestID(1), this.started);
+		Assert.Contains("\"quest_id\":1", GameData.param["worldmap_return"]);
+	}
+
+	// Each check of coQuestStart refuses with its own panel, and the quest does not start.
+	[Theory]
+	[InlineData("gold", "common_dokurogshortage")]
+	[InlineData("prayers", "common_prayerover")]
+	[InlineData("pregnancy", "common_pregnancy")]
+	[InlineData("hp", "common_text")]
+	[InlineData("tired", "common_prayertired")]
+	public void TheEntryChecksRefuseTheQuest(string check, string panel)
+	{
+		WebLoad();
+		int quest = 1;
+		UserData user = UserData.userData;
+		GameData.PrayerParam prayer = GameData.GetPrayerParam(user.partySlot[0].partyTeam[0].prayer[0]);
+		switch (check)
+		{
+		case "gold": quest = 2; break;	// the event quest costs more gold than the user has
+		case "prayers": user.data.user_prayer_max = user.prayerList.Count - 1 - user.data.user_prayer_charge_add; break;
+		case "pregnancy": prayer.param.status = 2; break;
+		case "hp": GameData.GetWarriorParam(user.partySlot[0].partyTeam[0].warrior).param.warrior_hp_max_term = GameData.DateToString(GameData.GetNow().AddDays(1)); break;
+		case "tired": prayer.param.prayer_tiredness_level = 5; break;
+		}
+		Assert.Equal(panel, QuestStart(quest));
+		Assert.Null(this.started);
+	}
+
+	[Fact]
+	public void ATiredPrayerOnlyWarnsItsOKStartsTheQuest()
+	{
+		WebLoad();
+		UserData user = UserData.userData;
+		GameData.GetPrayerParam(user.partySlot[0].partyTeam[0].prayer[0]).param.prayer_tiredness_level = 5;
+		QuestStart(1);
+		CommonMessageDialog dialog = UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>()[0];
+		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "common_prayertired/btn_quest").onClick);
+		Assert.True(RunUntil(() => this.started != null, 30));
+		Assert.Equal(1, this.started.quest_id);
+	}
+}
