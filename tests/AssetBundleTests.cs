@@ -1,7 +1,6 @@
 // Job 23, asset bundles: AssetResourceControl reads the bundle table from the server stand-in (resource
 // AssetBundleDirectoryURL), AssetBundleCaching downloads the bundles it lists into the cache, and
 // AssetBundleContainer loads their assets decrypted.
-using System.IO;
 using Game;
 using Prirerex;
 using Prirerex.Asset;
@@ -25,7 +24,7 @@ public class AssetBundleTests : GameTest
 	{
 		bool ready = false;
 		AssetResourceControl.Initialize(() => ready = true);
-		Assert.True(RunUntil(() => ready, 300));
+		Assert.True(RunUntil(() => ready, 300), "no bundle table from the server that resources/AssetBundleDirectoryURL.txt names");
 	}
 
 	static int Collect(AssetBundleCaching caching)

@@ -24,16 +24,6 @@ public class GachaTests : MapTest
 		base.Dispose();
 	}
 
-	public GachaTests()
-	{
-		// The Logo scene's root, as the engine would load it: LogoTask comes in and the tree is free to move.
-		GameObject logo = new GameObject("Logo");
-		new GameObject("UI").transform.parent = logo.transform;
-		new GameObject("Logo").transform.parent = logo.transform;
-		logo.AddComponent<LogoUI>();
-		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is LogoTask, 30), "LogoTask");
-	}
-
 	// GachaDialog's draw button for n (1, 5, or 10 for the ticket draw); the confirm dialog it opens, or null.
 	static GachaConfirmDialog Draw(GachaDialog dialog, int n)
 	{
@@ -52,6 +42,9 @@ public class GachaTests : MapTest
 		Assert.Equal(WebAPI._GachaStartData.candidate_count, GachaLogic.status.prayerInfoList.Count);
 		Assert.Same(gacha.fighterInfo, GachaLogic.status.fighterInfo);
 		Assert.IsType<LogoTask>(gacha.nextTask);
+		// GachaReady ends once the fighter, prayers, sounds and effects are loaded (the fleet scene comes next).
+		var loadStatus = typeof(GachaTask).GetField("loadStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Assert.True(RunUntil(() => loadStatus.GetValue(gacha).ToString() == "LoadEnd", 900), "gacha assets loaded");
 
 		// The result task's end report: /gacha/end and the new prayer list.
 		bool ended = false;

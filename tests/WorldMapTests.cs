@@ -1,6 +1,7 @@
 // Job 14, the world map and the quest choice: WorldMapStage2.WebLoad's calls (/quest/list, /event/list, /text/message)
 // into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in CommonMessageDialog.
-// MapTest logs in as the program does (GameLogin) and loads the home batch headless (_Debug.DebugWebAPI in web mode).
+// MapTest logs in as the program does (GameLogin), loads the home batch headless (_Debug.DebugWebAPI in web mode) and
+// lets LogoTask in.
 using System;
 using System.Reflection;
 using Game;
@@ -24,6 +25,12 @@ public abstract class MapTest : GameTest
 		_Debug.DebugWebAPI.SetWebMode(true);
 		_Debug.DebugWebAPI.Login(() => done = true);
 		Assert.True(RunUntil(() => done, 1800), "home batch");
+		// The Logo scene's root, as the engine would load it: LogoTask comes in and the task tree is free to move.
+		GameObject logo = new GameObject("Logo");
+		new GameObject("UI").transform.parent = logo.transform;
+		new GameObject("Logo").transform.parent = logo.transform;
+		logo.AddComponent<LogoUI>();
+		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is LogoTask, 30), "LogoTask");
 	}
 
 	public override void Dispose()
@@ -110,10 +117,12 @@ public class WorldMapTests : MapTest
 		Assert.Contains("\"quest_id\":1", GameData.param["worldmap_return"]);
 	}
 
-	// Each check of coQuestStart refuses with its own panel, and the quest does not start.
+	// Each check of coQuestStart refuses with its own panel, and the quest does not start; a collection exactly full
+	// may still go.
 	[Theory]
 	[InlineData("gold", "common_dokurogshortage")]
 	[InlineData("prayers", "common_prayerover")]
+	[InlineData("prayers at the limit", null)]
 	[InlineData("pregnancy", "common_pregnancy")]
 	[InlineData("hp", "common_text")]
 	[InlineData("tired", "common_prayertired")]
@@ -127,12 +136,13 @@ public class WorldMapTests : MapTest
 		{
 		case "gold": quest = 2; break;	// the event quest costs more gold than the user has
 		case "prayers": user.data.user_prayer_max = user.prayerList.Count - 1 - user.data.user_prayer_charge_add; break;
+		case "prayers at the limit": user.data.user_prayer_max = user.prayerList.Count - user.data.user_prayer_charge_add; break;
 		case "pregnancy": prayer.param.status = 2; break;
 		case "hp": GameData.GetWarriorParam(user.partySlot[0].partyTeam[0].warrior).param.warrior_hp_max_term = GameData.DateToString(GameData.GetNow().AddDays(1)); break;
 		case "tired": prayer.param.prayer_tiredness_level = 5; break;
 		}
 		Assert.Equal(panel, QuestStart(quest));
-		Assert.Null(this.started);
+		Assert.Equal(panel == null, this.started != null);
 	}
 
 	[Fact]

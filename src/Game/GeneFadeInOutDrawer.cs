@@ -1,121 +1,16 @@
-using System;
-using UnityEngine;
+using Prirerex;
 
 namespace Game
 {
 	/// <summary>
-	/// The full-screen fade of the game's screen changes: it holds the fade color and moves its
-	/// alpha to 1 (FadeOut, screen hidden) or 0 (FadeIn, screen shown) over fadeTime, then calls
-	/// onEndFade. While the screen is hidden it may show tips.
+	/// The full-screen fade of the game's screen changes (see FadeInOutDrawer). While the screen
+	/// is hidden it may show tips.
 	/// </summary>
-	public class GeneFadeInOutDrawer : MonoBehaviour
+	public class GeneFadeInOutDrawer : FadeInOutDrawer
 	{
-		public enum FadeType
-		{
-			FadeIn,
-			FadeOut,
-		}
-
-		public event Action onEndFade;
-
-		public float fadeTime = 0.5f;
-
-		/// <summary>
-		/// The fade color; its alpha is the current cover of the screen.
-		/// </summary>
-		public Color color
-		{
-			get { return new Color(this.red, this.green, this.blue, this.alpha); }
-		}
-
-		public float alpha { get; private set; }
-
-		public FadeType fadeType { get; private set; }
-
-		public bool nowFading { get; private set; }
-
 		/// <summary>
 		/// Whether tips are shown while the screen is hidden.
 		/// </summary>
 		public bool showTips { get; set; }
-
-		float red;
-		float green;
-		float blue;
-
-		void Awake()
-		{
-			this.fadeType = FadeType.FadeIn;
-			this.alpha = 0f;
-		}
-
-		public void SetColor(float r, float g, float b)
-		{
-			this.red = r;
-			this.green = g;
-			this.blue = b;
-		}
-
-		public void SetFadeIn()
-		{
-			this.StartFade(FadeType.FadeIn);
-		}
-
-		public void SetFadeOut()
-		{
-			this.StartFade(FadeType.FadeOut);
-		}
-
-		/// <summary>
-		/// Ends the running fade at once and calls onEndFade.
-		/// </summary>
-		public void Skip()
-		{
-			this.alpha = this.TargetAlpha();
-			this.EndFade();
-		}
-
-		void StartFade(FadeType type)
-		{
-			this.fadeType = type;
-			this.nowFading = true;
-		}
-
-		float TargetAlpha()
-		{
-			return this.fadeType == FadeType.FadeOut ? 1f : 0f;
-		}
-
-		void EndFade()
-		{
-			this.nowFading = false;
-			if (this.onEndFade != null)
-			{
-				this.onEndFade();
-			}
-		}
-
-		void Update()
-		{
-			if (!this.nowFading)
-			{
-				return;
-			}
-			float target = this.TargetAlpha();
-			// A fade time of 0 or below ends the fade in this frame.
-			float step = this.fadeTime > 0f ? Time.unscaledDeltaTime / this.fadeTime : 1f;
-			if (System.Math.Abs(target - this.alpha) <= step)
-			{
-				this.alpha = target;
-			}
-			else
-			{
-				this.alpha += target > this.alpha ? step : -step;
-			}
-			if (this.alpha == target)
-			{
-				this.EndFade();
-			}
-		}
 	}
 }

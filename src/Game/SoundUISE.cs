@@ -56,18 +56,21 @@ namespace Game
 		void Load()
 		{
 			this.soundMaker = new SoundMaker();
-			foreach (SE se in Enum.GetValues(typeof(SE)))
-			{
-				this.soundMaker.ReserveSE(se.ToString());
-			}
-			this.soundMaker.StartLoad(() => {
-				this.loaded = true;
-				List<Action> actions = this.loadedActions;
-				this.loadedActions = new List<Action>();
-				foreach (Action action in actions)
+			// The SE table names the files, so the sound tables are loaded first (the title asks before ActionTableUtil does).
+			DefSoundTableUtil.Initialize(() => {
+				foreach (SE se in Enum.GetValues(typeof(SE)))
 				{
-					action();
+					this.soundMaker.ReserveSE(se.ToString());
 				}
+				this.soundMaker.StartLoad(() => {
+					this.loaded = true;
+					List<Action> actions = this.loadedActions;
+					this.loadedActions = new List<Action>();
+					foreach (Action action in actions)
+					{
+						action();
+					}
+				});
 			});
 		}
 

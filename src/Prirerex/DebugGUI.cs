@@ -12,9 +12,7 @@ namespace Prirerex
 		public enum Pivot
 		{
 			LeftTop,
-			RightTop,
-			RightBottom,
-			LeftBottom
+			RightTop
 		}
 
 		class Item
@@ -94,12 +92,9 @@ namespace Prirerex
 
 		Rect CalcDrawRect(int index)
 		{
-			float x = (pivot == Pivot.LeftTop || pivot == Pivot.LeftBottom) ? 0f : Screen.width - buttonSize.x;
-			float y = (pivot == Pivot.LeftTop || pivot == Pivot.RightTop)
-				? buttonSize.y * index
-				: Screen.height - buttonSize.y * (itemList.Count - index);
+			float x = pivot == Pivot.LeftTop ? 0f : Screen.width - buttonSize.x;
 
-			return new Rect(x, y, buttonSize.x, buttonSize.y);
+			return new Rect(x, buttonSize.y * index, buttonSize.x, buttonSize.y);
 		}
 	}
 }

@@ -19,14 +19,6 @@ namespace Prirerex
 
 		public float fadeTime = 0.5f;
 
-		/// <summary>
-		/// The fade color; its alpha is the current cover of the screen.
-		/// </summary>
-		public Color color
-		{
-			get { return new Color(this.red, this.green, this.blue, this.alpha); }
-		}
-
 		public float alpha { get; private set; }
 
 		public FadeType fadeType { get; private set; }

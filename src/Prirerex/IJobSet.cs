@@ -5,8 +5,5 @@ namespace Prirerex
 	/// </summary>
 	public interface IJobSet
 	{
-		void Add(Job job);
-
-		void Clear();
 	}
 }

@@ -66,15 +66,6 @@ namespace Prirerex
 			private set;
 		}
 
-		/// <summary>
-		/// True only when every link from this node up to the root is its parent's activeChildNode.
-		/// </summary>
-		public bool isActive{
-			get{
-				return TaskNodeUtil.IsActive(this);
-			}
-		}
-
 		//////////////
 		// Parent and child
 

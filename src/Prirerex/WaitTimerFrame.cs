@@ -1,6 +1,3 @@
-using UnityEngine;
-
-using System.Collections.Generic;
 using System;
 
 namespace Prirerex
@@ -8,63 +5,33 @@ namespace Prirerex
 	/// <summary>
 	/// Timer that calls its action once after the given number of frames.
 	/// </summary>
-	public class WaitTimerFrame
+	public class WaitTimerFrame : WaitTimer
 	{
 		/// <summary>
 		/// Shared with nobody else; a timer is stopped as soon as it fires once.
 		/// </summary>
 		private static RepeatTimerFrameUpdateCheck waitCheck;
-		private List<int> waitSerialList;
 
 		public WaitTimerFrame ()
 		{
 			if (waitCheck == null) {
 				waitCheck = new RepeatTimerFrameUpdateCheck();
 			}
-
-			waitSerialList = new List<int>();
 		}
 
 		public int Start(int frame, Action<int> action)
 		{
-			int serial = waitCheck.StartTimer (frame, n => {
-				OnCallback (n, action);
-			});
-			waitSerialList.Add(serial);
-			return serial;
+			return Add(waitCheck.StartTimer (frame, Callback(action)));
 		}
 
-		public void Stop(int serial)
+		protected override void StopTimer(int serial)
 		{
-			if(waitSerialList.Contains(serial) == false){
-				Log.Warning("管理していないシリアル値。serial:{0}", serial);
-				return;
-			}
-
-			waitSerialList.Remove(serial);
 			waitCheck.StopTimer(serial);
 		}
 
-		public void Clear()
+		protected override void OnFire(int serial)
 		{
-			foreach(int serial in waitSerialList){
-				waitCheck.StopTimer(serial);
-			}
-			waitSerialList.Clear();
-		}
-
-		#region Methods
-		private void OnCallback(int serial, Action<int> action)
-		{
-			Log.Assert(waitSerialList.Contains(serial), "管理していないシリアル値。serial:{0}", serial);
-
-			waitSerialList.Remove(serial);
 			waitCheck.StopTimer(serial);
-
-			if (action != null) {
-				action(serial);
-			}
 		}
-		#endregion
 	}
 }

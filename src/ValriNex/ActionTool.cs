@@ -55,15 +55,16 @@ public class ActionTool
 	// 読み込み開始
 	public void StartLoad( Action end )
 	{
-		// endAction is stored before any load starts, so a loader that finishes immediately still
-		// finds it.
-		endAction = end;
-
 		effectMaker.StartLoad( OnLoadEnd );
 		
 		soundMaker.StartLoad( OnLoadEnd );
 		
 		characterDataMaker.StartLoad( OnLoadEnd );
+
+		// endAction is stored after every load has started: a loader with nothing to load ends at
+		// once, and must not end the whole load before the others have begun.
+		endAction = end;
+		OnLoadEnd();
 	}
 
 	// 読み込み中か

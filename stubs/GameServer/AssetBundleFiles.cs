@@ -1,7 +1,7 @@
-// Stand-in for the game's asset bundle server: the bundles data/asset_bundle_table.json lists, each made from the
-// files GameServer.csproj embeds as data/AssetBundle/NAME/ the way the client reads it: a bundle in the engine stand-in's form (a zip of named
-// assets) holding the asset "data", which is the bundle of those files encrypted with the client's own
-// AssetBundleEncrypt (src/Prirerex/AssetBundleEncrypt.cs).
+// Stand-in for the game's asset bundle server: the bundles data/asset_bundle_table.json lists, each made the way
+// the client reads it from the files GameServer.csproj embeds as data/AssetBundle/NAME/: a bundle in the engine
+// stand-in's form (a zip of named assets) holding the asset "data", which is the bundle of those files encrypted
+// with the client's own AssetBundleEncrypt (src/Prirerex/AssetBundleEncrypt.cs).
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;

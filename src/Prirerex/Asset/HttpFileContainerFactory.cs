@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 
 namespace Prirerex.Asset
 {
@@ -7,16 +6,11 @@ namespace Prirerex.Asset
 	/// Makes containers that read from httpFileDirectoryURL of the setting; "/HttpFile/a/b/" is its "a/b/".
 	/// Strings and bytes are read from file:// URLs (directories on disk).
 	/// </summary>
-	public class HttpFileContainerFactory : IIndividualContainerFactory
+	public class HttpFileContainerFactory : DirectoryContainerFactory
 	{
-		const string RootPath = "/HttpFile/";
-
-		public HttpFileContainerFactory(ContainerFactory f)
+		public HttpFileContainerFactory(ContainerFactory f) : base("/HttpFile/", "HttpFile")
 		{
-			directory = string.Empty;
 		}
-
-		public string directory { get; private set; }
 
 		public void Initialize()
 		{
@@ -27,104 +21,6 @@ namespace Prirerex.Asset
 			}
 			else{
 				directory = AssetResource.setting.httpFileDirectoryURL;
-			}
-		}
-
-		public void Ready(Action<bool> action)
-		{
-			bool exists = Directory.Exists(directory);
-
-			if(exists == false){
-				Log.Error("ディレクトリがない directory:{0}", directory);
-			}
-
-			if(action != null){
-				action(exists);
-			}
-		}
-
-		public void Clear()
-		{
-			directory = string.Empty;
-		}
-
-		public string PathConvert(string path)
-		{
-			return path;
-		}
-
-		public int ContainerSize(string path)
-		{
-			return 0;
-		}
-
-		public Container MakeContainer(string path)
-		{
-			return new FileContainer(this);
-		}
-
-		/// <summary>
-		/// A directory on disk.
-		/// </summary>
-		class FileContainer : Container
-		{
-			HttpFileContainerFactory factory;
-			string fileDirectory;
-
-			public FileContainer(HttpFileContainerFactory f)
-			{
-				factory = f;
-			}
-
-			public override void Destruct()
-			{
-				fileDirectory = null;
-			}
-
-			public override void LoadStart(string assetpath, Action<bool, string> end)
-			{
-				string relative = assetpath.Substring(Math.Min(RootPath.Length, assetpath.Length));
-				string dir = Path.Combine(factory.directory, relative);
-
-				if(Directory.Exists(dir) == false)
-				{
-					end(false, string.Format("\"{0}\"のディレクトリ\"{1}\"がない", assetpath, dir));
-					return;
-				}
-
-				fileDirectory = dir;
-				end(true, string.Empty);
-			}
-
-			public override void LoadCancel()
-			{
-				fileDirectory = null;
-			}
-
-			public override int GetLoadedSize()
-			{
-				return 0;
-			}
-
-			public override UnityEngine.Object LoadObject(string name, Type type)
-			{
-				Log.Warning("HttpFileからはアセットを読めない name:{0} type:{1}", name, type);
-				return null;
-			}
-
-			public override string GetString(string name)
-			{
-				byte[] bytes = GetBytes(name);
-				return bytes != null ? new System.Text.UTF8Encoding(false).GetString(bytes) : null;
-			}
-
-			public override byte[] GetBytes(string name)
-			{
-				if(fileDirectory == null)
-					return null;
-
-				string path = Path.Combine(fileDirectory, name);
-				return File.Exists(path) ? File.ReadAllBytes(path) : null;
 			}
 		}
 	}

@@ -7,14 +7,10 @@ namespace Prirerex.Asset
 	/// </summary>
 	public interface IIndividualContainerFactory
 	{
-		void Initialize();
-
 		/// <summary>
 		/// Gets ready to load; action gets whether it succeeded.
 		/// </summary>
 		void Ready(Action<bool> action);
-
-		void Clear();
 
 		/// <summary>
 		/// Converts the path for this factory.
