@@ -2,6 +2,7 @@
 // the resource "APIServerURL" names, and a clean engine stand-in around each test.
 using System;
 using System.IO;
+using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
 
@@ -27,12 +28,27 @@ public abstract class GameTest : IDisposable
 	{
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();
+		// The asset system is static: a test starts with none set up, as the program does.
+		Game.AssetResourceControl.Clear();
 	}
 
-	/// <summary>Runs frames of the engine stand-in until done is true; false when maxFrames pass first.</summary>
+	/// <summary>Runs frames of the engine stand-in until done is true; false when maxFrames pass first. What the game
+	/// hands to other threads (an asset decrypt) runs in real time, so after the first frames each one lasts a moment.</summary>
 	protected static bool RunUntil(Func<bool> done, int maxFrames = 900)
 	{
-		return PlayerLoop.RunUntil(done, maxFrames);
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (done())
+			{
+				return true;
+			}
+			PlayerLoop.Frame();
+			if (i >= 30)
+			{
+				Thread.Sleep(1);
+			}
+		}
+		return done();
 	}
 
 	public virtual void Dispose()
