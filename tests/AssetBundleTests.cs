@@ -92,6 +92,6 @@ public class AssetBundleTests : GameTest
 		PlayerPrefs.SetInt("AssetBundleCacheVersion", cacheVersion);
 		Initialize();
 		Assert.Equal(listed, Collect(AssetResource.MakeAssetBundleCaching()));
-		Assert.Equal(1, PlayerPrefs.GetInt("AssetBundleCacheVersion"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AssetBundleCacheVersion", 0));
 	}
 }

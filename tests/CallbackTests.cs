@@ -54,7 +54,7 @@ public class CallbackTests : GameTest
 		// The same portal user again: the same account, its saved data kept.
 		PlayerPrefs.SetInt("prologue_flag", 1);
 		Assert.Equal(name, PortalLogin("1001"));
-		Assert.Equal(1, PlayerPrefs.GetInt("prologue_flag"));
+		Assert.Equal(1, PlayerPrefs.GetInt("prologue_flag", 0));
 	}
 
 	[Fact]

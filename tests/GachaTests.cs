@@ -52,7 +52,7 @@ public class GachaTests : MapTest
 		gacha.gachaEndReport(GachaLogic.status.prayerInfoList.ToArray(), () => ended = true);
 		Assert.True(RunUntil(() => ended, 300));
 		Assert.Same(WebAPI._PrayerListData.prayer_list, UserData.userData.prayerList);
-		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_end_flag"));
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_end_flag", 0));
 	}
 
 	// The collection may overflow its size by the setting's allowance; the ticket draw counts as one prayer.

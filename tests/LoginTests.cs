@@ -34,8 +34,8 @@ public class LoginTests : GameTest
 		Assert.Equal(key.Split(':')[0], server.FindUser(name).uuid);
 		Assert.Equal(name, key.Split(':')[1]);
 		Assert.Equal(server.FindUser(name).session_key, WebAPI.session_key);
-		// A new user starts at tutorial step 0, which TitleTask reads to enter the tutorial.
-		Assert.Equal(0, WebAPI._LoginData.tutorial_no);
+		// A new user starts at tutorial step 1, which TitleTask reads to enter the tutorial and the prologue.
+		Assert.Equal(1, WebAPI._LoginData.tutorial_no);
 		// WebAPI's wait dialog is shown once and gone when the requests end.
 		PlayerLoop.Run(30);
 		Assert.Empty(Object.FindObjectsOfType<Prirerex.Dialog>());

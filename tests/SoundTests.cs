@@ -64,7 +64,7 @@ public class SoundTests : GameTest
 	public void SavedVolumesAreClampedToZeroToOne(float set, float saved)
 	{
 		SoundVolumePrefs.voiceVolume = set;
-		Assert.Equal(saved, PlayerPrefs.GetFloat("VolumeVoice"));
+		Assert.Equal(saved, PlayerPrefs.GetFloat("VolumeVoice", 0f));
 	}
 }
 

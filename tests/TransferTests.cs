@@ -67,7 +67,7 @@ public class TransferTests : GameTest
 		Assert.Null(Enter(shown[0], shown[1]));
 		Click(Shown<MessageDialog>(), "ButtonOK");
 		Assert.Equal(uuid + ":" + shown[0], PlayerPrefs.GetString("yuba.android_login_key"));
-		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_end_flag"));
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_end_flag", 0));
 
 		// TitleTask then runs a full new login.
 		Assert.True(LoginTests.Login());

@@ -38,14 +38,14 @@ public class TutorialTests : GameTest
 	public void FirstChapterWaitsForThePrologueThenSavesTheNextChapter()
 	{
 		Assert.True(Login());
-		Assert.Equal(0, ServerTutorialNo());
+		Assert.Equal(1, ServerTutorialNo());
 
 		// As TitleTask starts it.
 		WebAPI.apimode = WebAPI.MODE.tutorial;
 		TutorialManager manager = TutorialManager.create();
 		manager.InitTutorial();
 		Assert.Equal("Tutorial01", manager.tutorial_list[1].tutorial_name);
-		manager.StartTutorial(1);
+		manager.StartTutorial(WebAPI._LoginData.tutorial_no);
 		Assert.Equal(1, manager.tutorial_no);
 
 		// The first step waits for the prologue's end; nothing is saved before it.
@@ -68,6 +68,6 @@ public class TutorialTests : GameTest
 		Assert.Equal(3, ServerTutorialNo());
 		Assert.Equal(1, WebAPIRecord.point["/tutorial/get"]);
 		// The recording has run out: the server's own answer.
-		Assert.Equal(0, ServerTutorialNo());
+		Assert.Equal(1, ServerTutorialNo());
 	}
 }

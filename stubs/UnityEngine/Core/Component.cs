@@ -71,26 +71,14 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return this.m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return this.m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return this.m_GameObject.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return this.m_GameObject.GetComponents(type); }
 		public T[] GetComponents<T>() { return this.m_GameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { this.m_GameObject.GetComponents<T>(results); }
-		public Component GetComponentInChildren(Type t) { return this.m_GameObject.GetComponentInChildren(t); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return this.m_GameObject.GetComponentInChildren(t, includeInactive); }
 		public T GetComponentInChildren<T>() { return this.m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return this.m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return this.m_GameObject.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return this.m_GameObject.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return this.m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return this.m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { this.m_GameObject.GetComponentsInChildren<T>(includeInactive, result); }
-		public void GetComponentsInChildren<T>(List<T> result) { this.m_GameObject.GetComponentsInChildren<T>(false, result); }
-		public Component GetComponentInParent(Type t) { return this.m_GameObject.GetComponentInParent(t); }
 		public T GetComponentInParent<T>() { return this.m_GameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { this.m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { this.m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { this.m_GameObject.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { this.m_GameObject.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { this.m_GameObject.SendMessage(methodName, value, options); }
 
 		// ---- life cycle (driven by GameObject and PlayerLoop) ----

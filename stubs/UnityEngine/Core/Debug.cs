@@ -24,29 +24,14 @@ namespace UnityEngine
 			Write(false, "[Log] ", message, null);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(false, "[Log] ", message, context);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write(false, "[Warning] ", message, null);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write(false, "[Warning] ", message, context);
-		}
-
 		public static void LogError(object message)
 		{
 			Write(true, "[Error] ", message, null);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			Write(true, "[Error] ", message, context);
 		}
 
 		public static void LogException(Exception exception)

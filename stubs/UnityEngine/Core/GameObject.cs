@@ -31,11 +31,6 @@ namespace UnityEngine
 			s_All.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) this.AddComponent(t);
-		}
-
 		public Transform transform
 		{
 			get { return this.m_Transform; }
@@ -125,7 +120,7 @@ namespace UnityEngine
 			return (T)this.AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(Type componentType)
+		Component AddComponent(Type componentType)
 		{
 			if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
 				throw new ArgumentException("AddComponent: '" + componentType + "' is not a concrete component type.");
@@ -165,21 +160,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in this.m_Components)
-				if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in this.m_Components)
-				if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
-			return list.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -187,7 +167,7 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void GetComponents<T>(List<T> results)
+		void GetComponents<T>(List<T> results)
 		{
 			results.Clear();
 			foreach (Component c in this.m_Components)
@@ -215,20 +195,6 @@ namespace UnityEngine
 			}
 		}
 
-		void CollectInParent(Type type, bool includeInactive, bool firstOnly, List<Component> result)
-		{
-			for (Transform t = this.m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				GameObject go = t.m_GameObject;
-				if (!includeInactive && !go.activeInHierarchy) continue;
-				foreach (Component c in go.m_Components)
-				{
-					if (!type.IsInstanceOfType(c) || c.m_Destroyed) continue;
-					result.Add(c);
-					if (firstOnly) return;
-				}
-			}
-		}
 
 		static T[] Cast<T>(List<Component> list)
 		{
@@ -237,12 +203,7 @@ namespace UnityEngine
 			return array;
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return this.GetComponentInChildren(type, false);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
+		Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
 			this.CollectInChildren(type, includeInactive, true, list);
@@ -259,18 +220,6 @@ namespace UnityEngine
 			return (T)(object)this.GetComponentInChildren(typeof(T), includeInactive);
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return this.GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			this.CollectInChildren(type, includeInactive, false, list);
-			return list.ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return this.GetComponentsInChildren<T>(false);
@@ -283,17 +232,16 @@ namespace UnityEngine
 			return Cast<T>(list);
 		}
 
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+		// This object or the nearest parent (active ones) holding such a component.
+		Component GetComponentInParent(Type type)
 		{
-			results.Clear();
-			results.AddRange(this.GetComponentsInChildren<T>(includeInactive));
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			List<Component> list = new List<Component>();
-			this.CollectInParent(type, false, true, list);
-			return list.Count > 0 ? list[0] : null;
+			for (Transform t = this.m_Transform; (object)t != null; t = t.m_Parent)
+			{
+				if (!t.m_GameObject.activeInHierarchy) continue;
+				foreach (Component c in t.m_GameObject.m_Components)
+					if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+			}
+			return null;
 		}
 
 		public T GetComponentInParent<T>()

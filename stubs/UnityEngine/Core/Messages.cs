@@ -41,13 +41,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(Component target, string name)
-		{
-			foreach (MethodInfo m in Find(target.GetType(), name))
-				if (m.GetParameters().Length == 0) return true;
-			return false;
-		}
-
 		// Calls the parameterless message; returns whether the target has it.
 		internal static bool Call(Component target, string name)
 		{

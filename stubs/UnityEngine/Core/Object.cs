@@ -115,11 +115,6 @@ namespace UnityEngine
 			Destroy(obj, 0f);
 		}
 
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
-		}
-
 		public static void DestroyImmediate(Object obj)
 		{
 			DestroyImmediate(obj, false);
@@ -141,47 +136,17 @@ namespace UnityEngine
 
 		// ---- instantiation ----
 
-		public static Object Instantiate(Object original)
-		{
-			return InstantiateInternal(original, null, false, default(Vector3), Quaternion.identity, false);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return InstantiateInternal(original, null, false, position, rotation, true);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return InstantiateInternal(original, parent, false, default(Vector3), Quaternion.identity, false);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return InstantiateInternal(original, parent, instantiateInWorldSpace, default(Vector3), Quaternion.identity, false);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return InstantiateInternal(original, parent, true, position, rotation, true);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)InstantiateInternal(original, null, false, default(Vector3), Quaternion.identity, false);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)InstantiateInternal(original, parent, false, default(Vector3), Quaternion.identity, false);
+			return (T)InstantiateInternal(original, default(Vector3), Quaternion.identity, false);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)InstantiateInternal(original, null, false, position, rotation, true);
+			return (T)InstantiateInternal(original, position, rotation, true);
 		}
 
-		static Object InstantiateInternal(Object original, Transform parent, bool worldStays, Vector3 position, Quaternion rotation, bool placed)
+		static Object InstantiateInternal(Object original, Vector3 position, Quaternion rotation, bool placed)
 		{
 			if (!IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
@@ -190,7 +155,7 @@ namespace UnityEngine
 			if ((object)go == null) return original.CloneAsset();
 
 			Dictionary<Object, Object> map;
-			GameObject copy = SceneCloner.Clone(go, parent, worldStays, position, rotation, placed, out map);
+			GameObject copy = SceneCloner.Clone(go, position, rotation, placed, out map);
 			return (object)comp == null ? copy : map[comp];
 		}
 

@@ -69,19 +69,9 @@ namespace UnityEngine
 			return defaultValue;
 		}
 
-		public static int GetInt(string key)
-		{
-			return Get(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			return Get(key, defaultValue);
-		}
-
-		public static float GetFloat(string key)
-		{
-			return Get(key, 0f);
 		}
 
 		public static float GetFloat(string key, float defaultValue)

@@ -65,7 +65,13 @@ namespace UnityEngine
 	{
 		internal static Object Make(Type type, string name)
 		{
-			if (type == typeof(GameObject)) return new GameObject(name);
+			if (type == typeof(GameObject))
+			{
+				// A blank prefab asset: kept apart from the scene, as PrefabFile's are.
+				GameObject go = new GameObject(name);
+				GameObject.s_All.Remove(go);
+				return go;
+			}
 			if (type == typeof(Object) || typeof(Component).IsAssignableFrom(type)
 				|| type == typeof(TextAsset) || type == typeof(AssetBundle) || !typeof(Object).IsAssignableFrom(type))
 				return null;

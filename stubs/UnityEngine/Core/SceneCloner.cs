@@ -17,7 +17,8 @@ namespace UnityEngine
 		const int MaxDepth = 10;
 		static readonly object Skip = new object();
 
-		internal static GameObject Clone(GameObject original, Transform parent, bool worldStays, Vector3 position, Quaternion rotation, bool placed, out Dictionary<Object, Object> map)
+		// The copy is a root object at the original's world pose, or at the given one.
+		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation, bool placed, out Dictionary<Object, Object> map)
 		{
 			map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
@@ -29,21 +30,8 @@ namespace UnityEngine
 
 			Transform src = original.transform;
 			Transform dst = copy.transform;
-			if ((object)parent != null)
-			{
-				dst.m_Parent = parent;
-				parent.m_Children.Add(dst);
-			}
-			if (placed)
-			{
-				dst.position = position;
-				dst.rotation = rotation;
-			}
-			else if ((object)parent == null || worldStays)
-			{
-				dst.position = src.position;
-				dst.rotation = src.rotation;
-			}
+			dst.position = placed ? position : src.position;
+			dst.rotation = placed ? rotation : src.rotation;
 
 			// Awake/OnEnable once the whole copy exists, parents first.
 			List<GameObject> tree = new List<GameObject>();

@@ -90,11 +90,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform FindChild(string name)
-		{
-			return this.Find(name);
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			// By index, as the engine does: children removed during the walk are skipped.

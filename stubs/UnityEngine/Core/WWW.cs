@@ -55,11 +55,6 @@ namespace UnityEngine
 			return WebUtility.UrlEncode(s);
 		}
 
-		public string url
-		{
-			get { return this.m_Url; }
-		}
-
 		public bool isDone
 		{
 			get { return this.m_IsDone; }
@@ -74,11 +69,6 @@ namespace UnityEngine
 		public string error
 		{
 			get { return this.m_IsDone ? this.m_Error : null; }
-		}
-
-		public byte[] bytes
-		{
-			get { return this.m_IsDone ? this.m_Bytes : new byte[0]; }
 		}
 
 		public string text
