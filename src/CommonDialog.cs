@@ -83,7 +83,7 @@ public class CommonDialog : Prirerex.Dialog
 		}
 		else
 		{
-			CommonDialog dlg2 = Prirerex.Util.FindAndGetComponent<CommonDialog>(singleObj.gameObject, "Dialog", false);
+			CommonDialog dlg2 = Prirerex.Util.FindAndGetComponent<CommonDialog>(singleObj.gameObject, "CommonDialog", false);
 			if (dlg2)
 				dlg2.Hide(true);
 		}

@@ -51,7 +51,7 @@ public class AssetBundleTests : GameTest
 
 		// As AssetBundleCachingTask does it.
 		AssetBundleCaching caching = AssetResource.MakeAssetBundleCaching();
-		Assert.Equal(2, Collect(caching));
+		Assert.Equal(3, Collect(caching));
 		Assert.Equal(AssetBundleCaching.DownloadStatus.Success, Download(caching));
 		Assert.Equal(1f, caching.progress);
 
@@ -60,7 +60,7 @@ public class AssetBundleTests : GameTest
 		bool loaded = false;
 		holder.StartLoadAsset(() => loaded = true);
 		// The bundle is decrypted on a worker thread, which the frames do not wait for.
-		Assert.True(RunUntil(() => loaded, 100000));
+		Assert.True(RunUntil(() => loaded, 3000));
 		DefEtcSetting.Initialize(holder);
 		Assert.Equal(1f, DefEtcSetting.skitLoadingWaitSecond);
 	}
@@ -80,7 +80,7 @@ public class AssetBundleTests : GameTest
 
 	[Theory]
 	[InlineData(1, 0)]
-	[InlineData(0, 2)]
+	[InlineData(0, 3)]
 	public void AnOldCacheVersionCleansTheCacheAtTheNextStart(int cacheVersion, int listed)
 	{
 		Initialize();

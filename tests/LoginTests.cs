@@ -83,12 +83,18 @@ public class LoginTests : GameTest
 	{
 		Assert.True(Login());
 		// TitleTask.AssetResourceInitialize: the asset setting from the server, the UI sounds (which need the
-		// sound tables before ActionTableUtil loads them), the first prayer's voice.
+		// sound tables before ActionTableUtil loads them), the first prayer's voice; then the store and the
+		// action tables from the server's bundles.
 		bool ended = false;
 		AssetResourceControl.Clear();
-		AssetResourceControl.Initialize(() => SoundUISE.Get(() => GeneAsset.FirstPrayerVoiceLoad(() => ended = true)));
-		Assert.True(RunUntil(() => ended, 600));
+		AssetResourceControl.Initialize(() => SoundUISE.Get(() => GeneAsset.FirstPrayerVoiceLoad(() =>
+		{
+			PurchaseBootstrap.Get().Start();
+			ValriNex.ActionTableUtil.Initialize(() => ended = true);
+		})));
+		Assert.True(RunUntil(() => ended, 3000));
 		Assert.True(DefSoundTableUtil.isInitialized);
+		ValriNex.ActionTableUtil.Clear();
 	}
 
 	[Fact]

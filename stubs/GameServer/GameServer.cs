@@ -422,7 +422,7 @@ namespace GameServerStandIn
 				return PasscodePut(user, p, api == "/passcode/put2", out data);
 			case "/friend/code/get":
 				if (string.IsNullOrEmpty(user.friendcode))
-					user.friendcode = UniqueToken(u => u.friendcode, 8, "0123456789");
+					user.friendcode = UniqueToken(u => u.friendcode, 15, "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789");
 				data = new JObject { ["friendcode"] = user.friendcode };
 				return Ok;
 			case "/friend/code/put":

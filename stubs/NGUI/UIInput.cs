@@ -2,21 +2,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A text field: holds its value (shown on its label), runs onChange when the value changes and
-/// onSubmit when it is submitted.</summary>
+/// <summary>A text field: holds its value and runs onChange when the value changes.</summary>
 public class UIInput : MonoBehaviour
 {
 	/// <summary>The input whose delegates are running.</summary>
 	public static UIInput current;
 
-	/// <summary>The label that shows the value.</summary>
-	public UILabel label;
-
-	/// <summary>Most characters the value may hold (0 = no limit).</summary>
-	public int characterLimit = 0;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	[SerializeField] string mValue = "";
 
@@ -26,10 +18,8 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			string v = value ?? "";
-			if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 			if (mValue == v) return;
 			mValue = v;
-			if (label != null) label.text = v;
 			Run(onChange);
 		}
 	}
@@ -39,12 +29,6 @@ public class UIInput : MonoBehaviour
 	{
 		get { return value; }
 		set { this.value = value; }
-	}
-
-	/// <summary>Submits the value: runs onSubmit.</summary>
-	public void Submit()
-	{
-		Run(onSubmit);
 	}
 
 	void Run(List<EventDelegate> list)

@@ -2,17 +2,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>An on/off switch: a click flips it; toggles of one group (group != 0) are exclusive. A change
-/// of value runs onChange.</summary>
+/// <summary>An on/off switch: a click flips it. A change of value runs onChange.</summary>
 public class UIToggle : MonoBehaviour
 {
 	/// <summary>The toggle whose onChange delegates are running.</summary>
 	public static UIToggle current;
-
-	static readonly List<UIToggle> sList = new List<UIToggle>();
-
-	/// <summary>Toggles sharing a non-zero group: turning one on turns the others off.</summary>
-	public int group = 0;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -24,37 +18,16 @@ public class UIToggle : MonoBehaviour
 		set { Set(value); }
 	}
 
-	void OnEnable()
-	{
-		if (!sList.Contains(this)) sList.Add(this);
-	}
-
-	void OnDisable()
-	{
-		sList.Remove(this);
-	}
-
 	void OnClick()
 	{
 		if (!enabled) return;
-		// In a group a click turns the toggle on; the others go off.
-		if (group != 0) value = true;
-		else value = !value;
+		value = !value;
 	}
 
 	void Set(bool state)
 	{
 		if (mValue == state) return;
 		mValue = state;
-		if (state && group != 0)
-		{
-			UIToggle[] others = sList.ToArray();
-			for (int i = 0; i < others.Length; ++i)
-			{
-				UIToggle t = others[i];
-				if (t != this && t != null && t.group == group) t.Set(false);
-			}
-		}
 		UIToggle before = current;
 		current = this;
 		EventDelegate.Execute(onChange);
