@@ -64,6 +64,16 @@ public class WorldMapTests : MapTest
 {
 	MasterQuestData.RowData started;
 
+	[Fact]
+	public void TheWorldMapTaskComesInThroughFadeTaskAsTheOtherTasksMoveToIt()
+	{
+		// As HomeTask, PartySetTask2, PrayerListTask2 and GravidaListTask2 move to it.
+		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
+		tree.FindChild<LogoTask>().GetSibling<FadeTask>().SetCurrentTo(tree.FindChild<WorldMapTask2>());
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains("worldmap2"), 120));
+		Assert.IsType<WorldMapTask2>(tree.taskTransitionInfo.nextCurrent);
+	}
+
 	// The calls of WorldMapStage2.WebLoad, in its order.
 	void WebLoad()
 	{
