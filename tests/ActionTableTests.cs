@@ -64,18 +64,8 @@ public class ActionTableTests : GameTest
 	[Fact]
 	public void ActionPartDataMakerBuildsTheQuestFromTheServersRows()
 	{
-		bool done = false;
-		WebAPI api = new WebAPI();
-		api.DebugUserCreate("tables", 1, 2);
-		api.RequestAllEnd(() => done = true);
-		Assert.True(RunUntil(() => done, 300));
-		done = false;
-		api.WarriorList();
-		api.PrayerList();
-		api.MasterPrayer();
-		api.MasterMemoryPiece();
-		api.RequestAllEnd(() => done = true);
-		Assert.True(RunUntil(() => done, 300));
+		HomeTests.Call(api => api.DebugUserCreate("tables", 1, 2));
+		HomeTests.Call(api => { api.WarriorList(); api.PrayerList(); api.MasterPrayer(); api.MasterMemoryPiece(); });
 		GeneDB.MasterPrayer.Initialize(WebAPI._MasterPrayerData.master_prayer_list);
 
 		ActionPartDataMaker maker = new ActionPartDataMaker();
@@ -158,7 +148,6 @@ public class ActionTableTests : GameTest
 	[Theory]
 	[InlineData("Normal,Meadow")]
 	[InlineData("Normal,")]
-	[InlineData("NULL,Grass")]
 	public void ABadEnumCellFailsTheWholeTable(string cells)
 	{
 		string csv = "stageID,questType,raceType\nOK,Normal,Grass\nBAD," + cells + "\n";

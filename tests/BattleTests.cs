@@ -11,15 +11,21 @@ public class BattleTests : GameTest
 	ActionData data;
 	bool result;
 
-	public BattleTests()
+	/// <summary>The action tables from the local resources, then the logic set up, as a quest starts.</summary>
+	internal static void LoadTables()
 	{
 		ActionTableUtil.Clear();
 		Prirerex.AssetResource.Clear();
 		bool loaded = false;
 		Prirerex.AssetResource.Initialize(null, ok => ActionTableUtil.Initialize(() => loaded = ok));
 		Assert.True(RunUntil(() => loaded, 300), "the action tables did not load");
-		this.data = new ActionData();
 		Logic.Initialize();
+	}
+
+	public BattleTests()
+	{
+		LoadTables();
+		this.data = new ActionData();
 		Logic.logicEvent.onResult += () => this.result = true;
 	}
 

@@ -1,9 +1,10 @@
 // Job 13, breeding and childbirth: a warrior and a prayer share a bed (ChigiriStage.Chigiri), the pregnancy list
 // (GravidaListStage2.WebLoad) and the birth that brings a new warrior (GravidaListStage2.BirthChild and BirthDemo);
-// the seeds a pairing uses and the item that refills them (ChigiriStage.SetSeedDialog).
+// the seed a pairing uses. (The item that refills the seeds, /execute/prayer/lifeseed, is tested with the prayers.)
 using System.Linq;
 using Game;
 using Xunit;
+using static HomeTests;
 
 public class BreedingTests : ListsTest
 {
@@ -52,12 +53,5 @@ public class BreedingTests : ListsTest
 		// A carrying prayer counts against the room for pregnancies (pregnant_max).
 		Assert.Equal(1, GameData.GetPregnancyNum());
 		Assert.Equal(GameData.PrayerParam.Status.Wait, GameData.GetPrayerParam("p2").param.status);
-
-		// ChigiriStage.SetSeedDialog: the item refills the seeds of a prayer that has none.
-		GameData.PrayerParam p3 = GameData.GetPrayerParam("p3");
-		Call(api => api.ExecuteSharebed("w3", "p3"));
-		Call(api => { api.ExecutePrayerLifeseed("p3", 2); api.PrayerInfo("p3"); api.UserInfo(); });
-		GameData.UpdatePrayerPamam("p3", WebAPI._PrayerInfoData);
-		Assert.Equal(3, p3.param.life_seed.Length);
 	}
 }

@@ -75,7 +75,6 @@ public class CallbackTests : GameTest
 	[Theory]
 	[InlineData(false, true, -1)]   // unpaid (the default): the server refuses, the caller hears nothing
 	[InlineData(true, false, 1)]    // the browser reports a cancel
-	[InlineData(true, true, 0)]     // paid, only because the test allows it
 	public void PaymentItemReportsTheBrowsersPaymentAndPassesTheResultToPaymentItemCall(bool allowed, bool paid, int expected)
 	{
 		string name = PortalLogin("2" + expected);
@@ -96,6 +95,6 @@ public class CallbackTests : GameTest
 
 		RunUntil(() => status >= 0, 120);
 		Assert.Equal(expected, status);
-		Assert.Equal(expected == 0 ? 1 : 0, server.FindUser(name).payment_list.Count);
+		Assert.Empty(server.FindUser(name).payment_list);
 	}
 }

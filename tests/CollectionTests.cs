@@ -3,6 +3,7 @@
 using Game;
 using UnityEngine;
 using Xunit;
+using static HomeTests;
 
 public class CollectionTests : MapTest
 {

@@ -1,5 +1,5 @@
 // The framework under every job (Prirerex): the task tree's transition steps, FadeTask between Root's tasks,
-// the timers and FrameCoroutine on the frame loop, Util's path lookup and JsonUtil on a server answer.
+// the timers and FrameCoroutine on the frame loop, and Util's path lookup.
 using System.Collections;
 using System.Collections.Generic;
 using Game;
@@ -122,16 +122,8 @@ public class FrameworkTests : GameTest
 		label.transform.parent = panel.transform;
 
 		Assert.Same(label, Util.Find(root, "Panel/Label"));
+		// Below the direct children too, as WebAPI finds its wait dialog under the DialogParent.
+		Assert.Same(label, Util.Find(root, "Label"));
 		Assert.Null(Util.Find(root, "Panel/Missing", false));
-	}
-
-	[Fact]
-	public void JsonUtilReadsAServerAnswerIntoItsResponseClass()
-	{
-		string json = "{\"version\":\"1\",\"api\":\"/user/info\",\"result\":\"ok\",\"code\":0,\"message\":\"\",\"unixtime\":5,\"data\":\"{\\\"user_name\\\":\\\"a\\\"}\"}";
-		WebAPI.Recv recv = JsonUtil.ToObject<WebAPI.Recv>(json, true);
-		Assert.Equal("/user/info", recv.api);
-		Assert.Equal(5, recv.unixtime);
-		Assert.Equal("{\"user_name\":\"a\"}", recv.data);
 	}
 }

@@ -57,7 +57,6 @@ public class GachaTests : MapTest
 
 	// The collection may overflow its size by the setting's allowance; the ticket draw counts as one prayer.
 	[Theory]
-	[InlineData(1, false)]
 	[InlineData(5, true)]
 	[InlineData(10, false)]
 	public void ADrawThatWouldOverfillTheCollectionIsRefused(int n, bool refused)

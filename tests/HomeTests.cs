@@ -12,11 +12,7 @@ public class HomeTests : GameTest
 	{
 		Root.Initialize(typeof(LogoTask));
 		PlayerLoop.Run(3);
-		bool ok = false, failed = false;
-		GameLogin login = new GameLogin();
-		login.onLoginFailure += () => failed = true;
-		login.Login(() => ok = true);
-		Assert.True(RunUntil(() => ok || failed, 600) && ok);
+		Assert.True(LoginTests.Login());
 		// Then the master data, as the title loads it.
 		bool loaded = false;
 		new WebAPI().MastarLoad(() => loaded = true);

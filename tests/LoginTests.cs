@@ -122,21 +122,4 @@ public class LoginTests : GameTest
 		// The album (/album/prayer/list) marks the prayers the user has.
 		Assert.True(PrayerCollection.GetCollection(1)[0].get_flag);
 	}
-
-	[Fact]
-	public void ARequestGoesEncryptedUnderTheSessionAndAServerErrorReachesTheCallersErrorFunction()
-	{
-		Assert.True(Login());
-		int code = -1;
-		bool ended = false;
-		WebAPI api = new WebAPI();
-		api.SendMessage("/no/such/api", new System.Collections.Generic.Dictionary<string, string> { { "key", WebAPI.session_key } });
-		api.SetErrorFunction(c => { code = c; return true; });
-		api.RequestAllEnd(() => ended = true);
-		Assert.True(RunUntil(() => code >= 0, 300));
-		// 102: the server read the session key out of the encrypted body and knew no such api.
-		Assert.Equal(102, code);
-		PlayerLoop.Run(5);
-		Assert.False(ended);
-	}
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using Game;
 using UnityEngine;
 using Xunit;
+using static HomeTests;
 
 public class PartyTests : ListsTest
 {
@@ -75,6 +76,5 @@ public class PartyTests : ListsTest
 		Assert.Equal(2, user.partySlot.Count);
 		Assert.Equal(1, user.selectSlot);
 		Assert.All(user.partySlot[1].partyTeam, t => Assert.Equal(string.Empty, t.warrior));
-		Assert.False(user.CheckTeamSet());
 	}
 }

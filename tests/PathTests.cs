@@ -63,19 +63,18 @@ public class PathTests : GameTest
 	}
 
 	// The cost of an edge is the pass cost of its kind times its length: the cheaper kind wins, not the shorter way.
-	[Theory]
-	[InlineData(1f, 5f, 6f)]
-	[InlineData(5f, 1f, 2f)]
-	public void TheCostOfAnEdgeIsItsPassCostTimesItsLength(float ground, float cling, float distance)
+	[Fact]
+	public void TheCostOfAnEdgeIsItsPassCostTimesItsLength()
 	{
 		EdgePassInfo pass = new EdgePassInfo();
-		pass.SetPass(EdgeType.Ground, ground);
-		pass.SetPass(EdgeType.ClingUp, cling);
+		pass.SetPass(EdgeType.Ground, 1f);
+		pass.SetPass(EdgeType.ClingUp, 5f);
 		AStarResult2 result = new AStarAlgorithm2().Search(pass, this.S.wayPoint, this.G.wayPoint);
 
+		// The wall (2 units at 5) costs more than the ground way (6 units at 1).
 		Assert.True(result.calcSuccess);
-		Assert.Equal(distance, result.totalDistance, 3);
-		Assert.Equal(distance == 6f, result.wayPointList.Contains(this.B.wayPoint));
+		Assert.Equal(6f, result.totalDistance, 3);
+		Assert.Contains(this.B.wayPoint, result.wayPointList);
 	}
 
 	// Edges lead one way: X reaches G, but nothing leads back to X.

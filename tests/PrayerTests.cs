@@ -3,6 +3,7 @@
 using System.Linq;
 using Game;
 using Xunit;
+using static HomeTests;
 
 public class PrayerTests : ListsTest
 {

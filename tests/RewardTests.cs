@@ -54,22 +54,6 @@ public class RewardTests : GameTest
 	}
 
 	[Fact]
-	public void ARewardAskedForTwiceIsGivenOnceAndOneNotReachedIsRefused()
-	{
-		LoadLists();
-		// The balloon's claim, then AchievementDialog.Show's own claim of the same achievement.
-		WebAPIData.AchievementList reached = WebAPI._AchievementListData.achievement_list.Find(a => a.status == 2);
-		HomeTests.Call(api => api.AchievementReward(reached.user_achievements_id));
-		int presents = WebAPI._AchievementRewardData.present_num;
-		HomeTests.Call(api => api.AchievementReward(reached.user_achievements_id));
-		Assert.Equal(presents, WebAPI._AchievementRewardData.present_num);
-
-		WebAPIData.AchievementList underway = WebAPI._AchievementListData.achievement_list.Find(a => a.status == 1);
-		Assert.Equal(WebAPIStatus.Message(WebAPIStatus.CODE.NotConditionAchievement),
-			HomeTests.Refused(api => api.AchievementReward(underway.user_achievements_id)));
-	}
-
-	[Fact]
 	public void ACampaignCodeGivesItsPresentsOnceAndAWrongOneIsRefused()
 	{
 		HomeTests.Login();

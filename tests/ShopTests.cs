@@ -12,14 +12,9 @@ public class ShopTests : GameTest
 
 	public ShopTests()
 	{
-		Root.Initialize(typeof(LogoTask));
-		PlayerLoop.Run(3);
 		DmmItemListData.mPurchaseErrorFlg = false;
 		PurchaseBootstrap.Get().Clear();
-		Assert.True(LoginTests.Login());
-		bool done = false;
-		new WebAPI().MastarLoad(() => done = true);
-		Assert.True(RunUntil(() => done, 600));
+		HomeTests.Login();
 		UserData.userData.SetUserData(WebAPI._UserInfoData);
 
 		// As TitleTask starts it after the login.
@@ -119,11 +114,7 @@ public class ShopTests : GameTest
 	{
 		// The balance as the server reports it.
 		server.FindUser(WebAPI.user_unique_name).info["user_dokuro_gold"] = gold;
-		bool done = false;
-		WebAPI api = new WebAPI();
-		api.UserInfo();
-		api.RequestAllEnd(() => done = true);
-		Assert.True(RunUntil(() => done, 300));
+		HomeTests.Call(api => api.UserInfo());
 		UserData.userData.SetUserData(WebAPI._UserInfoData);
 
 		Select(Open(), id);

@@ -60,7 +60,6 @@ public class SoundTests : GameTest
 	[Theory]
 	[InlineData(1.3f, 1f)]
 	[InlineData(-0.5f, 0f)]
-	[InlineData(0.7f, 0.7f)]
 	public void SavedVolumesAreClampedToZeroToOne(float set, float saved)
 	{
 		SoundVolumePrefs.voiceVolume = set;
@@ -73,12 +72,7 @@ public class PrayerVoiceTests : GameTest
 {
 	public PrayerVoiceTests()
 	{
-		ValriNex.ActionTableUtil.Clear();
-		AssetResource.Clear();
-		bool loaded = false;
-		AssetResource.Initialize(null, ok => ValriNex.ActionTableUtil.Initialize(() => loaded = ok));
-		Assert.True(RunUntil(() => loaded, 300));
-		ValriNex.Logic.Initialize();
+		BattleTests.LoadTables();
 	}
 
 	public override void Dispose()

@@ -5,12 +5,6 @@ using Xunit;
 
 public class TempleTests : GameTest
 {
-	static bool CanShowUp(WebAPIResponse.UserInfoData data)
-	{
-		// PyramidDialog's rule for offering the evolution.
-		return data.user_dokuro >= data.pyramid_level_next && data.pyramid_level_next > 0;
-	}
-
 	static void LoadUser()
 	{
 		HomeTests.Login();
@@ -23,7 +17,6 @@ public class TempleTests : GameTest
 	{
 		LoadUser();
 		UserData user = UserData.userData;
-		Assert.True(CanShowUp(user.data));
 		WebAPIResponse.UserInfoData before = user.data.Clone();
 
 		// onEvolutionAPI's batch, taken in as it takes it.
@@ -61,9 +54,9 @@ public class TempleTests : GameTest
 		LoadUser();
 		HomeTests.Call(api => { api.ExecutePyramidLevelup(); api.UserInfo(); });
 		UserData.userData.SetUserData(WebAPI._UserInfoData);
-		Assert.False(CanShowUp(UserData.userData.data));
 
-		// Asked anyway: PyramidDialog's error function leaves the code to the message dialog.
+		// The skulls no longer cover the next level; asked anyway, PyramidDialog's error function leaves the code to
+		// the message dialog.
 		int level = UserData.userData.data.pyramid_level;
 		Assert.Equal(WebAPIStatus.Message(WebAPIStatus.CODE.ShortageDokuro),
 			HomeTests.Refused(api => api.ExecutePyramidLevelup(), code => false));

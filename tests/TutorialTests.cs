@@ -8,20 +8,13 @@ public class TutorialTests : GameTest
 {
 	static bool Login()
 	{
-		bool done = false;
-		WebAPI api = new WebAPI();
-		api.DebugUserCreate("tutorial", 1, 2);
-		api.RequestAllEnd(() => done = true);
-		return RunUntil(() => done, 300) && WebAPI.session_key.Length > 0;
+		HomeTests.Call(api => api.DebugUserCreate("tutorial", 1, 2));
+		return WebAPI.session_key.Length > 0;
 	}
 
 	static int ServerTutorialNo()
 	{
-		bool done = false;
-		WebAPI api = new WebAPI();
-		api.TutorialGet();
-		api.RequestAllEnd(() => done = true);
-		Assert.True(RunUntil(() => done, 300));
+		HomeTests.Call(api => api.TutorialGet());
 		return WebAPI._TutorialGetData.tutorial_no;
 	}
 

@@ -1,26 +1,17 @@
 // Job 10, warriors: the list, one warrior's info, heal and sacrifice, as WarriorListStage3 and WarriorDetailSet call
 // them; the sort and filter dialog (SortFilter) over the list. ListsTest logs in the way the program does (GameLogin)
 // and loads the master data, for the tests of jobs 10 to 13.
-using System;
 using System.Linq;
 using Game;
 using UnityEngine;
 using Xunit;
+using static HomeTests;
 
 public abstract class ListsTest : GameTest
 {
 	protected ListsTest()
 	{
-		Root.Initialize(typeof(LogoTask));
-		PlayerLoop.Run(3);
-		bool ok = false, fail = false;
-		var login = new GameLogin();
-		login.onLoginFailure += () => fail = true;
-		login.Login(() => ok = true);
-		Assert.True(RunUntil(() => ok || fail) && ok, "login");
-		bool master = false;
-		new WebAPI().MastarLoad(() => master = true);
-		Assert.True(RunUntil(() => master), "master data");
+		HomeTests.Login();
 	}
 
 	/// <summary>The lists the home screen loads (HomeStage.WebLoad) into UserData and GameData.</summary>
@@ -48,16 +39,6 @@ public abstract class ListsTest : GameTest
 	protected static void Click(SortFilter sf, string path)
 	{
 		Prirerex.Util.Find(sf.gameObject, path).SendMessage("OnClick");
-	}
-
-	/// <summary>Queues calls on one WebAPI and runs frames until the batch ends.</summary>
-	protected static void Call(Action<WebAPI> queue)
-	{
-		bool done = false;
-		var api = new WebAPI();
-		queue(api);
-		api.RequestAllEnd(() => done = true);
-		Assert.True(RunUntil(() => done), "batch");
 	}
 }
 

@@ -2,11 +2,11 @@
 // into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in CommonMessageDialog.
 // MapTest logs in as the program does (GameLogin), loads the home batch headless (_Debug.DebugWebAPI in web mode) and
 // lets LogoTask in.
-using System;
 using System.Reflection;
 using Game;
 using UnityEngine;
 using Xunit;
+using static HomeTests;
 
 public abstract class MapTest : GameTest
 {
@@ -14,13 +14,9 @@ public abstract class MapTest : GameTest
 	{
 		Root.Initialize(typeof(LogoTask));
 		PlayerLoop.Run(3);
-		bool ok = false, fail = false;
-		var login = new GameLogin();
-		login.onLoginFailure += () => fail = true;
-		login.Login(() => ok = true);
-		Assert.True(RunUntil(() => ok || fail) && ok, "login");
+		Assert.True(LoginTests.Login());
 		// The assets from the local resources (no asset bundles are served).
-		Prirerex.AssetResource.Initialize(null, _ok => ok = _ok);
+		Prirerex.AssetResource.Initialize(null, null);
 		bool done = false;
 		_Debug.DebugWebAPI.SetWebMode(true);
 		_Debug.DebugWebAPI.Login(() => done = true);
@@ -37,26 +33,6 @@ public abstract class MapTest : GameTest
 	{
 		_Debug.DebugWebAPI.SetWebMode(false);
 		base.Dispose();
-	}
-
-	/// <summary>Queues calls on one WebAPI and runs frames until the batch ends.</summary>
-	protected static void Call(Action<WebAPI> queue)
-	{
-		bool done = false;
-		var api = new WebAPI();
-		queue(api);
-		api.RequestAllEnd(() => done = true);
-		Assert.True(RunUntil(() => done), "batch");
-	}
-
-	protected static object Invoke(object target, string method, params object[] args)
-	{
-		return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-	}
-
-	protected static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 	}
 }
 
@@ -92,8 +68,8 @@ public class WorldMapTests : MapTest
 		stage.onQuestStart = q => this.started = q;
 		typeof(WorldMapStage2).GetField("UI_Effect", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SingleObject.getObject("DialogCamera").gameObject);
 		var info = new GameObject("QuestInfo").AddComponent<WorldMapStage2.QuestInfo>();
-		Set(info, "_quest", MasterQuestData.ByQuestID(questID));
-		Invoke(info, "QuestStart");
+		typeof(WorldMapStage2.QuestInfo).GetField("_quest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, MasterQuestData.ByQuestID(questID));
+		typeof(WorldMapStage2.QuestInfo).GetMethod("QuestStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(info, null);
 		PlayerLoop.Run(5);
 		foreach (CommonMessageDialog dialog in UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>())
 		{
@@ -128,14 +104,13 @@ public class WorldMapTests : MapTest
 	}
 
 	// Each check of coQuestStart refuses with its own panel, and the quest does not start; a collection exactly full
-	// may still go.
+	// may still go. (A tired prayer only warns: the test after this one.)
 	[Theory]
 	[InlineData("gold", "common_dokurogshortage")]
 	[InlineData("prayers", "common_prayerover")]
 	[InlineData("prayers at the limit", null)]
 	[InlineData("pregnancy", "common_pregnancy")]
 	[InlineData("hp", "common_text")]
-	[InlineData("tired", "common_prayertired")]
 	public void TheEntryChecksRefuseTheQuest(string check, string panel)
 	{
 		WebLoad();
@@ -149,7 +124,6 @@ public class WorldMapTests : MapTest
 		case "prayers at the limit": user.data.user_prayer_max = user.prayerList.Count - user.data.user_prayer_charge_add; break;
 		case "pregnancy": prayer.param.status = 2; break;
 		case "hp": GameData.GetWarriorParam(user.partySlot[0].partyTeam[0].warrior).param.warrior_hp_max_term = GameData.DateToString(GameData.GetNow().AddDays(1)); break;
-		case "tired": prayer.param.prayer_tiredness_level = 5; break;
 		}
 		Assert.Equal(panel, QuestStart(quest));
 		Assert.Equal(panel == null, this.started != null);
@@ -161,7 +135,8 @@ public class WorldMapTests : MapTest
 		WebLoad();
 		UserData user = UserData.userData;
 		GameData.GetPrayerParam(user.partySlot[0].partyTeam[0].prayer[0]).param.prayer_tiredness_level = 5;
-		QuestStart(1);
+		Assert.Equal("common_prayertired", QuestStart(1));
+		Assert.Null(this.started);
 		CommonMessageDialog dialog = UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>()[0];
 		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "common_prayertired/btn_quest").onClick);
 		Assert.True(RunUntil(() => this.started != null, 30));
