@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Animation.Play再生ユーティリティ（アニメーションイベントの送信機能を付加）

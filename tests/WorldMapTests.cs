@@ -2,6 +2,7 @@
 // into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in CommonMessageDialog.
 // MapTest logs in as the program does (GameLogin), loads the home batch headless (_Debug.DebugWebAPI in web mode) and
 // lets LogoTask in.
+using System.Linq;
 using System.Reflection;
 using Game;
 using UnityEngine;
@@ -140,6 +141,44 @@ public class WorldMapTests : MapTest
 		CommonMessageDialog dialog = UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>()[0];
 		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "common_prayertired/btn_quest").onClick);
 		Assert.True(RunUntil(() => this.started != null, 30));
+		Assert.Equal(1, this.started.quest_id);
+	}
+
+	// Offered the cure instead, the dialog pays gold; the server cures the worn-out prayer (status 4), the client takes
+	// its answer and the quest then starts.
+	[Fact]
+	public void ATiredPrayerCuredForGoldLetsTheQuestStart()
+	{
+		WebLoad();
+		// The map scene's effect layer, where the cure dialogs show.
+		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
+		string id = UserData.userData.partySlot[0].partyTeam[0].prayer[0];
+		GameServerStandIn.ServerUser account = server.FindUser(WebAPI.user_unique_name);
+		var row = account.lists["prayer_list"].First(r => (string)r["user_prayers_id"] == id);
+		GameData.PrayerParam prayer = GameData.GetPrayerParam(id);
+		prayer.param.status = 4; prayer.param.prayer_tiredness_level = 5;
+		row["status"] = 4; row["prayer_tiredness_level"] = 5;
+		Assert.Equal("common_prayertired", QuestStart(1));
+		// The info's party list, which the cure redraws (no party rows: the rows are views of the scene).
+		GameObject list = new GameObject("partylist");
+		list.transform.parent = UnityEngine.Object.FindObjectsOfType<WorldMapStage2.QuestInfo>()[0].transform;
+		list.AddComponent<UIScrollView>(); list.AddComponent<UIPanel>();
+		new GameObject("grid").AddComponent<UIGrid>().transform.parent = list.transform;
+		list.AddComponent<Prirerex.GridScrollView>();
+		UserData.userData.data.user_party_max = UserData.userData.data.user_party_charge_add = 0;
+		System.Action<Component, string> click = (c, path) => EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(c.gameObject, path).onClick);
+		click(UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>()[0], "common_prayertired/btn_recovery");
+		PlayerLoop.Run(5);
+		click(UnityEngine.Object.FindObjectsOfType<PrayerItemUseDialog>()[0], "recover_common/btn_use");
+		Assert.True(RunUntil(() => prayer.param.prayer_tiredness_level == 0, 300), "cured");
+		Assert.Equal(1, WebAPI._ExecutePrayerCureGroupData.count);
+		Assert.Equal(1, (int)row["status"]);
+		Assert.Equal(90, (int)account.info["user_dokuro_gold"]);
+		Assert.Equal(90, UserData.userData.data.user_dokuro_gold);
+		CommonMessageDialog result = UnityEngine.Object.FindObjectsOfType<CommonMessageDialog>().Last();
+		click(result, "common_prayerrecover/btn_ok");
+		PlayerLoop.Run(30);
+		Assert.Null(QuestStart(1));
 		Assert.Equal(1, this.started.quest_id);
 	}
 }

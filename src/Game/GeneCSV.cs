@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Text;
 
 namespace Game
 {
@@ -13,8 +12,7 @@ namespace Game
 	public static class GeneCSV
 	{
 		/// <summary>
-		/// Splits the text into rows and fields. Fields may be quoted with '"' (a doubled quote is a
-		/// quote, commas and line breaks inside quotes are kept); empty lines are skipped.
+		/// Splits the text into rows and fields (Prirerex's CSV reading); empty lines are skipped.
 		/// </summary>
 		public static List<List<string>> csvparse(string text)
 		{
@@ -23,69 +21,12 @@ namespace Game
 			{
 				return rows;
 			}
-			List<string> row = new List<string>();
-			StringBuilder field = new StringBuilder();
-			bool quoted = false;
-			bool rowHasData = false;
-			for (int i = 0; i < text.Length; i++)
+			foreach (List<string> row in Prirerex.SimpleCSV.CSVMapper.Parse(text))
 			{
-				char c = text[i];
-				if (quoted)
+				if (row.Count > 1 || row[0].Length > 0)
 				{
-					if (c == '"')
-					{
-						if (i + 1 < text.Length && text[i + 1] == '"')
-						{
-							field.Append('"');
-							i++;
-						}
-						else
-						{
-							quoted = false;
-						}
-					}
-					else
-					{
-						field.Append(c);
-					}
-					continue;
+					rows.Add(row);
 				}
-				if (c == '"')
-				{
-					quoted = true;
-					rowHasData = true;
-				}
-				else if (c == ',')
-				{
-					row.Add(field.ToString());
-					field.Length = 0;
-					rowHasData = true;
-				}
-				else if (c == '\r' || c == '\n')
-				{
-					if (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n')
-					{
-						i++;
-					}
-					if (rowHasData || field.Length > 0)
-					{
-						row.Add(field.ToString());
-						rows.Add(row);
-					}
-					row = new List<string>();
-					field.Length = 0;
-					rowHasData = false;
-				}
-				else
-				{
-					field.Append(c);
-					rowHasData = true;
-				}
-			}
-			if (rowHasData || field.Length > 0)
-			{
-				row.Add(field.ToString());
-				rows.Add(row);
 			}
 			return rows;
 		}

@@ -9,7 +9,7 @@ namespace Game
 	    //-------------------------------------------------
 	    public enum EpisodeType
 	    {
-	        None = -1,       ///< なし
+	        None = -1,       ///< none
 	        Normal = 0,      ///< 通常
 	        Evolution,       ///< 進化
 			Event,           ///< イベント

@@ -106,7 +106,7 @@ namespace Prirerex
 			Next();
 		}
 
-		// 送信していなければ先頭から送る
+		// Unless one is being sent, send the first
 		void Next()
 		{
 			if(running || isError || requestList.Count == 0)

@@ -7,9 +7,9 @@ namespace Prirerex
 	{
 		public enum ErrorType
 		{
-			Network,		// 通信エラー(応答なし・HTTPエラー)
-			Timeout,		// タイムアウト
-			Verification,	// 応答の検証に失敗
+			Network,		// connection failed (no answer or an HTTP error)
+			Timeout,		// timed out
+			Verification,	// the answer failed verification
 		}
 
 		public RequestWWWBufferError(ErrorType type, string message, RequestWWWParam param)

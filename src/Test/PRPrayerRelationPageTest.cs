@@ -69,7 +69,7 @@ public class PRPrayerRelationPageTest : MonoBehaviour
       var pagelist = Util.GetCompontInChildren<PRWorkPageList>(this.gameObject, true);
       prayerRelationUI.SetWorkPageList(pagelist, () =>
       {
-        // テスト準備
+        // Test set-up
         var testList = MakeTestComponentList();
         testList.ForEach((_t) => { _t.TestReady(this); });
         testList.ForEach((_t) => { _t.TestStart(); });

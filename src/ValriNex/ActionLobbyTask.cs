@@ -21,7 +21,7 @@ namespace ValriNex
 		}
 
 		/// <summary>
-		/// タイトルで使うサウンド
+		/// The sounds the title uses
 		/// </summary>
 		public SoundMaker soundMaker { get; private set; }
 

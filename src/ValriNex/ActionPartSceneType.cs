@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// アクションパートで読み込むシーン. The name is the scene name.
+	/// Scenes the action part loads. The name is the scene name.
 	/// </summary>
 	public enum ActionPartSceneType {
 		ActionTitle,

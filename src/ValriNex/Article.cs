@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ValriNex{
 	/// <summary>
-	/// ステージに置く、アイテムではない物(うる、イベントカメラ、チュートリアルメッセージ、救出点)の共通クラス.
+	/// Base of the things placed on a stage that are not items (urus, event cameras, tutorial messages, rescue points).
 	/// ArticleParent gathers them by kind.
 	/// </summary>
 	public abstract class Article : MonoBehaviour {

@@ -3,7 +3,7 @@ using Prirerex;
 
 namespace ValriNex{
 	/// <summary>
-	/// イベントカメラ. While the watched fighter is inside the area, the camera holds at the
+	/// Event camera. While the watched fighter is inside the area, the camera holds at the
 	/// camera point instead of following the fighter.
 	/// </summary>
 	[RequireComponent(typeof(ArticleFeature))]
@@ -14,12 +14,12 @@ namespace ValriNex{
 		public event System.Action<ArticleEventCamera, FighterFigure, bool> onTrigger;
 
 		/// <summary>
-		/// カメラを置く位置
+		/// Where the camera is placed
 		/// </summary>
 		public Transform cameraTransform;
 
 		/// <summary>
-		/// カメラが移動にかける秒数
+		/// Seconds the camera takes to move
 		/// </summary>
 		public float transitionDuration = 1f;
 

@@ -4,7 +4,7 @@ using Prirerex;
 
 namespace ValriNex{
 	/// <summary>
-	/// アーティクルの接触範囲. A trigger box that reports fighters coming in and going out; a
+	/// An article's touch area. A trigger box that reports fighters coming in and going out; a
 	/// fighter with several colliders counts as in until the last of them has left.
 	/// </summary>
 	[RequireComponent(typeof(BoxCollider2D))]

@@ -4,7 +4,7 @@ using Prirerex;
 
 namespace ValriNex{
 	/// <summary>
-	/// ステージのアーティクルの親. The articles below it are gathered by kind in Awake.
+	/// Parent of a stage's articles. The articles below it are gathered by kind in Awake.
 	/// </summary>
 	public class ArticleParent : MonoBehaviour {
 

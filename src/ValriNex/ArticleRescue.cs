@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ValriNex{
 	/// <summary>
-	/// 救出点. A fighter stuck for too long is moved here.
+	/// Rescue point. A fighter stuck for too long is moved here.
 	/// </summary>
 	public class ArticleRescue : Article {
 		/// <summary>
@@ -13,7 +13,7 @@ namespace ValriNex{
 		}
 
 		/// <summary>
-		/// x の距離
+		/// Distance in x
 		/// </summary>
 		public float GetDistanceX(Vector3 pos){
 			return Mathf.Abs(GetDiffx(pos));

@@ -3,18 +3,18 @@ using Prirerex;
 
 namespace ValriNex{
 	/// <summary>
-	/// チュートリアルメッセージを出す場所. The message shows when a fighter touches the area.
+	/// Where a tutorial message shows. The message shows when a fighter touches the area.
 	/// </summary>
 	[RequireComponent(typeof(ArticleFeature))]
 	public class ArticleTutorialMessage : Article, IPlugConnectable {
 		/// <summary>
-		/// チュートリアルメッセージID
+		/// Tutorial message ID
 		/// </summary>
 		[TutorialMessageID]
 		public string tutorialMessageID = string.Empty;
 
 		/// <summary>
-		/// 接触してからメッセージを出すまでの秒数
+		/// Seconds from the touch until the message shows
 		/// </summary>
 		public float waitTime = 0f;
 

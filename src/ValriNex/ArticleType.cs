@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// アーティクルの種類
+	/// Kinds of article
 	/// </summary>
 	public enum ArticleType {
 		Uru,

@@ -2,16 +2,16 @@ using UnityEngine;
 
 namespace ValriNex{
 	/// <summary>
-	/// ステージに置くうる. UruSpecialCtl marks some of them special before the quest starts.
+	/// An uru placed on the stage. UruSpecialCtl marks some of them special before the quest starts.
 	/// </summary>
 	public class ArticleUru : Article {
 		/// <summary>
-		/// うるの属性. None takes the stage's default matter.
+		/// The uru's matter. None takes the stage's default matter.
 		/// </summary>
 		public MatterType matterType = MatterType.None;
 
 		/// <summary>
-		/// スペシャルうるか
+		/// Whether it is a special uru
 		/// </summary>
 		public bool isSpecial { get; set; }
 

@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// クリアランク. S is the best and E the worst; None is no rank.
+	/// Clear rank. S is the best and E the worst; None is no rank.
 	/// </summary>
 	public enum ClearRank {
 		None,

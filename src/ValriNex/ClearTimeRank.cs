@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// クリア時間ランク. Long is the most time left.
+	/// Clear time rank. Long is the most time left.
 	/// </summary>
 	public enum ClearTimeRank {
 		Long,

@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// デバッグキーの表示タイプ
+	/// How the debug keys are shown
 	/// </summary>
 	public enum DebugKeyType {
 		None,

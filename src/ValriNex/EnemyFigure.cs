@@ -7,7 +7,7 @@ using Prirerex;
 namespace ValriNex
 {
     /// <summary>
-    /// 敵のフィギュア
+    /// An enemy's figure
     /// </summary>
     public class EnemyFigure : Figure
     {
@@ -31,7 +31,7 @@ namespace ValriNex
         }
 
         /// <summary>
-        /// ウルが飛び出す位置（頭）
+        /// Where urus spring out (the head)
         /// </summary>
         public Transform pointUru { get { return this.featureReceivers.receiverHead.transform; } }
 
@@ -41,14 +41,14 @@ namespace ValriNex
 
         private void OnTriggerEnter2D(Collider2D collider)
         {
-            // ウル生成ポイントに接触
+            // Touched an uru spawn point
             EnemyUruSpawnPoint spawnpoint = collider.GetComponent<EnemyUruSpawnPoint>();
             if (spawnpoint != null && this.onUruSpawn != null)
             {
                 this.onUruSpawn(spawnpoint);
             }
 
-            // 武器がフィッターの弱点に当たった
+            // A weapon hit the fighter's weak point
             StageItemWeakPoint weakpoint = Util.GetComponent<StageItemWeakPoint>(collider.gameObject, false);
             if (weakpoint == null || weakpoint.stageItem.stageItemType != StageItemType.FighterFigure)
             {
@@ -67,7 +67,7 @@ namespace ValriNex
         }
 
         /// <summary>
-        /// 敵死亡エリアに入ったらプラグに知らせる
+        /// Tells the plug when the enemy enters a death area
         /// </summary>
         private void OnChangeFeatureReceiver(FeatureReceivers receivers)
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ValriNex{
 	/// <summary>
-	/// 敵が触れるとうるが生まれる点. It counts the urus it has given.
+	/// A point where an uru is born when an enemy touches it. It counts the urus it has given.
 	/// </summary>
 	[RequireComponent(typeof(BoxCollider2D))]
 	public class EnemyUruSpawnPoint : MonoBehaviour {
@@ -13,7 +13,7 @@ namespace ValriNex{
 		}
 
 		/// <summary>
-		/// ここで生まれたうるの数
+		/// Number of urus born here
 		/// </summary>
 		public int uruSpawnCount { get; private set; }
 

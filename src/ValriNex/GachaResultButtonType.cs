@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// ガチャ結果画面で押されたボタン
+	/// The button pressed on the gacha result screen
 	/// </summary>
 	public enum GachaResultButtonType {
 		End,

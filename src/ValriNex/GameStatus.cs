@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// ロジックの状態. None until Ready, then Game from Start until the result.
+	/// State of the logic. None until Ready, then Game from Start until the result.
 	/// </summary>
 	public enum GameStatus {
 		None,

@@ -10,10 +10,10 @@ namespace ValriNex{
 	/// </summary>
 	public class GroundCheck : MonoBehaviour {
 
-		//接地状態が変わった時のイベントハンドラ
+		//Handler called when the grounded state changes
 		public event System.Action<bool> onGrounded;
 
-		//接触中の地面
+		//Grounds being touched
 		private List<Collider2D> contacts = new List<Collider2D>();
 
 		private int lockCount;

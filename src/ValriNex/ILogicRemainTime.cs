@@ -1,12 +1,12 @@
 namespace ValriNex {
 	/// <summary>
-	/// クエスト残り時間の取得先
+	/// Where the quest's remaining time is read
 	/// </summary>
 	public interface ILogicRemainTime {
-		/// <summary>残り時間(秒)</summary>
+		/// <summary>Remaining time (seconds)</summary>
 		float remainTime { get; }
 
-		/// <summary>制限時間(秒)</summary>
+		/// <summary>Time limit (seconds)</summary>
 		int limitTime { get; }
 	}
 }

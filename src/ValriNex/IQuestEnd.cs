@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 戦闘終了コントローラ
+	/// Battle end controller
 	/// </summary>
 	public interface IQuestEnd {
 	}

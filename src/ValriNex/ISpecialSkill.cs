@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 特殊スキル. Start begins it and End unhooks it.
+	/// Special skill. Start begins it and End unhooks it.
 	/// </summary>
 	public interface ISpecialSkill {
 		void Start();

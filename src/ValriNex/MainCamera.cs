@@ -4,7 +4,7 @@ using ValriNex.CameraSt;
 
 namespace ValriNex {
 	/// <summary>
-	/// アクションパートのカメラ. The current camera state places it along the camera path on each
+	/// The action part's camera. The current camera state places it along the camera path on each
 	/// physics step; the To* methods change the state through a short transition.
 	/// </summary>
 	public class MainCamera : MonoBehaviour, ActionToolCamera {
@@ -59,7 +59,7 @@ namespace ValriNex {
 		}
 
 		//
-		// 状態
+		// State
 		//
 
 		public CameraTransitionState transitionState { get; private set; }
@@ -105,7 +105,7 @@ namespace ValriNex {
 		}
 
 		//
-		// ユーティリティ
+		// Utility
 		//
 
 		public Vector3 position {
@@ -114,7 +114,7 @@ namespace ValriNex {
 		}
 
 		/// <summary>
-		/// ズーム中か. While zoomed the camera takes the depth of the path's right pivot.
+		/// Whether zoomed. While zoomed the camera takes the depth of the path's right pivot.
 		/// </summary>
 		public bool cameraZoom { get; set; }
 
@@ -125,7 +125,7 @@ namespace ValriNex {
 		public CameraRangeView rangeView { get; private set; }
 
 		/// <summary>
-		/// FPSカメラ
+		/// FPS camera
 		/// </summary>
 		public Camera camera3D {
 			get {
@@ -145,7 +145,7 @@ namespace ValriNex {
 		}
 
 		/// <summary>
-		/// カメラ位置の割合
+		/// Ratio of the camera position
 		/// </summary>
 		public float GetCameraPositionRatio() {
 			return GetPositionRatio(position);

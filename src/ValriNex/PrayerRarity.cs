@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 祈り人のレアリティ. The value is the star count, one to five.
+	/// A prayer's rarity. The value is the star count, one to five.
 	/// </summary>
 	public enum PrayerRarity {
 		S1 = 1,

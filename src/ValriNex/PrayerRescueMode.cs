@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 祈り人救出の表示モード
+	/// How a prayer rescue is shown
 	/// </summary>
 	public enum PrayerRescueMode {
 		Normal,

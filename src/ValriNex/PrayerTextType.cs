@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 祈り人テキストの種類
+	/// Kinds of prayer text
 	/// </summary>
 	public enum PrayerTextType {
 		Episode,

@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 祈り人ボイスの種類
+	/// Kinds of prayer voice
 	/// </summary>
 	public enum PrayerVoiceType {
 		None,

@@ -21,7 +21,7 @@ namespace ValriNex
 		public int presentNum = 1;
 
 		/// <summary>
-		/// 報酬情報を作成します. 何も選ばれていなければnull.
+		/// Makes the reward info; null when nothing is selected.
 		/// </summary>
 		public QuestPresentInfo MakePresentInfo(ActionData data)
 		{

@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// クエストの種類
+	/// Kinds of quest
 	/// </summary>
 	public enum QuestType {
 		None,

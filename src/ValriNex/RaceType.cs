@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// 民族. The value is the prayer group number; Plains and Mountain are other names of Grass
+	/// Race. The value is the prayer group number; Plains and Mountain are other names of Grass
 	/// and HighMountain.
 	/// </summary>
 	public enum RaceType {

@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// リザルト理由
+	/// Why the result came
 	/// </summary>
 	public enum ResultReason {
 		Clear,

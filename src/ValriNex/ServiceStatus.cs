@@ -1,6 +1,6 @@
 namespace ValriNex {
 	/// <summary>
-	/// サービスの状態. NotStart and Wait name the cleared state, from which a service may start.
+	/// State of a service. NotStart and Wait name the cleared state, from which a service may start.
 	/// </summary>
 	public enum ServiceStatus {
 		None,

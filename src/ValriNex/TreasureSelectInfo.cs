@@ -18,7 +18,7 @@ namespace ValriNex
 		public int itemNum = 1;
 
 		/// <summary>
-		/// 宝物情報を作成します.
+		/// Makes the treasure info.
 		/// </summary>
 		public TreasureInfo MakeTreasureInfo(ActionData data)
 		{

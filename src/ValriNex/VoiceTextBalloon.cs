@@ -4,7 +4,7 @@ using Prirerex;
 namespace ValriNex
 {
 	/// <summary>
-	/// 祈り子ボイスのテキスト吹き出し. It follows its location and removes itself after showTime
+	/// Text balloon of a prayer's voice. It follows its location and removes itself after showTime
 	/// seconds of logic time.
 	/// </summary>
 	public class VoiceTextBalloon : MonoBehaviour
@@ -17,7 +17,7 @@ namespace ValriNex
 		}
 
 		/// <summary>
-		/// 表示秒数
+		/// Seconds shown
 		/// </summary>
 		public float showTime = 3f;
 
@@ -43,7 +43,7 @@ namespace ValriNex
 		}
 
 		/// <summary>
-		/// 吹き出しの付いている場所
+		/// Where the balloon is attached
 		/// </summary>
 		public Transform location { get; private set; }
 
@@ -70,7 +70,7 @@ namespace ValriNex
 		}
 
 		/// <summary>
-		/// 消す
+		/// Removes it
 		/// </summary>
 		public void Hide()
 		{
@@ -80,7 +80,7 @@ namespace ValriNex
 		}
 
 		/// <summary>
-		/// テキスト吹き出しを作る
+		/// Makes a text balloon
 		/// </summary>
 		public static VoiceTextBalloon Make()
 		{

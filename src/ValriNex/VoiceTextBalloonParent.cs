@@ -5,7 +5,7 @@ using Prirerex;
 namespace ValriNex
 {
 	/// <summary>
-	/// 祈り子ボイスのテキスト吹き出しの親. One balloon per location: a new text replaces the one
+	/// Parent of the prayers' voice text balloons. One balloon per location: a new text replaces the one
 	/// still shown there.
 	/// </summary>
 	public class VoiceTextBalloonParent : MonoBehaviour

@@ -14,6 +14,8 @@ namespace GameServerStandIn
 		const int PrayerPregnant = 2;
 		// Warrior status of a sacrificed warrior, which the client leaves out of its lists.
 		const int WarriorSacrificed = 3;
+		// Prayer status of a prayer worn out (tiredness at its maximum), which the cure dialog counts.
+		const int PrayerExhausted = 4;
 
 		/// <summary>
 		/// Answers the calls on the user's own rows; false for any other path.
@@ -105,6 +107,11 @@ namespace GameServerStandIn
 				else
 					warrior["status"] = WarriorSacrificed;
 				data = Data(api.Trim('/').Replace('/', '_'));
+				return true;
+			}
+			if (api == "/execute/prayer/curegroup")
+			{
+				code = CureGroup(user, Param(p, "item_type"), out data);
 				return true;
 			}
 			if (api.StartsWith("/execute/prayer/") && api != "/execute/prayer/curegroup")
@@ -269,6 +276,45 @@ namespace GameServerStandIn
 				if (prayer.Parent != null && prayer[field.Name] != null)
 					answer[field.Name] = prayer[field.Name].DeepClone();
 			}
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// The user's worn-out prayers are cured, as many as the payment covers: one recovery item
+		/// (user_ticket5) each for item_type 1, charge_cure_tiredness dokuro gold each (free gold
+		/// first) for item_type 2. The answer names the cured prayers.
+		/// </summary>
+		int CureGroup(ServerUser user, string type, out JToken data)
+		{
+			data = null;
+			if (type != "1" && type != "2")
+				return BadRequest;
+			JObject info = user.info;
+			int cost = type == "1" ? 1 : (int)Data("master_setting")["charge_cure_tiredness"];
+			string field = type == "1" ? "user_ticket5" : "user_dokuro_gold";
+			var cured = Rows(user, "prayer_list").Where(r => (int)r["status"] == PrayerExhausted).Take((int)info[field] / cost).ToList();
+			var answer = (JObject)Data("execute_prayer_curegroup");
+			answer["user_dokuro_gold_before"] = info["user_dokuro_gold"];
+			answer["user_ticket5_before"] = info["user_ticket5"];
+			int spent = cured.Count * cost;
+			info[field] = (int)info[field] - spent;
+			if (type == "2")
+			{
+				int free = Math.Min(spent, (int)info["user_dokuro_gold_free"]);
+				info["user_dokuro_gold_free"] = (int)info["user_dokuro_gold_free"] - free;
+				info["user_dokuro_gold_charge"] = (int)info["user_dokuro_gold_charge"] - (spent - free);
+			}
+			foreach (var prayer in cured)
+			{
+				prayer["status"] = 1;
+				prayer["prayer_tiredness"] = 0;
+				prayer["prayer_tiredness_level"] = 0;
+			}
+			foreach (string name in new[] { "user_dokuro_gold", "user_dokuro_gold_free", "user_dokuro_gold_charge", "user_ticket5" })
+				answer[name] = info[name];
+			answer["count"] = cured.Count;
+			answer["prayer_list"] = new JArray(cured.Select(r => r.DeepClone()));
 			data = answer;
 			return Ok;
 		}

@@ -17,17 +17,9 @@ public class UIGrid : MonoBehaviour
 	public float cellHeight = 200f;
 	public int maxPerLine = 0;
 
-	/// <summary>When set, the grid lays out its children on its next update.</summary>
-	public bool repositionNow = false;
-
 	void Start()
 	{
 		Reposition();
-	}
-
-	void Update()
-	{
-		if (repositionNow) Reposition();
 	}
 
 	/// <summary>The children in layout order (sorted by name for Alphabetic).</summary>
@@ -41,7 +33,6 @@ public class UIGrid : MonoBehaviour
 
 	public void Reposition()
 	{
-		repositionNow = false;
 		List<Transform> list = GetChildList();
 		for (int i = 0; i < list.Count; ++i)
 		{

@@ -32,13 +32,6 @@ public class UIPanel : UIRect
 		set { mClipOffset = value; }
 	}
 
-	/// <summary>Clip rectangle before the offset: center x, y and size width, height.</summary>
-	public Vector4 baseClipRegion
-	{
-		get { return mClipRange; }
-		set { mClipRange = value; }
-	}
-
 	/// <summary>The clip rectangle in the panel's local space: center x, y (offset included) and width, height.
 	/// A panel without a clip size covers the screen.</summary>
 	public Vector4 finalClipRegion

@@ -50,16 +50,6 @@ public class UIScrollView : MonoBehaviour
 		}
 	}
 
-	public UIProgressBar verticalScrollBar
-	{
-		get { return mVerticalScrollBar; }
-		set
-		{
-			mVerticalScrollBar = value;
-			WatchScrollBar(value);
-		}
-	}
-
 	/// <summary>Whether the content is being dragged.</summary>
 	public bool isDragging
 	{

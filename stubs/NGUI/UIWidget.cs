@@ -132,9 +132,6 @@ public class UIWidget : UIRect
 		get { return null; }
 	}
 
-	/// <summary>Nothing is drawn, so a change needs no rebuild.</summary>
-	public void MarkAsChanged() { }
-
 	/// <summary>Nothing is drawn, so the size stays as it is.</summary>
 	public virtual void MakePixelPerfect() { }
 }

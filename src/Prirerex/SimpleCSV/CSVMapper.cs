@@ -128,7 +128,7 @@ namespace Prirerex.SimpleCSV
 		/// <summary>
 		/// Splits CSV into lines and cells; handles commas, line breaks and "" (one ") inside quoted values.
 		/// </summary>
-		static List<List<string>> Parse(string text)
+		public static List<List<string>> Parse(string text)
 		{
 			List<List<string>> rows = new List<List<string>>();
 			List<string> row = new List<string>();

@@ -1,7 +1,7 @@
 namespace Test.CV
 {
     /// <summary>
-    /// キャラクタービューアで選択している対象の種類
+    /// What the character viewer has selected
     /// </summary>
     public enum SelectType
     {

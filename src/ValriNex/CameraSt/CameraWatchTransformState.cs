@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ValriNex.CameraSt {
 	/// <summary>
-	/// 指定トランスフォームを画面の中心に保ち続けるカメラステート
+	/// Camera state that keeps the given transform at the centre of the screen
 	/// </summary>
 	public class CameraWatchTransformState : CameraWatchPositionState {
 		public CameraWatchTransformState(MainCamera mc) : base(mc) {

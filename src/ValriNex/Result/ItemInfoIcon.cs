@@ -3,7 +3,7 @@ using Game;
 
 namespace ValriNex.Result {
 	/// <summary>
-	/// アイテムのアイコン. A URL path is downloaded; any other path is a resource.
+	/// An item's icon. A URL path is downloaded; any other path is a resource.
 	/// </summary>
 	[RequireComponent(typeof(UITexture))]
 	public class ItemInfoIcon : MonoBehaviour {

@@ -14,8 +14,6 @@ namespace UnityEngine
 		// Every scene load asked for, in order.
 		public static readonly List<string> requestedLevels = new List<string>();
 
-		static string s_LoadedLevelName = "";
-
 		public static bool isPlaying
 		{
 			get { return true; }
@@ -32,9 +30,10 @@ namespace UnityEngine
 			get { return false; }
 		}
 
+		// The game loads its scenes additively, so no scene has replaced the first (unnamed) one.
 		public static string loadedLevelName
 		{
-			get { return s_LoadedLevelName; }
+			get { return ""; }
 		}
 
 		// ~/.local/share/Game, or the folder named by GAME_DATA_DIR.
@@ -86,37 +85,22 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			requestedLevels.Clear();
-			s_LoadedLevelName = "";
 		}
 
-		static void Request(string name, bool additive)
+		static void Request(string name)
 		{
 			requestedLevels.Add(name);
-			if (!additive) s_LoadedLevelName = name;
 			Console.Out.WriteLine("[Engine] scene load requested: " + name);
-		}
-
-		public static void LoadLevel(string name)
-		{
-			Request(name, false);
 		}
 
 		public static void LoadLevelAdditive(string name)
 		{
-			Request(name, true);
-		}
-
-		public static AsyncOperation LoadLevelAsync(string levelName)
-		{
-			Request(levelName, false);
-			AsyncOperation op = new AsyncOperation();
-			PlayerLoop.CompleteNextFrame(op);
-			return op;
+			Request(name);
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
-			Request(levelName, true);
+			Request(levelName);
 			AsyncOperation op = new AsyncOperation();
 			PlayerLoop.CompleteNextFrame(op);
 			return op;

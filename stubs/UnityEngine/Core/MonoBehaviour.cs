@@ -14,16 +14,6 @@ namespace UnityEngine
 			return PlayerLoop.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			PlayerLoop.StopCoroutines(this, c => c.root == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			PlayerLoop.StopCoroutines(this, c => c == routine);
-		}
-
 		internal override void Deactivate()
 		{
 			// Coroutines end when the object goes inactive (not when only the script is disabled).

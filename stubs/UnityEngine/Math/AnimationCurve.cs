@@ -22,14 +22,6 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			this.inTangent = 0f;
-			this.outTangent = 0f;
-		}
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
@@ -45,45 +37,14 @@ namespace UnityEngine
 	{
 		List<Keyframe> mKeys = new List<Keyframe>();
 
-		public WrapMode preWrapMode = WrapMode.Clamp;
-		public WrapMode postWrapMode = WrapMode.Clamp;
-
 		public AnimationCurve()
 		{
 		}
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
-			this.keys = keys;
-		}
-
-		public Keyframe[] keys
-		{
-			get { return mKeys.ToArray(); }
-			set
-			{
-				mKeys = new List<Keyframe>(value ?? new Keyframe[0]);
-				mKeys.Sort((a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public int length { get { return mKeys.Count; } }
-
-		public Keyframe this[int index] { get { return mKeys[index]; } }
-
-		/// <summary>Adds a key; returns its index, or -1 when a key already sits at that time.</summary>
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < mKeys.Count && mKeys[i].time < key.time) i++;
-			if (i < mKeys.Count && mKeys[i].time == key.time) return -1;
-			mKeys.Insert(i, key);
-			return i;
-		}
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
+			mKeys = new List<Keyframe>(keys ?? new Keyframe[0]);
+			mKeys.Sort((a, b) => a.time.CompareTo(b.time));
 		}
 
 		public float Evaluate(float time)
@@ -92,25 +53,11 @@ namespace UnityEngine
 			if (n == 0) return 0f;
 			if (n == 1) return mKeys[0].value;
 			float start = mKeys[0].time, end = mKeys[n - 1].time;
-			float span = end - start;
-			if (time < start) time = Wrap(time, start, span, preWrapMode);
-			else if (time > end) time = Wrap(time, start, span, postWrapMode);
 			if (time <= start) return mKeys[0].value;
 			if (time >= end) return mKeys[n - 1].value;
 			int k = 1;
 			while (k < n - 1 && mKeys[k].time < time) k++;
 			return Hermite(mKeys[k - 1], mKeys[k], time);
-		}
-
-		static float Wrap(float time, float start, float span, WrapMode mode)
-		{
-			if (span <= 0f) return start;
-			switch (mode)
-			{
-				case WrapMode.Loop: return start + Mathf.Repeat(time - start, span);
-				case WrapMode.PingPong: return start + Mathf.PingPong(time - start, span);
-				default: return time;
-			}
 		}
 
 		static float Hermite(Keyframe k0, Keyframe k1, float time)
@@ -127,14 +74,7 @@ namespace UnityEngine
 			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
 		}
 
-		/// <summary>A straight line between two keys.</summary>
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		/// <summary>An S-curve between two keys, flat at both ends.</summary>
+		/// <summary>An S-curve between two keys, flat at both ends; outside them the curve holds its end values.</summary>
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));

@@ -44,10 +44,6 @@ namespace UnityEngine
 		public Vector3 normal { get { return mNormal; } set { mNormal = value; } }
 		public float distance { get { return mDistance; } set { mDistance = value; } }
 
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(mNormal, point) + mDistance; }
-
-		public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-
 		/// <summary>
 		/// Where the ray meets the plane. False when parallel or when the plane is behind the ray
 		/// (enter is then the negative distance, or 0 when parallel).

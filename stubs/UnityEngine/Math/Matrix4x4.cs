@@ -53,8 +53,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
 		public static Matrix4x4 identity
 		{
 			get
@@ -105,14 +103,12 @@ namespace UnityEngine
 			{
 				float[] inv;
 				float det = Invert(this, out inv);
-				if (det == 0f) return zero;
+				if (det == 0f) return new Matrix4x4();
 				Matrix4x4 r = new Matrix4x4();
 				for (int i = 0; i < 16; i++) r[i] = inv[i] / det;
 				return r;
 			}
 		}
-
-		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
 
 		/// <summary>Adjugate (in column order) and determinant by cofactor expansion.</summary>
 		static float Invert(Matrix4x4 m, out float[] inv)
@@ -157,15 +153,6 @@ namespace UnityEngine
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,
 				m10 * p.x + m11 * p.y + m12 * p.z + m13,
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		/// <summary>Transforms a direction (no translation).</summary>
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)

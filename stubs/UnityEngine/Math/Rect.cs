@@ -32,11 +32,6 @@ namespace UnityEngine
 
 		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-		{
-			return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-		}
-
 		public void Set(float x, float y, float width, float height)
 		{
 			mX = x;
@@ -113,13 +108,6 @@ namespace UnityEngine
 		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
 
 		public bool Contains(Vector3 point, bool allowInverse) { return Contains(new Vector2(point.x, point.y)); }
-
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-		}
-
-		public bool Overlaps(Rect other, bool allowInverse) { return Overlaps(other); }
 
 		public static bool operator ==(Rect a, Rect b)
 		{

@@ -192,13 +192,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return mStates.ToArray().GetEnumerator(); }
 
-		/// <summary>Adds (or replaces) the clip under that name.</summary>
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			mStates.RemoveAll(s => s.name == newName);
-			mStates.Add(new AnimationState(clip, newName));
-		}
-
 		AnimationState Find(string name)
 		{
 			foreach (AnimationState s in mStates)

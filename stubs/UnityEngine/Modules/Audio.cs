@@ -7,21 +7,10 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; } = 1;
 		public int frequency { get; private set; } = 44100;
 
 		/// <summary>Seconds.</summary>
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			AudioClip c = new AudioClip();
-			c.name = name;
-			c.samples = Math.Max(0, lengthSamples);
-			c.channels = Math.Max(1, channels);
-			c.frequency = Math.Max(1, frequency);
-			return c;
-		}
 	}
 
 	/// <summary>

@@ -13,7 +13,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> sShaders = new Dictionary<string, Shader>();
-		static readonly Dictionary<string, int> sPropertyIDs = new Dictionary<string, int>();
 
 		/// <summary>The shader of that name; one object per name.</summary>
 		public static Shader Find(string name)
@@ -27,18 +26,6 @@ namespace UnityEngine
 				sShaders[name] = s;
 			}
 			return s;
-		}
-
-		/// <summary>A number for a property name, the same for the same name.</summary>
-		public static int PropertyToID(string name)
-		{
-			int id;
-			if (!sPropertyIDs.TryGetValue(name, out id))
-			{
-				id = sPropertyIDs.Count + 1;
-				sPropertyIDs[name] = id;
-			}
-			return id;
 		}
 	}
 
@@ -135,30 +122,17 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] mPixels;
-		byte[] mImageBytes;
 
 		public Texture2D(int width, int height)
 		{
 			Resize(width, height);
 		}
 
-		/// <summary>The bytes last given to LoadImage.</summary>
-		public byte[] imageBytes { get { return mImageBytes; } }
-
 		void Resize(int w, int h)
 		{
 			width = Math.Max(0, w);
 			height = Math.Max(0, h);
 			mPixels = new Color[width * height];
-		}
-
-		/// <summary>Coordinates outside the texture are clamped to its edge.</summary>
-		public Color GetPixel(int x, int y)
-		{
-			if (width == 0 || height == 0) return Color.clear;
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return mPixels[y * width + x];
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -176,51 +150,6 @@ namespace UnityEngine
 
 		/// <summary>Nothing is uploaded anywhere; the pixels stay as set.</summary>
 		public void Apply() { }
-
-		/// <summary>
-		/// Keeps the bytes and takes the size from a PNG or JPEG header (the pixels start clear);
-		/// false when the data is no such image.
-		/// </summary>
-		public bool LoadImage(byte[] data)
-		{
-			int w, h;
-			if (data == null || !ImageSize(data, out w, out h)) return false;
-			mImageBytes = (byte[])data.Clone();
-			Resize(w, h);
-			return true;
-		}
-
-		static bool ImageSize(byte[] d, out int w, out int h)
-		{
-			w = h = 0;
-			// PNG: signature, then the IHDR chunk with big-endian width and height.
-			if (d.Length >= 24 && d[0] == 0x89 && d[1] == (byte)'P' && d[2] == (byte)'N' && d[3] == (byte)'G')
-			{
-				w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
-				h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
-				return w > 0 && h > 0;
-			}
-			// JPEG: walk the segments to a start-of-frame one.
-			if (d.Length >= 4 && d[0] == 0xFF && d[1] == 0xD8)
-			{
-				int i = 2;
-				while (i + 9 < d.Length)
-				{
-					if (d[i] != 0xFF) { i++; continue; }
-					byte marker = d[i + 1];
-					if (marker == 0xFF) { i++; continue; }
-					int len = (d[i + 2] << 8) | d[i + 3];
-					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-					{
-						h = (d[i + 5] << 8) | d[i + 6];
-						w = (d[i + 7] << 8) | d[i + 8];
-						return w > 0 && h > 0;
-					}
-					i += 2 + len;
-				}
-			}
-			return false;
-		}
 	}
 
 	/// <summary>A rectangle of a texture drawn as a 2D image.</summary>
@@ -234,17 +163,6 @@ namespace UnityEngine
 
 		/// <summary>In pixels from the rect's corner.</summary>
 		public Vector2 pivot { get; private set; }
-
-		/// <summary>pivot is given relative to the rect (0..1).</summary>
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			Sprite s = new Sprite();
-			s.texture = texture;
-			s.rect = rect;
-			s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-			s.name = texture != null ? texture.name : "";
-			return s;
-		}
 	}
 
 	/// <summary>Points and the indices of its one sub-mesh.</summary>
