@@ -9,7 +9,9 @@ namespace UnityEngine
 {
 	// A prefab shipped as resources/PATH.prefab.json, in its plainest form: an object tree of names and
 	// components, e.g. {"name":"A","active":true,"components":[{"type":"Prirerex.Dialog","fields":{"x":1}}],
-	// "children":[...]}. The asset is kept apart from the scene: no messages, no frame updates;
+	// "children":[...]}. A field that holds an engine object takes the path of an object of the tree
+	// from the root ("" is the root; a component field gets that component of the object), or a list
+	// of paths for an array. The asset is kept apart from the scene: no messages, no frame updates;
 	// Instantiate makes the live copy.
 	internal static class PrefabFile
 	{
@@ -20,13 +22,15 @@ namespace UnityEngine
 			GameObject prefab;
 			if (!s_Loaded.TryGetValue(file, out prefab))
 			{
-				prefab = Build(JObject.Parse(File.ReadAllText(file)), null);
+				List<Action<Transform>> refs = new List<Action<Transform>>();
+				prefab = Build(JObject.Parse(File.ReadAllText(file)), null, refs);
+				foreach (Action<Transform> resolve in refs) resolve(prefab.transform);
 				s_Loaded[file] = prefab;
 			}
 			return prefab;
 		}
 
-		static GameObject Build(JObject node, Transform parent)
+		static GameObject Build(JObject node, Transform parent, List<Action<Transform>> refs)
 		{
 			GameObject go = new GameObject((string)node["name"] ?? "GameObject");
 			GameObject.s_All.Remove(go);
@@ -46,12 +50,33 @@ namespace UnityEngine
 				{
 					FieldInfo f = type.GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f == null) throw new InvalidDataException("prefab: " + type + " has no field " + field.Name);
-					f.SetValue(c, field.Value.ToObject(f.FieldType));
+					Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					if (typeof(Object).IsAssignableFrom(element))
+					{
+						JToken value = field.Value;
+						refs.Add(root => f.SetValue(c, f.FieldType.IsArray ? MakeArray(root, element, (JArray)value) : Reference(root, element, (string)value)));
+					}
+					else f.SetValue(c, field.Value.ToObject(f.FieldType));
 				}
 			}
 			foreach (JObject child in (node["children"] as JArray) ?? new JArray())
-				Build(child, go.transform);
+				Build(child, go.transform, refs);
 			return go;
+		}
+
+		static Array MakeArray(Transform root, Type element, JArray paths)
+		{
+			Array array = Array.CreateInstance(element, paths.Count);
+			for (int i = 0; i < paths.Count; i++) array.SetValue(Reference(root, element, (string)paths[i]), i);
+			return array;
+		}
+
+		static Object Reference(Transform root, Type type, string path)
+		{
+			Transform t = root.Find(path);
+			if ((object)t == null) throw new InvalidDataException("prefab: no object " + path + " under " + root.name);
+			if (type == typeof(GameObject)) return t.gameObject;
+			return t.gameObject.GetComponent(type);
 		}
 
 		static Type FindType(string name)
