@@ -11,6 +11,9 @@ using UnityEngine;
 public abstract class GameTest : IDisposable
 {
 	protected static readonly GameServer server;
+	static readonly TextWriter stderr = Console.Error;
+	/// <summary>What the game logged as an error or exception during this test (the engine stand-in writes them to stderr).</summary>
+	protected readonly StringWriter errors = new StringWriter();
 
 	static GameTest()
 	{
@@ -27,6 +30,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		PlayerLoop.Reset();
+		Console.SetError(errors);
 		PlayerPrefs.DeleteAll();
 		// The asset system is static: a test starts with none set up, as the program does.
 		Game.AssetResourceControl.Clear();
@@ -54,5 +58,7 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		PlayerLoop.Reset();
+		Console.SetError(stderr);
+		stderr.Write(errors.ToString());
 	}
 }
