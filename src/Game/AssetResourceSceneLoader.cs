@@ -47,10 +47,9 @@ namespace Game
 				case LoadStatus.Loading:
 				{
 					if( loadSize > 0 ) {
-						// This is the remaining fraction, so it goes down as loading proceeds.
-						// Other loads still queued can push it above 1, which is why the result is
-						// clamped.
-						ret = (float)AssetResource.loadRemainSize/(float)loadSize;
+						// Other loads still queued can push the remaining size above loadSize, which
+						// is why the result is clamped.
+						ret = 1.0f - (float)AssetResource.loadRemainSize/(float)loadSize;
 					}
 					else {
 						ret = 1f;

@@ -885,9 +885,8 @@ public class Conversation : UnityEngine.MonoBehaviour
 						}
 						_message_flag = 1;
 					} else if (parts [1] == "close") {
-						// This slot is never set true here, so the close animation is not awaited
-						// before later lines run.
 						var idx = (int)WAIT_FLAG.WAIT_FUKIDASHI;
+						_flag_list [idx] = true;
 						this.MoveFukidashi (l_r, false, 1, () => {
 							_fukidashi_flag = 0;
 							_flag_list [idx] = false;

@@ -305,7 +305,7 @@ namespace Game
 					elimit = -limit;
 				// Zooming out halves the list position to match the cellWidth, which goes from 260
 				// back to 130.
-				epos = new Vector3(lpos.x / 2, 0f, 0f);
+				epos = new Vector3(elimit, 0f, 0f);
 			}
 
 			// i is never incremented. The loop ends only when the curve value reaches frame, and t

@@ -68,9 +68,7 @@ namespace Game
 					Matrix4x4 mat = transform.parent.worldToLocalMatrix;
 					Vector3 dotCenter = mat.MultiplyPoint3x4( dotBounds.center );
 					Vector3 touchCenter = mat.MultiplyPoint3x4( touchBounds.center );
-					// MultiplyPoint applies the translation as well, so totalSize is the size
-					// summed with the parent's offset, not only a scaled size.
-					Vector3 totalSize = mat.MultiplyPoint( touchBounds.size + dotBounds.size );
+					Vector3 totalSize = mat.MultiplyVector( touchBounds.size + dotBounds.size );
 					// Overlap is 1 when the centres meet and falls to 0 when the x distance
 					// reaches half the combined widths. With sizes 2 and 2 and a distance of 1,
 					// the result is 1 - 1/2 = 0.5.

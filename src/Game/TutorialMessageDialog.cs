@@ -243,8 +243,7 @@ namespace Game
 				var beforePosition	= beforecamera.WorldToScreenPoint( test.transform.position );
 				var cameraPosition	= cameracamera.ScreenToWorldPoint( beforePosition );
 				var localPosition	= arrow.transform.worldToLocalMatrix.MultiplyPoint3x4(cameraPosition);
-				// Only y is taken from the cross-camera mapping; x keeps the value measured
-				// relative to the dialog parent.
+				pos.x				= localPosition.x;
 				pos.y				= localPosition.y;
 			}
 			

@@ -24,13 +24,12 @@ namespace ValriNex
             baseUV += scrollSpeed * Time .deltaTime;
 
             // Each axis is moved back by one whole unit when it passes 1 and forward by one when
-            // it is below 1. Because the comparison is against 1, not 0, an offset of 0.2 becomes
-            // 1.2.
+            // it is below 0.
             if(baseUV.x > 1.0f)
             {
                 baseUV.x--;
             }
-            else if(baseUV.x < 1.0f)
+            else if(baseUV.x < 0.0f)
             {
                 baseUV.x++;
             }
@@ -39,7 +38,7 @@ namespace ValriNex
             {
                 baseUV.y--;
             }
-            else if(baseUV.y < 1.0f)
+            else if(baseUV.y < 0.0f)
             {
                 baseUV.y++;
             }

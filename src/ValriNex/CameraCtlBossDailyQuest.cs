@@ -131,8 +131,7 @@ namespace ValriNex
                 }
                 foreach (var enemy in PlugCtl.Get().enemyPlugSet)
                 {
-                    // Unlike the right-fixed case, the current pick's offset is not added here.
-                    if (leftPosition == null || enemy.figure.bodyPosition.x + enemy.figure.initialBoundsFromBodyPosition.max.x > leftPosition.position.x)
+                    if (leftPosition == null || enemy.figure.bodyPosition.x + enemy.figure.initialBoundsFromBodyPosition.max.x > leftPosition.position.x + anchorOffsetMax)
                     {
                         anchorOffsetMax = enemy.figure.initialBoundsFromBodyPosition.max.x;
                         leftPosition = enemy.figure.bodyTransform;

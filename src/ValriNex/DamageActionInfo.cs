@@ -39,9 +39,7 @@ namespace ValriNex
 			blowUp = damage.zeroShield;
 			damageType = DamageType.FromFigure;
 			hitPosition = ColliderUtil.OverlapCenter(attackfig.figureWeapon.boxCollider2D, damagefig.weakPoint.boxCollider2D);
-			// For figure and crash item hits the attack position is the victim's own body, so the
-			// victim keeps facing.
-			attackPosition = damagefig.bodyPosition;
+			attackPosition = attackfig.bodyPosition;
 			kneeling = damage.kneeling;
 		}
 		public void SetDamageFromBullet(Bullet attackbullet ,Figure damagefig ,Damage damage)
@@ -73,7 +71,7 @@ namespace ValriNex
 			damageType = DamageType.FromCrashItem;
 			kneeling = damage.kneeling;
 			hitPosition = ColliderUtil.OverlapCenter(crashitem.crashItemWeapon.boxCollider2D, damagefig.weakPoint.boxCollider2D);
-			attackPosition = damagefig.bodyPosition;
+			attackPosition = crashitem.bodyPosition;
 		}
 		public void SetDamageFromMagic(Magic magic ,Figure damagefig ,Damage damage)
 		{

@@ -221,11 +221,11 @@ namespace ValriNex
     /// </summary>
     public FighterPlug NextMoveFighter(FighterPlace place)
     {
-      // The place argument is overwritten; the loop always checks places 1, 2, 0 in that order,
-      // skipping dead fighters and those already at the goal.
+      // The loop checks the places after the given one in turn, skipping dead fighters and those
+      // already at the goal.
       for (int i = 0; i < 3; i++)
       {
-        place = (FighterPlace)((i + 1) % 3);
+        place = (FighterPlace)(((int)place + 1) % 3);
         var plug = GetPlugFromPlace(place, false);
         if (plug != null && plug.isAlive && !plug.fighterInfo.isEnterGoal)
         {

@@ -37,7 +37,7 @@ namespace ValriNex
 			Logic.logicEvent.onEnemyRemoved     += OnEnemyRemoved;            // 敵削除
 
 			// Each tick asks for a hit with the 0.1-second attack interval.
-			repeatTimer.Start( 0.5f, OnAttack );
+			repeatTimer.Start( AttackInterval, OnAttack );
 			
 			Logic.logicEvent.InvokeMagicStarted( fighterInfo, magicInfo );
 		}

@@ -84,8 +84,7 @@ namespace ValriNex.PassiveSkillIcon
         {
             for (int n = 0; n < fgIconList.Count; n++) {
                 fgIconList[n].transform.localPosition = Vector3.zero;
-                // Every icon is shown for a fixed 2 seconds, no matter what showTime is set to.
-                fgIconList[n].Show(2f);
+                fgIconList[n].Show(showTime);
                 // 毎回の表示間隔
                 float t = 0f;
                 while (t < showInterval) {
