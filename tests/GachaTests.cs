@@ -48,10 +48,14 @@ public class GachaTests : MapTest
 
 		// The result task's end report: /gacha/end and the new prayer list.
 		bool ended = false;
+		int before = UserData.userData.prayerList.Count;
 		UserData.userData.prayerList = null;
-		gacha.gachaEndReport(GachaLogic.status.prayerInfoList.ToArray(), () => ended = true);
+		PrayerInfo rescued = GachaLogic.status.prayerInfoList[0];
+		gacha.gachaEndReport(new[] { rescued }, () => ended = true);
 		Assert.True(RunUntil(() => ended, 300));
 		Assert.Same(WebAPI._PrayerListData.prayer_list, UserData.userData.prayerList);
+		Assert.Equal(before + 1, UserData.userData.prayerList.Count);
+		Assert.Equal(WebAPI._GachaStartData.candidate_list.Single(c => c.candidate_id == rescued.candidateID).master_prayer_id, UserData.userData.prayerList.Last().master_prayer_id);
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_end_flag", 0));
 	}
 

@@ -2,10 +2,12 @@
 // into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in CommonMessageDialog.
 // MapTest logs in as the program does (GameLogin), loads the home batch headless (_Debug.DebugWebAPI in web mode) and
 // lets LogoTask in.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Game;
 using UnityEngine;
+using ValriNex;
 using Xunit;
 using static HomeTests;
 
@@ -180,5 +182,41 @@ public class WorldMapTests : MapTest
 		PlayerLoop.Run(30);
 		Assert.Null(QuestStart(1));
 		Assert.Equal(1, this.started.quest_id);
+	}
+
+	// OnQuestStart sends the selected party to /quest/start: the battle gets that party's warriors in slot order, each
+	// with the prayer it carries. The end report's totals, less this quest's score, give the score the user had.
+	[Fact]
+	public void AQuestFromTheMapFightsWithTheChosenPartyAndReportsItsScore()
+	{
+		WebLoad();
+		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
+		ActionPartTask part = tree.FindChild<ActionPartTask>();
+		typeof(WorldMapTask2).GetMethod("OnQuestStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree.FindChild<WorldMapTask2>(), new object[] { MasterQuestData.ByQuestID(1) });
+		Assert.True(RunUntil(() => part.gameEndReport != null, 600), "quest start");
+		WebAPIData.PartyList party = UserData.userData.partyList[UserData.userData.selectSlot];
+		var names = new[] { party.warrior1_serial_id, party.warrior2_serial_id, party.warrior3_serial_id }.Select(id => GameData.GetWarriorParam(id).param.warrior_name);
+		List<FighterInfo> fighters = part.partyInfo.fighterInfoList;
+		Assert.Equal(names, fighters.Select(f => f.name));
+		Assert.Equal(3, fighters.Select(f => f.name).Distinct().Count());
+		Assert.All(fighters, f => Assert.Single(f.prayerInfoList));
+
+		// The battle's core, retreating with one uru caught.
+		var account = server.FindUser(WebAPI.user_unique_name).info;
+		int uru = (int)account["user_uru1"], skulls = (int)account["user_dokuro"];
+		Logic.Initialize();
+		Logic.Ready(part.stageInfo, part.partyInfo, 1, 1.0f, new UruSkullScore(), null, null);
+		Logic.Start();
+		Assert.True(Logic.request.CatchUru(Logic.status.fighters.fighterInfoList[0], Logic.request.AddUru(MatterType.Sky)));
+		Logic.request.ReserveRetreat();
+		Assert.True(RunUntil(() => Logic.status.gameResult != null, 400), "quest result");
+		GameResult result = Logic.status.gameResult;
+		bool ended = false;
+		part.gameEndReport(result, () => ended = true);
+		Assert.True(RunUntil(() => ended, 300), "quest end");
+		Logic.Clear();
+		Assert.Equal(uru, result.resultReward.startUruSkullScore.GetUruScore(MatterType.Sky));
+		Assert.Equal(skulls, result.resultReward.startUruSkullScore.skullScore);
+		Assert.Equal(uru + 1, result.resultReward.totalUruSkullScore.GetUruScore(MatterType.Sky));
 	}
 }

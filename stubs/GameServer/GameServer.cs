@@ -481,6 +481,8 @@ namespace GameServerStandIn
 				return listed;
 			if (HomeCall(user, api, p, out data, out listed))
 				return listed;
+			if (QuestCall(user, api, p, out data, out listed))
+				return listed;
 			return DataAnswer(api, out data);
 		}
 
