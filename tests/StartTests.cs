@@ -6,8 +6,10 @@ using Xunit;
 
 public class StartTests : GameTest
 {
+	// The Logo scene's root, as the engine loads it: LogoUI reports the load, LogoTask shows the logo and then moves to
+	// TitleTask, which asks for the Title scene.
 	[Fact]
-	public void RootStartsItsTaskTreeAndLogoTaskAsksForItsScene()
+	public void RootStartsItsTaskTreeAndTheLogoLeadsToTheTitle()
 	{
 		Root.Initialize(typeof(LogoTask));
 		PlayerLoop.Run(3);
@@ -18,6 +20,14 @@ public class StartTests : GameTest
 		Assert.IsType<LogoTask>(tree.taskTransitionInfo.nextCurrent);
 		Assert.Equal(Prirerex.TaskRootNode.Step.Ready, tree.waitingStep);
 		Assert.Equal(new[] { "Logo" }, Application.requestedLevels);
+
+		GameObject logo = new GameObject("Logo");
+		new GameObject("UI").transform.parent = logo.transform;
+		new GameObject("Logo").transform.parent = logo.transform;
+		logo.AddComponent<LogoUI>();
+		Assert.True(RunUntil(() => tree.currentTask is LogoTask, 30), "LogoTask");
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains("Title"), 600), "Title asked");
+		Assert.IsType<TitleTask>(tree.taskTransitionInfo.nextCurrent);
 	}
 
 	[Fact]
