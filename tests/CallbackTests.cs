@@ -75,6 +75,7 @@ public class CallbackTests : GameTest
 	[Theory]
 	[InlineData(false, true, -1)]   // unpaid (the default): the server refuses, the caller hears nothing
 	[InlineData(true, false, 1)]    // the browser reports a cancel
+	[InlineData(true, true, 0)]     // paid: the purchase is kept and the user data read again
 	public void PaymentItemReportsTheBrowsersPaymentAndPassesTheResultToPaymentItemCall(bool allowed, bool paid, int expected)
 	{
 		string name = PortalLogin("2" + expected);
@@ -95,6 +96,7 @@ public class CallbackTests : GameTest
 
 		RunUntil(() => status >= 0, 120);
 		Assert.Equal(expected, status);
-		Assert.Empty(server.FindUser(name).payment_list);
+		Assert.Equal(expected == 0 ? 1 : 0, server.FindUser(name).payment_list.Count);
+		Assert.Equal((int)server.FindUser(name).info["user_dokuro_gold"], UserData.userData.data.user_dokuro_gold);
 	}
 }

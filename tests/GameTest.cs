@@ -55,6 +55,33 @@ public abstract class GameTest : IDisposable
 		return done();
 	}
 
+	/// <summary>A scene's root object as the engine's scene load makes it: the named children ("a/b", with a component
+	/// type after a colon where the code gets one), then the scene's own component T, whose Awake finds them.</summary>
+	protected static T SceneRoot<T>(string name, params string[] children) where T : Component
+	{
+		GameObject root = new GameObject(name);
+		foreach (string child in children)
+		{
+			string[] parts = child.Split(':');
+			Transform at = root.transform;
+			foreach (string part in parts[0].Split('/'))
+			{
+				Transform next = at.Find(part);
+				if (next == null)
+				{
+					next = new GameObject(part).transform;
+					next.parent = at;
+				}
+				at = next;
+			}
+			if (parts.Length > 1)
+			{
+				typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(typeof(Root).Assembly.GetType(parts[1], true)).Invoke(at.gameObject, null);
+			}
+		}
+		return root.AddComponent<T>();
+	}
+
 	public virtual void Dispose()
 	{
 		PlayerLoop.Reset();

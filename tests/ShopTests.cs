@@ -51,14 +51,18 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void TheShopListsTheArticlesAndAPurchaseIsUnpaidByDefault()
+	public void TheShopListsTheArticlesAndTheStoreLeavesAPurchaseUnpaidByDefault()
 	{
+		// The server takes the reservation; the store plug-in, as it answers by default, does not pay.
+		server.PaymentAllowed = true;
 		DmmItemListDialog dialog = Open();
 		Assert.Equal(4, Object.FindObjectsOfType<DmmItemListItem>().Count(i => i.gameObject.activeInHierarchy));
 
 		Select(dialog, "gold_100");
 		Assert.True(RunUntil(() => Shows("(103)"), 300));
-		Assert.Empty(server.FindUser(WebAPI.user_unique_name).payment_list);
+		GameServerStandIn.ServerUser user = server.FindUser(WebAPI.user_unique_name);
+		Assert.Single(user.reservations.Properties());
+		Assert.Empty(user.payment_list);
 
 		// The shop can't be set up again until the app restarts.
 		PurchaseBootstrap.Get().Clear();
