@@ -7,7 +7,7 @@ namespace Prirerex
 	/// <summary>
 	/// A dialog: shown under a DialogParent and taken off when hidden (optionally destroyed).
 	/// A UIShowHideAnim on the same object animates showing and hiding.
-	/// Sends OnDialogShowAnimationEnd, OnDialogHideAnimationStart and OnDialogHideAnimationEnd to its object.
+	/// Sends OnDialogShowAnimationEnd, OnDialogHideAnimationStart, OnDialogHideAnimationEnd and OnDialogRemoved to its object.
 	/// </summary>
 	public class Dialog : MonoBehaviour
 	{
@@ -199,6 +199,8 @@ namespace Prirerex
 
 			state = State.Hide;
 			SendMessage("OnDialogHideAnimationEnd", SendMessageOptions.DontRequireReceiver);
+			// Sent while the object is still active: the dialogs' end actions wait for it.
+			SendMessage("OnDialogRemoved", SendMessageOptions.DontRequireReceiver);
 
 			HideGrayOut();
 			gameObject.SetActive(false);
