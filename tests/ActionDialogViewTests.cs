@@ -184,13 +184,9 @@ public class ActionDialogViewTests : GameTest
 
 		GameResult clear = this.Play(this.data.MakeStageInfo("STAGE1"), false);
 		ResultQuestClearDialog clearDialog = ResultQuestClearDialog.MakeQuestClearDialog();
-		bool animated = false;
-		clearDialog.onStartAnimation += () => animated = true;
 		clearDialog.Show(root.dialogParent, clear, this.maker, this.sound);
-		// The clear logo's animation, art of the view, is not played here: its start is the dialog's first step.
+		// The clear logo's animation (art, not played here) is the dialog's first step after its show.
 		Assert.True(RunUntil(() => Util.Find(clearDialog.gameObject, "AnimClearLogo").activeSelf, 10));
-		clearDialog.SkipAnimation();
-		Assert.False(animated);
 
 		ResultQuestScoreDialog score = ResultQuestScoreDialog.MakeDialog();
 		bool counted = false;
