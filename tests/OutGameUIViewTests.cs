@@ -1,0 +1,170 @@
+// Issue 13, the prefab views of the out-game dialogs and panels (resources/UI, Loading, Scene, Tutorial): each opens
+// through its own class as its job opens it, with the state of that job, and answers one button.
+using System.Linq;
+using System.Reflection;
+using Game;
+using UnityEngine;
+using Xunit;
+
+public class OutGameUIViewTests : MapTest
+{
+	static Prirerex.DialogParent DialogParent()
+	{
+		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
+	}
+
+	static void Press(Component view, string button)
+	{
+		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(view.gameObject, button).onClick);
+	}
+
+	// Nothing logged as an error but WebAPI.ShowWaitDialog's lookup of a wait dialog it may not have made yet.
+	void NoError()
+	{
+		Assert.Empty(errors.ToString().Split('\n').Where(l => l.StartsWith("[") && !l.Contains("path:Dialog parent:/DialogCamera")));
+	}
+
+	public override void Dispose()
+	{
+		TutorialManager.destroy();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void TheHomesDialogsOpenAndAnswerTheirButtons()
+	{
+		// An advert page (HomeStage._Advertise_inner, after /announce/advertise): the check is kept with the time.
+		HomeTests.Call(api => api.AnnounceAdvertise(0, 1000));
+		CmDialog cm = CmDialog.create();
+		cm.SetParamAndShow(WebAPI.apiURL + "/advertise/1.png", 1, 1, false, DialogParent());
+		Assert.True(RunUntil(() => cm.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show, 300));
+		Press(cm, "Buttons/ButtonCheck");
+		Press(cm, "Buttons/ButtonOK");
+		Assert.NotEmpty(PlayerPrefs.GetString("CmCheck", string.Empty));
+
+		// The temple's level-up notice (two buttons) and the three-button prompt.
+		CommonDialog.BUTTON? pressed = null;
+		CommonDialog common = CommonDialog.ShowDialog();
+		common.SetCloseAction(b => pressed = b);
+		Press(common, "ButtonOK");
+		Assert.Equal(CommonDialog.BUTTON.YES, pressed);
+		RunUntil(() => common == null, 30);
+		common = CommonDialog.ShowDialog(true, 3);
+		common.SetCloseAction(b => pressed = b);
+		Press(common, "ButtonNo");
+		Assert.Equal(CommonDialog.BUTTON.NO, pressed);
+
+		// The review prompt sends /execute/achievement/review before it closes.
+		bool reviewed = false;
+		ReviewDialog review = ReviewDialog.create();
+		review.onOK = () => reviewed = true;
+		review.Show(DialogParent());
+		Press(review, "Buttons/ButtonReview");
+		Assert.True(RunUntil(() => reviewed, 300));
+
+		// The ticket draw's rates (GachaDialog's ticket-rate button): text message 11.
+		GachaProbability rates = GachaProbability.create(2);
+		rates.Show(DialogParent(), 2);
+		UILabel ur = Prirerex.Util.FindAndGetComponent<UILabel>(rates.gameObject, "UR/label1");
+		Assert.True(RunUntil(() => !string.IsNullOrEmpty(ur.text), 300));
+		Assert.Equal("UR 3%", ur.text);
+		Press(rates, "UI/Button/btn_close");
+		NoError();
+	}
+
+	[Fact]
+	public void TheNameDialogTrimsTheNameAndTheGrayOutDarkensBehindTheSkits()
+	{
+		// The debug login's name entry (TitleTask.OnLoginInputDebugLoginName).
+		string name = null;
+		NameDialog dialog = NameDialog.MakeDialog();
+		dialog.onSubmit += s => name = s;
+		dialog.Show(DialogParent(), "user");
+		UIInput input = Prirerex.Util.FindAndGetComponent<UIInput>(dialog.gameObject, "Name/Label");
+		input.value = "　 ";
+		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "ButtonOK").isEnabled);
+		input.value = " yuba ";
+		Press(dialog, "ButtonOK");
+		Assert.Equal("yuba", name);
+
+		// QuestStartSkitCtl.Ready's backdrop.
+		GrayOutDialog gray = GrayOutDialog.MakeDialog();
+		gray.SetAlpha(1);
+		gray.Show(DialogParent());
+		gray.HideAndDestroy();
+		Assert.True(RunUntil(() => gray == null, 120));
+		NoError();
+	}
+
+	[Fact]
+	public void TheConversationBringsInTheFirstPrayerAndTakesAClick()
+	{
+		// As RevelationDialog.PrayerComment does it.
+		GameObject panel = new GameObject("RevelationDialog");
+		panel.AddComponent<UIPanel>();
+		Conversation conversation = Conversation.create();
+		conversation.SetParent(panel);
+		bool shown = false, clicked = false;
+		conversation.Speak(false, false, GameData.prayerParam[0].param.user_prayers_id, () => clicked = true, () => shown = true);
+		Assert.True(RunUntil(() => shown, 300));
+		Prirerex.Util.FindAndGetComponent<UIEventListener>(conversation.gameObject, "character/right_prayer").onClick(null);
+		Assert.True(clicked);
+		NoError();
+	}
+
+	// Makes the objects of path under parent (null: a root object) that are not there yet; returns the last.
+	static GameObject Make(GameObject parent, string path)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform child = parent != null ? parent.transform.Find(name) : null;
+			if (child == null)
+			{
+				child = new GameObject(name).transform;
+				child.parent = parent != null ? parent.transform : null;
+			}
+			parent = child.gameObject;
+		}
+		return parent;
+	}
+
+	// The home scene's root, as the scene load brings it: what HomeStage's menus look up.
+	static HomeStage HomeScene()
+	{
+		GameObject home = Make(null, "Home");
+		Make(home, "UI Main/HomeUI_Main/float");
+		Make(home, "UI Effect/DialogParent").AddComponent<Prirerex.DialogParent>();
+		Make(home, "UI Effect/ModalPanel");
+		GameObject bg = Prirerex.Util.ResourceInstantiate<GameObject>("Scene/HomeBackgrounds/HomeBackgrounds_HomeBG");
+		bg.name = "HomeBackgrounds_HomeBG";
+		bg.transform.parent = Make(home, "HomeBG").transform;
+		return home.AddComponent<HomeStage>();
+	}
+
+	[Fact]
+	public void TheHomesMenusOpenTheirDialogsAndTheTempleOffersItsLevelup()
+	{
+		// Outside the tutorial the pyramid side brings in the conversation and the shrine help.
+		TutorialManager.create();
+		HomeStage stage = HomeScene();
+		MethodInfo etc = typeof(HomeStage).GetMethod("InitEtcMenu", BindingFlags.NonPublic | BindingFlags.Instance);
+		etc.Invoke(stage, null);
+		GameObject menu = GameObject.Find("home_etcmenu(Clone)");
+		Press(menu.transform, "menu/btn3/volume");
+		Assert.NotNull(Object.FindObjectsOfType<OptionDialog>().SingleOrDefault());
+
+		typeof(HomeStage).GetMethod("InitPyramidMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stage, null);
+		GameObject submenu = GameObject.Find("home_submenu(Clone)");
+		Assert.False(submenu.transform.Find("pyramid/btn1").gameObject.activeSelf);
+		// The dedication button closes the menu and brings in the temple's evolution scene.
+		Press(submenu.transform, "pyramid/btn3/sacrifice");
+		Assert.Equal(2, Object.FindObjectsOfType<HomeBackgrounds>().Length);
+
+		// The tutorial's evolution (command pyramidevolution) counts the skulls down from the level before.
+		stage.TutorialPyramidDialog();
+		HomeBackgrounds evolution = Object.FindObjectsOfType<HomeBackgrounds>().Last();
+		UILabel level = Prirerex.Util.FindAndGetComponent<UILabel>(evolution.gameObject, "HomeBGUIRoot/HomeBGUI/DedicateInfo/Info/info_pyraamidlv/Label_lv");
+		Assert.Equal((UserData.userData.data.pyramid_level - 1).ToString(), level.text);
+		NoError();
+	}
+}
