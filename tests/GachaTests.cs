@@ -8,12 +8,12 @@ using Xunit;
 
 public class GachaTests : MapTest
 {
-	static Prirerex.DialogParent DialogParent()
+	internal static Prirerex.DialogParent DialogParent()
 	{
 		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
 	}
 
-	static void Press(Component dialog, string button)
+	internal static void Press(Component dialog, string button)
 	{
 		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, button).onClick);
 	}

@@ -5,19 +5,10 @@ using System.Reflection;
 using Game;
 using UnityEngine;
 using Xunit;
+using static GachaTests;
 
 public class OutGameUIViewTests : MapTest
 {
-	static Prirerex.DialogParent DialogParent()
-	{
-		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
-	}
-
-	static void Press(Component view, string button)
-	{
-		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(view.gameObject, button).onClick);
-	}
-
 	// Nothing logged as an error but WebAPI.ShowWaitDialog's lookup of a wait dialog it may not have made yet.
 	void NoError()
 	{
@@ -144,11 +135,10 @@ public class OutGameUIViewTests : MapTest
 	[Fact]
 	public void TheHomesMenusOpenTheirDialogsAndTheTempleOffersItsLevelup()
 	{
-		// Outside the tutorial the pyramid side brings in the conversation and the shrine help.
+		// In the tutorial's home (outside it the menus also end the talk of the scene's conversation).
 		TutorialManager.create();
 		HomeStage stage = HomeScene();
-		MethodInfo etc = typeof(HomeStage).GetMethod("InitEtcMenu", BindingFlags.NonPublic | BindingFlags.Instance);
-		etc.Invoke(stage, null);
+		typeof(HomeStage).GetMethod("InitEtcMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stage, null);
 		GameObject menu = GameObject.Find("home_etcmenu(Clone)");
 		Press(menu.transform, "menu/btn3/volume");
 		Assert.NotNull(Object.FindObjectsOfType<OptionDialog>().SingleOrDefault());
@@ -160,11 +150,109 @@ public class OutGameUIViewTests : MapTest
 		Press(submenu.transform, "pyramid/btn3/sacrifice");
 		Assert.Equal(2, Object.FindObjectsOfType<HomeBackgrounds>().Length);
 
-		// The tutorial's evolution (command pyramidevolution) counts the skulls down from the level before.
+		// The tutorial's evolution (command pyramidevolution) starts from the level before the raise.
 		stage.TutorialPyramidDialog();
 		HomeBackgrounds evolution = Object.FindObjectsOfType<HomeBackgrounds>().Last();
 		UILabel level = Prirerex.Util.FindAndGetComponent<UILabel>(evolution.gameObject, "HomeBGUIRoot/HomeBGUI/DedicateInfo/Info/info_pyraamidlv/Label_lv");
 		Assert.Equal((UserData.userData.data.pyramid_level - 1).ToString(), level.text);
+		NoError();
+	}
+
+	[Fact]
+	public void ThePrayersMenuShowsTheRefreshedPrayerAndLocksIt()
+	{
+		// As the tutorial opens it (outside it the prayer detail help comes along).
+		TutorialManager.create();
+		GameData.PrayerParam prayer = GameData.prayerParam[0];
+		PrayerMenuDialog menu = PrayerMenuDialog.create();
+		menu.SetParam(prayer);
+		menu.Show(DialogParent());
+		Assert.True(RunUntil(() => menu.transform.Find("dialog").gameObject.activeSelf, 300));
+		Assert.NotNull(menu.transform.Find("dialog/char_base/char_icon").GetComponent<PrayerIcon>());
+		Press(menu, "dialog/protect/off/icon");
+		Assert.True(RunUntil(() => menu.transform.Find("dialog/protect/on").gameObject.activeSelf, 300));
+		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(menu.gameObject, "prayermenu/btn_sacrifice").isEnabled);
+		NoError();
+	}
+
+	[Fact]
+	public void TheWarriorsDetailAndSelectionShowTheWarriorsAndTakeAPick()
+	{
+		// The breeding screen's choice of a warrior (ChigiriStage.SelectWarrior): only a warrior without an attribute
+		// may be picked, and the server's warriors all have one.
+		WarriorSelectDialog select = WarriorSelectDialog.create();
+		select.Show(DialogParent());
+		UIGrid grid = Prirerex.Util.FindAndGetComponent<UIGrid>(select.gameObject, "list/warrior_list/grid");
+		Assert.True(RunUntil(() => grid.transform.childCount == WebAPI._WarriorListData.warrior_list.Count, 300));
+		Assert.All(grid.GetChildList(), t => Assert.Null(t.Find("char/image_s").GetComponent<WarriorSelectDialog.DragCheck>()));
+		Press(select, "title/btn_return");
+		Assert.True(RunUntil(() => select == null, 120));
+
+		// The warrior list's detail, as the tutorial opens it (outside it the warrior detail help comes along).
+		TutorialManager.create();
+		bool returned = false;
+		WarriorDetailSet detail = WarriorDetailSet.create();
+		detail.onReturn = () => returned = true;
+		GameData.WarriorParam first = GameData.warriorParam[1];
+		detail.SetParam(first);
+		detail.Show(DialogParent());
+		UILabel name = Prirerex.Util.FindAndGetComponent<UILabel>(detail.gameObject, "PartySet/param/label_name");
+		Assert.True(RunUntil(() => name.text == first.param.warrior_name, 300));
+		Press(detail, "PartySet/title/btn_return");
+		Assert.True(returned);
+		NoError();
+	}
+
+	[Fact]
+	public void TheShareBedShowsBothPartnersGenesAndItsSkipReturns()
+	{
+		// ChigiriStage's pairing, after /execute/sharebed.
+		GameData.WarriorParam warrior = GameData.warriorParam[1];
+		HomeTests.Call(api => api.WarriorInfo(warrior.param.user_warriors_id));
+		warrior = GameData.UpdateWarriorParam(warrior.param.user_warriors_id, WebAPI._WarriorInfoData);
+		bool returned = false;
+		ShareBedDialog bed = ShareBedDialog.create();
+		bed.SetParam(warrior, GameData.prayerParam[0]);
+		bed.onReturn = () => returned = true;
+		bed.Show(DialogParent());
+		Assert.Equal("icon_gene_05_" + warrior.info.warrior_slot1 % 10, Prirerex.Util.FindAndGetComponent<UISprite>(bed.gameObject, "geneWarrior/geneW/slot/Slot_Icon1").spriteName);
+		bed.transform.Find("BG/back").GetComponent<UIEventListener>().onClick(null);
+		Assert.True(returned);
+		NoError();
+	}
+
+	[Fact]
+	public void TheTutorialsMessageTargetAndPartyHintsFollowTheScript()
+	{
+		// The tutorial's message box opens under "UI Effect"; the party hint goes on the object the step names.
+		Make(null, "UI Effect/DialogParent").AddComponent<Prirerex.DialogParent>();
+		Make(null, "WarriorsAbility");
+		bool end = false;
+		TutorialCommand.ExecScript("messagepos 0 -200\ntargetarrowpos 0 0 90\ntargetpos 0 0\npartyset 4 1\nmessage normal hello", () => end = true);
+		TutorialMessageDialog dialog = null;
+		Assert.True(RunUntil(() => (dialog = Object.FindObjectsOfType<TutorialMessageDialog>().SingleOrDefault()) != null && dialog.transform.Find("NextIndicator").gameObject.activeSelf, 300));
+		Assert.True(dialog.arrow.gameObject.activeSelf);
+		Assert.True(GameObject.Find("WarriorsAbility/Tutorial_PartySet(Clone)/Tutorial4").activeSelf);
+		Press(dialog, "ButtonNext");
+		Assert.True(end);
+		NoError();
+	}
+
+	[Fact]
+	public void TheCachingScreenAsksBeforeItDownloadsTheBundles()
+	{
+		// TitleTask moves to AssetBundleCachingTask once the bundle table is read; it has bundles to download.
+		AssetResourceControl.Clear();
+		bool ready = false;
+		AssetResourceControl.Initialize(() => ready = true);
+		Assert.True(RunUntil(() => ready, 300));
+		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
+		tree.GetChild<AssetBundleCachingTask>().SetCurrentTo(tree.GetChild<HomeTask>());
+		MessageDialog confirm = null;
+		Assert.True(RunUntil(() => (confirm = Object.FindObjectsOfType<MessageDialog>().SingleOrDefault()) != null, 300));
+		Assert.NotNull(confirm.GetComponentInParent<LoadingUI>());
+		confirm.transform.Find("ButtonOK").GetComponent<UIEventListener>().onClick(null);
+		Assert.True(RunUntil(() => tree.taskTransitionInfo != null && tree.taskTransitionInfo.nextCurrent is HomeTask, 600));
 		NoError();
 	}
 }
