@@ -32,6 +32,12 @@ namespace Prirerex
 
 			Transform child = parent.transform.Find(path);
 
+			// A path may start with the parent's own name ("self/child"), as list items look up their parts.
+			if(child == null && path.StartsWith(parent.name + "/"))
+			{
+				child = parent.transform.Find(path.Substring(parent.name.Length + 1));
+			}
+
 			// A dialog shown under a DialogParent is looked up from the object above it, so the path is
 			// also looked for further down.
 			if(child == null)

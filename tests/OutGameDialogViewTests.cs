@@ -1,0 +1,265 @@
+// The prefab views of the out-game dialogs (resources/Dialog/): each opens through its own class as its job opens it
+// (create, SetParam, Show) and one of its buttons works, with no lookup of the class failing and no exception.
+using System;
+using System.IO;
+using System.Linq;
+using Game;
+using UnityEngine;
+using Xunit;
+using static HomeTests;
+
+public class OutGameDialogViewTests : MapTest
+{
+	static Prirerex.DialogParent Parent()
+	{
+		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
+	}
+
+	static void Press(Component dialog, string button)
+	{
+		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, button).onClick);
+	}
+
+	static bool Gone(Component dialog)
+	{
+		return RunUntil(() => dialog == null, 30);
+	}
+
+	// The stand-in's events carry no images, and these dialogs show once their image has loaded: a file of the program.
+	static readonly string image = new Uri(Path.Combine(AppContext.BaseDirectory, "resources", "APIServerURL.txt")).AbsoluteUri;
+
+	// No exception, and no error of a lookup in an instantiated view (WebAPI's own look for its wait dialog aside).
+	void NoErrors()
+	{
+		string log = errors.ToString();
+		Assert.False(log.Contains("[Exception]") || log.Split('\n').Any(l => l.StartsWith("[Error]") && l.Contains("(Clone)")), log);
+	}
+
+	// Job 6, the home's dialogs: the skull gold info, the present box, the login card, the achievements, the notices.
+	[Fact]
+	public void TheHomeDialogsOpenAndClose()
+	{
+		DokuroGoldInfoDialog gold = DokuroGoldInfoDialog.create();
+		gold.Show(Parent());
+		Press(gold, "Button/btn_ok");
+		Assert.True(Gone(gold));
+
+		bool returned = false;
+		PresentBoxDialog box = PresentBoxDialog.create();
+		box.onReturn = () => returned = true;
+		box.Show(Parent());
+		Assert.True(RunUntil(() => box.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show, 300));
+		Assert.Equal(WebAPI._PresentListData.present_list.Count, box.GetComponentsInChildren<PresentItemView>().Length);
+		Press(box, "Button/ButtonBack");
+		Assert.True(returned && Gone(box));
+
+		LoginBonusDialog card = LoginBonusDialog.create();
+		card.Show(Parent());
+		Assert.True(RunUntil(() => card.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Showing, 300));
+		Press(card, "Button/ButtonBack");
+		Assert.True(Gone(card));
+
+		// The first tab lists the achievements under way; the second the completed ones.
+		Call(api => api.AchievementList(0, 1000));
+		AchievementList list = AchievementList.create();
+		list.SetParam();
+		list.Show(Parent());
+		Func<int> rows = () => list.GetComponentsInChildren<AchievementList.PressCheck>().Count(c => c.gameObject.activeInHierarchy);
+		Assert.Equal(WebAPI._AchievementListData.achievement_list.Count(a => a.status == 1), rows());
+		Press(list, "FG/List/Tab2");
+		Assert.Equal(WebAPI._AchievementListData.achievement_list.Count(a => a.status > 1), rows());
+		Press(list, "title/btn_return");
+		Assert.True(Gone(list));
+		NoErrors();
+	}
+
+	// The notice list and a notice: the stand-in announces nothing, so one notice of a text and an image is listed.
+	[Fact]
+	public void ANoticeOpensItsDetail()
+	{
+		var notice = new WebAPIData.AnnounceMessageList { announce_message_id = 7, distribute_start = "2020-01-01 10:00:00", message_title = "t" };
+		notice.message_detail_list = new System.Collections.Generic.List<WebAPIData.MessageDetailList> {
+			new WebAPIData.MessageDetailList { message_detail_type = 2, message_detail = "text" },
+			new WebAPIData.MessageDetailList { message_detail_type = 1, message_detail = image, message_image_height = 10 } };
+		WebAPI._AnnounceMessageData.message_list.Add(notice);
+		// The detail shows on the home's effect layer.
+		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
+		NoticeDialog dialog = NoticeDialog.create();
+		dialog.Show(Parent());
+		Press(dialog.GetComponentInChildren<NoticeItemView>(), "");
+		NoticeDetailDialog detail = UnityEngine.Object.FindObjectsOfType<NoticeDetailDialog>().Single();
+		// The title, then one row a part of the notice.
+		Assert.Equal(3, Prirerex.Util.Find(detail.gameObject, "UI/Detail/Table").transform.childCount);
+		Press(detail, "UI/Button/btn_close");
+		Assert.True(Gone(detail));
+		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "UI/Button/btn_alRead").isEnabled);
+		NoErrors();
+	}
+
+	// Job 7, the temple: the balloon and the offering's confirmation and completion, under the home's effect layer.
+	[Fact]
+	public void TheTempleDialogsShowUnderTheEffectLayer()
+	{
+		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
+		bool skipped = false;
+		PyramidBalloonDialog balloon = PyramidBalloonDialog.create();
+		balloon.SetMessageType(1);
+		balloon.onSkip = () => skipped = true;
+		balloon.Show();
+		balloon.GetComponent<UIEventListener>().onClick(balloon.gameObject);
+		Assert.True(skipped);
+
+		UserData user = UserData.userData;
+		bool cancelled = false;
+		DedicateDialog confirm = DedicateDialog.create();
+		confirm.setConfirm(user.data.user_dokuro >= user.data.pyramid_level_next, user.data.pyramid_level + 1, user.data.pyramid_level_next);
+		confirm.onCancel = () => cancelled = true;
+		confirm.Show();
+		Press(confirm, "dedicate_confirm/button/btn_quit");
+		Assert.True(cancelled && Gone(confirm));
+
+		bool ok = false;
+		DedicateDialog complete = DedicateDialog.create();
+		complete.setComplete(true, user.data.pyramid_level + 1);
+		complete.onOk = () => ok = true;
+		complete.Show();
+		Assert.False(Prirerex.Util.Find(complete.gameObject, "dedicate_confirm").activeSelf);
+		Press(complete, "dedicate_complete/button/btn_ok");
+		Assert.True(ok && Gone(complete));
+		NoErrors();
+	}
+
+	// Job 14, the event quests of the world map: both lists, a quest chosen, and the rewards and how-to dialogs.
+	[Fact]
+	public void TheEventQuestListsChooseAQuest()
+	{
+		Call(api => { api.QuestList(0, 1000); api.EventList(0, 1000); });
+		MasterQuestData.SetQuestData(WebAPI._QuestListData);
+		MasterQuestData.AddEventQuestData(WebAPI._EventListData);
+		MasterQuestData.SplitYubaQuest();
+
+		WebAPIData.EventQuestList chosen = null;
+		LimitedQuestDialog limited = LimitedQuestDialog.create();
+		limited.onSelectStage = (quest, tab) => chosen = quest;
+		limited.SetParam(0, 2);
+		limited.Show(Parent());
+		Press(limited.GetComponentInChildren<LimitedQuestItemView>(), "button/btn_decide");
+		Assert.Equal(2, chosen.master_quest_id);
+		Assert.True(Gone(limited));
+
+		LimitedYubaQuestDialog yuba = LimitedYubaQuestDialog.create();
+		yuba.onSelectStage = (quest, tab) => chosen = quest;
+		yuba.SetParam(0, 3);
+		yuba.Show(Parent());
+		RunUntil(() => false, 10);
+		Press(yuba.GetComponentInChildren<LimitedYubaQuestItemView>(), "button/btn_decide");
+		Assert.Equal(3, chosen.master_quest_id);
+
+		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
+		Call(api => api.EventRewardList(100001, 0, 1000));
+		WebAPI._EventRewardListData.event_item_image_url = image;
+		bool returned = false;
+		RewardListDialog rewards = RewardListDialog.create();
+		rewards.SetParamAndShow(WebAPI._EventRewardListData, "");
+		rewards.onReturn = () => returned = true;
+		Assert.True(RunUntil(() => rewards.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show, 300));
+		Press(rewards, "UI/Button/btn_close");
+		Assert.True(returned && Gone(rewards));
+
+		EventHowToPlayingDialog howto = EventHowToPlayingDialog.create();
+		howto.SetParamAndShow(image);
+		EventHowToPlayingYubaDialog howtoYuba = EventHowToPlayingYubaDialog.create();
+		howtoYuba.SetParamAndShow(image);
+		Assert.True(RunUntil(() => howtoYuba.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show
+			&& howto.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show, 300));
+		Press(howto, "UI/Button/btn_close");
+		Press(howtoYuba, "UI/Button/btn_close");
+		Assert.True(Gone(howto) && Gone(howtoYuba));
+		NoErrors();
+	}
+
+	// Job 11, the prayer menu's dialogs: the item dialog, and the one confirmation view as the level-up, the evolution
+	// and the sacrifice of a prayer, with the evolution's and the limit break's results.
+	[Fact]
+	public void ThePrayerDialogsWorkOnAPrayer()
+	{
+		GameData.PrayerParam prayer = GameData.prayerParam.First(p => p.param.user_prayers_id != GameData.GetFirstPrayerID() && p.param.is_lock == 0);
+		int used = 0;
+		ItemUseDialog item = ItemUseDialog.create();
+		item.SetType(ItemUseDialog.DialogType.PrayerRecover, false);
+		item.onUse = n => used = n;
+		item.Show(Parent());
+		Press(item, UserData.userData.data.user_ticket5 > 0 ? "itemuse_3item/item/btn_use" : "itemuse_2dokurog/dokurog/btn_use");
+		Assert.NotEqual(0, used);
+
+		int updated = 0;
+		PrayerUruinjectionDialog uru = PrayerUruinjectionDialog.create();
+		uru.SetParam(prayer);
+		uru.onUpdate = p => updated++;
+		uru.Show(Parent(), Prirerex.Util.Find(uru.gameObject, "fukidashi"), Prirerex.Util.Find(uru.gameObject, "own_uru"));
+		Press(uru, "prayer_uruinjection/btn/btn_return");
+		Assert.True(Gone(uru));
+
+		bool? evolve = null;
+		PrayerEvolutionDialog evolution = PrayerEvolutionDialog.create();
+		evolution.SetParam(prayer);
+		evolution.onEnd = flag => evolve = flag;
+		evolution.Show(Parent(), Prirerex.Util.Find(evolution.gameObject, "fukidashi"));
+		Press(evolution, "prayer_evolution/btn_evolution");
+		Assert.True(Gone(evolution) && evolve == true);
+
+		bool? sacrificed = null;
+		PrayerSacrificeDialog sacrifice = PrayerSacrificeDialog.create();
+		sacrifice.SetParam(prayer);
+		sacrifice.onEnd = flag => sacrificed = flag;
+		sacrifice.Show(Parent(), Prirerex.Util.Find(sacrifice.gameObject, "fukidashi"), Prirerex.Util.Find(sacrifice.gameObject, "own_uru"));
+		Press(sacrifice, "prayer_sacrifice/btn/btn_carryout");
+		Assert.True(RunUntil(() => Prirerex.Util.Find(sacrifice.gameObject, "prayer_sacrifice_result").activeSelf, 300));
+		Assert.DoesNotContain(UserData.userData.prayerList, p => p.user_prayers_id == prayer.param.user_prayers_id);
+		RunUntil(() => false, 20);
+		Press(sacrifice, "prayer_sacrifice_result/btn/btn_ok");
+		Assert.True(Gone(sacrifice) && sacrificed == true);
+
+		GameData.PrayerParam first = GameData.GetFirstPrayerParam();
+		bool returned = false;
+		EvolutionPrayerDialog evolved = EvolutionPrayerDialog.create();
+		evolved.setParam(first);
+		evolved.onReturn = () => returned = true;
+		evolved.Show(Parent());
+		Press(evolved, "Button/OKButton");
+		Assert.True(returned && Gone(evolved));
+
+		LimitbreakPrayerDialog limit = LimitbreakPrayerDialog.create();
+		limit.setParam(first, first.param.prayer_level_max, first.param.prayer_level_max + 10);
+		limit.Show(Parent());
+		Assert.Equal((first.param.prayer_level_max + 10).ToString(), Prirerex.Util.FindAndGetComponent<UILabel>(limit.gameObject, "PrayerMessage/Lv_After").text);
+		Press(limit, "Button/OKButton");
+		Assert.True(Gone(limit));
+		NoErrors();
+	}
+
+	// Job 13, the breeding's choice of a prayer: the list fills the collection's size; the party confirmation.
+	[Fact]
+	public void ThePrayerListListsTheCollection()
+	{
+		GameData.PrayerParam returned = new GameData.PrayerParam();
+		PrayerListDialog list = PrayerListDialog.create();
+		list.SetMode(PrayerListDialog.Mode.Confirm, string.Empty, null, "");
+		list.onReturn = p => returned = p;
+		list.Show(Parent());
+		UserData user = UserData.userData;
+		Assert.Equal(Math.Max(GameData.prayerParam.Count, user.data.user_prayer_max + user.data.user_prayer_charge_add),
+			list.GetComponentsInChildren<PrayerListDialogView>().Length);
+		Press(list, "title/btn_return");
+		Assert.True(Gone(list) && returned == null);
+
+		bool ok = false;
+		PartysetDialog confirm = PartysetDialog.create();
+		confirm.SetParam(2);
+		confirm.onOK = () => ok = true;
+		confirm.Show(Parent());
+		Press(confirm, "PrayersConfirm2/Buttons/ButtonOK");
+		Assert.True(ok && Gone(confirm));
+		NoErrors();
+	}
+}
