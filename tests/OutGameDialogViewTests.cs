@@ -53,6 +53,7 @@ public class OutGameDialogViewTests : MapTest
 		Press(box, "Button/ButtonBack");
 		Assert.True(returned && Gone(box));
 
+		// Closed as it shows: once shown it has the first prayer speak in UI/conversation, a view of its own.
 		LoginBonusDialog card = LoginBonusDialog.create();
 		card.Show(Parent());
 		Assert.True(RunUntil(() => card.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Showing, 300));
@@ -151,7 +152,6 @@ public class OutGameDialogViewTests : MapTest
 		yuba.onSelectStage = (quest, tab) => chosen = quest;
 		yuba.SetParam(0, 3);
 		yuba.Show(Parent());
-		RunUntil(() => false, 10);
 		Press(yuba.GetComponentInChildren<LimitedYubaQuestItemView>(), "button/btn_decide");
 		Assert.Equal(3, chosen.master_quest_id);
 
@@ -216,7 +216,7 @@ public class OutGameDialogViewTests : MapTest
 		Press(sacrifice, "prayer_sacrifice/btn/btn_carryout");
 		Assert.True(RunUntil(() => Prirerex.Util.Find(sacrifice.gameObject, "prayer_sacrifice_result").activeSelf, 300));
 		Assert.DoesNotContain(UserData.userData.prayerList, p => p.user_prayers_id == prayer.param.user_prayers_id);
-		RunUntil(() => false, 20);
+		PlayerLoop.Run(20);
 		Press(sacrifice, "prayer_sacrifice_result/btn/btn_ok");
 		Assert.True(Gone(sacrifice) && sacrificed == true);
 
