@@ -1,6 +1,6 @@
 // Job 23, asset bundles: AssetResourceControl reads the bundle table from the server stand-in (resource
 // AssetBundleDirectoryURL), AssetBundleCaching downloads the bundles it lists into the cache, and
-// AssetBundleContainer loads their assets decrypted.
+// AssetBundleContainer loads their assets decrypted; after the title every asset folder loads from them.
 using Game;
 using Prirerex;
 using Prirerex.Asset;
@@ -35,6 +35,11 @@ public class AssetBundleTests : GameTest
 		return caching.downloadListCount;
 	}
 
+	static int TableSize
+	{
+		get { return AssetResource.containerFactory.assetBundleContainerFactory.assetBundleTable.tableSize; }
+	}
+
 	static AssetBundleCaching.DownloadStatus Download(AssetBundleCaching caching)
 	{
 		AssetBundleCaching.DownloadStatus? status = null;
@@ -51,7 +56,7 @@ public class AssetBundleTests : GameTest
 
 		// As AssetBundleCachingTask does it.
 		AssetBundleCaching caching = AssetResource.MakeAssetBundleCaching();
-		Assert.Equal(3, Collect(caching));
+		Assert.Equal(TableSize, Collect(caching));
 		Assert.Equal(AssetBundleCaching.DownloadStatus.Success, Download(caching));
 		Assert.Equal(1f, caching.progress);
 
@@ -79,9 +84,9 @@ public class AssetBundleTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(1, 0)]
-	[InlineData(0, 3)]
-	public void AnOldCacheVersionCleansTheCacheAtTheNextStart(int cacheVersion, int listed)
+	[InlineData(1, false)]
+	[InlineData(0, true)]
+	public void AnOldCacheVersionCleansTheCacheAtTheNextStart(int cacheVersion, bool listedAgain)
 	{
 		Initialize();
 		AssetBundleCaching caching = AssetResource.MakeAssetBundleCaching();
@@ -91,7 +96,43 @@ public class AssetBundleTests : GameTest
 		AssetResourceControl.Clear();
 		PlayerPrefs.SetInt("AssetBundleCacheVersion", cacheVersion);
 		Initialize();
-		Assert.Equal(listed, Collect(AssetResource.MakeAssetBundleCaching()));
+		Assert.Equal(listedAgain ? TableSize : 0, Collect(AssetResource.MakeAssetBundleCaching()));
 		Assert.Equal(1, PlayerPrefs.GetInt("AssetBundleCacheVersion", 0));
+	}
+
+	[Fact]
+	public void AfterTheTitleTheHomesAssetsAndTheActionTablesLoadFromTheBundles()
+	{
+		HomeTests.Login();
+		// TitleTask.StartLoginProcess after the log in (GeneAsset's holders set up as TitleTask.OnReady does):
+		// TitleTask.AssetResourceInitialize, then the store and the action tables.
+		GeneAsset.Initialize();
+		bool ended = false;
+		AssetResourceControl.Initialize(() => SoundUISE.Get(() => GeneAsset.FirstPrayerVoiceLoad(() =>
+		{
+			PurchaseBootstrap.Get().Start();
+			ValriNex.ActionTableUtil.Initialize(() => ended = true);
+		})));
+		Assert.True(RunUntil(() => ended, 3000));
+		Assert.Equal(MappingType.AssetBundle, AssetResource.setting.mappingType);
+
+		// HomeStage.WebLoad's asset loads: the friend and kokoroe views' folders, and once the lists are in, the
+		// first prayer's voices.
+		AssetHolder holder = AssetResource.MakeAssetHolder();
+		holder.AddLoadAsset("/Archive/Data/Friend/");
+		holder.AddLoadAsset("/Archive/Data/Kokoroe/");
+		bool loaded = false, voiced = false;
+		holder.StartLoadAsset(() => loaded = true);
+		ListsTest.LoadLists();
+		GameData.CheckFirstPrayer(() => GeneAsset.FirstPrayerVoiceLoad(() => voiced = true));
+		Assert.True(RunUntil(() => loaded && voiced, 3000));
+		Assert.NotNull(holder.GetObject<GameObject>("/Archive/Data/Kokoroe/KokoroeDialog"));
+
+		// An action-part table, read from its bundle by the title's ActionTableUtil.Initialize.
+		Assert.Equal("Stage1", ValriNex.DefStage.ByStageID("STAGE1").sceneName);
+		// No error but that of the server calls' wait dialog, which WebAPI hides where it was not shown.
+		Assert.All(errors.ToString().Split(System.Environment.NewLine, System.StringSplitOptions.RemoveEmptyEntries),
+			line => Assert.EndsWith("みつからない path:Dialog parent:/DialogCamera", line));
+		ValriNex.ActionTableUtil.Clear();
 	}
 }

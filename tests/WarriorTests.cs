@@ -15,7 +15,7 @@ public abstract class ListsTest : GameTest
 	}
 
 	/// <summary>The lists the home screen loads (HomeStage.WebLoad) into UserData and GameData.</summary>
-	protected static UserData LoadLists()
+	internal static UserData LoadLists()
 	{
 		Call(api => { api.UserInfo(); api.WarriorList(1, 0, 1000); api.PrayerList(0, 0, 1000); api.PartyList(0, 1000); });
 		UserData user = UserData.userData;

@@ -1,7 +1,8 @@
 // Stand-in for the game's asset bundle server: the bundles data/asset_bundle_table.json lists, each made the way
-// the client reads it from the files GameServer.csproj embeds as data/AssetBundle/NAME/: a bundle in the engine
-// stand-in's form (a zip of named assets) holding the asset "data", which is the bundle of those files encrypted
-// with the client's own AssetBundleEncrypt (src/Prirerex/AssetBundleEncrypt.cs).
+// the client reads it from the files of its folder (its assetPath less "/AssetBundle/") in the game's resources/,
+// which GameServer.csproj embeds as resources/PATH: a bundle in the engine stand-in's form (a zip of named assets)
+// holding the asset "data", which is the bundle of those files encrypted with the client's own AssetBundleEncrypt
+// (src/Prirerex/AssetBundleEncrypt.cs). A folder of art only makes a bundle of no files.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -13,18 +14,24 @@ namespace GameServerStandIn
 {
 	public static class AssetBundleFiles
 	{
-		const string Folder = "data/AssetBundle/";
+		const string Folder = "resources/";
+		const string BundlePath = "/AssetBundle/";
 
 		/// <summary>
-		/// The bundle NAME, or null when no file is embedded as data/AssetBundle/NAME/.
+		/// The bundle that the table names NAME, or null when it names none.
 		/// </summary>
-		public static byte[] Make(string name)
+		public static byte[] Make(string json, string name)
+		{
+			var entry = JObject.Parse(json)["table"].FirstOrDefault(e => (string)e["fileName"] == name);
+			return entry == null ? null : Make((string)entry["assetPath"]);
+		}
+
+		static byte[] Make(string assetPath)
 		{
 			var assembly = typeof(AssetBundleFiles).Assembly;
-			string prefix = Folder + name + "/";
-			var files = assembly.GetManifestResourceNames().Where(n => n.StartsWith(prefix)).ToList();
-			if (name.Length == 0 || files.Count == 0)
-				return null;
+			string prefix = Folder + assetPath.Substring(BundlePath.Length);
+			// The folder's own files, not those of its subfolders.
+			var files = assembly.GetManifestResourceNames().Where(n => n.StartsWith(prefix) && n.IndexOf('/', prefix.Length) < 0);
 			var assets = new Dictionary<string, byte[]>();
 			foreach (string file in files)
 			{
@@ -47,8 +54,7 @@ namespace GameServerStandIn
 			var table = JObject.Parse(json);
 			foreach (JObject entry in table["table"])
 			{
-				byte[] bundle = Make((string)entry["fileName"]);
-				entry["size"] = bundle == null ? 0 : bundle.Length;
+				entry["size"] = Make((string)entry["assetPath"]).Length;
 			}
 			return table.ToString(Formatting.None);
 		}

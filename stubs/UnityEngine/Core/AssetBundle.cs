@@ -9,18 +9,23 @@ using System.Text;
 namespace UnityEngine
 {
 	// A bundle of assets made from bytes. The stand-in bundle is a zip archive whose entries are the
-	// assets, named by their entry name without extension (e.g. "data"); other bytes make no bundle.
+	// assets, named by their entry name without extension (e.g. "data"), an entry NAME.prefab.json being
+	// the prefab NAME in the form of Resources' views (PrefabFile); other bytes make no bundle.
 	public class AssetBundle : Object
 	{
+		const string PrefabExtension = ".prefab.json";
 		readonly byte[] m_Bytes;
 		readonly Dictionary<string, byte[]> m_Entries;
+		readonly Dictionary<string, byte[]> m_Prefabs;
+		readonly Dictionary<string, GameObject> m_Loaded = new Dictionary<string, GameObject>();
 		bool m_Unloaded;
 
-		AssetBundle(string name, byte[] bytes, Dictionary<string, byte[]> entries)
+		AssetBundle(string name, byte[] bytes, Dictionary<string, byte[]> entries, Dictionary<string, byte[]> prefabs)
 		{
 			this.name = name;
 			this.m_Bytes = bytes;
 			this.m_Entries = entries;
+			this.m_Prefabs = prefabs;
 		}
 
 		// The bundle in the bytes, or null when they hold none.
@@ -28,6 +33,7 @@ namespace UnityEngine
 		{
 			if (bytes == null || bytes.Length < 4) return null;
 			Dictionary<string, byte[]> entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+			Dictionary<string, byte[]> prefabs = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
 			try
 			{
 				using (ZipArchive zip = new ZipArchive(new MemoryStream(bytes, false), ZipArchiveMode.Read))
@@ -39,7 +45,10 @@ namespace UnityEngine
 						using (MemoryStream ms = new MemoryStream())
 						{
 							s.CopyTo(ms);
-							entries[Path.GetFileNameWithoutExtension(entry.FullName)] = ms.ToArray();
+							if (entry.Name.EndsWith(PrefabExtension, StringComparison.OrdinalIgnoreCase))
+								prefabs[entry.Name.Substring(0, entry.Name.Length - PrefabExtension.Length)] = ms.ToArray();
+							else
+								entries[Path.GetFileNameWithoutExtension(entry.FullName)] = ms.ToArray();
 						}
 					}
 				}
@@ -49,7 +58,7 @@ namespace UnityEngine
 				Debug.LogError("The AssetBundle '" + name + "' can't be loaded: its data is not a bundle.");
 				return null;
 			}
-			return new AssetBundle(name, bytes, entries);
+			return new AssetBundle(name, bytes, entries, prefabs);
 		}
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
@@ -59,12 +68,21 @@ namespace UnityEngine
 			return request;
 		}
 
-		// An asset of the bundle: text for a TextAsset, a blank placeholder for art; null when absent.
+		// An asset of the bundle, as Resources.Load serves one: text for a TextAsset, the prefab a view
+		// describes, and otherwise (art) a blank placeholder; null for text that is absent.
 		public Object Load(string name, Type type)
 		{
+			if (this.m_Unloaded || name == null) return null;
+			string key = Path.GetFileNameWithoutExtension(name);
 			byte[] data;
-			if (this.m_Unloaded || name == null || !this.m_Entries.TryGetValue(Path.GetFileNameWithoutExtension(name), out data)) return null;
-			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(name, data);
+			if (this.m_Entries.TryGetValue(key, out data) && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(name, data);
+			if (this.m_Prefabs.TryGetValue(key, out data) && PrefabFile.Serves(type))
+			{
+				GameObject prefab;
+				if (!this.m_Loaded.TryGetValue(key, out prefab))
+					this.m_Loaded[key] = prefab = PrefabFile.Parse(Encoding.UTF8.GetString(data));
+				return PrefabFile.As(prefab, type);
+			}
 			return Placeholders.Make(type, name);
 		}
 
@@ -72,6 +90,8 @@ namespace UnityEngine
 		{
 			this.m_Unloaded = true;
 			this.m_Entries.Clear();
+			this.m_Prefabs.Clear();
+			this.m_Loaded.Clear();
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (prefab assets loaded by Resources): a plain replacement so the game's scripts run outside Unity.
+// Stand-in for the Unity engine (prefab assets loaded by Resources or from an AssetBundle): a plain replacement so the game's scripts run outside Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,12 +22,31 @@ namespace UnityEngine
 			GameObject prefab;
 			if (!s_Loaded.TryGetValue(file, out prefab))
 			{
-				List<Action<Transform>> refs = new List<Action<Transform>>();
-				prefab = Build(JObject.Parse(File.ReadAllText(file)), null, refs);
-				foreach (Action<Transform> resolve in refs) resolve(prefab.transform);
+				prefab = Parse(File.ReadAllText(file));
 				s_Loaded[file] = prefab;
 			}
 			return prefab;
+		}
+
+		// The prefab a view's text describes (as a file or as an asset of a bundle).
+		internal static GameObject Parse(string json)
+		{
+			List<Action<Transform>> refs = new List<Action<Transform>>();
+			GameObject prefab = Build(JObject.Parse(json), null, refs);
+			foreach (Action<Transform> resolve in refs) resolve(prefab.transform);
+			return prefab;
+		}
+
+		// Whether an asset of the type may be a prefab: the GameObject or one of its components.
+		internal static bool Serves(Type type)
+		{
+			return type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type);
+		}
+
+		// The prefab as an asset of the type (see Serves).
+		internal static Object As(GameObject prefab, Type type)
+		{
+			return type.IsAssignableFrom(typeof(GameObject)) ? prefab : prefab.GetComponent(type);
 		}
 
 		static GameObject Build(JObject node, Transform parent, List<Action<Transform>> refs)

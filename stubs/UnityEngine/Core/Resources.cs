@@ -34,11 +34,8 @@ namespace UnityEngine
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 			string prefab = Path.Combine(Folder, path.TrimStart('/')) + ".prefab.json";
-			if (File.Exists(prefab) && (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(systemTypeInstance)))
-			{
-				GameObject go = PrefabFile.Load(prefab);
-				return systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(systemTypeInstance);
-			}
+			if (File.Exists(prefab) && PrefabFile.Serves(systemTypeInstance))
+				return PrefabFile.As(PrefabFile.Load(prefab), systemTypeInstance);
 			return Placeholders.Make(systemTypeInstance, Path.GetFileName(path));
 		}
 
