@@ -32,6 +32,12 @@ public abstract class GameTest : IDisposable
 		PlayerLoop.Reset();
 		Console.SetError(errors);
 		PlayerPrefs.DeleteAll();
+		// A device with no asset bundles cached yet.
+		string cache = Path.Combine(Application.persistentDataPath, "Caching");
+		if (Directory.Exists(cache))
+		{
+			Directory.Delete(cache, true);
+		}
 		// The asset system is static: a test starts with none set up, as the program does.
 		Game.AssetResourceControl.Clear();
 	}

@@ -1,5 +1,6 @@
 // Job 2, the log in (GameLogin on the Android path as TitleTask runs it; the key kept by GameLoginUtil), and
 // job 3, the master data (WebAPI.MastarLoad), against the server stand-in.
+using System.Linq;
 using Game;
 using UnityEngine;
 using Xunit;
@@ -10,8 +11,22 @@ public class LoginTests : GameTest
 
 	public LoginTests()
 	{
-		Root.Initialize(typeof(LogoTask));
+		Root.Initialize(typeof(TitleTask));
 		PlayerLoop.Run(3);
+	}
+
+	// The Title scene's root as the engine loads it; its scene button starts TitleTask.StartLoginProcess, whose first
+	// step asks for the terms: they are accepted.
+	static void PressStart()
+	{
+		TitleStage title = SceneRoot<TitleStage>("Title", "DialogParent:Prirerex.DialogParent", "SceneButton:UIButton", "DebugOptionButton:UIButton",
+			"ReplaceButton:UIButton", "DataClearButton:UIButton", "CacheClearButton:UIButton", "text_version:UILabel", "text_date:UILabel",
+			"PrologueButton:UIButton", "BlockCollider", "title/guide/forpc", "title/guide/forsp");
+		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is TitleTask, 60), "TitleTask");
+		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(title.gameObject, "SceneButton").onClick);
+		UserPolicyDialog terms = null;
+		Assert.True(RunUntil(() => (terms = Object.FindObjectsOfType<UserPolicyDialog>().FirstOrDefault()) != null, 300), "terms");
+		Prirerex.Util.Find(terms.gameObject, "btn_agree").SendMessage("OnClick");
 	}
 
 	// GameLogin.Login as TitleTask.StartLoginProcess calls it; true on success, false on a reported failure.
@@ -78,30 +93,37 @@ public class LoginTests : GameTest
 		Assert.True(TermsAsked());
 	}
 
-	[Fact]
-	public void AfterTheLoginTheTitlesAssetStepsEndInTurn()
+	// The title's login chain: the terms, GameLogin, the assets from the server's bundles, the store, the action tables;
+	// then a new user (tutorial step 1) goes into the tutorial and the prologue, a user past the tutorial goes home.
+	[Theory]
+	[InlineData(1, Root.SceneType.prologue)]
+	[InlineData(5, Root.SceneType.homemain)]
+	public void TheTitlesLoginChainLeadsANewUserToThePrologueAndALaterOneHome(int tutorial_no, Root.SceneType next)
 	{
-		Assert.True(Login());
-		// TitleTask.AssetResourceInitialize: the asset setting from the server, the UI sounds (which need the
-		// sound tables before ActionTableUtil loads them), the first prayer's voice; then the store and the
-		// action tables from the server's bundles.
-		bool ended = false;
-		AssetResourceControl.Clear();
-		AssetResourceControl.Initialize(() => SoundUISE.Get(() => GeneAsset.FirstPrayerVoiceLoad(() =>
+		if (tutorial_no > 1)
 		{
-			PurchaseBootstrap.Get().Start();
-			ValriNex.ActionTableUtil.Initialize(() => ended = true);
-		})));
-		Assert.True(RunUntil(() => ended, 3000));
+			Assert.True(Login());
+			server.FindUser(WebAPI.user_unique_name).tutorial_no = tutorial_no;
+		}
+		PressStart();
+		// AssetBundleCachingTask asks before it downloads the bundles the title's table lists.
+		MessageDialog confirm = null;
+		Assert.True(RunUntil(() => (confirm = Object.FindObjectsOfType<MessageDialog>().FirstOrDefault(d => d.GetComponentInParent<LoadingUI>() != null)) != null, 3000), "download asked");
+		confirm.transform.Find("ButtonOK").GetComponent<UIEventListener>().onClick(null);
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains(next.ToString()), 3000), next + " asked");
 		Assert.True(DefSoundTableUtil.isInitialized);
+		Assert.True(ValriNex.ActionTableUtil.isInitialized);
+		Assert.NotEqual(PurchaseBootstrap.InitializeState.None, PurchaseBootstrap.Get().initializeState);
+		Assert.Equal(tutorial_no == 1, TutorialManager.IsTutorial());
 		ValriNex.ActionTableUtil.Clear();
 	}
 
 	[Fact]
-	public void AnUnknownUserClearsTheStoredKeyAndReportsTheFailure()
+	public void AnUnknownUserClearsTheStoredKeyAndTheTitleSaysSo()
 	{
 		PlayerPrefs.SetString(KeyName, GameLoginUtil.NewGuid() + ":nobody");
-		Assert.False(Login());
+		PressStart();
+		Assert.True(RunUntil(() => Object.FindObjectsOfType<MessageDialog>().Any(d => d.text.StartsWith("通信できませんでした")), 600), "failure dialog");
 		Assert.Equal(string.Empty, PlayerPrefs.GetString(KeyName));
 	}
 
