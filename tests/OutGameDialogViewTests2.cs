@@ -48,6 +48,12 @@ public class OutGameDialogViewTests2 : MapTest
 		return Util.Find(dialog.gameObject, grid).transform.childCount;
 	}
 
+	// The stamp of a reward pop-up is held: its end brings in the first prayer's comment, UI/conversation's view.
+	static void HoldStamp(Component dialog)
+	{
+		Util.FindAndGetComponent<TweenRotation>(dialog.gameObject, "FG/tassei/sumi").enabled = false;
+	}
+
 	// The friend and kokoroe folders, as HomeStage.WebLoad loads them for the home's dialogs.
 	static AssetHolder FriendAssets()
 	{
@@ -96,18 +102,25 @@ public class OutGameDialogViewTests2 : MapTest
 		RevelationDialog revelation = RevelationDialog.create();
 		revelation.SetParam(WebAPI._OrdealListData.ordeal_list.Find(o => o.status == 2));
 		revelation.onReturn = () => returned = true;
+		HoldStamp(revelation);
 		revelation.Show(Parent());
 		Press(Shown<RevelationDialog>(), "FG/OKButton");
 		Assert.True(returned && Closed<RevelationDialog>());
+		// HomeStage.DispAchievement: the same view.
+		AchievementDialog achievement = AchievementDialog.create();
+		achievement.SetParam(WebAPI._AchievementListData.achievement_list.Find(a => a.status == 2));
+		HoldStamp(achievement);
+		achievement.Show(Parent());
+		Press(Shown<AchievementDialog>(), "FG/OKButton");
 
 		// HomeStage.DispFriendAchievement and DispFriendReward: one view, two classes.
 		FriendAchievementDialog.asset = assets;
-		FriendAchievementDialog.LoadAndShow(Parent(), d => d.SetParam(WebAPI._FriendAchievementListData.friend_achievement_list[0]));
+		FriendAchievementDialog.LoadAndShow(Parent(), d => { d.SetParam(WebAPI._FriendAchievementListData.friend_achievement_list[0]); HoldStamp(d); });
 		Press(Shown<FriendAchievementDialog>(), "FG/OKButton");
 		FriendRewardDialog.asset = assets;
-		FriendRewardDialog.LoadAndShow(Parent(), d => d.SetParam(WebAPI._FriendRewardListData.friend_reward_list.Find(r => r.status == 2)));
+		FriendRewardDialog.LoadAndShow(Parent(), d => { d.SetParam(WebAPI._FriendRewardListData.friend_reward_list.Find(r => r.status == 2)); HoldStamp(d); });
 		Press(Shown<FriendRewardDialog>(), "FG/OKButton");
-		Assert.True(Closed<FriendAchievementDialog>() && Closed<FriendRewardDialog>());
+		Assert.True(Closed<AchievementDialog>() && Closed<FriendAchievementDialog>() && Closed<FriendRewardDialog>());
 		Assert.Equal(3, WebAPI._FriendAchievementListData.friend_achievement_list[0].status);
 		NoErrors();
 	}
