@@ -51,7 +51,7 @@ public class AssetBundleTests : GameTest
 
 		// As AssetBundleCachingTask does it.
 		AssetBundleCaching caching = AssetResource.MakeAssetBundleCaching();
-		Assert.Equal(3, Collect(caching));
+		Assert.Equal(5, Collect(caching));
 		Assert.Equal(AssetBundleCaching.DownloadStatus.Success, Download(caching));
 		Assert.Equal(1f, caching.progress);
 
@@ -80,7 +80,7 @@ public class AssetBundleTests : GameTest
 
 	[Theory]
 	[InlineData(1, 0)]
-	[InlineData(0, 3)]
+	[InlineData(0, 5)]
 	public void AnOldCacheVersionCleansTheCacheAtTheNextStart(int cacheVersion, int listed)
 	{
 		Initialize();

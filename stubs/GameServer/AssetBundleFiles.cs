@@ -16,15 +16,15 @@ namespace GameServerStandIn
 		const string Folder = "data/AssetBundle/";
 
 		/// <summary>
-		/// The bundle NAME, or null when no file is embedded as data/AssetBundle/NAME/.
+		/// The bundle NAME, or null when the table does not list it; a folder of art only makes a bundle of no files.
 		/// </summary>
-		public static byte[] Make(string name)
+		public static byte[] Make(string json, string name)
 		{
+			if (!JObject.Parse(json)["table"].Any(e => (string)e["fileName"] == name))
+				return null;
 			var assembly = typeof(AssetBundleFiles).Assembly;
 			string prefix = Folder + name + "/";
 			var files = assembly.GetManifestResourceNames().Where(n => n.StartsWith(prefix)).ToList();
-			if (name.Length == 0 || files.Count == 0)
-				return null;
 			var assets = new Dictionary<string, byte[]>();
 			foreach (string file in files)
 			{
@@ -47,8 +47,7 @@ namespace GameServerStandIn
 			var table = JObject.Parse(json);
 			foreach (JObject entry in table["table"])
 			{
-				byte[] bundle = Make((string)entry["fileName"]);
-				entry["size"] = bundle == null ? 0 : bundle.Length;
+				entry["size"] = Make(json, (string)entry["fileName"]).Length;
 			}
 			return table.ToString(Formatting.None);
 		}

@@ -198,7 +198,7 @@ namespace GameServerStandIn
 			{
 				// The asset bundle folder: its table and the bundles it lists (AssetBundleFiles; no art is held here).
 				answer = path.EndsWith("/AssetBundleTable.txt") ? Encoding.UTF8.GetBytes(AssetBundleFiles.Table(LoadData("asset_bundle_table")))
-					: AssetBundleFiles.Make(path.Substring(path.LastIndexOf('/') + 1));
+					: AssetBundleFiles.Make(LoadData("asset_bundle_table"), path.Substring(path.LastIndexOf('/') + 1));
 				if (answer == null)
 				{
 					context.Response.StatusCode = 404;
