@@ -145,4 +145,73 @@ public class BattleTests : GameTest
 		Assert.Equal(100, gameResult.maxBossHP);
 		Assert.Equal(ClearRank.A, gameResult.clearRank);
 	}
+
+	// The rows of skull.csv, crash_item.csv, magic.csv, bullet.csv and marsh.csv, as the battle core reaches them.
+
+	void ReadyAndStart(string stageID, string partyID)
+	{
+		Logic.Ready(this.data.MakeStageInfo(stageID), this.data.MakePartyInfo(partyID), 1, 1.0f, new UruSkullScore(), null, null);
+		Logic.Start();
+		Logic.request.StartRemainTimeCountDown();
+	}
+
+	[Fact]
+	public void TheSkullOfASkullTowerIsCaughtOnce()
+	{
+		this.ReadyAndStart("STAGE1");
+		CrashItemInfo tower = Logic.request.AddCrashItem("SKULL_TOWER1");
+		Assert.Equal(30, tower.hp);
+		Assert.Equal("SKULL1", tower.skullInfo.skullID);
+
+		Assert.True(Logic.request.CatchSkull(tower.skullInfo));
+		Assert.False(Logic.request.CatchSkull(tower.skullInfo));
+		Assert.Equal(1, Logic.status.stageScore.skullScore);
+	}
+
+	[Fact]
+	public void AMagicFighterHitsItsTargetAtTheMagicsIntervalUntilItEnds()
+	{
+		List<Damage> damages = new List<Damage>();
+		Logic.logicEvent.onDamage += damages.Add;
+		this.ReadyAndStart("STAGE1", "PARTY4");
+		FighterInfo magic = Logic.status.fighters.fighterInfoList.Single(f => f.fighterType == FighterType.Magic);
+		EnemyInfo enemy = Logic.status.enemies.Single().Value;
+
+		Logic.request.StartFighterMagic(magic, enemy);
+		Assert.True(RunUntil(() => damages.Count == 2, 90), "the magic did not hit twice");
+		Assert.All(damages, d => Assert.Equal(Damage.Reason.MagickToEnemy, d.reason));
+		Assert.True(enemy.hp < enemy.maxHP);
+		Logic.request.EndFighterMagic(magic);
+		Assert.False(RunUntil(() => damages.Count > 2, 90), "the magic hit after its end");
+	}
+
+	[Fact]
+	public void ABowFightersBulletHitsAnEnemy()
+	{
+		this.ReadyAndStart("STAGE1", "PARTY4");
+		FighterInfo bow = Logic.status.fighters.fighterInfoList.Single(f => f.fighterType == FighterType.Bow);
+		EnemyInfo enemy = Logic.status.enemies.Single().Value;
+
+		BulletInfo bullet = Logic.request.AddFighterBullet(bow);
+		Assert.Equal("BULLET1", bullet.bulletID);
+		Damage damage = Logic.request.HitBulletAttackToEnemy(bullet, enemy);
+		Assert.Equal(Damage.Reason.BulletToEnemy, damage.reason);
+		Assert.Equal(enemy.maxHP - damage.hitHP, enemy.hp);
+	}
+
+	[Fact]
+	public void TheMarshOfAStageHurtsAFighterInWaterAtItsInterval()
+	{
+		List<Damage> damages = new List<Damage>();
+		Logic.logicEvent.onDamage += damages.Add;
+		this.ReadyAndStart("1");
+		FighterInfo fighter = Logic.status.fighters.fighterInfoList[0];
+
+		Logic.request.FighterEnterWater(fighter, true);
+		Assert.True(RunUntil(() => damages.Count == 1, 90), "the marsh did not hurt");
+		Assert.Equal(Damage.Reason.MarshToFighter, damages[0].reason);
+		Assert.Equal(fighter.maxHP - 5, fighter.hp);
+		Logic.request.FighterEnterWater(fighter, false);
+		Assert.False(RunUntil(() => damages.Count > 1, 90), "the marsh hurt out of the water");
+	}
 }
