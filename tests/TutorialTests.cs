@@ -27,27 +27,74 @@ public class TutorialTests : GameTest
 		base.Dispose();
 	}
 
-	[Fact]
-	public void FirstChapterWaitsForThePrologueThenSavesTheNextChapter()
+	/// <summary>As TitleTask starts the tutorial at the server's tutorial_no.</summary>
+	static TutorialManager Start()
 	{
-		Assert.True(Login());
-		Assert.Equal(1, ServerTutorialNo());
-
-		// As TitleTask starts it.
 		WebAPI.apimode = WebAPI.MODE.tutorial;
 		TutorialManager manager = TutorialManager.create();
 		manager.InitTutorial();
-		Assert.Equal("Tutorial01", manager.tutorial_list[1].tutorial_name);
 		manager.StartTutorial(WebAPI._LoginData.tutorial_no);
-		Assert.Equal(1, manager.tutorial_no);
+		return manager;
+	}
 
-		// The first step waits for the prologue's end; nothing is saved before it.
+	/// <summary>Raises the screens' events in turn, then waits for the chapter's savepoint.</summary>
+	bool RaiseThenSaved(int next, params string[] events)
+	{
 		WebAPI._ExecuteTutorialSaveData = null;
-		UnityEngine.PlayerLoop.Run(10);
+		foreach (string name in events)
+		{
+			Assert.Null(WebAPI._ExecuteTutorialSaveData);
+			TutorialManager.OnEvent(name);
+		}
+		return RunUntil(() => WebAPI._ExecuteTutorialSaveData != null, 300) && ServerTutorialNo() == next;
+	}
+
+	[Fact]
+	public void TheChaptersWaitForTheScreensEventsAndSaveTheNextChapter()
+	{
+		Assert.True(Login());
+		Assert.Equal(1, ServerTutorialNo());
+		BattleTests.LoadTables();
+		Root.Initialize(typeof(LogoTask));
+		UnityEngine.PlayerLoop.Run(3);
+		TutorialManager manager = Start();
+		Assert.Equal(new[] { 1, 2, 3, 4 }, manager.tutorial_list.Keys);
+
+		// Chapter 1: the prologue; chapter 2 then sets up the tutorial battle, which goes on to the home.
+		Assert.True(RaiseThenSaved(2, "PrologueEnd"));
+		ValriNex.ActionPartTask battle = Root.Get().taskRootNode.FindChild<ValriNex.ActionPartTask>(true);
+		Assert.True(RunUntil(() => battle.stageInfo != null, 30));
+		Assert.Equal("TUTORIAL_STAGE", battle.stageInfo.stageID);
+		Assert.Equal("SWORD0", Assert.Single(battle.partyInfo.fighterInfoList).fighterID);
+		Assert.Equal("QUEST_TUTORIAL_PRAYER1", Assert.Single(battle.prayerCandidateList).prayerID);
+		Assert.IsType<HomeTask>(battle.nextTask);
+
+		// Chapter 2 goes on at the home's start (homeTask's signal), through the prayer list to the evolution.
+		TutorialManager.OnStart("Start1");
+		Assert.True(RaiseThenSaved(3, "InitPrayerListDialogStart", "PrayerMenuDialog", "EvolutionDialogStart", "EvolutionEnd"));
+		// Chapter 3: the childbirth, then the move to the pyramid, whose evolution the home scene plays.
+		WebAPI._ExecuteTutorialSaveData = null;
+		TutorialManager.OnEvent("WarriorBornEnd");
+		TutorialManager.OnEvent("WarriorBornDialogShowEnd");
+		TutorialManager.OnEvent("WarriorBornDialogShowEndOk");
 		Assert.Null(WebAPI._ExecuteTutorialSaveData);
-		TutorialManager.OnEvent("PrologueEnd");
-		Assert.True(RunUntil(() => WebAPI._ExecuteTutorialSaveData != null, 300));
-		Assert.Equal(2, ServerTutorialNo());
+		Assert.True(TutorialManager.IsTutorial());
+	}
+
+	[Fact]
+	public void TheLastChapterEndsTheTutorial()
+	{
+		// A user who left at chapter 4 logs in again.
+		Assert.True(LoginTests.Login());
+		HomeTests.Call(api => api.ExecuteTutorialSave(4));
+		Assert.True(LoginTests.Login());
+		Assert.Equal(4, WebAPI._LoginData.tutorial_no);
+		Start();
+
+		// Chapter 4: an episode, then the tutorial's gacha; then the tutorial is over.
+		Assert.True(RaiseThenSaved(5, "EpisodeEnd", "GachaEnd"));
+		Assert.True(RunUntil(() => !TutorialManager.IsTutorial(), 30));
+		Assert.Equal(WebAPI.MODE.normal, WebAPI.apimode);
 	}
 
 	[Fact]
