@@ -38,6 +38,8 @@ public abstract class GameTest : IDisposable
 		{
 			Directory.Delete(cache, true);
 		}
+		// A purchase error holds until the app restarts; each test is a new start.
+		Game.DmmItemListData.mPurchaseErrorFlg = false;
 		// The asset system is static: a test starts with none set up, as the program does.
 		Game.AssetResourceControl.Clear();
 	}

@@ -12,7 +12,6 @@ public class ShopTests : GameTest
 
 	public ShopTests()
 	{
-		DmmItemListData.mPurchaseErrorFlg = false;
 		PurchaseBootstrap.Get().Clear();
 		HomeTests.Login();
 		UserData.userData.SetUserData(WebAPI._UserInfoData);
