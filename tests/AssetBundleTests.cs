@@ -103,17 +103,12 @@ public class AssetBundleTests : GameTest
 	[Fact]
 	public void AfterTheTitleTheHomesAssetsAndTheActionTablesLoadFromTheBundles()
 	{
-		HomeTests.Login();
-		// TitleTask.StartLoginProcess after the log in (GeneAsset's holders set up as TitleTask.OnReady does):
-		// TitleTask.AssetResourceInitialize, then the store and the action tables.
-		GeneAsset.Initialize();
-		bool ended = false;
-		AssetResourceControl.Initialize(() => SoundUISE.Get(() => GeneAsset.FirstPrayerVoiceLoad(() =>
-		{
-			PurchaseBootstrap.Get().Start();
-			ValriNex.ActionTableUtil.Initialize(() => ended = true);
-		})));
-		Assert.True(RunUntil(() => ended, 3000));
+		// The title's login chain, as its scene button starts it, for a user past the tutorial.
+		Root.Initialize(typeof(TitleTask));
+		PlayerLoop.Run(3);
+		Assert.True(LoginTests.Login());
+		server.FindUser(WebAPI.user_unique_name).tutorial_no = 5;
+		LoginTests.TitleToNextScene(Root.SceneType.homemain);
 		Assert.Equal(MappingType.AssetBundle, AssetResource.setting.mappingType);
 
 		// HomeStage.WebLoad's asset loads: the friend and kokoroe views' folders, and once the lists are in, the
@@ -126,7 +121,8 @@ public class AssetBundleTests : GameTest
 		ListsTest.LoadLists();
 		GameData.CheckFirstPrayer(() => GeneAsset.FirstPrayerVoiceLoad(() => voiced = true));
 		Assert.True(RunUntil(() => loaded && voiced, 3000));
-		Assert.NotNull(holder.GetObject<GameObject>("/Archive/Data/Kokoroe/KokoroeDialog"));
+		Assert.NotNull(holder.GetObject<Prirerex.Dialog>("/Archive/Data/Kokoroe/KokoroeDialog"));
+		Assert.False(string.IsNullOrEmpty(GeneAsset.FirstPrayerVoiceText(5010)));
 
 		// An action-part table, read from its bundle by the title's ActionTableUtil.Initialize.
 		Assert.Equal("Stage1", ValriNex.DefStage.ByStageID("STAGE1").sceneName);

@@ -93,6 +93,17 @@ public class LoginTests : GameTest
 		Assert.True(TermsAsked());
 	}
 
+	// The title from its scene's button to the next scene it asks for, the bundles' download accepted on the way.
+	internal static void TitleToNextScene(Root.SceneType next)
+	{
+		PressStart();
+		// AssetBundleCachingTask asks before it downloads the bundles the title's table lists.
+		MessageDialog confirm = null;
+		Assert.True(RunUntil(() => (confirm = Object.FindObjectsOfType<MessageDialog>().FirstOrDefault(d => d.GetComponentInParent<LoadingUI>() != null)) != null, 3000), "download asked");
+		confirm.transform.Find("ButtonOK").GetComponent<UIEventListener>().onClick(null);
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains(next.ToString()), 3000), next + " asked");
+	}
+
 	// The title's login chain: the terms, GameLogin, the assets from the server's bundles, the store, the action tables;
 	// then a new user (tutorial step 1) goes into the tutorial and the prologue, a user past the tutorial goes home.
 	[Theory]
@@ -105,12 +116,7 @@ public class LoginTests : GameTest
 			Assert.True(Login());
 			server.FindUser(WebAPI.user_unique_name).tutorial_no = tutorial_no;
 		}
-		PressStart();
-		// AssetBundleCachingTask asks before it downloads the bundles the title's table lists.
-		MessageDialog confirm = null;
-		Assert.True(RunUntil(() => (confirm = Object.FindObjectsOfType<MessageDialog>().FirstOrDefault(d => d.GetComponentInParent<LoadingUI>() != null)) != null, 3000), "download asked");
-		confirm.transform.Find("ButtonOK").GetComponent<UIEventListener>().onClick(null);
-		Assert.True(RunUntil(() => Application.requestedLevels.Contains(next.ToString()), 3000), next + " asked");
+		TitleToNextScene(next);
 		Assert.True(DefSoundTableUtil.isInitialized);
 		Assert.True(ValriNex.ActionTableUtil.isInitialized);
 		Assert.NotEqual(PurchaseBootstrap.InitializeState.None, PurchaseBootstrap.Get().initializeState);
