@@ -3,6 +3,8 @@
 // sends (attack, hit, catch, goal, retreat, dead end), and the logic controllers on the frame loop until a GameResult.
 using System.Collections.Generic;
 using System.Linq;
+using Game;
+using UnityEngine;
 using ValriNex;
 using Xunit;
 
@@ -109,6 +111,66 @@ public class BattleTests : GameTest
 
 		Assert.True(RunUntil(() => this.result, 400), "the quest did not end");
 		Assert.Equal(reason, Logic.status.gameResult.resultReason);
+	}
+
+	// The damage rules in numbers, with the table's STAGE1 enemy (Fire, defense 2) and Yuba (Sky, attack 30 and defense
+	// 15 with its prayers): its barrier cuts a hit to a third, and a swing's next hit deals what the hits before it left
+	// of the attack; the enemy's axe (5) is halved under a defense and cut by a barrier too.
+	[Fact]
+	public void TheDamageRulesGiveTheirNumbers()
+	{
+		this.ReadyAndStart("STAGE1");
+		EnemyInfo enemy = Logic.status.enemies.Single().Value;
+		FighterInfo yuba = Logic.status.fighters.fighterInfoList[0];
+		UnityEngine.Random.InitState(0);	// no critical hit, no barrier break
+		Logic.request.StartFighterAttack(yuba);
+		Damage first = Logic.request.HitFighterAttackToEnemy(yuba, enemy);
+		Assert.Equal(Damage.BarrierState.Active, first.barrierState);
+		Assert.Equal(10, first.hitHP);
+		Assert.Equal(6, Logic.request.HitFighterAttackToEnemy(yuba, enemy).hitHP);
+		Assert.Equal(14, enemy.hp);
+
+		Logic.request.StartEnemyAttack(enemy);
+		Assert.Null(Logic.request.HitEnemyAttackToFighter(enemy, yuba));
+		Assert.Equal(100, yuba.hp);
+		// A fighter of no matter has no barrier: the halved 2.
+		FighterInfo plain = this.data.MakeFighterInfo("DUMMY_FIGHTER", FighterPlace.First);
+		Assert.Equal(2, Logic.request.HitEnemyAttackToFighter(enemy, plain).hitHP);
+	}
+
+	// As WorldMapTask2.OnQuestStart moves to the battle: LoadingTask loads ActionPartTask, with a stage and a party from
+	// the tables, and the task asks for the stage's scene; the bar, as LoadingTask shows it, rises and never falls. (The
+	// scene's root, which is not written, would report its load; under the "Resources" mapping no scene is requested.)
+	[Fact]
+	public void TheLoadingTaskLoadsTheBattleAsFarAsItsStageScene()
+	{
+		Root.Initialize(typeof(LogoTask));
+		PlayerLoop.Run(3);
+		GameObject logo = new GameObject("Logo");
+		new GameObject("UI").transform.parent = logo.transform;
+		new GameObject("Logo").transform.parent = logo.transform;
+		logo.AddComponent<LogoUI>();
+		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
+		Assert.True(RunUntil(() => tree.currentTask is LogoTask, 30), "LogoTask");
+
+		ActionPartTask part = tree.FindChild<ActionPartTask>();
+		part.stageInfo = this.data.MakeStageInfo("STAGE1");
+		part.partyInfo = this.data.MakePartyInfo("PARTY1");
+		part.nextTask = tree.FindChild<LogoTask>();
+		tree.FindChild<LogoTask>().GetSibling<LoadingTask>(true).SetCurrentTo(part);
+		List<float> bar = new List<float>();
+		Assert.True(RunUntil(() =>
+		{
+			foreach (LoadingUI ui in Object.FindObjectsOfType<LoadingUI>())
+				bar.Add(ui.progress);
+			return AssetResourceSceneLoader.GetCurrent() != null && bar.Last() > 0;
+		}, 120), "the stage scene was not asked for");
+		Assert.Same(part, tree.taskTransitionInfo.nextCurrent);
+		Assert.Equal("/Archive/Stages/Stage1/Stage1", AssetResourceSceneLoader.GetCurrent().sceneAssetPath);
+		Assert.Equal(bar.OrderBy(p => p), bar);
+		Assert.Equal(0f, bar[0]);
+		Assert.Equal(0.1f, bar.Last(), 3);
+		AssetResourceSceneLoader.GetCurrent().Clear();
 	}
 
 	// A boss quest (STAGE4): the boss, set up as ActionPartTask does, comes at the countdown; once it is down and gone
