@@ -1,5 +1,5 @@
 // Job 6, the home: HomeStage.WebLoad's batch of server calls fills UserData and the param lists of GameData;
-// the same batch runs headless through _Debug.DebugWebAPI.Login in web mode.
+// the same batch runs headless through _Debug.DebugWebAPI.Login in web mode; UserInfoTask shows the profile.
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -54,54 +54,96 @@ public class HomeTests : GameTest
 		base.Dispose();
 	}
 
+	/// <summary>Lets LogoTask in through the Logo scene's root, as the engine would load it, so that the task tree is free
+	/// to move and a scene's root that reports its load is not taken for the Logo's.</summary>
+	internal static void LetLogoIn()
+	{
+		GameObject logo = new GameObject("Logo");
+		new GameObject("UI").transform.parent = logo.transform;
+		new GameObject("Logo").transform.parent = logo.transform;
+		logo.AddComponent<LogoUI>();
+		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is LogoTask, 30), "LogoTask");
+	}
+
+	/// <summary>Part of a scene's root, as the engine's scene load makes it: the objects on each path under root (made
+	/// where missing), with a T on the last one.</summary>
+	internal static void Add<T>(GameObject root, params string[] paths) where T : Component
+	{
+		foreach (string path in paths)
+		{
+			Transform parent = root.transform;
+			foreach (string name in path.Split('/'))
+			{
+				Transform child = parent.Find(name);
+				if (child == null)
+				{
+					child = new GameObject(name).transform;
+					child.parent = parent;
+				}
+				parent = child;
+			}
+			parent.gameObject.AddComponent<T>();
+		}
+	}
+
+	// HomeStage.WebLoad on the home scene's root (just the objects its build looks up): its batch fills UserData and
+	// the param lists of GameData, and the home shows the user's figures and the badges of the floats.
 	[Fact]
-	public void WebLoadsBatchFillsUserDataAndTheParamListsThenTheHomeAsksForItsNotices()
+	public void WebLoadFillsUserDataAndTheParamListsAndTheHomeShowsThem()
 	{
 		Login();
-		// HomeStage.WebLoad's batch, taken in as it takes it.
-		Call(api =>
+		LetLogoIn();
+		// The assets from the local resources, and the asset cache as the title sets it up.
+		Prirerex.AssetResource.Initialize(null, null);
+		GeneAsset.Initialize();
+		GameObject root = new GameObject("Home");
+		string conv = "UI Main/UI Main/conversation/", home = "UI Main/HomeUI_Main/", chigiri = "UI Main/HomeUI_Chigiri/";
+		Add<Transform>(root, "UI Effect/ModalPanel", conv + "bg/clicktpnext", conv + "modal", home + "banner", "banner/BannerArrow",
+			"L3_Pyramid/PyramidEye", chigiri + "collider");
+		foreach (string name in new[] { "left", "right", "left_warrior", "right_warrior", "left_prayer", "right_prayer" })
+			Add<Transform>(root, conv + "character/" + name);
+		for (int i = 2; i <= 7; i++)
+			Add<Transform>(root, home + "EyeCollider/height" + i);
+		Add<Prirerex.DialogParent>(root, "UI Effect/DialogParent");
+		Add<Animator>(root, "UI Main/HomeUI_Main", "UI Main/HomeUI_Chigiri", "HomeBG/HomeBackgrounds_HomeBG/HomeBackgrounds_HomeBG/AnimController");
+		Add<UILabel>(root, home + "info_pyramidlv/Label_lv", home + "info_dokuro/Label_cnt", home + "info_dokurogold/Label_cnt");
+		foreach (string name in new[] { "u01heaven", "u02wind", "u03fire", "u04water" })
+			Add<UILabel>(root, chigiri + "info/info_uru/" + name + "/Label_cnt");
+		foreach (string name in new[] { "k01glassland", "k02forest", "k03canyon", "k04island", "k05highmountain", "k06cave" })
+			Add<UILabel>(root, chigiri + "info_kioku/" + name + "/Label_cnt");
+		foreach (string name in new[] { "btn_gotochigiri", "btn_quest", "btn_pyramid", "btn_gacha", "btn_shop", "btn_menu" })
+			Add<UIButton>(root, home + "button/" + name);
+		foreach (string name in new[] { "btn_warrior_details", "btn_warrior_list", "btn_chigiri", "btn_inori_list", "btn_inori_details", "btn_back" })
+			Add<UIButton>(root, chigiri + "button/" + name);
+		// Seven float slots; the two this user's home fills (an ordeal, the present box) show an icon and a badge.
+		for (int i = 1; i <= 7; i++)
+			Add<UIButton>(root, home + "float/float/float" + i);
+		for (int i = 1; i <= 2; i++)
 		{
-			api.UserInfo();
-			api.HomeInfo();
-			api.OrdealList(0, 1000);
-			api.AchievementList(0, 1000);
-			api.FriendRewardList(0, 1000);
-			api.FriendAchievementList(0, 1000);
-			api.WarriorList(1, 0, 1000);
-			api.PrayerList(0, 0, 1000);
-			api.PartyList(0, 1000);
-			api.YubaInfo();
-			api.AnnounceMessage(0, 1000);
-		});
+			string move = home + "float/float/float" + i + "/move/";
+			Add<UILabel>(root, move + "badge/Label_cnt");
+			Add<Transform>(root, move + "badge/base_s", move + "badge/base_m", move + "badge/base_l");
+			for (int icon = 1; icon <= 7; icon++)
+				Add<Transform>(root, move + "float" + icon);
+		}
+		HomeStage stage = root.AddComponent<HomeStage>();
+		bool done = false;
+		stage.WebLoad(() => done = true);
+		Assert.True(RunUntil(() => done, 600), "WebLoad");
+
 		UserData user = UserData.userData;
-		user.SetUserData(WebAPI._UserInfoData);
-		user.SetHomeInfoData(WebAPI._HomeInfoData);
-		user.warriorList = WebAPI._WarriorListData.warrior_list;
-		user.prayerList = WebAPI._PrayerListData.prayer_list;
-		user.partyList = WebAPI._PartyListData.party_list;
-		Assert.Equal(3, GameData.MakeWarriorParamList().Count);
-		Assert.Equal(3, GameData.MakePrayerParamList().Count);
-		user.yubaInfo = WebAPI._YubaInfoData;
-		user.InitSaveData();
-
 		Assert.Equal(WebAPI.user_unique_name, user.data.user_unique_name);
+		Assert.Equal(3, GameData.warriorParam.Count);
+		Assert.Equal(3, GameData.prayerParam.Count);
 		Assert.NotNull(GameData.GetWarriorParamYuba());
-		// The present badge counts the user's box.
-		Assert.Equal(server.FindUser(WebAPI.user_unique_name).lists["present_list"].Count(), user.home_info_data.present_num);
 		Assert.Equal(1, user.yubaInfo.hp_level);
-
-		// Then the adverts, banners, the stamp card of the login bonus and the notice of the transfer menu.
-		Call(api =>
-		{
-			api.AnnounceAdvertise(0, 1000);
-			api.AnnounceBanner(0, 1000);
-			api.HomeStampcard();
-			api.TextMessage(30);
-		});
-		Assert.NotNull(WebAPI._AnnounceAdvertiseData);
-		Assert.NotNull(WebAPI._AnnounceBannerData);
-		Assert.NotNull(WebAPI._HomeStampcardData);
-		Assert.NotEmpty(WebAPI._TextMessageData.message);
+		Assert.Equal(user.data.pyramid_level.ToString(), root.transform.Find(home + "info_pyramidlv/Label_lv").GetComponent<UILabel>().text);
+		// The present float (icon 5) counts the user's box.
+		Transform present = root.transform.Find(home + "float/float/float2/move");
+		Assert.True(present.Find("float5").gameObject.activeSelf);
+		int presents = server.FindUser(WebAPI.user_unique_name).lists["present_list"].Count();
+		Assert.Equal(presents, user.home_info_data.present_num);
+		Assert.Equal(presents.ToString(), present.Find("badge/Label_cnt").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
