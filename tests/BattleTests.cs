@@ -146,12 +146,8 @@ public class BattleTests : GameTest
 	{
 		Root.Initialize(typeof(LogoTask));
 		PlayerLoop.Run(3);
-		GameObject logo = new GameObject("Logo");
-		new GameObject("UI").transform.parent = logo.transform;
-		new GameObject("Logo").transform.parent = logo.transform;
-		logo.AddComponent<LogoUI>();
+		HomeTests.LetLogoIn();
 		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
-		Assert.True(RunUntil(() => tree.currentTask is LogoTask, 30), "LogoTask");
 
 		ActionPartTask part = tree.FindChild<ActionPartTask>();
 		part.stageInfo = this.data.MakeStageInfo("STAGE1");

@@ -146,6 +146,38 @@ public class HomeTests : GameTest
 		Assert.Equal(presents.ToString(), present.Find("badge/Label_cnt").GetComponent<UILabel>().text);
 	}
 
+	// UserInfoTask asks for its scene; the scene's root (just the labels and the return button the stage fills) reports
+	// its load, and the profile shows the user's name, level, records and capacities (the base plus what was bought).
+	[Fact]
+	public void UserInfoTaskShowsTheProfile()
+	{
+		Login();
+		// The prayer room bought five larger (as the prayer list's extend does), and the user data as the home has it.
+		Call(api => { api.ExecuteUserExtend(2); api.UserInfo(); });
+		LetLogoIn();
+		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
+		tree.FindChild<LogoTask>().GetSibling<FadeTask>().SetCurrentTo(tree.FindChild<UserInfoTask>());
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains("userinfo"), 120), "userinfo asked");
+		GameObject root = new GameObject("UserInfo");
+		Add<UIButton>(root, "title/btn_return");
+		Add<UILabel>(root, "objectUserName/labelUserName", "objectPyramidInfo/labelVal1");
+		for (int i = 1; i <= 6; i++)
+			Add<UILabel>(root, "labelStatics3/labelVal" + i);
+		for (int i = 1; i <= 5; i++)
+			Add<UILabel>(root, "labelStatics/labelVal" + i);
+		Add<UILabel>(root, "labelStatics2/labelVal2", "labelStatics2/labelVal3", "labelStatics2/labelVal4");
+		root.AddComponent<UserInfoStage>();
+		Assert.True(RunUntil(() => tree.currentTask is UserInfoTask, 120), "UserInfoTask");
+		PlayerLoop.Run(10);	// the figures count up
+
+		System.Func<string, string> label = path => root.transform.Find(path).GetComponent<UILabel>().text;
+		Assert.Equal(WebAPI.user_unique_name, label("objectUserName/labelUserName"));
+		Assert.Equal("Lv. 1", label("objectPyramidInfo/labelVal1"));
+		Assert.Equal("0％", label("labelStatics/labelVal5"));
+		Assert.Equal("105人", label("labelStatics2/labelVal3"));
+		Assert.Equal("30人", label("labelStatics2/labelVal2"));
+	}
+
 	[Fact]
 	public void WebModeLoginRunsTheHomeBatchIntoUserDataAndGameData()
 	{

@@ -24,12 +24,7 @@ public abstract class MapTest : GameTest
 		_Debug.DebugWebAPI.SetWebMode(true);
 		_Debug.DebugWebAPI.Login(() => done = true);
 		Assert.True(RunUntil(() => done, 1800), "home batch");
-		// The Logo scene's root, as the engine would load it: LogoTask comes in and the task tree is free to move.
-		GameObject logo = new GameObject("Logo");
-		new GameObject("UI").transform.parent = logo.transform;
-		new GameObject("Logo").transform.parent = logo.transform;
-		logo.AddComponent<LogoUI>();
-		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is LogoTask, 30), "LogoTask");
+		LetLogoIn();
 	}
 
 	public override void Dispose()
