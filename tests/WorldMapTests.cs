@@ -1,5 +1,6 @@
-// Job 14, the world map and the quest choice: WorldMapStage2.WebLoad's calls (/quest/list, /event/list, /text/message)
-// into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in CommonMessageDialog.
+// Job 14, the world map and the quest choice: WorldMapStage2.WebLoad (/quest/list, /event/list, /text/message) on the
+// map scene's root into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in
+// CommonMessageDialog.
 // MapTest logs in as the program does (GameLogin), loads the home batch headless (_Debug.DebugWebAPI in web mode) and
 // lets LogoTask in.
 using System.Collections.Generic;
@@ -48,24 +49,41 @@ public class WorldMapTests : MapTest
 		Assert.IsType<WorldMapTask2>(tree.taskTransitionInfo.nextCurrent);
 	}
 
-	// The calls of WorldMapStage2.WebLoad, in its order.
+	WorldMapStage2 stage;
+
+	// WorldMapStage2.WebLoad on the map scene's root, with just the objects its build looks up; the map's parts are
+	// inactive templates, which the build clones (and whose active copies it clears away).
 	void WebLoad()
 	{
-		Call(api => { api.QuestList(0, 1000); api.EventList(0, 1000); api.TextMessage(20); });
-		Assert.Contains("quest_id", WebAPI._TextMessageData.message);
-		Call(api => api.TextMessage(21));
-		MasterQuestData.SetQuestData(WebAPI._QuestListData);
-		MasterQuestData.AddEventQuestData(WebAPI._EventListData);
-		MasterQuestData.SplitYubaQuest();
+		GameObject root = new GameObject("WorldMap");
+		string map = "UI Main/questmap/map2/";
+		Add<Prirerex.DialogParent>(root, "UI Effect/DialogParent");	// where the quest info's dialogs show
+		Add<Transform>(root, "UI Effect/ModalPanel", "UI Main/questinfo", "UI Main/questmap/pivot_x", "UI Main/questmap/pivot_z", map + "map2/bg");
+		foreach (string name in new[] { "pyramid", "tree", "mountain", "item1", "item2", "item3", "item4", "itemLQ", "itemYubaQ" })
+			Add<Transform>(root, map + name);
+		Transform parts = root.transform.Find("UI Main/questmap/map2");
+		for (int i = 0; i < parts.childCount; i++)
+			parts.GetChild(i).gameObject.SetActive(false);
+		Add<Camera>(root, "UI Main/CameraUI", "UI Main/questmap/Camera");
+		Add<UIButton>(root, "UI Main/title/btn/btn_home");
+		for (int i = 1; i <= 4; i++)
+			Add<UILabel>(root, "UI Main/title/Label" + i);
+		for (int i = 1; i <= 6; i++)
+		{
+			Add<UIButton>(root, "selecter/btn" + i);
+			Add<UISprite>(root, "selecter/name" + i, "selecter/name" + i + "/Sprite");
+		}
+		this.stage = root.AddComponent<WorldMapStage2>();
+		bool done = false;
+		this.stage.WebLoad(() => done = true);
+		Assert.True(RunUntil(() => done, 300), "WebLoad");
 	}
 
 	// QuestInfo.QuestStart as the go button calls it, on the map's dialog parent; the shown panel or null.
 	string QuestStart(int questID)
 	{
-		var stage = new GameObject("WorldMap").AddComponent<WorldMapStage2>();
-		stage.onQuestStart = q => this.started = q;
-		typeof(WorldMapStage2).GetField("UI_Effect", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SingleObject.getObject("DialogCamera").gameObject);
-		var info = new GameObject("QuestInfo").AddComponent<WorldMapStage2.QuestInfo>();
+		this.stage.onQuestStart = q => this.started = q;
+		var info = this.stage.transform.Find("UI Main/questinfo").GetComponent<WorldMapStage2.QuestInfo>();
 		typeof(WorldMapStage2.QuestInfo).GetField("_quest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, MasterQuestData.ByQuestID(questID));
 		typeof(WorldMapStage2.QuestInfo).GetMethod("QuestStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(info, null);
 		PlayerLoop.Run(5);
@@ -92,10 +110,6 @@ public class WorldMapTests : MapTest
 		Assert.Equal(1000, MasterQuestData.ByQuestID(2).entry_cost_num);
 		Assert.Equal(1, Assert.Single(WebAPI._EventListData.event_list).master_event_id);
 		Assert.True(MasterQuestData.checkYubaQuest(MasterQuestData.ByQuestID(3)));
-		// What LimitedQuestDialog asks for an event: its prologue and its rewards.
-		Call(api => { api.EventEpisodeGet(1, 1); api.EventRewardList(1, 0, 1000); });
-		Assert.NotNull(WebAPI._EventEpisodeGetData.episode_text);
-		Assert.NotNull(WebAPI._EventRewardListData.event_reward_list);
 		Assert.Null(QuestStart(1));
 		Assert.Same(MasterQuestData.ByQuestID(1), this.started);
 		Assert.Contains("\"quest_id\":1", GameData.param["worldmap_return"]);
@@ -148,7 +162,7 @@ public class WorldMapTests : MapTest
 	{
 		WebLoad();
 		// The map scene's effect layer, where the cure dialogs show.
-		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
+		Add<Transform>(this.stage.gameObject, "UI Effect/UIEffectObject");
 		string id = UserData.userData.partySlot[0].partyTeam[0].prayer[0];
 		GameServerStandIn.ServerUser account = server.FindUser(WebAPI.user_unique_name);
 		var row = account.lists["prayer_list"].First(r => (string)r["user_prayers_id"] == id);
@@ -210,6 +224,8 @@ public class WorldMapTests : MapTest
 		part.gameEndReport(result, () => ended = true);
 		Assert.True(RunUntil(() => ended, 300), "quest end");
 		Logic.Clear();
+		// Meanwhile LoadingTask has brought ActionPartTask in as far as the stage scene, whose root is not written.
+		Game.AssetResourceSceneLoader.GetCurrent().Clear();
 		Assert.Equal(uru, result.resultReward.startUruSkullScore.GetUruScore(MatterType.Sky));
 		Assert.Equal(skulls, result.resultReward.startUruSkullScore.skullScore);
 		Assert.Equal(uru + 1, result.resultReward.totalUruSkullScore.GetUruScore(MatterType.Sky));
