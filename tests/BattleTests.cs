@@ -115,7 +115,7 @@ public class BattleTests : GameTest
 
 	// The damage rules in numbers, with the table's STAGE1 enemy (Fire, defense 2) and Yuba (Sky, attack 30 and defense
 	// 15 with its prayers): its barrier cuts a hit to a third, and a swing's next hit deals what the hits before it left
-	// of the attack; the enemy's axe (5) is halved under a defense and cut by a barrier too.
+	// of the attack; the enemy's axe (5) is halved under a defense, to 2, and Yuba's barrier cuts that to nothing.
 	[Fact]
 	public void TheDamageRulesGiveTheirNumbers()
 	{
@@ -159,7 +159,7 @@ public class BattleTests : GameTest
 		{
 			foreach (LoadingUI ui in Object.FindObjectsOfType<LoadingUI>())
 				bar.Add(ui.progress);
-			return AssetResourceSceneLoader.GetCurrent() != null && bar.Last() > 0;
+			return bar.Count > 0 && bar.Last() > 0 && AssetResourceSceneLoader.GetCurrent() != null;
 		}, 120), "the stage scene was not asked for");
 		Assert.Same(part, tree.taskTransitionInfo.nextCurrent);
 		Assert.Equal("/Archive/Stages/Stage1/Stage1", AssetResourceSceneLoader.GetCurrent().sceneAssetPath);

@@ -98,7 +98,7 @@ public class HomeTests : GameTest
 		GeneAsset.Initialize();
 		GameObject root = new GameObject("Home");
 		string conv = "UI Main/UI Main/conversation/", home = "UI Main/HomeUI_Main/", chigiri = "UI Main/HomeUI_Chigiri/";
-		Add<Transform>(root, "UI Effect/ModalPanel", conv + "bg/clicktpnext", conv + "modal", home + "banner", "banner/BannerArrow",
+		Add<Transform>(root, "UI Effect/ModalPanel", conv + "bg/clicktpnext", conv + "modal", home + "banner", "banner",
 			"L3_Pyramid/PyramidEye", chigiri + "collider");
 		foreach (string name in new[] { "left", "right", "left_warrior", "right_warrior", "left_prayer", "right_prayer" })
 			Add<Transform>(root, conv + "character/" + name);
