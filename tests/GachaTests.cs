@@ -1,5 +1,6 @@
 // Job 18, the gacha: GachaDialog's buttons -> /gacha/start -> GachaTask (filled by the dialog, entered through the
-// loading task; GachaLogic made ready by its fleet task) -> the end report (/gacha/end, /prayer/list).
+// loading task; GachaLogic made ready by its fleet task) -> the end report (/gacha/end, /prayer/list); its rate buttons
+// (GachaProbability, /text/message).
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -84,13 +85,26 @@ public class GachaTests : MapTest
 		Assert.Equal(WebAPI._QuestPrayerCandidateData.candidate_count, GachaLogic.status.prayerInfoList.Count);
 	}
 
+	// GachaDialog's rate buttons: the draws' rates (text message 10: the latest row that has started) and the ticket
+	// draw's (text message 11, GachaProbability2's layout); each dialog closes by its button.
 	[Fact]
-	public void TheRatesShownAreTheLatestThatHaveStarted()
+	public void TheRateButtonsShowTheRatesThatHaveStartedAndTheTicketRates()
 	{
-		GachaProbability dialog = GachaProbability.create();
-		dialog.Show(DialogParent());
-		UILabel ssr = Prirerex.Util.FindAndGetComponent<UILabel>(dialog.gameObject, "SSR/label1");
-		RunUntil(() => !string.IsNullOrEmpty(ssr.text), 300);
-		Assert.Equal("SSR 5%", ssr.text);
+		GachaDialog gacha = GachaDialog.create();
+		gacha.Show(DialogParent());
+		Assert.Equal("SSR 5%", Rates(gacha, "link/btn_rarity", "SSR/label1"));
+		Assert.Equal("UR 3%", Rates(gacha, "link/btn_dcrarity", "UR/label1"));
+		Assert.DoesNotContain(errors.ToString().Split('\n'), l => l.StartsWith("[") && !l.Contains("path:Dialog parent:/DialogCamera"));
+	}
+
+	static string Rates(GachaDialog gacha, string button, string label)
+	{
+		Press(gacha, button);
+		GachaProbability rates = Object.FindObjectsOfType<GachaProbability>().Single();
+		UILabel text = Prirerex.Util.FindAndGetComponent<UILabel>(rates.gameObject, label);
+		Assert.True(RunUntil(() => !string.IsNullOrEmpty(text.text), 300));
+		Press(rates, "UI/Button/btn_close");
+		Assert.True(RunUntil(() => rates == null, 120));
+		return text.text;
 	}
 }

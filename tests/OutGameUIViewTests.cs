@@ -53,13 +53,6 @@ public class OutGameUIViewTests : MapTest
 		Press(review, "Buttons/ButtonReview");
 		Assert.True(RunUntil(() => reviewed, 300));
 
-		// The ticket draw's rates (GachaDialog's ticket-rate button): text message 11.
-		GachaProbability rates = GachaProbability.create(2);
-		rates.Show(DialogParent(), 2);
-		UILabel ur = Prirerex.Util.FindAndGetComponent<UILabel>(rates.gameObject, "UR/label1");
-		Assert.True(RunUntil(() => !string.IsNullOrEmpty(ur.text), 300));
-		Assert.Equal("UR 3%", ur.text);
-		Press(rates, "UI/Button/btn_close");
 		NoError();
 	}
 
