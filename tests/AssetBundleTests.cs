@@ -1,6 +1,8 @@
 // Job 23, asset bundles: AssetResourceControl reads the bundle table from the server stand-in (resource
 // AssetBundleDirectoryURL), AssetBundleCaching downloads the bundles it lists into the cache, and
 // AssetBundleContainer loads their assets decrypted; after the title every asset folder loads from them.
+// AssetBundleCachingTask asks before the download and offers Retry when a bundle fails.
+using System.Linq;
 using Game;
 using Prirerex;
 using Prirerex.Asset;
@@ -16,6 +18,7 @@ public class AssetBundleTests : GameTest
 
 	public override void Dispose()
 	{
+		server.BundleFailures = 0;
 		AssetResourceControl.Clear();
 		base.Dispose();
 	}
@@ -48,17 +51,39 @@ public class AssetBundleTests : GameTest
 		return status.Value;
 	}
 
-	[Fact]
-	public void BundlesOfTheServersTableAreCachedAndTheirAssetsLoadDecrypted()
+	// The dialog of the caching screen (CachingUI) that has the given button showing.
+	static MessageDialog Asked(string button)
 	{
+		MessageDialog dialog = null;
+		Assert.True(RunUntil(() => (dialog = Object.FindObjectsOfType<MessageDialog>().SingleOrDefault(d => d.transform.Find(button).gameObject.activeSelf)) != null, 300), button);
+		Assert.Equal("CachingUI(Clone)", dialog.GetComponentInParent<LoadingUI>().name);
+		return dialog;
+	}
+
+	[Fact]
+	public void TheCachingTaskAsksDownloadsRetriesAFailedBundleAndTheAssetsLoadDecrypted()
+	{
+		// TitleTask moves to AssetBundleCachingTask once the bundle table is read; it has bundles to download.
+		Root.Initialize();
+		PlayerLoop.Run(3);
 		Initialize();
 		Assert.Equal(MappingType.AssetBundle, AssetResource.setting.mappingType);
+		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
+		tree.GetChild<AssetBundleCachingTask>().SetCurrentTo(tree.GetChild<HomeTask>());
+		MessageDialog confirm = Asked("ButtonCancel");
+		LoadingUI ui = confirm.GetComponentInParent<LoadingUI>();
+		Assert.True(ui.transform.Find("Progress").gameObject.activeSelf);
 
-		// As AssetBundleCachingTask does it.
-		AssetBundleCaching caching = AssetResource.MakeAssetBundleCaching();
-		Assert.Equal(TableSize, Collect(caching));
-		Assert.Equal(AssetBundleCaching.DownloadStatus.Success, Download(caching));
-		Assert.Equal(1f, caching.progress);
+		// The first bundle fails all the loader's tries: the error dialog offers the title or Retry.
+		server.BundleFailures = 3;
+		confirm.transform.Find("ButtonOK").GetComponent<UIEventListener>().onClick(null);
+		MessageDialog failed = Asked("ButtonRetry");
+		Assert.Equal("通信エラーによりデータダウンロードができません。", failed.text);
+		Assert.Equal(0, server.BundleFailures);
+		failed.transform.Find("ButtonRetry").GetComponent<UIEventListener>().onClick(null);
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains("homemain"), 600), "HomeTask");
+		Assert.Equal(1f, ui.progress);
+		Assert.Equal(0, Collect(AssetResource.MakeAssetBundleCaching()));
 
 		AssetHolder holder = AssetResource.MakeAssetHolder();
 		holder.AddLoadAsset(DefEtcSetting.Path);

@@ -237,22 +237,4 @@ public class OutGameUIViewTests : MapTest
 		Assert.True(end);
 		NoError();
 	}
-
-	[Fact]
-	public void TheCachingScreenAsksBeforeItDownloadsTheBundles()
-	{
-		// TitleTask moves to AssetBundleCachingTask once the bundle table is read; it has bundles to download.
-		AssetResourceControl.Clear();
-		bool ready = false;
-		AssetResourceControl.Initialize(() => ready = true);
-		Assert.True(RunUntil(() => ready, 300));
-		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
-		tree.GetChild<AssetBundleCachingTask>().SetCurrentTo(tree.GetChild<HomeTask>());
-		MessageDialog confirm = null;
-		Assert.True(RunUntil(() => (confirm = Object.FindObjectsOfType<MessageDialog>().SingleOrDefault()) != null, 300));
-		Assert.NotNull(confirm.GetComponentInParent<LoadingUI>());
-		confirm.transform.Find("ButtonOK").GetComponent<UIEventListener>().onClick(null);
-		Assert.True(RunUntil(() => tree.taskTransitionInfo != null && tree.taskTransitionInfo.nextCurrent is HomeTask, 600));
-		NoError();
-	}
 }

@@ -125,6 +125,12 @@ namespace GameServerStandIn
 		public bool PaymentAllowed { get; set; }
 
 		/// <summary>
+		/// Asset bundle stand-in: the next this many bundle requests fail (answered 404), as a
+		/// broken download would. 0 (the default) serves them all; only a test's own call sets it.
+		/// </summary>
+		public int BundleFailures { get; set; }
+
+		/// <summary>
 		/// The user with this unique name, or null.
 		/// </summary>
 		public ServerUser FindUser(string user_unique_name)
@@ -199,6 +205,14 @@ namespace GameServerStandIn
 				// The asset bundle folder: its table and the bundles it lists (AssetBundleFiles; no art is held here).
 				answer = path.EndsWith("/AssetBundleTable.txt") ? Encoding.UTF8.GetBytes(AssetBundleFiles.Table(LoadData("asset_bundle_table")))
 					: AssetBundleFiles.Make(LoadData("asset_bundle_table"), path.Substring(path.LastIndexOf('/') + 1));
+				lock (sync)
+				{
+					if (BundleFailures > 0 && !path.EndsWith("/AssetBundleTable.txt"))
+					{
+						BundleFailures--;
+						answer = null;
+					}
+				}
 				if (answer == null)
 				{
 					context.Response.StatusCode = 404;
