@@ -50,12 +50,13 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void TheChaptersWaitForTheScreensEventsAndSaveTheNextChapter()
+	public void TheChaptersRunThroughTheScreensEventsSavingEachNextChapterToTheTutorialsEnd()
 	{
 		Assert.True(Login());
 		Assert.Equal(1, ServerTutorialNo());
 		BattleTests.LoadTables();
-		Root.Initialize(typeof(LogoTask));
+		// The home task waits for its scene, which comes in where the pyramid step needs it.
+		Root.Initialize(typeof(HomeTask));
 		UnityEngine.PlayerLoop.Run(3);
 		TutorialManager manager = Start();
 		Assert.Equal(new[] { 1, 2, 3, 4 }, manager.tutorial_list.Keys);
@@ -63,7 +64,6 @@ public class TutorialTests : GameTest
 		// Chapter 1: the prologue; chapter 2 then sets up the tutorial battle, which goes on to the home.
 		Assert.True(RaiseThenSaved(2, "PrologueEnd"));
 		ValriNex.ActionPartTask battle = Root.Get().taskRootNode.FindChild<ValriNex.ActionPartTask>(true);
-		Assert.True(RunUntil(() => battle.stageInfo != null, 30));
 		Assert.Equal("TUTORIAL_STAGE", battle.stageInfo.stageID);
 		Assert.Equal("SWORD0", Assert.Single(battle.partyInfo.fighterInfoList).fighterID);
 		Assert.Equal("QUEST_TUTORIAL_PRAYER1", Assert.Single(battle.prayerCandidateList).prayerID);
@@ -72,24 +72,27 @@ public class TutorialTests : GameTest
 		// Chapter 2 goes on at the home's start (homeTask's signal), through the prayer list to the evolution.
 		TutorialManager.OnStart("Start1");
 		Assert.True(RaiseThenSaved(3, "InitPrayerListDialogStart", "PrayerMenuDialog", "EvolutionDialogStart", "EvolutionEnd"));
-		// Chapter 3: the childbirth, then the move to the pyramid, whose evolution the home scene plays.
-		WebAPI._ExecuteTutorialSaveData = null;
-		TutorialManager.OnEvent("WarriorBornEnd");
-		TutorialManager.OnEvent("WarriorBornDialogShowEnd");
-		TutorialManager.OnEvent("WarriorBornDialogShowEndOk");
-		Assert.Null(WebAPI._ExecuteTutorialSaveData);
-		Assert.True(TutorialManager.IsTutorial());
-	}
 
-	[Fact]
-	public void TheLastChapterEndsTheTutorial()
-	{
-		// A user who left at chapter 4 logs in again.
-		Assert.True(LoginTests.Login());
-		HomeTests.Call(api => api.ExecuteTutorialSave(4));
-		Assert.True(LoginTests.Login());
-		Assert.Equal(4, WebAPI._LoginData.tutorial_no);
-		Start();
+		// Chapter 3: the childbirth, then the move to the pyramid, whose evolution the home stage plays; its
+		// animation's end (the engine's animation event) brings the completion dialog. The scene's root has only the
+		// children the pyramid step looks up; HomeTask's load of it also starts HomeStage.WebLoad, whose end (the
+		// whole home) this root cannot build, so the errors it logs are not checked here.
+		HomeTests.Call(api => api.UserInfo());
+		UserData.userData.SetUserData(WebAPI._UserInfoData);
+		SceneRoot<HomeStage>("homemain", "UI Main/HomeUI_Main/float", "UI Main/HomeUI_Main/EyeCollider/height2",
+			"UI Main/HomeUI_Main/EyeCollider/height3", "UI Main/HomeUI_Main/EyeCollider/height4", "UI Main/HomeUI_Main/EyeCollider/height5",
+			"UI Main/HomeUI_Main/EyeCollider/height6", "UI Main/HomeUI_Main/EyeCollider/height7", "L3_Pyramid/PyramidEye",
+			"UI Effect/DialogParent:Prirerex.DialogParent", "UI Effect/ModalPanel", "UI Effect/UIEffectObject",
+			"HomeBG/HomeBackgrounds_HomeBG/HomeBackgrounds_HomeBG/AnimController:UnityEngine.Animator");
+		Assert.True(RunUntil(() => Root.Get().taskRootNode.GetChild<HomeTask>().GetStage() != null, 30), "home scene");
+		foreach (string name in new[] { "WarriorBornEnd", "WarriorBornDialogShowEnd", "WarriorBornDialogShowEndOk", "MovePyramid" })
+		{
+			TutorialManager.OnEvent(name);
+		}
+		HomeBackgrounds evolution = Assert.Single(UnityEngine.Object.FindObjectsOfType<HomeBackgrounds>());
+		Prirerex.Util.FindAndGetComponent<AnimEvent>(evolution.gameObject, "AnimController").AnimEventRecv("EvolutionEnd");
+		GachaTests.Press(UnityEngine.Object.FindObjectsOfType<DedicateDialog>()[0], "dedicate_complete/button/btn_ok");
+		Assert.True(RaiseThenSaved(4));
 
 		// Chapter 4: an episode, then the tutorial's gacha; then the tutorial is over.
 		Assert.True(RaiseThenSaved(5, "EpisodeEnd", "GachaEnd"));
