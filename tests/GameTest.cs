@@ -40,6 +40,8 @@ public abstract class GameTest : IDisposable
 		}
 		// A purchase error holds until the app restarts; each test is a new start.
 		Game.DmmItemListData.mPurchaseErrorFlg = false;
+		// No scene load left over from another test.
+		Game.AssetResourceSceneLoader.GetCurrent()?.Clear();
 		// The asset system is static: a test starts with none set up, as the program does.
 		Game.AssetResourceControl.Clear();
 	}
