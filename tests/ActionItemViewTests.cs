@@ -118,4 +118,36 @@ public class ActionItemViewTests : GameTest
 		Assert.True(RunUntil(() => shown && counted && passiveShown && balloon == null, 300), "a part did not end its step");
 		Assert.Equal("", this.errors.ToString());
 	}
+
+	// The crash item, bullet, beam and magic the tables name, loaded with every item as AddLoadAllItem queues them, the
+	// skull the tower drops and the hit effect of a hit, each made by its maker and taken through the first step its
+	// plug takes (SkullTowerPlug, FighterBulletPlug, BeamPlug, MagicPlug, SkullPlug, FigureEffectController.Damage).
+	[Fact]
+	public void TableItemsAndTheHitEffectAreMadeByTheirMakers()
+	{
+		this.tool.SetEffectParent(new GameObject("EffectParent").AddComponent<EffectParent>(), null);
+		this.tool.effectMaker.ReserveDefaultEffect();
+		bool loaded = false;
+		this.maker.AddLoadAllItem();
+		this.maker.LoadStart(() => this.tool.StartLoad(() => loaded = true));
+		Assert.True(RunUntil(() => loaded, 300), "the items did not load");
+
+		SkullTower tower = (SkullTower)this.maker.MakeCrashItem("SKULL_TOWER1");
+		tower.MoveStart();
+		Bullet bullet = this.maker.MakeBullet("BULLET1");
+		bullet.rigidbody2D.velocity = Vector2.one;
+		bullet.UpdateDirection();
+		this.maker.MakeBeam("BEAM1").StartMove(new GameObject().transform, this.tool.soundMaker, Facing.L);
+		this.maker.MakeMagic("MAGIC1").MoveStart(new GameObject().transform);
+		bool caught = false;
+		Skull skull = this.maker.MakeSkull("SKULL1");
+		skull.onEndAnimation += () => caught = true;
+		skull.MoveStart();
+		HitEffect hit = this.tool.effectMaker.MakeHitEffect("HIT1", true);
+		hit.playPosition = Vector2.one;
+		hit.PlayAndDestroy();
+
+		Assert.True(RunUntil(() => caught, 300), "the skull did not end its animation");
+		Assert.Equal("", this.errors.ToString());
+	}
 }

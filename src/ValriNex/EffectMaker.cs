@@ -122,11 +122,14 @@ namespace ValriNex
 		/// </summary>
 		public void StartLoad( System.Action end )
 		{
-			endAction	= end;
-			
 			// Both loaders report to OnLoadEnd, which waits until nowLoading is false for both.
 			soundMaker.StartLoad( OnLoadEnd );
 			assetHolder.StartLoadAsset( OnLoadEnd );
+
+			// endAction is stored after both loads have started: a loader with nothing to load ends
+			// at once, and must not end the whole load before the other has begun.
+			endAction	= end;
+			OnLoadEnd();
 		}
 
 
