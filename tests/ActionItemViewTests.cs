@@ -121,7 +121,8 @@ public class ActionItemViewTests : GameTest
 
 	// The crash item, bullet, beam and magic the tables name, loaded with every item as AddLoadAllItem queues them, the
 	// skull the tower drops and the hit effect of a hit, each made by its maker and taken through the first step its
-	// plug takes (SkullTowerPlug, FighterBulletPlug, BeamPlug, MagicPlug, SkullPlug, FigureEffectController.Damage).
+	// plug takes (SkullTowerPlug, FighterBulletPlug, BeamPlug with its wait effect, MagicPlug, SkullPlug,
+	// FigureEffectController.Damage).
 	[Fact]
 	public void TableItemsAndTheHitEffectAreMadeByTheirMakers()
 	{
@@ -138,6 +139,9 @@ public class ActionItemViewTests : GameTest
 		bullet.rigidbody2D.velocity = Vector2.one;
 		bullet.UpdateDirection();
 		this.maker.MakeBeam("BEAM1").StartMove(new GameObject().transform, this.tool.soundMaker, Facing.L);
+		EtcEffect wait = this.tool.effectMaker.MakeOtherEffect<EtcEffect>(DefBeam.ByBeamID("BEAM1").beamWaitEffect, true);
+		wait.SetAnchorNormal(new GameObject().transform);
+		wait.Play();
 		this.maker.MakeMagic("MAGIC1").MoveStart(new GameObject().transform);
 		bool caught = false;
 		Skull skull = this.maker.MakeSkull("SKULL1");
