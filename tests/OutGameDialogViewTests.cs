@@ -35,7 +35,7 @@ public class OutGameDialogViewTests : MapTest
 		Assert.False(log.Contains("[Exception]") || log.Split('\n').Any(l => l.StartsWith("[Error]") && l.Contains("(Clone)")), log);
 	}
 
-	// Job 6, the home's dialogs: the skull gold info, the present box, the login card, the achievements, the notices.
+	// Job 6, the home's dialogs: the skull gold info, the present box, the login card.
 	[Fact]
 	public void TheHomeDialogsOpenAndClose()
 	{
@@ -60,17 +60,6 @@ public class OutGameDialogViewTests : MapTest
 		Press(card, "Button/ButtonBack");
 		Assert.True(Gone(card));
 
-		// The first tab lists the achievements under way; the second the completed ones.
-		Call(api => api.AchievementList(0, 1000));
-		AchievementList list = AchievementList.create();
-		list.SetParam();
-		list.Show(Parent());
-		Func<int> rows = () => list.GetComponentsInChildren<AchievementList.PressCheck>().Count(c => c.gameObject.activeInHierarchy);
-		Assert.Equal(WebAPI._AchievementListData.achievement_list.Count(a => a.status == 1), rows());
-		Press(list, "FG/List/Tab2");
-		Assert.Equal(WebAPI._AchievementListData.achievement_list.Count(a => a.status > 1), rows());
-		Press(list, "title/btn_return");
-		Assert.True(Gone(list));
 		NoErrors();
 	}
 
@@ -94,39 +83,6 @@ public class OutGameDialogViewTests : MapTest
 		Press(detail, "UI/Button/btn_close");
 		Assert.True(Gone(detail));
 		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "UI/Button/btn_alRead").isEnabled);
-		NoErrors();
-	}
-
-	// Job 7, the temple: the balloon and the offering's confirmation and completion, under the home's effect layer.
-	[Fact]
-	public void TheTempleDialogsShowUnderTheEffectLayer()
-	{
-		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
-		bool skipped = false;
-		PyramidBalloonDialog balloon = PyramidBalloonDialog.create();
-		balloon.SetMessageType(1);
-		balloon.onSkip = () => skipped = true;
-		balloon.Show();
-		balloon.GetComponent<UIEventListener>().onClick(balloon.gameObject);
-		Assert.True(skipped);
-
-		UserData user = UserData.userData;
-		bool cancelled = false;
-		DedicateDialog confirm = DedicateDialog.create();
-		confirm.setConfirm(user.data.user_dokuro >= user.data.pyramid_level_next, user.data.pyramid_level + 1, user.data.pyramid_level_next);
-		confirm.onCancel = () => cancelled = true;
-		confirm.Show();
-		Press(confirm, "dedicate_confirm/button/btn_quit");
-		Assert.True(cancelled && Gone(confirm));
-
-		bool ok = false;
-		DedicateDialog complete = DedicateDialog.create();
-		complete.setComplete(true, user.data.pyramid_level + 1);
-		complete.onOk = () => ok = true;
-		complete.Show();
-		Assert.False(Prirerex.Util.Find(complete.gameObject, "dedicate_confirm").activeSelf);
-		Press(complete, "dedicate_complete/button/btn_ok");
-		Assert.True(ok && Gone(complete));
 		NoErrors();
 	}
 

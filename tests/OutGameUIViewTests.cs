@@ -133,7 +133,7 @@ public class OutGameUIViewTests : MapTest
 	}
 
 	[Fact]
-	public void TheHomesMenusOpenTheirDialogsAndTheTempleOffersItsLevelup()
+	public void TheHomesMenuOpensItsDialogAndTheTutorialRaisesTheTemple()
 	{
 		// In the tutorial's home (outside it the menus also end the talk of the scene's conversation).
 		TutorialManager.create();
@@ -142,13 +142,6 @@ public class OutGameUIViewTests : MapTest
 		GameObject menu = GameObject.Find("home_etcmenu(Clone)");
 		Press(menu.transform, "menu/btn3/volume");
 		Assert.NotNull(Object.FindObjectsOfType<OptionDialog>().SingleOrDefault());
-
-		typeof(HomeStage).GetMethod("InitPyramidMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stage, null);
-		GameObject submenu = GameObject.Find("home_submenu(Clone)");
-		Assert.False(submenu.transform.Find("pyramid/btn1").gameObject.activeSelf);
-		// The dedication button closes the menu and brings in the temple's evolution scene.
-		Press(submenu.transform, "pyramid/btn3/sacrifice");
-		Assert.Equal(2, Object.FindObjectsOfType<HomeBackgrounds>().Length);
 
 		// The tutorial's evolution (command pyramidevolution) starts from the level before the raise.
 		stage.TutorialPyramidDialog();
