@@ -35,7 +35,7 @@ public class OutGameDialogViewTests : MapTest
 		Assert.False(log.Contains("[Exception]") || log.Split('\n').Any(l => l.StartsWith("[Error]") && l.Contains("(Clone)")), log);
 	}
 
-	// Job 6, the home's dialogs: the skull gold info, the present box, the login card.
+	// Job 6, the home's dialogs: the skull gold info and the login card.
 	[Fact]
 	public void TheHomeDialogsOpenAndClose()
 	{
@@ -43,15 +43,6 @@ public class OutGameDialogViewTests : MapTest
 		gold.Show(Parent());
 		Press(gold, "Button/btn_ok");
 		Assert.True(Gone(gold));
-
-		bool returned = false;
-		PresentBoxDialog box = PresentBoxDialog.create();
-		box.onReturn = () => returned = true;
-		box.Show(Parent());
-		Assert.True(RunUntil(() => box.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show, 300));
-		Assert.Equal(WebAPI._PresentListData.present_list.Count, box.GetComponentsInChildren<PresentItemView>().Length);
-		Press(box, "Button/ButtonBack");
-		Assert.True(returned && Gone(box));
 
 		// Closed as it shows: once shown it has the first prayer speak in UI/conversation, a view of its own.
 		LoginBonusDialog card = LoginBonusDialog.create();

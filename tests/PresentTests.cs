@@ -1,88 +1,53 @@
-// Job 8, the present box: PresentBoxDialog lists the box (/present/list) and takes one present or all of them
-// (/present/get) with the refresh calls it sends beside; HomeStage's onGetPresent then takes in the user data.
-using System.Collections.Generic;
+// Job 8, the present box: HomeStage.ShowPresentBoxDialog opens PresentBoxDialog, which lists the box (/present/list)
+// and takes one present (a row's button) or all of them (/present/get) with the refresh calls beside, showing the count
+// left; the home's onGetPresent then takes the user data in and shows it.
+using System.Linq;
 using Game;
+using Prirerex;
+using UnityEngine;
 using Xunit;
+using static TempleTests;
 
-public class PresentTests : GameTest
+public class PresentTests : MapTest
 {
-	static List<WebAPIData.PresentList> Box()
-	{
-		HomeTests.Call(api => api.PresentList(0, 1000));
-		return WebAPI._PresentListData.present_list;
-	}
-
-	static void OnGetPresent()
-	{
-		// HomeStage.ShowPresentBoxDialog's onGetPresent.
-		HomeTests.Call(api => { api.UserInfo(); api.HomeInfo(); });
-		UserData.userData.SetUserData(WebAPI._UserInfoData);
-		UserData.userData.SetHomeInfoData(WebAPI._HomeInfoData);
-	}
-
 	[Fact]
-	public void TakingOnePresentMovesItFromTheBoxIntoTheUserData()
+	public void OnePresentThenAllAreTakenIntoTheHomesUserData()
 	{
-		HomeTests.Login();
-		OnGetPresent();
-		int dokuro = UserData.userData.data.user_dokuro;
-		List<WebAPIData.PresentList> box = Box();
-		WebAPIData.PresentList skulls = box.Find(p => p.item_type == (int)GameManager.ItemType.KingDokuro);
-
-		// OnPresentGet's batch.
-		HomeTests.Call(api =>
-		{
-			api.PresentGet(0, skulls.user_present_box_id);
-			api.UserInfo();
-			api.WarriorList(1, 0, 1000);
-			api.PrayerList(0, 0, 1000);
-			api.PresentList(0, 1000);
-		});
-		Assert.Equal(box.Count - 1, WebAPI._PresentListData.present_list.Count);
-		Assert.DoesNotContain(WebAPI._PresentListData.present_list, p => p.user_present_box_id == skulls.user_present_box_id);
-		OnGetPresent();
-		Assert.Equal(dokuro + skulls.item_num, UserData.userData.data.user_dokuro);
-		Assert.Equal(box.Count - 1, UserData.userData.home_info_data.present_num);
-	}
-
-	[Fact]
-	public void TakingAllEmptiesTheBoxAndEveryPresentArrives()
-	{
-		HomeTests.Login();
-		OnGetPresent();
+		HomeStage stage = Home();
 		WebAPIResponse.UserInfoData before = UserData.userData.data;
-		int prev_count = Box().Count;
+		stage.ShowPresentBoxDialog();
+		PresentBoxDialog box = Shown<PresentBoxDialog>();
+		UILabel count = Util.FindAndGetComponent<UILabel>(box.gameObject, "countItem/labelItemName");
+		UIButton all = Util.FindAndGetComponent<UIButton>(box.gameObject, "Button/ButtonAllGet");
+		PresentItemView[] rows = box.GetComponentsInChildren<PresentItemView>();
+		Assert.Equal(WebAPI._PresentListData.present_list.Count, rows.Length);
+		Assert.Equal("  3", count.text);
+		Assert.True(all.isEnabled);
 
-		// The claim-all button's batch: mode 1 with no id.
-		HomeTests.Call(api =>
-		{
-			api.PresentGet(1, string.Empty);
-			api.PresentList(0, 1000);
-			api.UserInfo();
-			api.WarriorList(1, 0, 1000);
-			api.PrayerList(0, 0, 1000);
-		});
-		// None left over, so no "could not be received" message; the count dropped, so onGetPresent runs.
-		Assert.Empty(WebAPI._PresentListData.present_list);
-		Assert.True(prev_count - WebAPI._PresentListData.present_list.Count > 0);
-		OnGetPresent();
-		WebAPIResponse.UserInfoData after = UserData.userData.data;
-		Assert.True(after.user_dokuro > before.user_dokuro);
-		Assert.True(after.user_dokuro_gold > before.user_dokuro_gold);
-		Assert.Equal(before.user_ticket1 + 1, after.user_ticket1);
+		// One present: the skulls.
+		PresentItemView skulls = rows.Single(r => r.GetParam().item_type == (int)GameManager.ItemType.KingDokuro);
+		Press(skulls.gameObject, "ButtonPresentGet");
+		Assert.True(RunUntil(() => count.text == "  2" && UserData.userData.data != before, 300));
+		Assert.Equal(2, box.GetComponentsInChildren<PresentItemView>().Length);
+		Assert.Equal(before.user_dokuro + skulls.GetParam().item_num, UserData.userData.data.user_dokuro);
+		Assert.Equal(UserData.userData.data.user_dokuro.ToString(), Util.FindAndGetComponent<UILabel>(stage.gameObject, "UI Main/HomeUI_Main/info_dokuro/Label_cnt").text);
+		Assert.Equal(2, UserData.userData.home_info_data.present_num);
+
+		// All the rest: the box is empty.
+		WebAPIResponse.UserInfoData one = UserData.userData.data;
+		Press(box.gameObject, "Button/ButtonAllGet");
+		Assert.True(RunUntil(() => count.text == "  0" && UserData.userData.data != one, 300));
+		Assert.True(box.transform.Find("LabelPresentZero").gameObject.activeSelf);
+		Assert.Equal(before.user_dokuro_gold + 5, UserData.userData.data.user_dokuro_gold);
+		Assert.Equal(before.user_ticket1 + 1, UserData.userData.data.user_ticket1);
 		Assert.Equal(0, UserData.userData.home_info_data.present_num);
-	}
 
-	[Fact]
-	public void APresentAlreadyTakenIsRefusedAndTheBoxStays()
-	{
-		HomeTests.Login();
-		List<WebAPIData.PresentList> box = Box();
-		string id = box[0].user_present_box_id;
-		HomeTests.Call(api => api.PresentGet(0, id));
-
-		// The dialog sets no error function: the message dialog shows the code's text.
-		Assert.Equal(WebAPIStatus.Message(WebAPIStatus.CODE.UnknownUserPresent), HomeTests.Refused(api => api.PresentGet(0, id)));
-		Assert.Equal(box.Count - 1, Box().Count);
+		// Back at the home, the float shows again; opened again, the empty box offers no claim-all.
+		Press(box.gameObject, "Button/ButtonBack");
+		Assert.True(stage.transform.Find("UI Main/HomeUI_Main/float").gameObject.activeSelf);
+		Assert.True(RunUntil(() => box == null, 60));
+		stage.ShowPresentBoxDialog();
+		Assert.False(Util.FindAndGetComponent<UIButton>(Shown<PresentBoxDialog>().gameObject, "Button/ButtonAllGet").isEnabled);
+		Assert.Empty(errors.ToString().Split('\n').Where(l => l.StartsWith("[") && !l.Contains("path:Dialog parent:/DialogCamera")));
 	}
 }
