@@ -43,19 +43,7 @@ public class OutGameDialogViewTests2 : MapTest
 		return Util.Find(dialog.gameObject, path).activeSelf;
 	}
 
-	static int Rows(Component dialog, string grid)
-	{
-		return Util.Find(dialog.gameObject, grid).transform.childCount;
-	}
-
-	// The stamp of a reward pop-up is held: its end brings in the first prayer's comment, UI/conversation's view.
-	static void HoldStamp(Component dialog)
-	{
-		Util.FindAndGetComponent<TweenRotation>(dialog.gameObject, "FG/tassei/sumi").enabled = false;
-	}
-
-	// The friend and kokoroe folders, as HomeStage.WebLoad loads them for the home's dialogs.
-	static AssetHolder FriendAssets()
+	internal static AssetHolder FriendAssets()
 	{
 		bool loaded = false;
 		AssetHolder holder = AssetResource.MakeAssetHolder();
@@ -90,67 +78,6 @@ public class OutGameDialogViewTests2 : MapTest
 		Press(input, "btn_return");
 		Assert.False(replaced);
 		Assert.True(Closed<ReplacecodeInputDialog>());
-		NoErrors();
-	}
-
-	[Fact]
-	public void TheRewardPopUpsTakeTheirRewardAndClose()
-	{
-		AssetHolder assets = FriendAssets();
-		bool returned = false;
-		// HomeStage.DispOracle
-		RevelationDialog revelation = RevelationDialog.create();
-		revelation.SetParam(WebAPI._OrdealListData.ordeal_list.Find(o => o.status == 2));
-		revelation.onReturn = () => returned = true;
-		HoldStamp(revelation);
-		revelation.Show(Parent());
-		Press(Shown<RevelationDialog>(), "FG/OKButton");
-		Assert.True(returned && Closed<RevelationDialog>());
-		// HomeStage.DispAchievement: the same view.
-		AchievementDialog achievement = AchievementDialog.create();
-		achievement.SetParam(WebAPI._AchievementListData.achievement_list.Find(a => a.status == 2));
-		HoldStamp(achievement);
-		achievement.Show(Parent());
-		Press(Shown<AchievementDialog>(), "FG/OKButton");
-
-		// HomeStage.DispFriendAchievement and DispFriendReward: one view, two classes.
-		FriendAchievementDialog.asset = assets;
-		FriendAchievementDialog.LoadAndShow(Parent(), d => { d.SetParam(WebAPI._FriendAchievementListData.friend_achievement_list[0]); HoldStamp(d); });
-		Press(Shown<FriendAchievementDialog>(), "FG/OKButton");
-		FriendRewardDialog.asset = assets;
-		FriendRewardDialog.LoadAndShow(Parent(), d => { d.SetParam(WebAPI._FriendRewardListData.friend_reward_list.Find(r => r.status == 2)); HoldStamp(d); });
-		Press(Shown<FriendRewardDialog>(), "FG/OKButton");
-		Assert.True(Closed<AchievementDialog>() && Closed<FriendAchievementDialog>() && Closed<FriendRewardDialog>());
-		Assert.Equal(3, WebAPI._FriendAchievementListData.friend_achievement_list[0].status);
-		NoErrors();
-	}
-
-	[Fact]
-	public void TheOracleAndFriendListsShowTheirRowsAndLeadToEachOther()
-	{
-		FriendAchievementList.asset = FriendAssets();
-		RevelationList revelations = RevelationList.create();
-		revelations.SetParam();
-		revelations.Show(Parent());
-		Assert.Equal(1, Rows(Shown<RevelationList>(), "FG/List/ScrollDaily/Grid"));
-		Press(revelations, "FG/List/Tab3");
-		Assert.Equal(WebAPI._OrdealListData.ordeal_list.Count, Rows(revelations, "FG/List/ScrollDaily/Grid"));
-
-		Press(revelations, "title/btn_achievefriend");
-		FriendAchievementList friends = Shown<FriendAchievementList>();
-		Press(friends, "FG/List/Tab3");
-		Assert.Equal(WebAPI._FriendAchievementListData.friend_achievement_list.Count, Rows(friends, "FG/List/ScrollAchievement/Grid"));
-
-		// The friend code of the user and the friend reward list.
-		Press(friends, "title/btn_friend_code");
-		FriendcodeDialog code = Shown<FriendcodeDialog>();
-		Assert.Equal(server.FindUser(WebAPI.user_unique_name).friendcode, Util.FindAndGetComponent<UILabel>(code.gameObject, "code/Label").text);
-		Press(code, "btn_ok");
-		Press(friends, "title/btn_friend_achieve");
-		FriendRewardListDialog rewards = Shown<FriendRewardListDialog>();
-		Assert.Equal(WebAPI._FriendRewardListData.friend_reward_list.Count, Rows(rewards, "UI/List/Grid"));
-		Press(rewards, "UI/Button/btn_close");
-		Assert.True(Closed<FriendcodeDialog>() && Closed<FriendRewardListDialog>());
 		NoErrors();
 	}
 
@@ -201,23 +128,6 @@ public class OutGameDialogViewTests2 : MapTest
 		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Util.FindAndGetComponent<UILabel>(Shown<SacrificeWarriorResultDialog>().gameObject, "WarriorLevel/ResultLv").text);
 		Press(result, "ButtonOK");
 		Assert.True(returned && Closed<SacrificeWarriorResultDialog>() && Closed<SacrificeWarriorDialog>());
-		NoErrors();
-	}
-
-	[Fact]
-	public void ACampaignCodeShowsWhatItGave()
-	{
-		// HomeStage's campaign code button; the success dialog opens under the home scene's "UI Effect/UIEffectObject".
-		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
-		SerialcodeDialog dialog = SerialcodeDialog.create();
-		dialog.Show(Parent());
-		Util.FindAndGetComponent<UIInput>(Shown<SerialcodeDialog>().gameObject, "base_m/code/Label").value = "STANDIN001";
-		Press(dialog, "base_m/btn_ok");
-		SerialcodeSuceessDialog success = Shown<SerialcodeSuceessDialog>();
-		Assert.Equal(WebAPI._ExecuteCampaignCodeData.campaign_name, Util.FindAndGetComponent<UILabel>(success.gameObject, "base_m/label_CampaignName").text);
-		Assert.NotEmpty(Util.FindAndGetComponent<UILabel>(success.gameObject, "base_m/Detail/label_text").text);
-		Press(success, "base_m/btn_ok");
-		Assert.True(Closed<SerialcodeSuceessDialog>() && Closed<SerialcodeDialog>());
 		NoErrors();
 	}
 

@@ -45,14 +45,6 @@ public class OutGameUIViewTests : MapTest
 		Press(common, "ButtonNo");
 		Assert.Equal(CommonDialog.BUTTON.NO, pressed);
 
-		// The review prompt sends /execute/achievement/review before it closes.
-		bool reviewed = false;
-		ReviewDialog review = ReviewDialog.create();
-		review.onOK = () => reviewed = true;
-		review.Show(DialogParent());
-		Press(review, "Buttons/ButtonReview");
-		Assert.True(RunUntil(() => reviewed, 300));
-
 		// The ticket draw's rates (GachaDialog's ticket-rate button): text message 11.
 		GachaProbability rates = GachaProbability.create(2);
 		rates.Show(DialogParent(), 2);
