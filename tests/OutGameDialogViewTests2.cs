@@ -176,35 +176,6 @@ public class OutGameDialogViewTests2 : MapTest
 	}
 
 	[Fact]
-	public void ASacrificeOfAPartyWarriorIsWarnedThenConfirmedAndItsResultShown()
-	{
-		// WarriorDetailSet.OnSacrifice
-		GameData.WarriorParam warrior = GameData.GetWarriorParam(UserData.userData.partyList[0].warrior1_serial_id);
-		GameData.WarriorParam confirmed = null;
-		SacrificeWarriorDialog dialog = SacrificeWarriorDialog.create();
-		dialog.SetSacrifice(warrior);
-		dialog.onConfirm = w => confirmed = w;
-		dialog.Show(Parent());
-		Press(Shown<SacrificeWarriorDialog>(), "Button/ButtonApply");
-		Press(Shown<SacrificeWarriorWarningDialog>(), "Warning/ButtonApply");
-		Assert.True(RunUntil(() => confirmed != null, 300));
-		Assert.Same(warrior, confirmed);
-
-		// Its onConfirm's sacrifice, then EndSacrifice.
-		HomeTests.Call(api => api.ExecuteWarriorSacrifice(warrior.param.user_warriors_id));
-		dialog.EndDialog();
-		bool returned = false;
-		SacrificeWarriorResultDialog result = SacrificeWarriorResultDialog.create();
-		result.SetSacrifice(warrior);
-		result.onReturn = () => returned = true;
-		result.Show(Parent());
-		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Util.FindAndGetComponent<UILabel>(Shown<SacrificeWarriorResultDialog>().gameObject, "WarriorLevel/ResultLv").text);
-		Press(result, "ButtonOK");
-		Assert.True(returned && Closed<SacrificeWarriorResultDialog>() && Closed<SacrificeWarriorDialog>());
-		NoErrors();
-	}
-
-	[Fact]
 	public void ACampaignCodeShowsWhatItGave()
 	{
 		// HomeStage's campaign code button; the success dialog opens under the home scene's "UI Effect/UIEffectObject".

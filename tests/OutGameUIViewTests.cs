@@ -176,7 +176,7 @@ public class OutGameUIViewTests : MapTest
 	}
 
 	[Fact]
-	public void TheWarriorsDetailAndSelectionShowTheWarriorsAndTakeAPick()
+	public void TheWarriorSelectionShowsTheWarriorsAndTakesAPick()
 	{
 		// The breeding screen's choice of a warrior (ChigiriStage.SelectWarrior): only a warrior without an attribute
 		// may be picked, and the server's warriors all have one.
@@ -188,18 +188,6 @@ public class OutGameUIViewTests : MapTest
 		Press(select, "title/btn_return");
 		Assert.True(RunUntil(() => select == null, 120));
 
-		// The warrior list's detail, as the tutorial opens it (outside it the warrior detail help comes along).
-		TutorialManager.create();
-		bool returned = false;
-		WarriorDetailSet detail = WarriorDetailSet.create();
-		detail.onReturn = () => returned = true;
-		GameData.WarriorParam first = GameData.warriorParam[1];
-		detail.SetParam(first);
-		detail.Show(DialogParent());
-		UILabel name = Prirerex.Util.FindAndGetComponent<UILabel>(detail.gameObject, "PartySet/param/label_name");
-		Assert.True(RunUntil(() => name.text == first.param.warrior_name, 300));
-		Press(detail, "PartySet/title/btn_return");
-		Assert.True(returned);
 		NoError();
 	}
 

@@ -1,8 +1,10 @@
-// Job 10, warriors: the list, one warrior's info, heal and sacrifice, as WarriorListStage3 and WarriorDetailSet call
-// them; the sort and filter dialog (SortFilter) over the list. ListsTest logs in the way the program does (GameLogin)
-// and loads the master data, for the tests of jobs 10 to 13.
+// Job 10, warriors: WarriorListStage3 on its scene's root (the list from /warrior/list, the sort kept in PlayerPrefs
+// warrior_sort, heal through ItemUseDialog, one warrior's info and its sacrifice through WarriorDetailSet and
+// SacrificeWarriorDialog). ListsTest logs in the way the program does (GameLogin) and loads the master data and the
+// home's lists, for the tests of jobs 12 and 13.
 using System.Linq;
 using Game;
+using Prirerex;
 using UnityEngine;
 using Xunit;
 using static HomeTests;
@@ -30,96 +32,129 @@ public abstract class ListsTest : GameTest
 	}
 
 	/// <summary>This user's rows of a list on the server stand-in.</summary>
-	protected static Newtonsoft.Json.Linq.JArray ServerRows(string name)
+	internal static Newtonsoft.Json.Linq.JArray ServerRows(string name)
 	{
 		return (Newtonsoft.Json.Linq.JArray)server.FindUser(WebAPI.user_unique_name).lists[name];
 	}
 
 	/// <summary>Clicks a button of the sort and filter dialog.</summary>
-	protected static void Click(SortFilter sf, string path)
+	internal static void Click(SortFilter sf, string path)
 	{
-		Prirerex.Util.Find(sf.gameObject, path).SendMessage("OnClick");
+		Util.Find(sf.gameObject, path).SendMessage("OnClick");
 	}
 }
 
-public class WarriorTests : ListsTest
+public class WarriorTests : MapTest
 {
-	[Fact]
-	public void ListInfoHealAndSacrifice()
+	internal static void Press(GameObject parent, string button)
 	{
-		// WarriorListStage3.WebLoad and InitWarriorList.
-		UserData user = LoadLists();
-		Call(api => api.WarriorList(1, 0, 1000));
-		user.warriorList = WebAPI._WarriorListData.warrior_list;
-		var list = GameData.MakeWarriorParamList();
-		Assert.Equal(new[] { "w1", "w2", "w3" }, list.Select(w => w.param.user_warriors_id));
+		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(parent, button).onClick);
+	}
 
-		// WarriorDetailSet: the info of one warrior updates its param in place.
-		ServerRows("warrior_list")[1]["warrior_hp_now"] = 40;
-		Call(api => api.WarriorInfo("w2"));
-		GameData.WarriorParam w2 = GameData.UpdateWarriorParam("w2", WebAPI._WarriorInfoData);
-		Assert.Same(list[1], w2);
-		Assert.Equal(40, w2.param.warrior_hp_now);
+	// The dialog of class T once it is shown.
+	internal static T Shown<T>() where T : Component
+	{
+		T found = null;
+		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Dialog>().state == Dialog.State.Show)) != null, 300), typeof(T).Name);
+		return found;
+	}
 
-		// HPRecoverDialog: heal, user info and the warrior's info in one batch.
-		Call(api => { api.ExecuteWarriorHeal("w2", 2); api.UserInfo(); api.WarriorInfo("w2"); });
-		Assert.Equal(100, WebAPI._WarriorInfoData.warrior_hp_now);
+	// The one label a shown CommonMessageDialog shows, which it then closes.
+	internal static string Message()
+	{
+		CommonMessageDialog dialog = Shown<CommonMessageDialog>();
+		string shown = dialog.transform.Find("common_text").GetComponentsInChildren<UILabel>().Single().name;
+		Press(dialog.gameObject, "common_text/btn_ok");
+		Assert.True(RunUntil(() => dialog == null, 60));
+		return shown;
+	}
 
-		// WarriorDetailSet.OnSacrifice: the warrior leaves the list and its party seat is freed.
-		Call(api => { api.ExecuteWarriorSacrifice("w2"); api.UserInfo(); api.WarriorInfo("w2"); api.WarriorList(1, 0, 1000); api.PartyList(0, 1000); });
-		Assert.Equal(3, GameData.GetWarriorParamFromInfo("w2", WebAPI._WarriorInfoData).param.status);
-		user.warriorList = WebAPI._WarriorListData.warrior_list;
-		user.partyList = WebAPI._PartyListData.party_list;
-		user.InitSaveData();
-		Assert.Equal(new[] { "w1", "w3" }, GameData.MakeWarriorParamList().Select(w => w.param.user_warriors_id));
-		Assert.True(user.RepairTeamSet());
-		Assert.Equal("0", user.partySlot[0].partyTeam[1].warrior);
+	// Nothing logged as an error but WebAPI's lookup of a wait dialog it may not have made yet.
+	internal static void NoErrors(System.IO.StringWriter errors)
+	{
+		Assert.Empty(errors.ToString().Split('\n').Where(l => (l.StartsWith("[Error]") || l.StartsWith("[Exception]")) && !l.Contains("path:Dialog parent:/DialogCamera")));
+	}
+
+	static string Label(GameObject parent, string path)
+	{
+		return Util.FindAndGetComponent<UILabel>(parent, path).text;
 	}
 
 	[Fact]
-	public void SortFilterDialogSortsFiltersAndCancels()
+	public void TheListSortsAsKeptHealsAndSacrificesAWarrior()
 	{
-		// WarriorListStage3.InitFilterSort: the dialog over the list, opened at the sort kept in PlayerPrefs.
-		LoadLists();
-		var list = GameData.MakeWarriorParamList();
-		list[1].param.warrior_attack = 30;
-		list[2].param.warrior_attack = 20;
-		SortFilter sf = SortFilter.create();
-		sf.w_sort_list = list;
-		sf.Init();
-		sf.InitFilter(false);
-		sf.InitSort(false);
-		sf.SetSort(true, 1);
-		sf.OnWarriorFilter(-1);
-		Assert.Equal("w3 w2 w1", Order(list));
+		// The second warrior is the strongest and hurt: full in 30 seconds.
+		var rows = ListsTest.ServerRows("warrior_list");
+		rows[1]["warrior_attack"] = 30;
+		rows[2]["warrior_attack"] = 20;
+		rows[1]["warrior_hp_max_term"] = GameData.DateToString(System.DateTime.Now.AddSeconds(30));
+		PlayerPrefs.SetInt("warrior_sort", 4);
 
-		// Attack, ascending, decided: the signed value the screen keeps is +4.
-		sf.OpenWarriorSort();
-		Click(sf, "sort/warrior/radiobtn_atk");
-		Click(sf, "sort/radiobtn_up");
-		Click(sf, "btn_decide");
-		Assert.Equal("w1 w3 w2", Order(list));
-		Assert.Equal(4, sf.GetSort());
+		// WarriorListTask3 asks for its scene, whose root the engine would load; the task takes the stage and runs its
+		// WebLoad: the cards in the kept order, by attack.
+		TaskRootNode tree = Root.Get().taskRootNode;
+		tree.FindChild<LogoTask>().GetSibling<FadeTask>().SetCurrentTo(tree.FindChild<WarriorListTask3>());
+		Assert.True(RunUntil(() => Application.requestedLevels.Contains("warriorlist3"), 120));
+		WarriorListStage3 stage = SceneRoot<WarriorListStage3>("warriorlist3", "UI Effect/DialogParent:Prirerex.DialogParent", "UI Effect/ModalPanel", "UI Effect/UIEffectObject",
+			"UI Main/title/btn_home:UIButton", "UI Main/title/btn_return:UIButton", "UI Main/PartySet/btn_partyset:UIButton", "UI Main/PartySet/btn_sort:UIButton",
+			"UI Main/PartySet/WarriorsMax:UILabel", "UI Main/PartySet/Warriors:UIPanel", "UI Main/PartySet/Warriors:UIScrollView", "UI Main/PartySet/Warriors/grid:UIGrid",
+			"UI Main/PartySet/Warriors/grid/ExpandWarriors/BG", "UI Main/WarriorsMove:TweenPosition", "UI Main/indicateLR/L", "UI Main/indicateLR/R",
+			Card + "warrior/HP/gauge:UISprite", Card + "warrior/HP/name:UILabel", Card + "warrior/HPrecorver/def:UILabel", Card + "warrior/icon_warrior/charface:UITexture",
+			Card + "warrior/Prayer/Prayer1/char_icon:UITexture", Card + "warrior/Prayer/Prayer2/char_icon:UITexture", Card + "warrior/Prayer/Prayer3/char_icon:UITexture",
+			Card + "warrior/Prayer/Prayer4/char_icon:UITexture", Card + "warrior/warrior/name:UILabel", Card + "warrior/warrior/lv:UILabel", Card + "warrior/warrior/atk:UILabel",
+			Card + "warrior/warrior/def:UILabel", Card + "iconReadyLogo", Card + "BG:UIButton", Card + "BG:UIButtonScale", Card + "indicate",
+			Card + "WarriorImage/charaImage:UITexture", Card + "WarriorImage/silhouette", Card + "btn_warriorDetail");
+		Assert.True(RunUntil(() => tree.currentTask is WarriorListTask3, 300));
+		GameObject list = Util.Find(stage.gameObject, "UI Main/PartySet");
+		GameObject grid = Util.Find(list, "Warriors/grid");
+		System.Func<int, string> order = n => string.Join(" ", Enumerable.Range(1, n).Select(i => Label(grid, $"warrior_w_{i:D4}/warrior/warrior/name")));
+		Assert.Equal("3/30", Label(list, "WarriorsMax"));
+		Assert.Equal("戦士2 戦士3 ユバ", order(3));
+		Assert.Equal(-4, PlayerPrefs.GetInt("warrior_sort", 0));
 
-		// Defence, descending, cancelled: the sort stays.
-		sf.OpenWarriorSort();
-		Click(sf, "sort/warrior/radiobtn_def");
-		Click(sf, "sort/radiobtn_down");
-		Click(sf, "btn_yameru");
-		Assert.Equal(4, sf.GetSort());
+		// The hurt warrior's recovery: the skull gold button of the item dialog heals it, and the card shows it full.
+		GameObject card = Util.Find(grid, "warrior_w_0001");
+		Assert.NotEqual("100/100", Label(card, "warrior/HP/name"));
+		Press(card, "warrior/HPrecorver");
+		Press(Shown<ItemUseDialog>().gameObject, "itemuse_2dokurog/dokurog/btn_use");
+		Assert.Equal("label_warrior_HPrecovery", Message());
+		Assert.Equal("100/100", Label(card, "warrior/HP/name"));
+		Assert.Equal(100, GameData.GetWarriorParam("w2").param.warrior_hp_now);
+		// A full warrior is refused before any item dialog.
+		Press(card, "warrior/HPrecorver");
+		Assert.Equal("label_warrior_HPmax", Message());
+		Assert.Empty(Object.FindObjectsOfType<ItemUseDialog>());
 
-		// The long-sword kind (warrior type 2) filtered out goes last.
-		sf.OpenWarriorFilter();
-		Click(sf, "filter/warrior/checkbox_lsword");
-		Click(sf, "btn_decide");
-		Assert.Equal("w1 w3 w2", Order(list));
-		Assert.Equal((1 << 11) - 1 - (1 << 1), sf.filter_type);
-		sf.OnWarriorSort(-4);
-		Assert.Equal("w3 w1 w2", Order(list));
+		// The sort button's dialog, ascending: the order and the kept sort follow.
+		Press(list, "btn_sort");
+		SortFilter sort = Object.FindObjectsOfType<SortFilter>().Single();
+		ListsTest.Click(sort, "sort/radiobtn_up");
+		ListsTest.Click(sort, "btn_decide");
+		Assert.Equal("ユバ 戦士3 戦士2", order(3));
+		Assert.Equal(4, PlayerPrefs.GetInt("warrior_sort", 0));
+
+		// The third warrior's detail (its /warrior/info), sacrificed after the party warning; the list loses it.
+		Press(Util.Find(grid, "warrior_w_0002"), "btn_warriorDetail");
+		WarriorDetailSet detail = Shown<WarriorDetailSet>();
+		Assert.True(RunUntil(() => Label(detail.gameObject, "PartySet/param/label_name") == "戦士3", 300));
+		Assert.NotNull(GameData.GetWarriorParam("w3").info);
+		Press(detail.gameObject, "btn_sacrifice");
+		Press(Shown<SacrificeWarriorDialog>().gameObject, "Button/ButtonApply");
+		Press(Shown<SacrificeWarriorWarningDialog>().gameObject, "Warning/ButtonApply");
+		GameObject scene = null;
+		Assert.True(RunUntil(() => (scene = GameObject.Find("HomeBackgrounds_Sacrifice")) != null, 600));
+		for (int i = 0; i < 3; i++)
+			Util.Find(scene, "DummyCollider").SendMessage("OnClick");
+		SacrificeWarriorResultDialog result = Shown<SacrificeWarriorResultDialog>();
+		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Label(result.gameObject, "WarriorLevel/ResultLv"));
+		Press(result.gameObject, "ButtonOK");
+		Assert.True(RunUntil(() => detail == null, 120));
+		Assert.Equal("2/30", Label(list, "WarriorsMax"));
+		// The list is made again at the kept sort's kind, whose direction InitFilterSort sets back to descending.
+		Assert.Equal("戦士2 ユバ", order(2));
+		Assert.Null(GameData.GetWarriorParam("w3"));
+		NoErrors(errors);
 	}
 
-	static string Order(System.Collections.Generic.List<GameData.WarriorParam> list)
-	{
-		return string.Join(" ", list.Select(w => w.param.user_warriors_id));
-	}
+	const string Card = "UI Main/PartySet/Warriors/grid/Warrior1/";
 }

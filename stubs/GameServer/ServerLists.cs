@@ -103,6 +103,8 @@ namespace GameServerStandIn
 				{
 					warrior["warrior_hp_now"] = warrior["warrior_hp_max"];
 					warrior["warrior_hp_max_remain"] = 0;
+					// Full from now: the client counts the HP up to this time.
+					warrior["warrior_hp_max_term"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 				}
 				else
 					warrior["status"] = WarriorSacrificed;
