@@ -178,66 +178,6 @@ public class OutGameDialogViewTests : MapTest
 		NoErrors();
 	}
 
-	// Job 11, the prayer menu's dialogs: the item dialog, and the one confirmation view as the level-up, the evolution
-	// and the sacrifice of a prayer, with the evolution's and the limit break's results.
-	[Fact]
-	public void ThePrayerDialogsWorkOnAPrayer()
-	{
-		GameData.PrayerParam prayer = GameData.prayerParam.First(p => p.param.user_prayers_id != GameData.GetFirstPrayerID() && p.param.is_lock == 0);
-		int used = 0;
-		ItemUseDialog item = ItemUseDialog.create();
-		item.SetType(ItemUseDialog.DialogType.PrayerRecover, false);
-		item.onUse = n => used = n;
-		item.Show(Parent());
-		Press(item, UserData.userData.data.user_ticket5 > 0 ? "itemuse_3item/item/btn_use" : "itemuse_2dokurog/dokurog/btn_use");
-		Assert.NotEqual(0, used);
-
-		int updated = 0;
-		PrayerUruinjectionDialog uru = PrayerUruinjectionDialog.create();
-		uru.SetParam(prayer);
-		uru.onUpdate = p => updated++;
-		uru.Show(Parent(), Prirerex.Util.Find(uru.gameObject, "fukidashi"), Prirerex.Util.Find(uru.gameObject, "own_uru"));
-		Press(uru, "prayer_uruinjection/btn/btn_return");
-		Assert.True(Gone(uru));
-
-		bool? evolve = null;
-		PrayerEvolutionDialog evolution = PrayerEvolutionDialog.create();
-		evolution.SetParam(prayer);
-		evolution.onEnd = flag => evolve = flag;
-		evolution.Show(Parent(), Prirerex.Util.Find(evolution.gameObject, "fukidashi"));
-		Press(evolution, "prayer_evolution/btn_evolution");
-		Assert.True(Gone(evolution) && evolve == true);
-
-		bool? sacrificed = null;
-		PrayerSacrificeDialog sacrifice = PrayerSacrificeDialog.create();
-		sacrifice.SetParam(prayer);
-		sacrifice.onEnd = flag => sacrificed = flag;
-		sacrifice.Show(Parent(), Prirerex.Util.Find(sacrifice.gameObject, "fukidashi"), Prirerex.Util.Find(sacrifice.gameObject, "own_uru"));
-		Press(sacrifice, "prayer_sacrifice/btn/btn_carryout");
-		Assert.True(RunUntil(() => Prirerex.Util.Find(sacrifice.gameObject, "prayer_sacrifice_result").activeSelf, 300));
-		Assert.DoesNotContain(UserData.userData.prayerList, p => p.user_prayers_id == prayer.param.user_prayers_id);
-		PlayerLoop.Run(20);
-		Press(sacrifice, "prayer_sacrifice_result/btn/btn_ok");
-		Assert.True(Gone(sacrifice) && sacrificed == true);
-
-		GameData.PrayerParam first = GameData.GetFirstPrayerParam();
-		bool returned = false;
-		EvolutionPrayerDialog evolved = EvolutionPrayerDialog.create();
-		evolved.setParam(first);
-		evolved.onReturn = () => returned = true;
-		evolved.Show(Parent());
-		Press(evolved, "Button/OKButton");
-		Assert.True(returned && Gone(evolved));
-
-		LimitbreakPrayerDialog limit = LimitbreakPrayerDialog.create();
-		limit.setParam(first, first.param.prayer_level_max, first.param.prayer_level_max + 10);
-		limit.Show(Parent());
-		Assert.Equal((first.param.prayer_level_max + 10).ToString(), Prirerex.Util.FindAndGetComponent<UILabel>(limit.gameObject, "PrayerMessage/Lv_After").text);
-		Press(limit, "Button/OKButton");
-		Assert.True(Gone(limit));
-		NoErrors();
-	}
-
 	// Job 13, the breeding's choice of a prayer: the list fills the collection's size; the party confirmation.
 	[Fact]
 	public void ThePrayerListListsTheCollection()

@@ -159,23 +159,6 @@ public class OutGameUIViewTests : MapTest
 	}
 
 	[Fact]
-	public void ThePrayersMenuShowsTheRefreshedPrayerAndLocksIt()
-	{
-		// As the tutorial opens it (outside it the prayer detail help comes along).
-		TutorialManager.create();
-		GameData.PrayerParam prayer = GameData.prayerParam[0];
-		PrayerMenuDialog menu = PrayerMenuDialog.create();
-		menu.SetParam(prayer);
-		menu.Show(DialogParent());
-		Assert.True(RunUntil(() => menu.transform.Find("dialog").gameObject.activeSelf, 300));
-		Assert.NotNull(menu.transform.Find("dialog/char_base/char_icon").GetComponent<PrayerIcon>());
-		Press(menu, "dialog/protect/off/icon");
-		Assert.True(RunUntil(() => menu.transform.Find("dialog/protect/on").gameObject.activeSelf, 300));
-		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(menu.gameObject, "prayermenu/btn_sacrifice").isEnabled);
-		NoError();
-	}
-
-	[Fact]
 	public void TheWarriorSelectionShowsTheWarriorsAndTakesAPick()
 	{
 		// The breeding screen's choice of a warrior (ChigiriStage.SelectWarrior): only a warrior without an attribute

@@ -75,7 +75,7 @@ public class WarriorTests : MapTest
 		Assert.Empty(errors.ToString().Split('\n').Where(l => (l.StartsWith("[Error]") || l.StartsWith("[Exception]")) && !l.Contains("path:Dialog parent:/DialogCamera")));
 	}
 
-	static string Label(GameObject parent, string path)
+	internal static string Label(GameObject parent, string path)
 	{
 		return Util.FindAndGetComponent<UILabel>(parent, path).text;
 	}
