@@ -57,7 +57,7 @@ public class EpisodeTests : MapTest
 	/// <summary>The skit scene's root as the engine loads it once SkitTask asks for it: SkitUI over its SkitRootPrayer.</summary>
 	static SkitRoot SkitScene()
 	{
-		Assert.True(RunUntil(() => AssetResourceSceneLoader.GetCurrent() != null, 300), "skit scene asked");
+		Assert.True(RunUntil(() => AssetResourceSceneLoader.GetCurrent()?.sceneAssetPath == "/Archive/Data/PrayerRelation/Skit", 300), "skit scene asked");
 		GameObject scene = new GameObject("Skit");
 		GameObject root = Util.ResourceInstantiate<GameObject>("PrayerRelation/SkitRootPrayer");
 		root.name = "SkitRootPrayer";

@@ -42,6 +42,8 @@ public abstract class GameTest : IDisposable
 		Game.DmmItemListData.mPurchaseErrorFlg = false;
 		// The asset system is static: a test starts with none set up, as the program does.
 		Game.AssetResourceControl.Clear();
+		// Nor does it wait for a scene an earlier test asked AssetResourceSceneLoader for.
+		Game.AssetResourceSceneLoader.GetCurrent()?.Clear();
 	}
 
 	/// <summary>Runs frames of the engine stand-in until done is true; false when maxFrames pass first. What the game
