@@ -1,35 +1,63 @@
-// Job 12, party and presets: PartySetStage2's load into UserData's slots, the slots saved back (UserData.SaveSlot),
-// presets saved, listed and selected (PresetSaveDialog, PresetLoadDialog); the departure check and repair of UserData.
+// Job 12, party and presets: PartySetStage2.WebLoad on its scene's root, into UserData's slots and the warrior cards;
+// the slots saved back (UserData.SaveSlot); presets saved, listed and selected; the departure check and repair of UserData.
 using System.Linq;
 using Game;
 using UnityEngine;
 using Xunit;
 using static HomeTests;
+using static ListsTest;
 
-public class PartyTests : ListsTest
+public class PartyTests : MapTest
 {
+	// The party set scene's root with what PartySetStage2.WebLoad looks up: the title's buttons and three warrior cards.
+	static PartySetStage2 Stage()
+	{
+		string[] card = { "bg:UISprite", "num:UISprite", "icon_warrior/charface:UITexture", "name:UILabel", "HP:UISlider", "HP/name:UILabel",
+			"lv:UILabel", "atk:UILabel", "def:UILabel", "HPrecorver/def:UILabel" };
+		string[] slot = { "cap0{0}:UISprite", "slotlock0{0}", "prayer_base0{0}/icon_prayer" };
+		var parts = card.Concat(Enumerable.Range(1, 4).SelectMany(i => slot.Select(s => "prayerslot/" + string.Format(s, i))));
+		return SceneRoot<PartySetStage2>("PartySet", Enumerable.Range(1, 3).SelectMany(i => parts.Select(s => $"UI Main/party/warrior_base0{i}/warrior/{s}"))
+			.Concat(new[] { "UI Main/title/btn/btn_home:UIButton", "UI Main/title/btn/btn_return:UIButton" }).ToArray());
+	}
+
+	// The names the stage's three cards show, "" for a hidden card.
+	static string[] Shown(PartySetStage2 stage)
+	{
+		bool loaded = false;
+		stage.WebLoad(() => loaded = true);
+		Assert.True(RunUntil(() => loaded));
+		return Enumerable.Range(1, 3).Select(i => stage.transform.Find($"UI Main/party/warrior_base0{i}/warrior")).Select(card =>
+			card.gameObject.activeSelf ? card.Find("name").GetComponent<UILabel>().text : "").ToArray();
+	}
+
 	[Fact]
-	public void SlotsSaveAndPresetsSelect()
+	public void PartySetShowsTheSavedSlotAndTheSelectedPreset()
 	{
 		UserData user = LoadLists();
-		Assert.Equal(new[] { "w1", "w2", "w3" }, user.partySlot[0].partyTeam.Select(t => t.warrior));
+		PartySetStage2 stage = Stage();
+		string[] names = GameData.MakeWarriorParamList().Select(w => w.param.warrior_name).ToArray();
+		Assert.Equal(names, Shown(stage));
 		Assert.Equal("p1", user.partySlot[0].partyTeam[0].prayer[0]);
 
+		// The slots saved (UserData.SaveSlot) are the party that the screen loads next.
 		user.partySlot[0].partyTeam[0].warrior = "w3";
 		user.partySlot[0].partyTeam[2].warrior = string.Empty;
 		bool saved = false;
 		user.SaveSlot(() => saved = true);
 		Assert.True(RunUntil(() => saved));
-		user.InitSaveData();
-		Assert.Equal(new[] { "w3", "w2", "" }, user.partySlot[0].partyTeam.Select(t => t.warrior));
+		Assert.Equal(new[] { names[2], names[1], "" }, Shown(stage));
 
-		// PresetSaveDialog, then PresetLoadDialog: the preset becomes the party.
-		Call(api => api.PartyPreset(1, "w1", "p1", "", "", "", "", "", "", "", "", "", "", "", "", ""));
+		// Presets: PresetSaveDialog and PresetLoadDialog send these; their view (UI/Dialog/PresetLoadDialog) is not
+		// shipped, as nothing in the program opens them. A preset selected is the party that the screen loads.
+		Call(api => api.PartyPreset(1, "w1", "p1", "", "", "", "w2", "", "", "", "", "", "", "", "", ""));
 		Call(api => api.PartyPrelist(0, 1000));
-		Assert.Equal("w1", WebAPI._PartyPrelistData.preset_list.Single(p => p.preset_id == 1).warrior1_serial_id);
-		Call(api => { api.PartySelect(1); api.PartyList(0, 1000); });
-		user.InitSaveData();
-		Assert.Equal(new[] { "w1", "", "" }, user.partySlot[0].partyTeam.Select(t => t.warrior));
+		var party = new WebAPIData.PartyList();
+		PresetLoadDialog.PartySet(party, WebAPI._PartyPrelistData.preset_list.Single(p => p.preset_id == 1));
+		Assert.Equal(new[] { "w1", "w2", "" }, new[] { party.warrior1_serial_id, party.warrior2_serial_id, party.warrior3_serial_id });
+		Call(api => api.PartySelect(1));
+		Assert.Equal(new[] { names[0], names[1], "" }, Shown(stage));
+		Assert.Equal(new[] { "w1", "w2", "" }, user.partySlot[0].partyTeam.Select(t => t.warrior));
+		Assert.DoesNotContain("[Exception]", errors.ToString());
 	}
 
 	[Theory]
