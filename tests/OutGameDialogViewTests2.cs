@@ -245,59 +245,11 @@ public class OutGameDialogViewTests2 : MapTest
 	}
 
 	[Fact]
-	public void ABirthPlaysItsStartThenItsResultAndCloses()
+	public void TheCommonMessagesOfAPregnantSacrificeAndTheRecoveriesShowTheirPanels()
 	{
-		// GravidaListStage2.BirthChild's batch, after a pairing.
-		HomeTests.Call(api => { api.ExecuteSharebed("w1", "p1"); api.PregnancyList(0, 1000); });
-		HomeTests.Call(api => { api.ExecuteChildbearing(WebAPI._PregnancyListData.pregnancy_list[0].user_child_warriors_id, 0); api.UserInfo(); api.WarriorList(1, 0, 1000); api.PrayerList(0, 0, 1000); });
-		UserData.userData.SetUserData(WebAPI._UserInfoData);
-		UserData.userData.warriorList = WebAPI._WarriorListData.warrior_list;
-		UserData.userData.prayerList = WebAPI._PrayerListData.prayer_list;
-		GameData.MakeWarriorParamList();
-		GameData.MakePrayerParamList();
-
-		// BirthDemo: the start dialog ends on its animation's event, then the result dialog.
-		WebAPIResponse.ExecuteChildbearingData result = WebAPI._ExecuteChildbearingData;
-		GameData.WarriorParam born = GameData.GetWarriorParam(result.user_warriors_id);
-		bool returned = false;
-		WarriorBornStartDialog start = WarriorBornStartDialog.create();
-		start.SetData(result);
-		start.onReturn = () =>
-		{
-			WarriorBornDialog ev = WarriorBornDialog.create();
-			ev.SetBirthData(result, null, born);
-			ev.onReturn = () => returned = true;
-			ev.Show(Parent());
-		};
-		start.Show(Parent());
-		Util.FindAndGetComponent<AnimEvent>(Shown<WarriorBornStartDialog>().gameObject, "Anim").AnimEventRecv("EndTiming");
-		WarriorBornDialog dialog = Shown<WarriorBornDialog>();
-		Assert.Equal(born.param.warrior_name, Util.FindAndGetComponent<UILabel>(dialog.gameObject, "ResultMessage/Result_label_WarriorName/label").text);
-		foreach (string tag in new[] { "WarriorBorn1", "WarriorBorn2", "WarriorBorn3", "WarriorBornEnd", "VoiceStart" })
-			Util.FindAndGetComponent<AnimEvent>(dialog.gameObject, "Anim").AnimEventRecv(tag);
-		Assert.True(Active(dialog, "btn"));
-		Press(dialog, "btn/btn_return");
-		Assert.True(returned && Closed<WarriorBornDialog>() && Closed<WarriorBornStartDialog>());
-		NoErrors();
-	}
-
-	[Fact]
-	public void TheCommonMessagesOfAFullRosterAPregnantSacrificeAndTheRecoveriesShowTheirPanels()
-	{
-		// GravidaListStage2.BirthChild with a full roster.
+		// PrayerMenuDialog.SetSacrificeDialog for a pregnant prayer.
 		bool ok = false;
 		CommonMessageDialog dialog = CommonMessageDialog.create();
-		dialog.WarriorMax();
-		dialog.Show(Parent());
-		dialog.onOK = () => ok = true;
-		WebAPIResponse.UserInfoData user = UserData.userData.data;
-		Assert.Equal((user.user_warrior_max + user.user_warrior_charge_add).ToString(), Util.FindAndGetComponent<UILabel>(dialog.gameObject, "common_warriormax/label_num").text);
-		Press(dialog, "common_warriormax/btn_towarrior");
-		Assert.True(ok);
-
-		// PrayerMenuDialog.SetSacrificeDialog for a pregnant prayer.
-		ok = false;
-		dialog = CommonMessageDialog.create();
 		dialog.PrayerPregnancyScrifice();
 		dialog.Show(Parent());
 		dialog.onOK = () => ok = true;

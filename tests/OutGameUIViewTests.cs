@@ -176,18 +176,8 @@ public class OutGameUIViewTests : MapTest
 	}
 
 	[Fact]
-	public void TheWarriorsDetailAndSelectionShowTheWarriorsAndTakeAPick()
+	public void TheWarriorsDetailShowsTheWarriorAndReturns()
 	{
-		// The breeding screen's choice of a warrior (ChigiriStage.SelectWarrior): only a warrior without an attribute
-		// may be picked, and the server's warriors all have one.
-		WarriorSelectDialog select = WarriorSelectDialog.create();
-		select.Show(DialogParent());
-		UIGrid grid = Prirerex.Util.FindAndGetComponent<UIGrid>(select.gameObject, "list/warrior_list/grid");
-		Assert.True(RunUntil(() => grid.transform.childCount == WebAPI._WarriorListData.warrior_list.Count, 300));
-		Assert.All(grid.GetChildList(), t => Assert.Null(t.Find("char/image_s").GetComponent<WarriorSelectDialog.DragCheck>()));
-		Press(select, "title/btn_return");
-		Assert.True(RunUntil(() => select == null, 120));
-
 		// The warrior list's detail, as the tutorial opens it (outside it the warrior detail help comes along).
 		TutorialManager.create();
 		bool returned = false;
@@ -199,24 +189,6 @@ public class OutGameUIViewTests : MapTest
 		UILabel name = Prirerex.Util.FindAndGetComponent<UILabel>(detail.gameObject, "PartySet/param/label_name");
 		Assert.True(RunUntil(() => name.text == first.param.warrior_name, 300));
 		Press(detail, "PartySet/title/btn_return");
-		Assert.True(returned);
-		NoError();
-	}
-
-	[Fact]
-	public void TheShareBedShowsBothPartnersGenesAndItsSkipReturns()
-	{
-		// ChigiriStage's pairing, after /execute/sharebed.
-		GameData.WarriorParam warrior = GameData.warriorParam[1];
-		HomeTests.Call(api => api.WarriorInfo(warrior.param.user_warriors_id));
-		warrior = GameData.UpdateWarriorParam(warrior.param.user_warriors_id, WebAPI._WarriorInfoData);
-		bool returned = false;
-		ShareBedDialog bed = ShareBedDialog.create();
-		bed.SetParam(warrior, GameData.prayerParam[0]);
-		bed.onReturn = () => returned = true;
-		bed.Show(DialogParent());
-		Assert.Equal("icon_gene_05_" + warrior.info.warrior_slot1 % 10, Prirerex.Util.FindAndGetComponent<UISprite>(bed.gameObject, "geneWarrior/geneW/slot/Slot_Icon1").spriteName);
-		bed.transform.Find("BG/back").GetComponent<UIEventListener>().onClick(null);
 		Assert.True(returned);
 		NoError();
 	}

@@ -30,7 +30,7 @@ public abstract class ListsTest : GameTest
 	}
 
 	/// <summary>This user's rows of a list on the server stand-in.</summary>
-	protected static Newtonsoft.Json.Linq.JArray ServerRows(string name)
+	internal static Newtonsoft.Json.Linq.JArray ServerRows(string name)
 	{
 		return (Newtonsoft.Json.Linq.JArray)server.FindUser(WebAPI.user_unique_name).lists[name];
 	}
