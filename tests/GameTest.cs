@@ -94,8 +94,15 @@ public abstract class GameTest : IDisposable
 		return root.AddComponent<T>();
 	}
 
+	// What the game runs on every frame outside the objects (Prirerex's coroutines, timers, loaders); static, so it outlives
+	// the objects that PlayerLoop.Reset destroys.
+	static readonly System.Collections.IList everyFrame = (System.Collections.IList)typeof(Prirerex.UpdateEventComponent)
+		.GetField("updateList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
 	public virtual void Dispose()
 	{
+		// What the test left running (a request, a load, a timer) ends here, among its own objects, not in the next test.
+		RunUntil(() => everyFrame.Count == 0, 300);
 		PlayerLoop.Reset();
 		Console.SetError(stderr);
 		stderr.Write(errors.ToString());
