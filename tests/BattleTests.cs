@@ -236,11 +236,14 @@ public class BattleTests : GameTest
 		EnemyInfo enemy = Logic.status.enemies.Single().Value;
 
 		Logic.request.StartFighterMagic(magic, enemy);
-		Assert.True(RunUntil(() => damages.Count == 2, 90), "the magic did not hit twice");
+		// A hit every AttackInterval (0.1 s): about ten in the first second (30 frames of 1/30 s).
+		PlayerLoop.Run(30);
+		Assert.InRange(damages.Count, 9, 10);
 		Assert.All(damages, d => Assert.Equal(Damage.Reason.MagickToEnemy, d.reason));
 		Assert.True(enemy.hp < enemy.maxHP);
 		Logic.request.EndFighterMagic(magic);
-		Assert.False(RunUntil(() => damages.Count > 2, 90), "the magic hit after its end");
+		int hits = damages.Count;
+		Assert.False(RunUntil(() => damages.Count > hits, 90), "the magic hit after its end");
 	}
 
 	[Fact]
