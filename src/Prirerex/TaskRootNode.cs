@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,16 +22,6 @@ namespace Prirerex
 			Opening,
 			Closing,
 		}
-
-		/// <summary>
-		/// Raised when the current task changes.
-		/// </summary>
-		public event Action<TaskNode> onChangeCurrentTask;
-
-		/// <summary>
-		/// Raised at the start and the end of a change.
-		/// </summary>
-		public event Action<bool, TaskTransitionInfo> onTransition;
 
 		/// <summary>
 		/// Node to move to next.
@@ -109,9 +98,6 @@ namespace Prirerex
 			if(taskTransitionInfo == null)
 				return;
 
-			// Start of the change.
-			InvokeTransitionEvent(true, taskTransitionInfo);
-
 			transitionSequence = TransitionSequence(taskTransitionInfo);
 			MoveSequence();
 		}
@@ -158,7 +144,7 @@ namespace Prirerex
 			}
 			deactivatedList.Clear();
 
-			UpdateCurrentTask(this);
+			currentTask = this;
 		}
 
 		/// <summary>
@@ -356,15 +342,13 @@ namespace Prirerex
 		{
 			TaskTransitionInfo info = taskTransitionInfo;
 
-			UpdateCurrentTask(info.nextCurrent);
+			currentTask = info.nextCurrent;
 
 			Log.Assert(
 				currentTask == TaskNodeUtil.GetCurrent(this),
 				"currentNode:{0} c:{1}",
 				TaskNodeUtil.GetFullPath(currentTask),
 				TaskNodeUtil.GetCurrent(this));
-
-			InvokeTransitionEvent(false, info);
 
 			// Cleared before the queued request is replayed, or it would simply be reserved again.
 			taskTransitionInfo = null;
@@ -430,28 +414,6 @@ namespace Prirerex
 				return null;
 
 			return info;
-		}
-
-		/// <summary>
-		/// Updates the current node.
-		/// </summary>
-		void UpdateCurrentTask(TaskNode node)
-		{
-			if(currentTask == node)
-				return;
-
-			currentTask = node;
-
-			if(onChangeCurrentTask != null){
-				onChangeCurrentTask(currentTask);
-			}
-		}
-
-		void InvokeTransitionEvent(bool flg, TaskTransitionInfo info)
-		{
-			if(onTransition != null){
-				onTransition(flg, info);
-			}
 		}
 	}
 }
