@@ -7,9 +7,6 @@ using UnityEngine;
 [RequireComponent(typeof(UILabel))]
 public class TypewriterEffect : MonoBehaviour
 {
-	/// <summary>The effect whose onFinished delegates are running.</summary>
-	public static TypewriterEffect current;
-
 	public int charsPerSecond = 20;
 
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -59,9 +56,6 @@ public class TypewriterEffect : MonoBehaviour
 	void Done()
 	{
 		mActive = false;
-		TypewriterEffect before = current;
-		current = this;
 		EventDelegate.Execute(onFinished);
-		current = before;
 	}
 }

@@ -5,9 +5,6 @@ using UnityEngine;
 /// <summary>A text field: holds its value and runs onChange when the value changes.</summary>
 public class UIInput : MonoBehaviour
 {
-	/// <summary>The input whose delegates are running.</summary>
-	public static UIInput current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] string mValue = "";
@@ -20,7 +17,7 @@ public class UIInput : MonoBehaviour
 			string v = value ?? "";
 			if (mValue == v) return;
 			mValue = v;
-			Run(onChange);
+			EventDelegate.Execute(onChange);
 		}
 	}
 
@@ -29,13 +26,5 @@ public class UIInput : MonoBehaviour
 	{
 		get { return value; }
 		set { this.value = value; }
-	}
-
-	void Run(List<EventDelegate> list)
-	{
-		UIInput before = current;
-		current = this;
-		EventDelegate.Execute(list);
-		current = before;
 	}
 }

@@ -5,9 +5,6 @@ using UnityEngine;
 /// <summary>A drop-down list: holds its items and the chosen value; a change of value runs onChange.</summary>
 public class UIPopupList : MonoBehaviour
 {
-	/// <summary>The list whose onChange delegates are running.</summary>
-	public static UIPopupList current;
-
 	public List<string> items = new List<string>();
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -21,10 +18,7 @@ public class UIPopupList : MonoBehaviour
 		{
 			if (mSelectedItem == value) return;
 			mSelectedItem = value;
-			UIPopupList before = current;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = before;
 		}
 	}
 

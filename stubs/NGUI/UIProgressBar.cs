@@ -5,9 +5,6 @@ using UnityEngine;
 /// <summary>A bar with a value of 0..1; a change of value runs onChange. A filled foreground sprite follows the value.</summary>
 public class UIProgressBar : MonoBehaviour
 {
-	/// <summary>The bar whose onChange delegates are running.</summary>
-	public static UIProgressBar current;
-
 	public UIWidget foregroundWidget;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -23,10 +20,7 @@ public class UIProgressBar : MonoBehaviour
 			if (mValue == v) return;
 			mValue = v;
 			UpdateForeground();
-			UIProgressBar before = current;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = before;
 		}
 	}
 

@@ -5,9 +5,6 @@ using UnityEngine;
 /// <summary>An on/off switch: a click flips it. A change of value runs onChange.</summary>
 public class UIToggle : MonoBehaviour
 {
-	/// <summary>The toggle whose onChange delegates are running.</summary>
-	public static UIToggle current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] bool mValue = false;
@@ -28,9 +25,6 @@ public class UIToggle : MonoBehaviour
 	{
 		if (mValue == state) return;
 		mValue = state;
-		UIToggle before = current;
-		current = this;
 		EventDelegate.Execute(onChange);
-		current = before;
 	}
 }

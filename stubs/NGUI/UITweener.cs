@@ -18,9 +18,6 @@ public abstract class UITweener : MonoBehaviour
 		Forward = 1,
 	}
 
-	/// <summary>The tween whose onFinished handlers are running.</summary>
-	public static UITweener current;
-
 	public Style style = Style.Once;
 	public bool ignoreTimeScale = true;
 	public float delay = 0f;
@@ -97,10 +94,7 @@ public abstract class UITweener : MonoBehaviour
 
 		// Stopped before the handlers run, so a handler may start the tween again.
 		enabled = false;
-		UITweener before = current;
-		current = this;
 		EventDelegate.Execute(onFinished);
-		current = before;
 	}
 
 	/// <summary>Applies the value at the given factor (0..1).</summary>
