@@ -27,12 +27,6 @@ public static class NGUITools
 		return go != null && go.activeInHierarchy;
 	}
 
-	/// <summary>Whether the behaviour is enabled and its object active.</summary>
-	public static bool GetActive(Behaviour mb)
-	{
-		return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
-	}
-
 	/// <summary>Marks an object as changed for the editor; there is no editor here.</summary>
 	public static void SetDirty(Object obj) { }
 }

@@ -1,17 +1,13 @@
 // Stand-in for NGUI (UIPanel): a plain replacement so the game's scripts run outside Unity.
-using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Holds a group of widgets, their alpha and depth, and the clip rectangle that scroll views move.</summary>
+/// <summary>Holds the alpha and depth of a group of widgets, and the clip rectangle that scroll views move.</summary>
 public class UIPanel : UIRect
 {
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] int mDepth = 0;
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 	[SerializeField] Vector4 mClipRange = Vector4.zero;
-
-	/// <summary>The widgets this panel holds (found at run time, not copied with the object).</summary>
-	[System.NonSerialized] public List<UIWidget> widgets = new List<UIWidget>();
 
 	public override float alpha
 	{
@@ -44,25 +40,14 @@ public class UIPanel : UIRect
 		}
 	}
 
-	internal void AddWidget(UIWidget w)
-	{
-		if (w != null && !widgets.Contains(w)) widgets.Add(w);
-	}
-
 	/// <summary>Lets go of a widget; it finds its panel again on next use.</summary>
 	public void RemoveWidget(UIWidget w)
 	{
-		if (w == null) return;
-		widgets.Remove(w);
-		w.panel = null;
+		if (w != null) w.panel = null;
 	}
 
-	/// <summary>Drops destroyed widgets and orders the rest by depth. Nothing is drawn.</summary>
-	public void Refresh()
-	{
-		widgets.RemoveAll(w => w == null);
-		widgets.Sort((a, b) => a.depth.CompareTo(b.depth));
-	}
+	/// <summary>Nothing is drawn, so there is nothing to rebuild.</summary>
+	public void Refresh() { }
 
 	/// <summary>The panel over a transform (itself or its nearest parent); with createIfMissing one is added
 	/// to the top of the tree when there is none.</summary>

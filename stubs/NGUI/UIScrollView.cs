@@ -235,8 +235,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		float range = contentSize - viewSize;
 		bar.value = range > 0f ? scrolled / range : 0f;
-		UIScrollBar sb = bar as UIScrollBar;
-		if (sb != null) sb.barSize = contentSize > 0f ? viewSize / contentSize : 1f;
 	}
 
 	/// <summary>Brings the content back inside the clip (or to its pivot when it is smaller). Returns whether it

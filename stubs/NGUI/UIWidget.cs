@@ -66,18 +66,12 @@ public class UIWidget : UIRect
 		set { mPivot = value; }
 	}
 
-	/// <summary>Where the pivot lies within the rectangle: x from the left, y from the bottom (0..1).</summary>
-	internal Vector2 pivotOffset
-	{
-		get { return NGUIMath.GetPivotOffset(mPivot); }
-	}
-
 	/// <summary>The four corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
 	internal Vector3[] localCorners
 	{
 		get
 		{
-			Vector2 po = pivotOffset;
+			Vector2 po = NGUIMath.GetPivotOffset(mPivot);
 			float x0 = -po.x * width;
 			float y0 = -po.y * height;
 			float x1 = x0 + width;
@@ -116,11 +110,7 @@ public class UIWidget : UIRect
 	{
 		get
 		{
-			if (mPanel == null)
-			{
-				mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-				if (mPanel != null) mPanel.AddWidget(this);
-			}
+			if (mPanel == null) mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
 			return mPanel;
 		}
 		set { mPanel = value; }
