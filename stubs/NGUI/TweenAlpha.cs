@@ -9,22 +9,9 @@ public class TweenAlpha : UITweener
 
 	UIRect mRect;
 
-	public float value
-	{
-		get
-		{
-			if (mRect == null) mRect = GetComponent<UIRect>();
-			return mRect != null ? mRect.alpha : 1f;
-		}
-		set
-		{
-			if (mRect == null) mRect = GetComponent<UIRect>();
-			if (mRect != null) mRect.alpha = value;
-		}
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Mathf.Lerp(from, to, factor);
+		if (mRect == null) mRect = GetComponent<UIRect>();
+		if (mRect != null) mRect.alpha = Mathf.Lerp(from, to, factor);
 	}
 }

@@ -9,22 +9,9 @@ public class TweenColor : UITweener
 
 	UIWidget mWidget;
 
-	public Color value
-	{
-		get
-		{
-			if (mWidget == null) mWidget = GetComponent<UIWidget>();
-			return mWidget != null ? mWidget.color : Color.white;
-		}
-		set
-		{
-			if (mWidget == null) mWidget = GetComponent<UIWidget>();
-			if (mWidget != null) mWidget.color = value;
-		}
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Color.Lerp(from, to, factor);
+		if (mWidget == null) mWidget = GetComponent<UIWidget>();
+		if (mWidget != null) mWidget.color = Color.Lerp(from, to, factor);
 	}
 }

@@ -9,22 +9,9 @@ public class TweenHeight : UITweener
 
 	UIWidget mWidget;
 
-	public int value
-	{
-		get
-		{
-			if (mWidget == null) mWidget = GetComponent<UIWidget>();
-			return mWidget != null ? mWidget.height : 0;
-		}
-		set
-		{
-			if (mWidget == null) mWidget = GetComponent<UIWidget>();
-			if (mWidget != null) mWidget.height = value;
-		}
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
+		if (mWidget == null) mWidget = GetComponent<UIWidget>();
+		if (mWidget != null) mWidget.height = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
 	}
 }
