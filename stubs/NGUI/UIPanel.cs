@@ -49,18 +49,10 @@ public class UIPanel : UIRect
 	/// <summary>Nothing is drawn, so there is nothing to rebuild.</summary>
 	public void Refresh() { }
 
-	/// <summary>The panel over a transform (itself or its nearest parent); with createIfMissing one is added
-	/// to the top of the tree when there is none.</summary>
+	/// <summary>The panel over a transform (itself or its nearest parent). The game never asks for one to be
+	/// created when there is none.</summary>
 	public static UIPanel Find(Transform trans, bool createIfMissing)
 	{
-		if (trans == null) return null;
-		UIPanel panel = NGUITools.FindInParents<UIPanel>(trans);
-		if (panel == null && createIfMissing)
-		{
-			Transform root = trans;
-			while (root.parent != null) root = root.parent;
-			panel = root.gameObject.AddComponent<UIPanel>();
-		}
-		return panel;
+		return NGUITools.FindInParents<UIPanel>(trans);
 	}
 }

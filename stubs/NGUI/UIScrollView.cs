@@ -43,11 +43,6 @@ public class UIScrollView : MonoBehaviour
 	public UIProgressBar horizontalScrollBar
 	{
 		get { return mHorizontalScrollBar; }
-		set
-		{
-			mHorizontalScrollBar = value;
-			WatchScrollBar(value);
-		}
 	}
 
 	/// <summary>Whether the content is being dragged.</summary>
