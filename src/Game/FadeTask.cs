@@ -34,7 +34,6 @@ namespace Game
 
 		public override void OnOpening(TaskTransitionInfo info)
 		{
-			GeneFadeInOutJob.fadeInOutDrawer.showTips = this.showTips;
 			GeneFadeInOutJob job = new GeneFadeInOutJob(GeneFadeInOutDrawer.FadeType.FadeOut);
 			job.endCallback = () => { this.OpeningEnd(); };
 			job.Start();
@@ -54,7 +53,6 @@ namespace Game
 
 		public override void OnClosing(TaskTransitionInfo info)
 		{
-			GeneFadeInOutJob.fadeInOutDrawer.showTips = false;
 			GeneFadeInOutJob job = new GeneFadeInOutJob(GeneFadeInOutDrawer.FadeType.FadeIn);
 			job.endCallback = () => { this.ClosingEnd(); };
 			job.Start();
