@@ -1,13 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Reflection;
 
 namespace Game
 {
 	/// <summary>
 	/// The game's CSV reading: csvparse splits a text into rows of fields, ToObject maps the rows
-	/// under a header line onto objects by field name.
+	/// under a header line onto objects by field name (Prirerex's CSVMapper).
 	/// </summary>
 	public static class GeneCSV
 	{
@@ -33,78 +30,16 @@ namespace Game
 
 		/// <summary>
 		/// The first row names the columns; each further row becomes a T whose public fields and
-		/// properties of those names get the values. A T that is a string dictionary also gets
-		/// every column as an entry.
+		/// properties of those names get the values (an empty number is 0, a bool is 0 or not).
 		/// </summary>
 		public static List<T> ToObject<T>(string text) where T : new()
 		{
-			List<T> list = new List<T>();
-			List<List<string>> rows = csvparse(text);
-			if (rows.Count == 0)
-			{
-				return list;
-			}
-			List<string> header = rows[0];
-			Type type = typeof(T);
-			BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
-			for (int r = 1; r < rows.Count; r++)
-			{
-				List<string> row = rows[r];
-				T obj = new T();
-				IDictionary<string, string> dict = obj as IDictionary<string, string>;
-				for (int c = 0; c < header.Count && c < row.Count; c++)
-				{
-					string name = header[c].Trim();
-					string value = row[c];
-					if (dict != null)
-					{
-						dict[name] = value;
-					}
-					FieldInfo fi = type.GetField(name, flags);
-					if (fi != null)
-					{
-						fi.SetValue(obj, Convert(value, fi.FieldType));
-						continue;
-					}
-					PropertyInfo pi = type.GetProperty(name, flags);
-					if (pi != null && pi.CanWrite)
-					{
-						pi.SetValue(obj, Convert(value, pi.PropertyType), null);
-					}
-				}
-				list.Add(obj);
-			}
-			return list;
-		}
-
-		/// <summary>
-		/// An empty value gives the type's default.
-		/// </summary>
-		static object Convert(string value, Type type)
-		{
-			if (type == typeof(string))
-			{
-				return value;
-			}
-			string v = value.Trim();
-			if (v.Length == 0)
-			{
-				return type.IsValueType ? Activator.CreateInstance(type) : null;
-			}
-			if (type.IsEnum)
-			{
-				return Enum.Parse(type, v, true);
-			}
-			if (type == typeof(bool))
-			{
-				int n;
-				if (int.TryParse(v, out n))
-				{
-					return n != 0;
-				}
-				return bool.Parse(v);
-			}
-			return System.Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
+			Prirerex.SimpleCSV.CSVMapper mapper = new Prirerex.SimpleCSV.CSVMapper();
+			mapper.ignoreEmptyLine = true;
+			mapper.RegisterImporter<int>(ValriNex.DefCSVUtil.StringToInt);
+			mapper.RegisterImporter<float>(ValriNex.DefCSVUtil.StringToFloat);
+			mapper.RegisterImporter<bool>(ValriNex.DefCSVUtil.StringToBool);
+			return mapper.ToObject<T>(text ?? string.Empty);
 		}
 	}
 }
