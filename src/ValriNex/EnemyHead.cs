@@ -22,12 +22,10 @@ namespace ValriNex
         {
             this.jobLinear = new JobLinear();
             this.spriteRendererAlpha = Prirerex.Util.AddComponentIfNotExist<SpriteRendererAlpha>(this.gameObject);
-            this.facing = Facing.R;
         }
 
         public void Initialize(ActionTool tool)
         {
-            this.figureActionTool = tool;
             HudSEPlayer.InitializeChildren(this.gameObject, tool.soundMaker);
         }
 
@@ -36,7 +34,6 @@ namespace ValriNex
         /// </summary>
         public void SetFacing(Facing f)
         {
-            this.facing = f;
             Vector3 scal = this.transform.localScale;
             scal.x = Mathf.Abs(scal.x) * (int)f;
             this.transform.localScale = scal;
@@ -75,10 +72,6 @@ namespace ValriNex
         {
             this.jobLinear.Clear();
         }
-
-        public Facing facing { get; private set; }
-
-        public ActionTool figureActionTool { get; private set; }
 
         public PlugConnection plugConnection { get; set; }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pivot = UIWidget.Pivot;
 using System;
 using System.Collections.Generic;
 using System.Linq;
