@@ -16,7 +16,6 @@ namespace ValriNex {
 		public float followLerp = 0.1f;
 
 		private StateRootNode stateRoot;
-		private Camera mCamera3D;
 		private CameraAnimation cameraAnimation;
 
 		void Awake() {
@@ -128,13 +127,7 @@ namespace ValriNex {
 		/// FPS camera
 		/// </summary>
 		public Camera camera3D {
-			get {
-				if(mCamera3D != null) {
-					return mCamera3D;
-				}
-				mCamera3D = Util.GetCompontInChildren<Camera>(gameObject, true);
-				return mCamera3D;
-			}
+			get { return rangeView.camera3D; }
 		}
 
 		/// <summary>
