@@ -6,12 +6,8 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
-		ClampForever = 8,
 	}
 
 	/// <summary>A key of a curve: value at a time, with the slopes coming in and going out.</summary>

@@ -35,15 +35,6 @@ namespace UnityEngine
 			mDistance = -Vector3.Dot(mNormal, inPoint);
 		}
 
-		public Plane(Vector3 inNormal, float d)
-		{
-			mNormal = inNormal.normalized;
-			mDistance = d;
-		}
-
-		public Vector3 normal { get { return mNormal; } set { mNormal = value; } }
-		public float distance { get { return mDistance; } set { mDistance = value; } }
-
 		/// <summary>
 		/// Where the ray meets the plane. False when parallel or when the plane is behind the ray
 		/// (enter is then the negative distance, or 0 when parallel).

@@ -24,10 +24,6 @@ namespace UnityEngine
 
 		int mMask;
 
-		public int value { get { return mMask; } set { mMask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.mMask; }
-
 		public static implicit operator LayerMask(int intVal)
 		{
 			LayerMask m;

@@ -20,42 +20,12 @@ namespace UnityEngine
 			mHeight = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size)
-			: this(position.x, position.y, size.x, size.y)
-		{
-		}
-
-		public Rect(Rect source)
-			: this(source.mX, source.mY, source.mWidth, source.mHeight)
-		{
-		}
-
 		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-		public void Set(float x, float y, float width, float height)
-		{
-			mX = x;
-			mY = y;
-			mWidth = width;
-			mHeight = height;
-		}
 
 		public float x { get { return mX; } set { mX = value; } }
 		public float y { get { return mY; } set { mY = value; } }
 		public float width { get { return mWidth; } set { mWidth = value; } }
 		public float height { get { return mHeight; } set { mHeight = value; } }
-
-		public Vector2 position
-		{
-			get { return new Vector2(mX, mY); }
-			set { mX = value.x; mY = value.y; }
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(mWidth, mHeight); }
-			set { mWidth = value.x; mHeight = value.y; }
-		}
 
 		public Vector2 center
 		{
@@ -99,15 +69,6 @@ namespace UnityEngine
 			get { return Math.Max(mY, mY + mHeight); }
 			set { mHeight = value - mY; }
 		}
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-
-		public bool Contains(Vector3 point, bool allowInverse) { return Contains(new Vector2(point.x, point.y)); }
 
 		public static bool operator ==(Rect a, Rect b)
 		{
