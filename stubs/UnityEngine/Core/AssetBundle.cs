@@ -14,16 +14,14 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		const string PrefabExtension = ".prefab.json";
-		readonly byte[] m_Bytes;
 		readonly Dictionary<string, byte[]> m_Entries;
 		readonly Dictionary<string, byte[]> m_Prefabs;
 		readonly Dictionary<string, GameObject> m_Loaded = new Dictionary<string, GameObject>();
 		bool m_Unloaded;
 
-		AssetBundle(string name, byte[] bytes, Dictionary<string, byte[]> entries, Dictionary<string, byte[]> prefabs)
+		AssetBundle(string name, Dictionary<string, byte[]> entries, Dictionary<string, byte[]> prefabs)
 		{
 			this.name = name;
-			this.m_Bytes = bytes;
 			this.m_Entries = entries;
 			this.m_Prefabs = prefabs;
 		}
@@ -58,7 +56,7 @@ namespace UnityEngine
 				Debug.LogError("The AssetBundle '" + name + "' can't be loaded: its data is not a bundle.");
 				return null;
 			}
-			return new AssetBundle(name, bytes, entries, prefabs);
+			return new AssetBundle(name, entries, prefabs);
 		}
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)

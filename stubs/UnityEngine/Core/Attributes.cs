@@ -12,24 +12,20 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		internal readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		internal readonly float min;
-		internal readonly float max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class MultilineAttribute : PropertyAttribute
 	{
-		internal readonly int lines;
-		public MultilineAttribute() { this.lines = 3; }
-		public MultilineAttribute(int lines) { this.lines = lines; }
+		public MultilineAttribute() { }
+		public MultilineAttribute(int lines) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -42,18 +38,13 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		internal readonly Type m_Type0;
-		internal readonly Type m_Type1;
-		internal readonly Type m_Type2;
 		public RequireComponent(Type requiredComponent) { this.m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { this.m_Type0 = requiredComponent; this.m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { this.m_Type0 = requiredComponent; this.m_Type1 = requiredComponent2; this.m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		internal readonly string componentMenu;
-		public AddComponentMenu(string menuName) { this.componentMenu = menuName; }
+		public AddComponentMenu(string menuName) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
@@ -62,7 +53,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, Inherited = true, AllowMultiple = false)]
 	public sealed class ContextMenu : Attribute
 	{
-		internal readonly string menuItem;
-		public ContextMenu(string itemName) { this.menuItem = itemName; }
+		public ContextMenu(string itemName) { }
 	}
 }

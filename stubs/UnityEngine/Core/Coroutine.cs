@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine, Operation }
 
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal int lastStepFrame = -1;
@@ -26,7 +25,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator root)
 		{
 			this.owner = owner;
-			this.root = root;
 			this.stack.Push(root);
 		}
 
@@ -85,21 +83,14 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_IsDone;
-		internal float m_Progress;
 
 		public bool isDone
 		{
 			get { return this.m_IsDone; }
 		}
 
-		public float progress
-		{
-			get { return this.m_IsDone ? 1f : this.m_Progress; }
-		}
-
 		internal void Complete()
 		{
-			this.m_Progress = 1f;
 			this.m_IsDone = true;
 		}
 	}

@@ -34,11 +34,6 @@ namespace UnityEngine
 			Write(true, "[Error] ", message, null);
 		}
 
-		public static void LogException(Exception exception)
-		{
-			Write(true, "[Exception] ", exception, null);
-		}
-
 		public static void LogException(Exception exception, Object context)
 		{
 			Write(true, "[Exception] ", exception, context);

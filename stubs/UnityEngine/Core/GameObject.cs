@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
-		internal bool m_DontDestroyOnLoad;
 		readonly Transform m_Transform;
 		int m_Layer;
 		string m_Tag = "Untagged";
@@ -126,10 +125,7 @@ namespace UnityEngine
 				throw new ArgumentException("AddComponent: '" + componentType + "' is not a concrete component type.");
 			if (componentType == typeof(Transform)) return this.m_Transform;
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && !t.IsAbstract && (object)this.GetComponent(t) == null) this.AddComponent(t);
-			}
+				if (!req.m_Type0.IsAbstract && (object)this.GetComponent(req.m_Type0) == null) this.AddComponent(req.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			this.m_Components.Add(c);
@@ -259,11 +255,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			this.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			this.SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

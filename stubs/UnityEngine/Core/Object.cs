@@ -127,11 +127,9 @@ namespace UnityEngine
 			obj.DestroyNow();
 		}
 
+		// Scene loads here add to the scene and unload nothing, so every object outlives them already.
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject;
-			if ((object)go == null && target is Component) go = ((Component)target).gameObject;
-			if ((object)go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
 		}
 
 		// ---- instantiation ----

@@ -65,17 +65,6 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
-		// Runs frames until done() is true (checked before each frame), at most maxFrames.
-		public static bool RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int i = 0; i < maxFrames; i++)
-			{
-				if (done()) return true;
-				Frame();
-			}
-			return done();
-		}
-
 		// Destroys every object (with OnDisable/OnDestroy), drops coroutines, forgets the scene loads asked for, resets Time.
 		public static void Reset()
 		{
