@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Color, Color32): plain RGBA colors so the game's scripts run outside Unity.
+// Stand-in for the Unity engine (UnityEngine.Color): plain RGBA colors so the game's scripts run outside Unity.
 using System;
 using System.Globalization;
 
@@ -59,33 +59,5 @@ namespace UnityEngine
 			CultureInfo c = CultureInfo.InvariantCulture;
 			return "RGBA(" + r.ToString(format, c) + ", " + g.ToString(format, c) + ", " + b.ToString(format, c) + ", " + a.ToString(format, c) + ")";
 		}
-	}
-
-	/// <summary>RGBA color with byte channels, 0..255.</summary>
-	public struct Color32 : IEquatable<Color32>
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-
-		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
-
-		public static implicit operator Color32(Color c) { return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a)); }
-
-		public bool Equals(Color32 other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
-		public override bool Equals(object other) { return other is Color32 && Equals((Color32)other); }
-		public override int GetHashCode() { return (r << 24) | (g << 16) | (b << 8) | a; }
-
-		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 }

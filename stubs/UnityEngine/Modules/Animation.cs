@@ -165,12 +165,6 @@ namespace UnityEngine
 	/// <summary>A clip's playback in an Animation: its clock and speed.</summary>
 	public class AnimationState
 	{
-		internal AnimationState(AnimationClip clip, string name)
-		{
-			this.clip = clip;
-			this.name = name;
-		}
-
 		internal AnimationClip clip;
 		internal bool playing;
 
@@ -180,10 +174,7 @@ namespace UnityEngine
 		public float length { get { return clip != null ? clip.length : 0f; } }
 	}
 
-	/// <summary>
-	/// Legacy clip player: holds its clips as states; a playing state's clock runs each frame while
-	/// the component is enabled, and a clip that does not loop stops at its end.
-	/// </summary>
+	/// <summary>Legacy clip player: holds its clips as states (clips are art, so none are loaded here).</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> mStates = new List<AnimationState>();
@@ -218,21 +209,5 @@ namespace UnityEngine
 
 		/// <summary>Poses the object at the states' current times; there are no poses here.</summary>
 		public void Sample() { }
-
-		// Engine frame: playing states run while enabled.
-		void Update()
-		{
-			foreach (AnimationState s in mStates.ToArray())
-			{
-				if (!s.playing) continue;
-				s.time += s.speed * Time.deltaTime;
-				bool loops = s.clip != null && s.clip.isLooping;
-				if (!loops && (s.time >= s.length || s.time < 0f))
-				{
-					s.playing = false;
-					s.time = 0f;
-				}
-			}
-		}
 	}
 }

@@ -6,34 +6,15 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>A control's text and image; only the empty one is asked for, and nothing is drawn.</summary>
 	public class GUIContent
 	{
-		public string text;
-
-		public GUIContent(string text)
-		{
-			this.text = text;
-		}
-
-		public static GUIContent none { get { return new GUIContent(""); } }
+		public static GUIContent none { get { return new GUIContent(); } }
 	}
 
-	/// <summary>A size rule for one GUILayout element.</summary>
+	/// <summary>A size rule for one GUILayout element; nothing is laid out, so it holds no value.</summary>
 	public sealed class GUILayoutOption
 	{
-		public enum Type
-		{
-			MaxWidth,
-		}
-
-		public readonly Type type;
-		public readonly float value;
-
-		internal GUILayoutOption(Type type, float value)
-		{
-			this.type = type;
-			this.value = value;
-		}
 	}
 
 	/// <summary>Immediate-mode GUI calls: nothing is drawn and no control is ever clicked.</summary>
@@ -67,7 +48,7 @@ namespace UnityEngine
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 
-		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(GUILayoutOption.Type.MaxWidth, maxWidth); }
+		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
 	}
 
 	/// <summary>Editor drawing aids: the color and matrix are held, nothing is drawn.</summary>

@@ -18,8 +18,6 @@ namespace UnityEngine
 			public Vector3 velocity;
 			/// <summary>Seconds left to live.</summary>
 			public float lifetime;
-			public float size;
-			public Color32 color;
 		}
 
 		// Most particles alive at once.
@@ -136,8 +134,6 @@ namespace UnityEngine
 				q.position = transform.position;
 				q.velocity = transform.forward * startSpeed;
 				q.lifetime = startLifetime;
-				q.size = startSize;
-				q.color = startColor;
 				mParticles.Add(q);
 			}
 		}

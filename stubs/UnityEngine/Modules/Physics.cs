@@ -19,12 +19,6 @@ namespace UnityEngine
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
 
 		public bool isTrigger { get; set; }
-
-		/// <summary>World box of the shape.</summary>
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform.position, Vector3.zero); }
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -33,7 +27,7 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 
 		/// <summary>World box around the (possibly turned and scaled) local box.</summary>
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{

@@ -51,12 +51,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger { get; set; }
 		public PhysicsMaterial2D sharedMaterial { get; set; }
-
-		/// <summary>World box of the shape.</summary>
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform.position, Vector3.zero); }
-		}
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -67,7 +61,7 @@ namespace UnityEngine
 		public Vector2 center { get; set; }
 
 		/// <summary>World box around the (possibly turned and scaled) local box.</summary>
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{

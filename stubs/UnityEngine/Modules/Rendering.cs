@@ -33,7 +33,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> mColors = new Dictionary<string, Color>();
-		Dictionary<string, float> mFloats = new Dictionary<string, float>();
 		Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> mOffsets = new Dictionary<string, Vector2>();
 
@@ -80,14 +79,6 @@ namespace UnityEngine
 			return mColors.TryGetValue(propertyName, out c) ? c : Color.white;
 		}
 
-		public void SetFloat(string propertyName, float value) { mFloats[propertyName] = value; }
-
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return mFloats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
-
 		public void SetTextureOffset(string propertyName, Vector2 offset) { mOffsets[propertyName] = offset; }
 
 		public Vector2 GetTextureOffset(string propertyName)
@@ -99,7 +90,6 @@ namespace UnityEngine
 		void CopyProperties(Material mat)
 		{
 			mColors = new Dictionary<string, Color>(mat.mColors);
-			mFloats = new Dictionary<string, float>(mat.mFloats);
 			mTextures = new Dictionary<string, Texture>(mat.mTextures);
 			mOffsets = new Dictionary<string, Vector2>(mat.mOffsets);
 		}
@@ -118,51 +108,28 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
-	/// <summary>A texture holding its pixels (clear until set).</summary>
+	/// <summary>A texture of a size; its pixels are not kept, as nothing reads or draws them.</summary>
 	public class Texture2D : Texture
 	{
-		Color[] mPixels;
-
 		public Texture2D(int width, int height)
 		{
-			Resize(width, height);
+			this.width = Math.Max(0, width);
+			this.height = Math.Max(0, height);
 		}
 
-		void Resize(int w, int h)
-		{
-			width = Math.Max(0, w);
-			height = Math.Max(0, h);
-			mPixels = new Color[width * height];
-		}
+		public void SetPixel(int x, int y, Color color) { }
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= width || y >= height) return;
-			mPixels[y * width + x] = color;
-		}
-
-		internal override Object CloneAsset()
-		{
-			Texture2D copy = (Texture2D)base.CloneAsset();
-			copy.mPixels = (Color[])mPixels.Clone();
-			return copy;
-		}
-
-		/// <summary>Nothing is uploaded anywhere; the pixels stay as set.</summary>
+		/// <summary>Nothing is uploaded anywhere.</summary>
 		public void Apply() { }
 	}
 
 	/// <summary>A rectangle of a texture drawn as a 2D image.</summary>
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 
 		/// <summary>Where the sprite sits in its texture (sprites are not packed here, so its rect).</summary>
 		public Rect textureRect { get { return rect; } }
-
-		/// <summary>In pixels from the rect's corner.</summary>
-		public Vector2 pivot { get; private set; }
 	}
 
 	/// <summary>Points and the indices of its one sub-mesh.</summary>
@@ -192,8 +159,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds { get; set; }
-
 		/// <summary>Only sub-mesh 0 is kept.</summary>
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh)
 		{
@@ -202,33 +167,17 @@ namespace UnityEngine
 			mTopology = topology;
 		}
 
-		public void RecalculateBounds()
-		{
-			if (mVertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(mVertices[0], Vector3.zero);
-			foreach (Vector3 v in mVertices) b.Encapsulate(v);
-			bounds = b;
-		}
+		/// <summary>Nothing here reads a mesh's bounds, so none are kept.</summary>
+		public void RecalculateBounds() { }
 	}
 
 	/// <summary>Draws nothing; holds its materials, switches and sorting.</summary>
 	public class Renderer : Component
 	{
-		bool mEnabled = true;
 		Material mSharedMaterial;
 		bool mOwnMaterial;
 
-		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-
-		public Material sharedMaterial
-		{
-			get { return mSharedMaterial; }
-			set { mSharedMaterial = value; mOwnMaterial = false; }
-		}
+		public bool enabled { get; set; } = true;
 
 		/// <summary>The renderer's own copy of its material, made on first use.</summary>
 		public Material material
