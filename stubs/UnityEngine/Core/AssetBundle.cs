@@ -66,22 +66,21 @@ namespace UnityEngine
 			return request;
 		}
 
-		// An asset of the bundle, as Resources.Load serves one: text for a TextAsset, the prefab a view
-		// describes, and otherwise (art) a blank placeholder; null for text that is absent.
+		// An asset of the bundle, served as Resources.Load serves one (Resources.Serve).
 		public Object Load(string name, Type type)
 		{
 			if (this.m_Unloaded || name == null) return null;
 			string key = Path.GetFileNameWithoutExtension(name);
-			byte[] data;
-			if (this.m_Entries.TryGetValue(key, out data) && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(name, data);
-			if (this.m_Prefabs.TryGetValue(key, out data) && PrefabFile.Serves(type))
+			byte[] text;
+			this.m_Entries.TryGetValue(key, out text);
+			return Resources.Serve(type, name, text, () =>
 			{
 				GameObject prefab;
-				if (!this.m_Loaded.TryGetValue(key, out prefab))
-					this.m_Loaded[key] = prefab = PrefabFile.Parse(Encoding.UTF8.GetString(data));
-				return PrefabFile.As(prefab, type);
-			}
-			return Placeholders.Make(type, name);
+				byte[] view;
+				if (!this.m_Loaded.TryGetValue(key, out prefab) && this.m_Prefabs.TryGetValue(key, out view))
+					this.m_Loaded[key] = prefab = PrefabFile.Parse(Encoding.UTF8.GetString(view));
+				return prefab;
+			});
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

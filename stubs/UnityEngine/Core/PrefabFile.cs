@@ -37,18 +37,6 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		// Whether an asset of the type may be a prefab: the GameObject or one of its components.
-		internal static bool Serves(Type type)
-		{
-			return type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type);
-		}
-
-		// The prefab as an asset of the type (see Serves).
-		internal static Object As(GameObject prefab, Type type)
-		{
-			return type.IsAssignableFrom(typeof(GameObject)) ? prefab : prefab.GetComponent(type);
-		}
-
 		static GameObject Build(JObject node, Transform parent, List<Action<Transform>> refs)
 		{
 			GameObject go = new GameObject((string)node["name"] ?? "GameObject");

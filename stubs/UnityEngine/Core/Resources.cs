@@ -31,12 +31,20 @@ namespace UnityEngine
 		{
 			if (path == null) return null;
 			string file = FindTextFile(path);
-			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-				return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 			string prefab = Path.Combine(Folder, path.TrimStart('/')) + ".prefab.json";
-			if (File.Exists(prefab) && PrefabFile.Serves(systemTypeInstance))
-				return PrefabFile.As(PrefabFile.Load(prefab), systemTypeInstance);
-			return Placeholders.Make(systemTypeInstance, Path.GetFileName(path));
+			return Serve(systemTypeInstance, Path.GetFileNameWithoutExtension(file ?? path), file == null ? null : File.ReadAllBytes(file),
+				() => File.Exists(prefab) ? PrefabFile.Load(prefab) : null);
+		}
+
+		// An asset as the engine serves one (from resources/ or a bundle): the text as a TextAsset, the
+		// prefab a view describes or one of its components, and otherwise (art) a blank placeholder.
+		internal static Object Serve(Type type, string name, byte[] text, Func<GameObject> prefab)
+		{
+			if (text != null && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(name, text);
+			bool asGameObject = type.IsAssignableFrom(typeof(GameObject));
+			GameObject go = asGameObject || typeof(Component).IsAssignableFrom(type) ? prefab() : null;
+			if ((object)go != null) return asGameObject ? go : go.GetComponent(type);
+			return Placeholders.Make(type, name);
 		}
 
 		static string FindTextFile(string path)
