@@ -50,7 +50,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Keeps its parameters and, per layer, the state last played and its clock. A state's length and
+	/// Keeps its integer parameters and, per layer, the state last played and its clock. A state's length and
 	/// looping come from the controller's clip of the same name; a state without one lasts one second
 	/// and does not loop. The clock runs each frame while the animator is enabled, and on Update(dt).
 	/// </summary>
@@ -66,8 +66,6 @@ namespace UnityEngine
 		}
 
 		readonly Dictionary<int, int> mInts = new Dictionary<int, int>();
-		readonly Dictionary<int, bool> mBools = new Dictionary<int, bool>();
-		readonly HashSet<int> mTriggers = new HashSet<int>();
 		readonly List<LayerState> mLayers = new List<LayerState> { new LayerState() };
 
 		public float speed { get; set; } = 1f;
@@ -108,10 +106,9 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { mInts[StringToHash(name)] = value; }
 		public int GetInteger(string name) { int v; return mInts.TryGetValue(StringToHash(name), out v) ? v : 0; }
 
-		public void SetBool(string name, bool value) { mBools[StringToHash(name)] = value; }
-
-		/// <summary>Triggers stay set: no transitions run here to use them up.</summary>
-		public void SetTrigger(string name) { mTriggers.Add(StringToHash(name)); }
+		/// <summary>Bools and triggers only drive transitions, and none run here, so they are not kept.</summary>
+		public void SetBool(string name, bool value) { }
+		public void SetTrigger(string name) { }
 
 		// ---- states ----
 

@@ -33,7 +33,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> mColors = new Dictionary<string, Color>();
-		Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> mOffsets = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader)
@@ -42,10 +41,12 @@ namespace UnityEngine
 			this.name = shader != null ? shader.name : "";
 		}
 
-		/// <summary>A copy of the source's shader, queue and properties.</summary>
+		/// <summary>A copy of the source's shader, queue and properties (Instantiate copies through it too).</summary>
 		public Material(Material source)
 		{
-			CopyProperties(source);
+			this.mColors = new Dictionary<string, Color>(source.mColors);
+			this.mOffsets = new Dictionary<string, Vector2>(source.mOffsets);
+			this.mainTexture = source.mainTexture;
 			this.shader = source.shader;
 			this.renderQueue = source.renderQueue;
 			this.name = source.name;
@@ -60,15 +61,7 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
 		/// <summary>The "_MainTex" property.</summary>
-		public Texture mainTexture
-		{
-			get
-			{
-				Texture t;
-				return mTextures.TryGetValue("_MainTex", out t) ? t : null;
-			}
-			set { mTextures["_MainTex"] = value; }
-		}
+		public Texture mainTexture { get; set; }
 
 		public void SetColor(string propertyName, Color color) { mColors[propertyName] = color; }
 
@@ -85,20 +78,6 @@ namespace UnityEngine
 		{
 			Vector2 v;
 			return mOffsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-		}
-
-		void CopyProperties(Material mat)
-		{
-			mColors = new Dictionary<string, Color>(mat.mColors);
-			mTextures = new Dictionary<string, Texture>(mat.mTextures);
-			mOffsets = new Dictionary<string, Vector2>(mat.mOffsets);
-		}
-
-		internal override Object CloneAsset()
-		{
-			Material copy = (Material)base.CloneAsset();
-			copy.CopyProperties(this);
-			return copy;
 		}
 	}
 
