@@ -74,7 +74,7 @@ namespace UnityEngine
 			return p.IsInstanceOfType(value);
 		}
 
-		static object Invoke(Component target, MethodInfo m, object[] args)
+		static void Invoke(Component target, MethodInfo m, object[] args)
 		{
 			object result;
 			try
@@ -84,13 +84,12 @@ namespace UnityEngine
 			catch (TargetInvocationException e)
 			{
 				Debug.LogException(e.InnerException ?? e, target);
-				return null;
+				return;
 			}
 			// A message written as a coroutine (IEnumerator Start()) runs as one.
 			MonoBehaviour mb = target as MonoBehaviour;
 			if (result is IEnumerator && (object)mb != null && !mb.m_Destroyed)
 				PlayerLoop.StartCoroutine(mb, (IEnumerator)result);
-			return result;
 		}
 	}
 }

@@ -87,7 +87,7 @@ namespace UnityEngine
 					if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
 					if (f.IsDefined(typeof(CompilerGeneratedAttribute), false) && !engineType) continue;
 					if (!engineType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-					object value = CopyValue(f.GetValue(from), f.FieldType, map, 0);
+					object value = CopyValue(f.GetValue(from), map, 0);
 					if (value != Skip) f.SetValue(to, value);
 				}
 			}
@@ -98,7 +98,7 @@ namespace UnityEngine
 			return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace != "System" && !(t.Namespace ?? "").StartsWith("System.");
 		}
 
-		static object CopyValue(object value, Type declared, Dictionary<Object, Object> map, int depth)
+		static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
 		{
 			if (value == null) return null;
 			Type t = value.GetType();
@@ -115,7 +115,7 @@ namespace UnityEngine
 				Array dst = Array.CreateInstance(t.GetElementType(), src.Length);
 				for (int i = 0; i < src.Length; i++)
 				{
-					object v = CopyValue(src.GetValue(i), t.GetElementType(), map, depth + 1);
+					object v = CopyValue(src.GetValue(i), map, depth + 1);
 					if (v == Skip) return Skip;
 					dst.SetValue(v, i);
 				}
@@ -125,10 +125,9 @@ namespace UnityEngine
 			{
 				IList src = (IList)value;
 				IList dst = (IList)Activator.CreateInstance(t);
-				Type element = t.GetGenericArguments()[0];
 				foreach (object item in src)
 				{
-					object v = CopyValue(item, element, map, depth + 1);
+					object v = CopyValue(item, map, depth + 1);
 					if (v == Skip) return Skip;
 					dst.Add(v);
 				}
@@ -159,7 +158,7 @@ namespace UnityEngine
 				{
 					if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-					object value = CopyValue(f.GetValue(from), f.FieldType, map, depth + 1);
+					object value = CopyValue(f.GetValue(from), map, depth + 1);
 					if (value != Skip) f.SetValue(to, value);
 				}
 			}
