@@ -159,13 +159,10 @@ namespace UnityEngine
 			get { return Math.Max(0L, s_MaximumAvailableDiskSpace - spaceOccupied); }
 		}
 
-		// Whether the URL's version is cached; marks it as used now.
+		// Whether the URL's version is cached (nothing is evicted here, so use is not recorded).
 		public static bool MarkAsUsed(string url, int version)
 		{
-			string path = PathFor(url, version);
-			if (!File.Exists(path)) return false;
-			File.SetLastWriteTimeUtc(path, DateTime.UtcNow);
-			return true;
+			return File.Exists(PathFor(url, version));
 		}
 
 		public static bool CleanCache()
