@@ -1,15 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine.AnimationCurve, Keyframe, WrapMode): plain Hermite curves so the game's scripts run outside Unity.
+// Stand-in for the Unity engine (UnityEngine.AnimationCurve, Keyframe): plain Hermite curves so the game's scripts run outside Unity.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode
-	{
-		Loop = 2,
-		PingPong = 4,
-	}
-
 	/// <summary>A key of a curve: value at a time, with the slopes coming in and going out.</summary>
 	public struct Keyframe
 	{

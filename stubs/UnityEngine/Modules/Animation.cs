@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine animation: Animator, AnimatorStateInfo, AnimatorUpdateMode, RuntimeAnimatorController, Animation, AnimationState, AnimationClip): plays no poses but keeps parameters, states and their clocks, so the game's scripts run outside Unity.
+// Stand-in for the Unity engine (UnityEngine animation: Animator, AnimatorStateInfo, AnimatorUpdateMode, RuntimeAnimatorController, Animation, AnimationState): plays no poses but keeps parameters, states and their clocks, so the game's scripts run outside Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,25 +13,9 @@ namespace UnityEngine
 		UnscaledTime = 2,
 	}
 
-	/// <summary>A clip holds only its length and how it wraps.</summary>
-	public class AnimationClip : Object
-	{
-		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
-		public bool isLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
-	}
-
-	/// <summary>An animator's state machine; here only the clips it names.</summary>
+	/// <summary>An animator's state machine and its clips: art, so it loads blank.</summary>
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-
-		internal AnimationClip FindClip(string name)
-		{
-			foreach (AnimationClip c in animationClips)
-				if (c != null && c.name == name) return c;
-			return null;
-		}
 	}
 
 	public struct AnimatorStateInfo
@@ -39,25 +23,25 @@ namespace UnityEngine
 		internal int mFullPathHash;
 		internal float mNormalizedTime;
 		internal float mLength;
-		internal bool mLoop;
 
 		/// <summary>The hash of "Layer.State".</summary>
 		public int nameHash { get { return mFullPathHash; } }
 		/// <summary>Whole loops done plus the fraction of the current one.</summary>
 		public float normalizedTime { get { return mNormalizedTime; } }
 		public float length { get { return mLength; } }
-		public bool loop { get { return mLoop; } }
+		/// <summary>No state loops: there are no clips to loop.</summary>
+		public bool loop { get { return false; } }
 	}
 
 	/// <summary>
-	/// Keeps its integer parameters and, per layer, the state last played and its clock. A state's length and
-	/// looping come from the controller's clip of the same name; a state without one lasts one second
-	/// and does not loop. The clock runs each frame while the animator is enabled, and on Update(dt).
+	/// Keeps its integer parameters and, per layer, the state last played and its clock. Controllers
+	/// load blank (art), so every state lasts one second and does not loop. The clock runs each frame
+	/// while the animator is enabled, and on Update(dt).
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		// Length of a state whose clip is not known.
-		const float DefaultStateLength = 1f;
+		// Length of every state (no clip gives it another).
+		const float StateLength = 1f;
 
 		class LayerState
 		{
@@ -94,13 +78,6 @@ namespace UnityEngine
 			return mLayers[layer];
 		}
 
-		void StateClip(string stateName, out float length, out bool loop)
-		{
-			AnimationClip clip = runtimeAnimatorController != null ? runtimeAnimatorController.FindClip(stateName) : null;
-			length = clip != null && clip.length > 0f ? clip.length : DefaultStateLength;
-			loop = clip != null && clip.isLooping;
-		}
-
 		// ---- parameters ----
 
 		public void SetInteger(string name, int value) { mInts[StringToHash(name)] = value; }
@@ -118,24 +95,17 @@ namespace UnityEngine
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			LayerState s = Layer(layer < 0 ? 0 : layer);
-			float length;
-			bool loop;
-			StateClip(stateName, out length, out loop);
 			s.stateName = stateName ?? "";
-			s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * length;
+			s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			LayerState s = Layer(layerIndex);
-			float length;
-			bool loop;
-			StateClip(s.stateName, out length, out loop);
 			AnimatorStateInfo info = new AnimatorStateInfo();
 			info.mFullPathHash = StringToHash(LayerName(layerIndex) + "." + s.stateName);
-			info.mLength = length;
-			info.mLoop = loop;
-			info.mNormalizedTime = length > 0f ? s.time / length : 0f;
+			info.mLength = StateLength;
+			info.mNormalizedTime = s.time / StateLength;
 			return info;
 		}
 
@@ -162,13 +132,12 @@ namespace UnityEngine
 	/// <summary>A clip's playback in an Animation: its clock and speed.</summary>
 	public class AnimationState
 	{
-		internal AnimationClip clip;
 		internal bool playing;
 
 		public string name { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float length { get { return clip != null ? clip.length : 0f; } }
+		public float length { get; }
 	}
 
 	/// <summary>Legacy clip player: holds its clips as states (clips are art, so none are loaded here).</summary>
