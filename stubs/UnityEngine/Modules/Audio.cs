@@ -1,27 +1,22 @@
-// Stand-in for the Unity engine (UnityEngine audio: AudioClip, AudioSource): plays no sound but keeps clips, settings and play clocks, so the game's scripts run outside Unity.
+// Stand-in for the Unity engine (UnityEngine audio: AudioClip, AudioSource): plays no sound but keeps clips, settings and whether a clip plays, so the game's scripts run outside Unity.
 using System;
 
 namespace UnityEngine
 {
-	/// <summary>A sound's shape: how many samples at what rate.</summary>
+	/// <summary>A sound: art, so it loads blank, with no samples.</summary>
 	public class AudioClip : Object
 	{
-		public int samples { get; private set; }
-		public int frequency { get; private set; } = 44100;
-
-		/// <summary>Seconds.</summary>
-		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+		/// <summary>Seconds: none, as no samples are loaded.</summary>
+		public float length { get { return 0f; } }
 	}
 
 	/// <summary>
-	/// Holds its clip and settings. A played clip "plays" for its length (scaled by pitch) on the
-	/// engine clock while the source is enabled, and for ever when looping; a clip of no length ends
-	/// at once unless it loops.
+	/// Holds its clip and settings. Clips load blank (no length), so a played clip ends on the first
+	/// frame after its delay unless it loops, and a looping one plays for ever.
 	/// </summary>
 	public class AudioSource : Behaviour
 	{
 		bool mPlaying;
-		float mTime;
 		float mDelay;
 
 		public AudioClip clip { get; set; }
@@ -36,7 +31,6 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			mPlaying = true;
-			mTime = 0f;
 			mDelay = 0f;
 		}
 
@@ -50,7 +44,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			mPlaying = false;
-			mTime = 0f;
 			mDelay = 0f;
 		}
 
@@ -60,30 +53,12 @@ namespace UnityEngine
 			if (playOnAwake && !mPlaying) Play();
 		}
 
-		// Engine frame: the play clock runs (on unscaled time, as sound does).
+		// Engine frame: the delay runs out (on unscaled time, as sound does), then the clip of no length ends.
 		void Update()
 		{
 			if (!mPlaying) return;
-			float dt = Time.unscaledDeltaTime;
-			if (mDelay > 0f)
-			{
-				mDelay -= dt;
-				if (mDelay > 0f) return;
-				dt = -mDelay;
-				mDelay = 0f;
-			}
-			float length = clip != null ? clip.length : 0f;
-			if (length <= 0f)
-			{
-				if (!loop) Stop();
-				return;
-			}
-			mTime += dt * Math.Abs(pitch);
-			if (mTime >= length)
-			{
-				if (loop) mTime %= length;
-				else Stop();
-			}
+			mDelay -= Time.unscaledDeltaTime;
+			if (mDelay <= 0f && !loop) Stop();
 		}
 	}
 }
