@@ -14,16 +14,14 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		const string PrefabExtension = ".prefab.json";
-		readonly byte[] m_Bytes;
 		readonly Dictionary<string, byte[]> m_Entries;
 		readonly Dictionary<string, byte[]> m_Prefabs;
 		readonly Dictionary<string, GameObject> m_Loaded = new Dictionary<string, GameObject>();
 		bool m_Unloaded;
 
-		AssetBundle(string name, byte[] bytes, Dictionary<string, byte[]> entries, Dictionary<string, byte[]> prefabs)
+		AssetBundle(string name, Dictionary<string, byte[]> entries, Dictionary<string, byte[]> prefabs)
 		{
 			this.name = name;
-			this.m_Bytes = bytes;
 			this.m_Entries = entries;
 			this.m_Prefabs = prefabs;
 		}
@@ -58,7 +56,7 @@ namespace UnityEngine
 				Debug.LogError("The AssetBundle '" + name + "' can't be loaded: its data is not a bundle.");
 				return null;
 			}
-			return new AssetBundle(name, bytes, entries, prefabs);
+			return new AssetBundle(name, entries, prefabs);
 		}
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
@@ -68,22 +66,21 @@ namespace UnityEngine
 			return request;
 		}
 
-		// An asset of the bundle, as Resources.Load serves one: text for a TextAsset, the prefab a view
-		// describes, and otherwise (art) a blank placeholder; null for text that is absent.
+		// An asset of the bundle, served as Resources.Load serves one (Resources.Serve).
 		public Object Load(string name, Type type)
 		{
 			if (this.m_Unloaded || name == null) return null;
 			string key = Path.GetFileNameWithoutExtension(name);
-			byte[] data;
-			if (this.m_Entries.TryGetValue(key, out data) && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(name, data);
-			if (this.m_Prefabs.TryGetValue(key, out data) && PrefabFile.Serves(type))
+			byte[] text;
+			this.m_Entries.TryGetValue(key, out text);
+			return Resources.Serve(type, name, text, () =>
 			{
 				GameObject prefab;
-				if (!this.m_Loaded.TryGetValue(key, out prefab))
-					this.m_Loaded[key] = prefab = PrefabFile.Parse(Encoding.UTF8.GetString(data));
-				return PrefabFile.As(prefab, type);
-			}
-			return Placeholders.Make(type, name);
+				byte[] view;
+				if (!this.m_Loaded.TryGetValue(key, out prefab) && this.m_Prefabs.TryGetValue(key, out view))
+					this.m_Loaded[key] = prefab = PrefabFile.Parse(Encoding.UTF8.GetString(view));
+				return prefab;
+			});
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)
@@ -162,13 +159,10 @@ namespace UnityEngine
 			get { return Math.Max(0L, s_MaximumAvailableDiskSpace - spaceOccupied); }
 		}
 
-		// Whether the URL's version is cached; marks it as used now.
+		// Whether the URL's version is cached (nothing is evicted here, so use is not recorded).
 		public static bool MarkAsUsed(string url, int version)
 		{
-			string path = PathFor(url, version);
-			if (!File.Exists(path)) return false;
-			File.SetLastWriteTimeUtc(path, DateTime.UtcNow);
-			return true;
+			return File.Exists(PathFor(url, version));
 		}
 
 		public static bool CleanCache()
