@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -94,23 +93,18 @@ namespace GameServerStandIn
 		HttpListener listener;
 		int skuCount;
 
-		/// <summary>
-		/// port 0 picks a free port at Start.
-		/// </summary>
 		public GameServer(int port = DefaultPort)
 		{
 			Port = port;
 			Version = (string)Data("server")["version"];
 		}
 
-		public int Port { get; private set; }
+		public int Port { get; }
 
 		/// <summary>
 		/// The server root the client's APIServerURL names, e.g. http://127.0.0.1:18080.
 		/// </summary>
 		public string Url { get { return "http://127.0.0.1:" + Port; } }
-
-		public bool IsRunning { get { return listener != null; } }
 
 		/// <summary>
 		/// The "version" of every answer (data/server.json). The client asks for an update when
@@ -145,13 +139,6 @@ namespace GameServerStandIn
 		{
 			if (listener != null)
 				return;
-			if (Port == 0)
-			{
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-			}
 			var l = new HttpListener();
 			l.Prefixes.Add(Url + "/");
 			l.Start();
@@ -361,7 +348,7 @@ namespace GameServerStandIn
 			case "/debug/user/create":
 				return UserLogin(NewUser(string.Empty, Param(p, "user_name")), out data);
 			case "/debug/user/login/unique_name":
-				return UserLogin(users.FirstOrDefault(u => u.user_unique_name == Param(p, "user_unique_name")), out data);
+				return UserLogin(FindUser(Param(p, "user_unique_name")), out data);
 			case "/user/login/dmm":
 				return UserLoginDmm(p, out data);
 			}
@@ -374,18 +361,17 @@ namespace GameServerStandIn
 				return Ok;
 			}
 			string key = Param(p, "key");
+			ServerUser user = users.FirstOrDefault(u => u.session_key.Length > 0 && u.session_key == key);
 			if (api == "/master/article" && DataAnswer(api, out data) == Ok)
 			{
 				// Each article's purchase count is that of the session's user (none without a session).
-				ServerUser buyer = users.FirstOrDefault(u => u.session_key.Length > 0 && u.session_key == key);
 				foreach (var article in data["master_article_list"])
-					article["purchase_num"] = buyer == null ? 0 : buyer.payment_list.Count(b => (int)b["charge_article_id"] == (int)article["charge_article_id"]);
+					article["purchase_num"] = user == null ? 0 : user.payment_list.Count(b => (int)b["charge_article_id"] == (int)article["charge_article_id"]);
 				return Ok;
 			}
 			if (openPaths.Any(o => api.StartsWith(o)))
 				return DataAnswer(api, out data);
 
-			ServerUser user = users.FirstOrDefault(u => u.session_key.Length > 0 && u.session_key == key);
 			if (user == null)
 				return RequiredLogin;
 
@@ -398,21 +384,12 @@ namespace GameServerStandIn
 			case "/user/info":
 				data = user.info;
 				return Ok;
-			case "/user/rename":
-				user.user_name = Param(p, "user_name");
-				user.info["user_name"] = user.user_name;
-				data = new JObject();
-				return Ok;
 			case "/home/info":
 				data = Data("home_info");
 				data["tutorial_no"] = user.tutorial_no;
 				data["present_num"] = Rows(user, "present_list").Count;
 				return Ok;
 			case "/tutorial/get":
-				data = new JObject { ["tutorial_no"] = user.tutorial_no };
-				return Ok;
-			case "/execute/tutorial/step":
-				user.tutorial_no++;
 				data = new JObject { ["tutorial_no"] = user.tutorial_no };
 				return Ok;
 			case "/execute/tutorial/save":
@@ -472,12 +449,10 @@ namespace GameServerStandIn
 					return Ok;
 				}
 			case "/payment/android/reserve":
-			case "/payment/ios/reserve":
 				return PaymentReserve(user, Param(p, "charge_article_item_id"), out data);
 			case "/payment/dmm/reserve":
 				return PaymentReserve(user, Param(p, "charge_article_id"), out data);
 			case "/payment/android/execute":
-			case "/payment/ios/execute":
 				return PaymentExecute(user, Param(p, "status"), Param(p, "charge_article_item_id"), null, Param(p, "receipt"), out data);
 			case "/payment/dmm/execute":
 				return PaymentExecute(user, Param(p, "status"), null, Param(p, "sku_id"), Param(p, "payment_id"), out data);

@@ -7,7 +7,7 @@ namespace GameServerStandIn
 	public static class Program
 	{
 		/// <summary>
-		/// Argument: the port (default 18080, 0 = a free one).
+		/// Argument: the port (default 18080).
 		/// </summary>
 		public static int Main(string[] args)
 		{

@@ -116,7 +116,7 @@ namespace GameServerStandIn
 				code = CureGroup(user, Param(p, "item_type"), out data);
 				return true;
 			}
-			if (api.StartsWith("/execute/prayer/") && api != "/execute/prayer/curegroup")
+			if (api.StartsWith("/execute/prayer/"))
 			{
 				code = PrayerExecute(user, api.Substring("/execute/prayer/".Length), p, out data);
 				return true;
