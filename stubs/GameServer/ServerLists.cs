@@ -42,6 +42,12 @@ namespace GameServerStandIn
 			case "/pregnancy/list":
 				data = ListAnswer(user, "pregnancy_list");
 				return true;
+			case "/episode/list":
+				// The episodes of the prayer asked for.
+				data = Data("episode_list");
+				data["episode_list"] = new JArray(data["episode_list"].Where(e => (string)e["master_prayer_id"] == Param(p, "master_prayer_id")));
+				data["count"] = ((JArray)data["episode_list"]).Count;
+				return true;
 			case "/warrior/info":
 				code = InfoAnswer(Row(user, "warrior_list", "user_warriors_id", Param(p, "user_warriors_id")), "warrior_info", out data);
 				return true;
