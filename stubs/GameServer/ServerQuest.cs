@@ -42,6 +42,8 @@ namespace GameServerStandIn
 				data = Data("gacha_start");
 				// The candidates the user may rescue at /gacha/end.
 				user.lists["gacha_candidates"] = data["candidate_list"].DeepClone();
+				// Until /gacha/end, a login answers that a gacha is under way (the title resumes it).
+				user.is_gacha = 1;
 				return true;
 			case "/gacha/end":
 				code = GachaEnd(user, p, out data);
@@ -120,6 +122,7 @@ namespace GameServerStandIn
 				rows.Add(prayer);
 				candidate.Remove();
 			}
+			user.is_gacha = 0;
 			data = Data("gacha_end");
 			return Ok;
 		}
