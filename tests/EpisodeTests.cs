@@ -129,7 +129,7 @@ public class EpisodeTests : MapTest
 		Press(use, "itemuse_2dokurog/dokurog/btn_use");
 		Assert.True(RunUntil(() => released != null, 300), "released");
 		Assert.Equal(3, released.master_prayer_episode_id);
-		Assert.Equal(100, WebAPI._ExecuteEpisodeReleaseData.user_dokuro_gold);
+		Assert.Equal(90, WebAPI._ExecuteEpisodeReleaseData.user_dokuro_gold);
 		Assert.Same(WebAPI._UserInfoData, UserData.userData.data);
 		Assert.Empty(Object.FindObjectsOfType<PRPrayerEpisodeUnlockDialog>());
 

@@ -70,6 +70,8 @@ namespace GameServerStandIn
 			{ UnknownPyramidEpisode, "unknown pyramid episode" },
 			{ CampaignCodeUsed, "code already used" },
 			{ ShortageDokuro, "not enough skulls" },
+			{ ShortageDokuroGold, "not enough skull gold" },
+			{ ShortageTicket, "not enough items" },
 		};
 
 		/// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for the game's HTTP server: the calls that read and change a user's own warriors, prayers, parties, presets
-// and pregnancies. Each user's rows start from data/*.json; the execute calls change them, so the next list or info
+// Stand-in for the game's HTTP server: the calls that read and change a user's own warriors, prayers, parties, presets,
+// pregnancies and episodes. Each user's rows start from data/*.json; the execute calls change them, so the next list or info
 // call answers what the client did (a sacrificed warrior has status 3, a birth adds a warrior, and so on).
 using System;
 using System.Collections.Generic;
@@ -10,6 +10,10 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// Codes of WebAPIStatus.CODE answered by these calls.
+		const int ShortageDokuroGold = 802;
+		const int ShortageTicket = 807;
+
 		// Prayer status of a prayer carrying a child (WebAPIData.PrayerList.status).
 		const int PrayerPregnant = 2;
 		// Warrior status of a sacrificed warrior, which the client leaves out of its lists.
@@ -44,9 +48,10 @@ namespace GameServerStandIn
 				return true;
 			case "/episode/list":
 				// The episodes of the prayer asked for.
-				data = Data("episode_list");
-				data["episode_list"] = new JArray(data["episode_list"].Where(e => (string)e["master_prayer_id"] == Param(p, "master_prayer_id")));
-				data["count"] = ((JArray)data["episode_list"]).Count;
+				data = ListAnswer(user, "episode_list", e => (string)e["master_prayer_id"] == Param(p, "master_prayer_id"));
+				return true;
+			case "/execute/episode/release":
+				code = EpisodeRelease(user, Param(p, "master_prayer_episode_id"), Param(p, "item_type") == "2", out data);
 				return true;
 			case "/warrior/info":
 				code = InfoAnswer(Row(user, "warrior_list", "user_warriors_id", Param(p, "user_warriors_id")), "warrior_info", out data);
@@ -306,13 +311,10 @@ namespace GameServerStandIn
 			answer["user_dokuro_gold_before"] = info["user_dokuro_gold"];
 			answer["user_ticket5_before"] = info["user_ticket5"];
 			int spent = cured.Count * cost;
-			info[field] = (int)info[field] - spent;
 			if (type == "2")
-			{
-				int free = Math.Min(spent, (int)info["user_dokuro_gold_free"]);
-				info["user_dokuro_gold_free"] = (int)info["user_dokuro_gold_free"] - free;
-				info["user_dokuro_gold_charge"] = (int)info["user_dokuro_gold_charge"] - (spent - free);
-			}
+				SpendGold(info, spent);
+			else
+				info[field] = (int)info[field] - spent;
 			foreach (var prayer in cured)
 			{
 				prayer["status"] = 1;
@@ -323,6 +325,50 @@ namespace GameServerStandIn
 				answer[name] = info[name];
 			answer["count"] = cured.Count;
 			answer["prayer_list"] = new JArray(cured.Select(r => r.DeepClone()));
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// Skull gold spent, the free gold first.
+		/// </summary>
+		static void SpendGold(JObject info, int spent)
+		{
+			int free = Math.Min(spent, (int)info["user_dokuro_gold_free"]);
+			info["user_dokuro_gold"] = (int)info["user_dokuro_gold"] - spent;
+			info["user_dokuro_gold_free"] = (int)info["user_dokuro_gold_free"] - free;
+			info["user_dokuro_gold_charge"] = (int)info["user_dokuro_gold_charge"] - (spent - free);
+		}
+
+		/// <summary>
+		/// A locked episode is released for its memory pieces (item_type 1) or its gold price (item_type 2);
+		/// the user's episode list then shows it released.
+		/// </summary>
+		int EpisodeRelease(ServerUser user, string id, bool gold, out JToken data)
+		{
+			data = null;
+			JObject episode = Row(user, "episode_list", "master_prayer_episode_id", id);
+			if (episode == null || (int)episode["is_release"] == 1)
+				return BadRequest;
+			JObject info = user.info;
+			JToken piece = info["memory_piece_list"].First(m => (int)m["memory_piece_type"] == (int)episode["memory_piece_type"]);
+			var answer = (JObject)Data("execute_episode_release");
+			answer["user_dokuro_gold_before"] = info["user_dokuro_gold"];
+			answer["memory_piece_type"] = episode["memory_piece_type"];
+			answer["memory_piece_num_before"] = piece["user_pieces"];
+			int cost = (int)episode[gold ? "release_dokuro_gold" : "memory_piece_num"];
+			if (gold && (int)info["user_dokuro_gold"] < cost)
+				return ShortageDokuroGold;
+			if (!gold && (int)piece["user_pieces"] < cost)
+				return ShortageTicket;
+			if (gold)
+				SpendGold(info, cost);
+			else
+				piece["user_pieces"] = (int)piece["user_pieces"] - cost;
+			episode["is_release"] = 1;
+			foreach (string name in new[] { "user_dokuro_gold", "user_dokuro_gold_free", "user_dokuro_gold_charge" })
+				answer[name] = info[name];
+			answer["memory_piece_num"] = piece["user_pieces"];
 			data = answer;
 			return Ok;
 		}
