@@ -120,6 +120,7 @@ public class WarriorTests : MapTest
 		Assert.Equal("label_warrior_HPrecovery", Message());
 		Assert.Equal("100/100", Label(card, "warrior/HP/name"));
 		Assert.Equal(100, GameData.GetWarriorParam("w2").param.warrior_hp_now);
+		Assert.Equal(90, UserData.userData.data.user_dokuro_gold);
 		// A full warrior is refused before any item dialog.
 		Press(card, "warrior/HPrecorver");
 		Assert.Equal("label_warrior_HPmax", Message());

@@ -110,8 +110,12 @@ namespace GameServerStandIn
 					code = BadRequest;
 					return true;
 				}
+				data = Data(api.Trim('/').Replace('/', '_'));
 				if (api.EndsWith("/heal"))
 				{
+					code = Pay(user, Param(p, "item_type"), "user_ticket1", "charge_hp_recovery", (JObject)data);
+					if (code != Ok)
+						return true;
 					warrior["warrior_hp_now"] = warrior["warrior_hp_max"];
 					warrior["warrior_hp_max_remain"] = 0;
 					// Full from now: the client counts the HP up to this time.
@@ -119,7 +123,6 @@ namespace GameServerStandIn
 				}
 				else
 					warrior["status"] = WarriorSacrificed;
-				data = Data(api.Trim('/').Replace('/', '_'));
 				return true;
 			}
 			if (api == "/execute/prayer/curegroup")
@@ -231,6 +234,11 @@ namespace GameServerStandIn
 			if (prayer == null || LoadData("execute_prayer_" + action) == null)
 				return prayer == null ? BadRequest : InvalidApi;
 			var answer = (JObject)Data("execute_prayer_" + action);
+			// The paid actions take their price first.
+			int paid = action == "lifeseed" ? Pay(user, Param(p, "item_type"), "user_ticket3", "charge_life_seed", answer)
+				: action == "curetiredness" ? Pay(user, Param(p, "item_type"), "user_ticket5", "charge_cure_tiredness", answer) : Ok;
+			if (paid != Ok)
+				return paid;
 			switch (action)
 			{
 			case "evolution":
@@ -338,6 +346,28 @@ namespace GameServerStandIn
 			info["user_dokuro_gold"] = (int)info["user_dokuro_gold"] - spent;
 			info["user_dokuro_gold_free"] = (int)info["user_dokuro_gold_free"] - free;
 			info["user_dokuro_gold_charge"] = (int)info["user_dokuro_gold_charge"] - (spent - free);
+		}
+
+		/// <summary>
+		/// The price of a paid action: one TICKET for item_type 1, the CHARGE setting's skull gold for item_type 2. The
+		/// answer's fields that the user's info has (and their *_before) report the totals after (and before).
+		/// </summary>
+		int Pay(ServerUser user, string item_type, string ticket, string charge, JObject answer)
+		{
+			JObject info = user.info;
+			bool gold = item_type == "2";
+			int cost = gold ? (int)Data("master_setting")[charge] : 1;
+			if ((int)info[gold ? "user_dokuro_gold" : ticket] < cost)
+				return gold ? ShortageDokuroGold : ShortageTicket;
+			foreach (var field in answer.Properties().Where(f => f.Name.EndsWith("_before") && info[f.Name.Replace("_before", "")] != null))
+				field.Value = info[field.Name.Replace("_before", "")].DeepClone();
+			if (gold)
+				SpendGold(info, cost);
+			else
+				info[ticket] = (int)info[ticket] - cost;
+			foreach (var field in answer.Properties().Where(f => info[f.Name] != null))
+				field.Value = info[field.Name].DeepClone();
+			return Ok;
 		}
 
 		/// <summary>
