@@ -122,7 +122,11 @@ namespace GameServerStandIn
 					warrior["warrior_hp_max_term"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 				}
 				else
+				{
 					warrior["status"] = WarriorSacrificed;
+					// The sacrifice counts for the warrior's own type.
+					data["warrior_type"] = WarriorType(warrior);
+				}
 				return true;
 			}
 			if (api == "/execute/prayer/curegroup")
@@ -497,14 +501,21 @@ namespace GameServerStandIn
 			child["slot_list"] = new JArray();
 			warriors.Add(child);
 
-			var master = Data("master_warrior")["master_warrior_list"].First(m => (int)m["master_warrior_id"] == (int)child["master_warrior_id"]);
 			answer["user_warriors_id"] = child["user_warriors_id"];
-			answer["warrior_type"] = master["warrior_type"];
+			answer["warrior_type"] = WarriorType(child);
 			answer["warrior_attribute"] = child["warrior_attribute"];
 			answer["master_prayer_id"] = prayer["master_prayer_id"];
 			answer["prayer_level"] = prayer["prayer_level"];
 			data = answer;
 			return Ok;
+		}
+
+		/// <summary>
+		/// The warrior_type of a warrior's kind (data/master_warrior.json).
+		/// </summary>
+		JToken WarriorType(JToken warrior)
+		{
+			return Data("master_warrior")["master_warrior_list"].First(m => (int)m["master_warrior_id"] == (int)warrior["master_warrior_id"])["warrior_type"];
 		}
 
 		/// <summary>
