@@ -15,7 +15,6 @@ namespace GameServerStandIn
 	public static class AssetBundleFiles
 	{
 		const string Folder = "resources/";
-		const string BundlePath = "/AssetBundle/";
 
 		/// <summary>
 		/// The bundle that the table names NAME, or null when it names none.
@@ -29,7 +28,7 @@ namespace GameServerStandIn
 		static byte[] Make(string assetPath)
 		{
 			var assembly = typeof(AssetBundleFiles).Assembly;
-			string prefix = Folder + assetPath.Substring(BundlePath.Length);
+			string prefix = Folder + assetPath.Substring(GameServer.AssetBundlePath.Length);
 			// The folder's own files, not those of its subfolders.
 			var files = assembly.GetManifestResourceNames().Where(n => n.StartsWith(prefix) && n.IndexOf('/', prefix.Length) < 0);
 			var assets = new Dictionary<string, byte[]>();
