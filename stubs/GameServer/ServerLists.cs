@@ -50,6 +50,14 @@ namespace GameServerStandIn
 				// The episodes of the prayer asked for.
 				data = ListAnswer(user, "episode_list", e => (string)e["master_prayer_id"] == Param(p, "master_prayer_id"));
 				return true;
+			case "/album/warrior/sacrifice":
+				{
+					// The user's sacrificed warriors of the type asked for.
+					var list = new JArray(Rows(user, "warrior_list").Where(w => (int)w["status"] == WarriorSacrificed && (string)WarriorType(w) == Param(p, "warrior_type"))
+						.Select(w => { var row = (JObject)w.DeepClone(); row["warrior_type"] = WarriorType(w); return row; }));
+					data = new JObject { ["total"] = list.Count, ["count"] = list.Count, ["sacrifice_list"] = list };
+					return true;
+				}
 			case "/execute/episode/release":
 				code = EpisodeRelease(user, Param(p, "master_prayer_episode_id"), Param(p, "item_type") == "2", out data);
 				return true;
@@ -124,6 +132,7 @@ namespace GameServerStandIn
 				else
 				{
 					warrior["status"] = WarriorSacrificed;
+					warrior["warrior_died_datetime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 					// The sacrifice counts for the warrior's own type.
 					data["warrior_type"] = WarriorType(warrior);
 				}
