@@ -1,5 +1,5 @@
-// Stand-in for the game's HTTP server: the calls that read and change a user's own warriors, prayers, parties, presets
-// and pregnancies. Each user's rows start from data/*.json; the execute calls change them, so the next list or info
+// Stand-in for the game's HTTP server: the calls that read and change a user's own warriors, prayers, parties, presets,
+// pregnancies and episodes. Each user's rows start from data/*.json; the execute calls change them, so the next list or info
 // call answers what the client did (a sacrificed warrior has status 3, a birth adds a warrior, and so on).
 using System;
 using System.Collections.Generic;
@@ -10,6 +10,10 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// Codes of WebAPIStatus.CODE answered by these calls.
+		const int ShortageDokuroGold = 802;
+		const int ShortageTicket = 807;
+
 		// Prayer status of a prayer carrying a child (WebAPIData.PrayerList.status).
 		const int PrayerPregnant = 2;
 		// Warrior status of a sacrificed warrior, which the client leaves out of its lists.
@@ -41,6 +45,21 @@ namespace GameServerStandIn
 				return true;
 			case "/pregnancy/list":
 				data = ListAnswer(user, "pregnancy_list");
+				return true;
+			case "/episode/list":
+				// The episodes of the prayer asked for.
+				data = ListAnswer(user, "episode_list", e => (string)e["master_prayer_id"] == Param(p, "master_prayer_id"));
+				return true;
+			case "/album/warrior/sacrifice":
+				{
+					// The user's sacrificed warriors of the type asked for.
+					var list = new JArray(Rows(user, "warrior_list").Where(w => (int)w["status"] == WarriorSacrificed && (string)WarriorType(w) == Param(p, "warrior_type"))
+						.Select(w => { var row = (JObject)w.DeepClone(); row["warrior_type"] = WarriorType(w); return row; }));
+					data = new JObject { ["total"] = list.Count, ["count"] = list.Count, ["sacrifice_list"] = list };
+					return true;
+				}
+			case "/execute/episode/release":
+				code = EpisodeRelease(user, Param(p, "master_prayer_episode_id"), Param(p, "item_type") == "2", out data);
 				return true;
 			case "/warrior/info":
 				code = InfoAnswer(Row(user, "warrior_list", "user_warriors_id", Param(p, "user_warriors_id")), "warrior_info", out data);
@@ -99,16 +118,24 @@ namespace GameServerStandIn
 					code = BadRequest;
 					return true;
 				}
+				data = Data(api.Trim('/').Replace('/', '_'));
 				if (api.EndsWith("/heal"))
 				{
+					code = Pay(user, Param(p, "item_type"), "user_ticket1", "charge_hp_recovery", (JObject)data);
+					if (code != Ok)
+						return true;
 					warrior["warrior_hp_now"] = warrior["warrior_hp_max"];
 					warrior["warrior_hp_max_remain"] = 0;
 					// Full from now: the client counts the HP up to this time.
 					warrior["warrior_hp_max_term"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 				}
 				else
+				{
 					warrior["status"] = WarriorSacrificed;
-				data = Data(api.Trim('/').Replace('/', '_'));
+					warrior["warrior_died_datetime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+					// The sacrifice counts for the warrior's own type.
+					data["warrior_type"] = WarriorType(warrior);
+				}
 				return true;
 			}
 			if (api == "/execute/prayer/curegroup")
@@ -116,7 +143,7 @@ namespace GameServerStandIn
 				code = CureGroup(user, Param(p, "item_type"), out data);
 				return true;
 			}
-			if (api.StartsWith("/execute/prayer/") && api != "/execute/prayer/curegroup")
+			if (api.StartsWith("/execute/prayer/"))
 			{
 				code = PrayerExecute(user, api.Substring("/execute/prayer/".Length), p, out data);
 				return true;
@@ -220,6 +247,11 @@ namespace GameServerStandIn
 			if (prayer == null || LoadData("execute_prayer_" + action) == null)
 				return prayer == null ? BadRequest : InvalidApi;
 			var answer = (JObject)Data("execute_prayer_" + action);
+			// The paid actions take their price first.
+			int paid = action == "lifeseed" ? Pay(user, Param(p, "item_type"), "user_ticket3", "charge_life_seed", answer)
+				: action == "curetiredness" ? Pay(user, Param(p, "item_type"), "user_ticket5", "charge_cure_tiredness", answer) : Ok;
+			if (paid != Ok)
+				return paid;
 			switch (action)
 			{
 			case "evolution":
@@ -300,13 +332,10 @@ namespace GameServerStandIn
 			answer["user_dokuro_gold_before"] = info["user_dokuro_gold"];
 			answer["user_ticket5_before"] = info["user_ticket5"];
 			int spent = cured.Count * cost;
-			info[field] = (int)info[field] - spent;
 			if (type == "2")
-			{
-				int free = Math.Min(spent, (int)info["user_dokuro_gold_free"]);
-				info["user_dokuro_gold_free"] = (int)info["user_dokuro_gold_free"] - free;
-				info["user_dokuro_gold_charge"] = (int)info["user_dokuro_gold_charge"] - (spent - free);
-			}
+				SpendGold(info, spent);
+			else
+				info[field] = (int)info[field] - spent;
 			foreach (var prayer in cured)
 			{
 				prayer["status"] = 1;
@@ -317,6 +346,72 @@ namespace GameServerStandIn
 				answer[name] = info[name];
 			answer["count"] = cured.Count;
 			answer["prayer_list"] = new JArray(cured.Select(r => r.DeepClone()));
+			data = answer;
+			return Ok;
+		}
+
+		/// <summary>
+		/// Skull gold spent, the free gold first.
+		/// </summary>
+		static void SpendGold(JObject info, int spent)
+		{
+			int free = Math.Min(spent, (int)info["user_dokuro_gold_free"]);
+			info["user_dokuro_gold"] = (int)info["user_dokuro_gold"] - spent;
+			info["user_dokuro_gold_free"] = (int)info["user_dokuro_gold_free"] - free;
+			info["user_dokuro_gold_charge"] = (int)info["user_dokuro_gold_charge"] - (spent - free);
+		}
+
+		/// <summary>
+		/// The price of a paid action: one TICKET for item_type 1, the CHARGE setting's skull gold for item_type 2. The
+		/// answer's fields that the user's info has (and their *_before) report the totals after (and before).
+		/// </summary>
+		int Pay(ServerUser user, string item_type, string ticket, string charge, JObject answer)
+		{
+			JObject info = user.info;
+			bool gold = item_type == "2";
+			int cost = gold ? (int)Data("master_setting")[charge] : 1;
+			if ((int)info[gold ? "user_dokuro_gold" : ticket] < cost)
+				return gold ? ShortageDokuroGold : ShortageTicket;
+			foreach (var field in answer.Properties().Where(f => f.Name.EndsWith("_before") && info[f.Name.Replace("_before", "")] != null))
+				field.Value = info[field.Name.Replace("_before", "")].DeepClone();
+			if (gold)
+				SpendGold(info, cost);
+			else
+				info[ticket] = (int)info[ticket] - cost;
+			foreach (var field in answer.Properties().Where(f => info[f.Name] != null))
+				field.Value = info[field.Name].DeepClone();
+			return Ok;
+		}
+
+		/// <summary>
+		/// A locked episode is released for its memory pieces (item_type 1) or its gold price (item_type 2);
+		/// the user's episode list then shows it released.
+		/// </summary>
+		int EpisodeRelease(ServerUser user, string id, bool gold, out JToken data)
+		{
+			data = null;
+			JObject episode = Row(user, "episode_list", "master_prayer_episode_id", id);
+			if (episode == null || (int)episode["is_release"] == 1)
+				return BadRequest;
+			JObject info = user.info;
+			JToken piece = info["memory_piece_list"].First(m => (int)m["memory_piece_type"] == (int)episode["memory_piece_type"]);
+			var answer = (JObject)Data("execute_episode_release");
+			answer["user_dokuro_gold_before"] = info["user_dokuro_gold"];
+			answer["memory_piece_type"] = episode["memory_piece_type"];
+			answer["memory_piece_num_before"] = piece["user_pieces"];
+			int cost = (int)episode[gold ? "release_dokuro_gold" : "memory_piece_num"];
+			if (gold && (int)info["user_dokuro_gold"] < cost)
+				return ShortageDokuroGold;
+			if (!gold && (int)piece["user_pieces"] < cost)
+				return ShortageTicket;
+			if (gold)
+				SpendGold(info, cost);
+			else
+				piece["user_pieces"] = (int)piece["user_pieces"] - cost;
+			episode["is_release"] = 1;
+			foreach (string name in new[] { "user_dokuro_gold", "user_dokuro_gold_free", "user_dokuro_gold_charge" })
+				answer[name] = info[name];
+			answer["memory_piece_num"] = piece["user_pieces"];
 			data = answer;
 			return Ok;
 		}
@@ -415,14 +510,21 @@ namespace GameServerStandIn
 			child["slot_list"] = new JArray();
 			warriors.Add(child);
 
-			var master = Data("master_warrior")["master_warrior_list"].First(m => (int)m["master_warrior_id"] == (int)child["master_warrior_id"]);
 			answer["user_warriors_id"] = child["user_warriors_id"];
-			answer["warrior_type"] = master["warrior_type"];
+			answer["warrior_type"] = WarriorType(child);
 			answer["warrior_attribute"] = child["warrior_attribute"];
 			answer["master_prayer_id"] = prayer["master_prayer_id"];
 			answer["prayer_level"] = prayer["prayer_level"];
 			data = answer;
 			return Ok;
+		}
+
+		/// <summary>
+		/// The warrior_type of a warrior's kind (data/master_warrior.json).
+		/// </summary>
+		JToken WarriorType(JToken warrior)
+		{
+			return Data("master_warrior")["master_warrior_list"].First(m => (int)m["master_warrior_id"] == (int)warrior["master_warrior_id"])["warrior_type"];
 		}
 
 		/// <summary>
