@@ -11,8 +11,7 @@ public class OutGameDialogViewTests2 : MapTest
 {
 	public OutGameDialogViewTests2()
 	{
-		// The rest of HomeStage.WebLoad's batch.
-		HomeTests.Call(api => { api.FriendRewardList(0, 1000); api.FriendAchievementList(0, 1000); });
+		TempleTests.LoadHome();
 	}
 
 	static DialogParent Parent()

@@ -15,8 +15,7 @@ public class RewardTests : MapTest
 {
 	public RewardTests()
 	{
-		// The rest of HomeStage.WebLoad's batch.
-		HomeTests.Call(api => { api.FriendRewardList(0, 1000); api.FriendAchievementList(0, 1000); });
+		TempleTests.LoadHome();
 	}
 
 	static DialogParent Parent()

@@ -17,8 +17,12 @@ public class TempleTests : MapTest
 	{
 		string main = "UI Main/HomeUI_Main/", uru = "UI Main/HomeUI_Chigiri/info/info_uru/", kioku = "UI Main/HomeUI_Chigiri/info_kioku/";
 		var children = new[] { main + "banner", main + "info_pyramidlv/Label_lv:UILabel", main + "info_dokuro/Label_cnt:UILabel",
-			main + "info_dokurogold/Label_cnt:UILabel", "UI Effect/DialogParent:Prirerex.DialogParent", "UI Effect/ModalPanel", "UI Effect/UIEffectObject", "L3_Pyramid/PyramidEye" }
+			main + "info_dokurogold/Label_cnt:UILabel", "UI Effect/DialogParent:Prirerex.DialogParent", "UI Effect/ModalPanel", "UI Effect/UIEffectObject", "L3_Pyramid/PyramidEye",
+			"banner", "UI Main/HomeUI_Chigiri/collider", "UI Main/HomeUI_Main:UnityEngine.Animator", "UI Main/HomeUI_Chigiri:UnityEngine.Animator" }
 			.Concat(Enumerable.Range(2, 6).Select(h => main + "EyeCollider/height" + h))
+			// The buttons that HomeStage.Initialize binds.
+			.Concat(new[] { "btn_gotochigiri", "btn_quest", "btn_pyramid", "btn_gacha", "btn_shop", "btn_menu" }.Select(b => main + "button/" + b + ":UIButton"))
+			.Concat(new[] { "btn_warrior_details", "btn_warrior_list", "btn_chigiri", "btn_inori_list", "btn_inori_details", "btn_back" }.Select(b => "UI Main/HomeUI_Chigiri/button/" + b + ":UIButton"))
 			.Concat(new[] { "u01heaven", "u02wind", "u03fire", "u04water" }.Select(u => uru + u + "/Label_cnt:UILabel"))
 			.Concat(new[] { "k01glassland", "k02forest", "k03canyon", "k04island", "k05highmountain", "k06cave" }.Select(k => kioku + k + "/Label_cnt:UILabel"))
 			// The float's seven slots, each with its seven icons and its badge.
@@ -34,6 +38,16 @@ public class TempleTests : MapTest
 		bg.name = "HomeBackgrounds_HomeBG";
 		bg.transform.parent = new GameObject("HomeBG").transform;
 		bg.transform.parent.parent = stage.transform;
+		return stage;
+	}
+
+	/// <summary>The home scene's root, loaded by HomeStage.WebLoad (the home's batch and the friend assets).</summary>
+	internal static HomeStage LoadHome()
+	{
+		HomeStage stage = Home();
+		bool done = false;
+		stage.WebLoad(() => done = true);
+		Assert.True(RunUntil(() => done, 600), "WebLoad");
 		return stage;
 	}
 
