@@ -8,7 +8,6 @@ using Game;
 using Prirerex;
 using UnityEngine;
 using Xunit;
-using static GachaTests;
 using static ListsTest;
 
 public class BreedingTests : MapTest
@@ -51,18 +50,6 @@ public class BreedingTests : MapTest
 		stage.WebLoad(() => loaded = true);
 		Assert.True(RunUntil(() => loaded, 300));
 		return stage;
-	}
-
-	static T Shown<T>() where T : Component
-	{
-		T found = null;
-		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Dialog>() == null || d.GetComponent<Dialog>().state == Dialog.State.Show)) != null, 300), typeof(T).Name);
-		return found;
-	}
-
-	static string Text(Component at, string path)
-	{
-		return Util.FindAndGetComponent<UILabel>(at.gameObject, path).text;
 	}
 
 	[Fact]

@@ -39,16 +39,6 @@ public class CollectionTests : MapTest
 		return children.Select(c => "UI Root/UI Main/" + c).ToArray();
 	}
 
-	static void Press(GameObject root, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(root, button).onClick);
-	}
-
-	static string Text(GameObject root, string label)
-	{
-		return Util.FindAndGetComponent<UILabel>(root, label).text;
-	}
-
 	[Fact]
 	public void TheWarriorCollectionShowsTheAlbumItsJobsAndTheirSacrifices()
 	{

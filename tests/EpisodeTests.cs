@@ -28,16 +28,6 @@ public class EpisodeTests : MapTest
 		return this.errors.ToString().Replace("[Error] みつからない path:Dialog parent:/DialogCamera\n", "").Replace("[Error] AssetResourceSceneLoader 未対応\n", "");
 	}
 
-	static void Press(Component root, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(root.gameObject, button).onClick);
-	}
-
-	static string Text(Component root, string label)
-	{
-		return Util.FindAndGetComponent<UILabel>(root.gameObject, label).text;
-	}
-
 	/// <summary>The prayer detail as PrayerMenuDialog opens it (one info per evolution level reached, its screen's
 	/// root), once its task has listed the episodes.</summary>
 	PRPrayerDetailDialog Open()

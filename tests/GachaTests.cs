@@ -9,16 +9,6 @@ using Xunit;
 
 public class GachaTests : MapTest
 {
-	internal static Prirerex.DialogParent DialogParent()
-	{
-		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
-	}
-
-	internal static void Press(Component dialog, string button)
-	{
-		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, button).onClick);
-	}
-
 	public override void Dispose()
 	{
 		GachaLogic.Clear();
@@ -28,7 +18,7 @@ public class GachaTests : MapTest
 	// GachaDialog's draw button for n (1, 5, or 10 for the ticket draw); the confirm dialog it opens, or null.
 	static GachaConfirmDialog Draw(GachaDialog dialog, int n)
 	{
-		dialog.Show(DialogParent());
+		dialog.Show(Parent());
 		Press(dialog, "gacha/GachaGrid/" + (n == 10 ? "GachaDC1" : "Gacha" + n) + "/ok/btn_gacha");
 		return Object.FindObjectsOfType<GachaConfirmDialog>().SingleOrDefault();
 	}
@@ -91,7 +81,7 @@ public class GachaTests : MapTest
 	public void TheRateButtonsShowTheRatesThatHaveStartedAndTheTicketRates()
 	{
 		GachaDialog gacha = GachaDialog.create();
-		gacha.Show(DialogParent());
+		gacha.Show(Parent());
 		Assert.Equal("SSR 5%", Rates(gacha, "link/btn_rarity", "SSR/label1"));
 		Assert.Equal("UR 3%", Rates(gacha, "link/btn_dcrarity", "UR/label1"));
 		Assert.DoesNotContain(errors.ToString().Split('\n'), l => l.StartsWith("[") && !l.Contains("path:Dialog parent:/DialogCamera"));

@@ -2,6 +2,7 @@
 // the resource "APIServerURL" names, and a clean engine stand-in around each test.
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
@@ -92,6 +93,47 @@ public abstract class GameTest : IDisposable
 			}
 		}
 		return root.AddComponent<T>();
+	}
+
+	/// <summary>Clicks a button under root, as NGUI sends its click.</summary>
+	protected static void Press(GameObject root, string button)
+	{
+		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(root, button).onClick);
+	}
+
+	protected static void Press(Component root, string button)
+	{
+		Press(root.gameObject, button);
+	}
+
+	protected static string Text(GameObject root, string label)
+	{
+		return Prirerex.Util.FindAndGetComponent<UILabel>(root, label).text;
+	}
+
+	protected static string Text(Component root, string label)
+	{
+		return Text(root.gameObject, label);
+	}
+
+	/// <summary>The last object of class T once it is shown (a dialog, once its state is Show).</summary>
+	protected static T Shown<T>() where T : Component
+	{
+		T found = null;
+		Xunit.Assert.True(RunUntil(() => (found = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Prirerex.Dialog>() == null
+			|| d.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show)) != null, 300), typeof(T).Name);
+		return found;
+	}
+
+	protected static bool Closed<T>() where T : Component
+	{
+		return RunUntil(() => UnityEngine.Object.FindObjectsOfType<T>().Length == 0, 60);
+	}
+
+	/// <summary>Nothing logged as an error but WebAPI's lookup of a wait dialog it may not have made yet.</summary>
+	protected void NoErrors()
+	{
+		Xunit.Assert.Empty(errors.ToString().Split('\n').Where(l => (l.StartsWith("[Error]") || l.StartsWith("[Exception]")) && !l.Contains("path:Dialog parent:/DialogCamera")));
 	}
 
 	// What the game runs on every frame outside the objects (Prirerex's coroutines, timers, loaders); static, so it outlives

@@ -10,16 +10,6 @@ using static HomeTests;
 
 public class OutGameDialogViewTests : MapTest
 {
-	static Prirerex.DialogParent Parent()
-	{
-		return Prirerex.Util.FindAndGetComponent<Prirerex.DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
-	}
-
-	static void Press(Component dialog, string button)
-	{
-		EventDelegate.Execute(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, button).onClick);
-	}
-
 	static bool Gone(Component dialog)
 	{
 		return RunUntil(() => dialog == null, 30);
@@ -29,7 +19,7 @@ public class OutGameDialogViewTests : MapTest
 	static readonly string image = new Uri(Path.Combine(AppContext.BaseDirectory, "resources", "APIServerURL.txt")).AbsoluteUri;
 
 	// No exception, and no error of a lookup in an instantiated view (WebAPI's own look for its wait dialog aside).
-	void NoErrors()
+	void NoViewErrors()
 	{
 		string log = errors.ToString();
 		Assert.False(log.Contains("[Exception]") || log.Split('\n').Any(l => l.StartsWith("[Error]") && l.Contains("(Clone)")), log);
@@ -51,7 +41,7 @@ public class OutGameDialogViewTests : MapTest
 		Press(card, "Button/ButtonBack");
 		Assert.True(Gone(card));
 
-		NoErrors();
+		NoViewErrors();
 	}
 
 	// The notice list and a notice: the stand-in announces nothing, so one notice of a text and an image is listed.
@@ -74,7 +64,7 @@ public class OutGameDialogViewTests : MapTest
 		Press(detail, "UI/Button/btn_close");
 		Assert.True(Gone(detail));
 		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "UI/Button/btn_alRead").isEnabled);
-		NoErrors();
+		NoViewErrors();
 	}
 
 	// Job 14, the event quests of the world map: both lists, a quest chosen, and the rewards and how-to dialogs.
@@ -122,7 +112,7 @@ public class OutGameDialogViewTests : MapTest
 		Press(howto, "UI/Button/btn_close");
 		Press(howtoYuba, "UI/Button/btn_close");
 		Assert.True(Gone(howto) && Gone(howtoYuba));
-		NoErrors();
+		NoViewErrors();
 	}
 
 	// Job 13, the breeding's choice of a prayer: the list fills the collection's size; the party confirmation.
@@ -147,6 +137,6 @@ public class OutGameDialogViewTests : MapTest
 		confirm.Show(Parent());
 		Press(confirm, "PrayersConfirm2/Buttons/ButtonOK");
 		Assert.True(ok && Gone(confirm));
-		NoErrors();
+		NoViewErrors();
 	}
 }

@@ -14,49 +14,9 @@ public class OutGameDialogViewTests2 : MapTest
 		TempleTests.LoadHome();
 	}
 
-	static DialogParent Parent()
-	{
-		return ErrorMessageUI.Get().dialogParent;
-	}
-
-	// The dialog of class T once it is shown.
-	static T Shown<T>() where T : Component
-	{
-		T found = null;
-		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Dialog>().state == Dialog.State.Show)) != null, 300), typeof(T).Name);
-		return found;
-	}
-
-	static void Press(Component dialog, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(dialog.gameObject, button).onClick);
-	}
-
-	static bool Closed<T>() where T : Component
-	{
-		return RunUntil(() => Object.FindObjectsOfType<T>().Length == 0, 60);
-	}
-
 	static bool Active(Component dialog, string path)
 	{
 		return Util.Find(dialog.gameObject, path).activeSelf;
-	}
-
-	internal static AssetHolder FriendAssets()
-	{
-		bool loaded = false;
-		AssetHolder holder = AssetResource.MakeAssetHolder();
-		holder.AddLoadAsset("/Archive/Data/Friend/");
-		holder.AddLoadAsset("/Archive/Data/Kokoroe/");
-		holder.StartLoadAsset(() => loaded = true);
-		Assert.True(RunUntil(() => loaded, 300));
-		return holder;
-	}
-
-	void NoErrors()
-	{
-		// All but the WebAPI wait dialog's lookup of an earlier one, which logs its miss before it makes one.
-		Assert.Empty(errors.ToString().Split('\n').Where(line => line.Length > 0 && !line.Contains("path:Dialog parent:/DialogCamera")));
 	}
 
 	[Fact]
@@ -83,7 +43,7 @@ public class OutGameDialogViewTests2 : MapTest
 	[Fact]
 	public void TheFriendCodeInputAndTheKokoroeButtonOpenAndClose()
 	{
-		AssetHolder assets = FriendAssets();
+		AssetHolder assets = FriendAchievementList.asset;
 		// HomeStage.DispFrinedcodeInput: going back sends no code.
 		string submitted = "none";
 		FriendcodeInputDialog.asset = assets;

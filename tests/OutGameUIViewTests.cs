@@ -5,7 +5,6 @@ using System.Reflection;
 using Game;
 using UnityEngine;
 using Xunit;
-using static GachaTests;
 
 public class OutGameUIViewTests : MapTest
 {
@@ -27,7 +26,7 @@ public class OutGameUIViewTests : MapTest
 		// An advert page (HomeStage._Advertise_inner, after /announce/advertise): the check is kept with the time.
 		HomeTests.Call(api => api.AnnounceAdvertise(0, 1000));
 		CmDialog cm = CmDialog.create();
-		cm.SetParamAndShow(WebAPI.apiURL + "/advertise/1.png", 1, 1, false, DialogParent());
+		cm.SetParamAndShow(WebAPI.apiURL + "/advertise/1.png", 1, 1, false, Parent());
 		Assert.True(RunUntil(() => cm.GetComponent<Prirerex.Dialog>().state == Prirerex.Dialog.State.Show, 300));
 		Press(cm, "Buttons/ButtonCheck");
 		Press(cm, "Buttons/ButtonOK");
@@ -55,7 +54,7 @@ public class OutGameUIViewTests : MapTest
 		string name = null;
 		NameDialog dialog = NameDialog.MakeDialog();
 		dialog.onSubmit += s => name = s;
-		dialog.Show(DialogParent(), "user");
+		dialog.Show(Parent(), "user");
 		UIInput input = Prirerex.Util.FindAndGetComponent<UIInput>(dialog.gameObject, "Name/Label");
 		input.value = "　 ";
 		Assert.False(Prirerex.Util.FindAndGetComponent<UIButton>(dialog.gameObject, "ButtonOK").isEnabled);
@@ -66,7 +65,7 @@ public class OutGameUIViewTests : MapTest
 		// QuestStartSkitCtl.Ready's backdrop.
 		GrayOutDialog gray = GrayOutDialog.MakeDialog();
 		gray.SetAlpha(1);
-		gray.Show(DialogParent());
+		gray.Show(Parent());
 		gray.HideAndDestroy();
 		Assert.True(RunUntil(() => gray == null, 120));
 		NoError();

@@ -15,16 +15,6 @@ public class PrayerRelationViewTests : MapTest
 		return this.errors.ToString().Replace("[Error] みつからない path:Dialog parent:/DialogCamera\n", "");
 	}
 
-	static DialogParent Parent()
-	{
-		return Util.FindAndGetComponent<DialogParent>(SingleObject.getObject("DialogCamera").gameObject, "DialogParent");
-	}
-
-	static void Press(GameObject root, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(root, button).onClick);
-	}
-
 	[Fact]
 	public void APyramidSkitRootShowsEachBackground()
 	{

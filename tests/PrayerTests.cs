@@ -36,14 +36,14 @@ public class PrayerTests : MapTest
 			Cell + "Label_before", Cell + "SortParam/label:UILabel");
 		Assert.True(RunUntil(() => tree.currentTask is PrayerListTask2, 300));
 		GameObject main = Util.Find(stage.gameObject, "UI Main");
-		Assert.Equal("[ffffff]3[ffffff]/100", Label(main, "prayerMax"));
+		Assert.Equal("[ffffff]3[ffffff]/100", Text(main, "prayerMax"));
 
 		// The grid's tap on the newest prayer (ViewGrid.OnPress picks the cell under the pointer, then OnMenu).
 		GameData.PrayerParam prayer = GameData.GetPrayerParam("p3");
 		Util.Find(main, "prayer/grid").SendMessage("OnMenu", prayer);
 		PrayerMenuDialog menu = Shown<PrayerMenuDialog>();
 		Assert.True(RunUntil(() => Util.Find(menu.gameObject, "dialog").activeSelf, 300));
-		Assert.Equal("祈り人3", Label(menu.gameObject, "dialog/label_name"));
+		Assert.Equal("祈り人3", Text(menu.gameObject, "dialog/label_name"));
 
 		// Locked, it may not be released.
 		Press(menu.gameObject, "dialog/protect/off/icon");
@@ -71,14 +71,14 @@ public class PrayerTests : MapTest
 		Press(menu.gameObject, "prayermenu/btn_uru");
 		PrayerUruinjectionDialog uru = Shown<PrayerUruinjectionDialog>();
 		Press(uru.gameObject, "prayer_uruinjection/btn/btn_injection");
-		Assert.True(RunUntil(() => Label(menu.gameObject, "dialog/label_level") == "2", 300));
+		Assert.True(RunUntil(() => Text(menu.gameObject, "dialog/label_level") == "2", 300));
 		Press(uru.gameObject, "prayer_uruinjection/btn/btn_return");
 
 		// The level limit, for the ticket.
 		Press(menu.gameObject, "prayermenu/btn_limitbreak");
 		Press(Shown<ItemUseDialog>().gameObject, "itemuse_3item/item/btn_use");
 		LimitbreakPrayerDialog limit = Shown<LimitbreakPrayerDialog>();
-		Assert.Equal("25", Label(limit.gameObject, "PrayerMessage/Lv_After"));
+		Assert.Equal("25", Text(limit.gameObject, "PrayerMessage/Lv_After"));
 		Press(limit.gameObject, "Button/OKButton");
 
 		// The release: the menu closes and the list's cell is empty.
@@ -89,7 +89,7 @@ public class PrayerTests : MapTest
 		Press(sacrifice.gameObject, "prayer_sacrifice_result/btn/btn_ok");
 		Assert.True(RunUntil(() => menu == null, 120));
 		Assert.DoesNotContain(UserData.userData.prayerList, p => p.user_prayers_id == "p3");
-		Assert.Equal("[ffffff]2[ffffff]/100", Label(main, "prayerMax"));
-		NoErrors(errors);
+		Assert.Equal("[ffffff]2[ffffff]/100", Text(main, "prayerMax"));
+		NoErrors();
 	}
 }

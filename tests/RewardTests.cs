@@ -18,16 +18,6 @@ public class RewardTests : MapTest
 		TempleTests.LoadHome();
 	}
 
-	static DialogParent Parent()
-	{
-		return ErrorMessageUI.Get().dialogParent;
-	}
-
-	static bool Closed<T>() where T : Component
-	{
-		return RunUntil(() => Object.FindObjectsOfType<T>().Length == 0, 60);
-	}
-
 	// The stamp of a reward pop-up is held: its end brings in the first prayer's comment, UI/conversation's view.
 	static void HoldStamp(Component dialog)
 	{
@@ -40,12 +30,6 @@ public class RewardTests : MapTest
 		foreach (T dialog in Object.FindObjectsOfType<T>())
 			Object.Destroy(dialog.gameObject);
 		return text;
-	}
-
-	void NoErrors()
-	{
-		// All but the WebAPI wait dialog's lookup of an earlier one, which logs its miss before it makes one.
-		Assert.Empty(errors.ToString().Split('\n').Where(line => line.Length > 0 && !line.Contains("path:Dialog parent:/DialogCamera")));
 	}
 
 	[Fact]
@@ -81,7 +65,7 @@ public class RewardTests : MapTest
 	[Fact]
 	public void TheRewardPopUpsTakeTheirRewardsIntoTheBoxAndTheReviewReachesItsAchievement()
 	{
-		AssetHolder assets = OutGameDialogViewTests2.FriendAssets();
+		AssetHolder assets = FriendAchievementList.asset;
 		int presents = WebAPI._HomeInfoData.present_num;
 		bool returned = false;
 		// HomeStage.DispOracle: one present a reward item.
@@ -138,8 +122,7 @@ public class RewardTests : MapTest
 	[Fact]
 	public void TheListsLeadToTheFriendCodeThatAnotherUserEntersOnce()
 	{
-		AssetHolder assets = OutGameDialogViewTests2.FriendAssets();
-		FriendAchievementList.asset = assets;
+		AssetHolder assets = FriendAchievementList.asset;
 		RevelationList revelations = RevelationList.create();
 		revelations.SetParam();
 		revelations.Show(Parent());

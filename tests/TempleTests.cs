@@ -51,23 +51,6 @@ public class TempleTests : MapTest
 		return stage;
 	}
 
-	internal static void Press(GameObject dialog, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(dialog, button).onClick);
-	}
-
-	internal static T Shown<T>() where T : Component
-	{
-		T found = null;
-		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Dialog>().state == Dialog.State.Show)) != null, 300), typeof(T).Name);
-		return found;
-	}
-
-	static string Text(GameObject dialog, string label)
-	{
-		return Util.FindAndGetComponent<UILabel>(dialog, label).text;
-	}
-
 	// The pyramid menu's dedication button, up to the confirmation that the evolution background's first step brings.
 	static (HomeBackgrounds, DedicateDialog) Dedicate(HomeStage stage)
 	{
@@ -80,11 +63,6 @@ public class TempleTests : MapTest
 		PyramidBalloonDialog balloon = Object.FindObjectsOfType<PyramidBalloonDialog>().Single();
 		balloon.GetComponent<UIEventListener>().onClick(balloon.gameObject);
 		return (evolution, Shown<DedicateDialog>());
-	}
-
-	void NoErrors()
-	{
-		Assert.Empty(errors.ToString().Split('\n').Where(l => l.StartsWith("[") && !l.Contains("path:Dialog parent:/DialogCamera")));
 	}
 
 	[Fact]

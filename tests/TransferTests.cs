@@ -14,13 +14,6 @@ public class TransferTests : GameTest
 		PlayerLoop.Run(3);
 	}
 
-	static T Shown<T>() where T : Component
-	{
-		T found = null;
-		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault()) != null, 300));
-		return found;
-	}
-
 	static void Click(Component dialog, string path)
 	{
 		Prirerex.Util.Find(dialog.gameObject, path).SendMessage("OnClick");

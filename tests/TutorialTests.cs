@@ -91,7 +91,7 @@ public class TutorialTests : GameTest
 		}
 		HomeBackgrounds evolution = Assert.Single(UnityEngine.Object.FindObjectsOfType<HomeBackgrounds>());
 		Prirerex.Util.FindAndGetComponent<AnimEvent>(evolution.gameObject, "AnimController").AnimEventRecv("EvolutionEnd");
-		GachaTests.Press(UnityEngine.Object.FindObjectsOfType<DedicateDialog>()[0], "dedicate_complete/button/btn_ok");
+		Press(UnityEngine.Object.FindObjectsOfType<DedicateDialog>()[0], "dedicate_complete/button/btn_ok");
 		Assert.True(RaiseThenSaved(4));
 
 		// Chapter 4: an episode, then the tutorial's gacha; then the tutorial is over.

@@ -46,19 +46,6 @@ public abstract class ListsTest : GameTest
 
 public class WarriorTests : MapTest
 {
-	internal static void Press(GameObject parent, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(parent, button).onClick);
-	}
-
-	// The dialog of class T once it is shown.
-	internal static T Shown<T>() where T : Component
-	{
-		T found = null;
-		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Dialog>().state == Dialog.State.Show)) != null, 300), typeof(T).Name);
-		return found;
-	}
-
 	// The one label a shown CommonMessageDialog shows, which it then closes.
 	internal static string Message()
 	{
@@ -67,17 +54,6 @@ public class WarriorTests : MapTest
 		Press(dialog.gameObject, "common_text/btn_ok");
 		Assert.True(RunUntil(() => dialog == null, 60));
 		return shown;
-	}
-
-	// Nothing logged as an error but WebAPI's lookup of a wait dialog it may not have made yet.
-	internal static void NoErrors(System.IO.StringWriter errors)
-	{
-		Assert.Empty(errors.ToString().Split('\n').Where(l => (l.StartsWith("[Error]") || l.StartsWith("[Exception]")) && !l.Contains("path:Dialog parent:/DialogCamera")));
-	}
-
-	internal static string Label(GameObject parent, string path)
-	{
-		return Util.FindAndGetComponent<UILabel>(parent, path).text;
 	}
 
 	[Fact]
@@ -107,18 +83,18 @@ public class WarriorTests : MapTest
 		Assert.True(RunUntil(() => tree.currentTask is WarriorListTask3, 300));
 		GameObject list = Util.Find(stage.gameObject, "UI Main/PartySet");
 		GameObject grid = Util.Find(list, "Warriors/grid");
-		System.Func<int, string> order = n => string.Join(" ", Enumerable.Range(1, n).Select(i => Label(grid, $"warrior_w_{i:D4}/warrior/warrior/name")));
-		Assert.Equal("3/30", Label(list, "WarriorsMax"));
+		System.Func<int, string> order = n => string.Join(" ", Enumerable.Range(1, n).Select(i => Text(grid, $"warrior_w_{i:D4}/warrior/warrior/name")));
+		Assert.Equal("3/30", Text(list, "WarriorsMax"));
 		Assert.Equal("戦士2 戦士3 ユバ", order(3));
 		Assert.Equal(-4, PlayerPrefs.GetInt("warrior_sort", 0));
 
 		// The hurt warrior's recovery: the skull gold button of the item dialog heals it, and the card shows it full.
 		GameObject card = Util.Find(grid, "warrior_w_0001");
-		Assert.NotEqual("100/100", Label(card, "warrior/HP/name"));
+		Assert.NotEqual("100/100", Text(card, "warrior/HP/name"));
 		Press(card, "warrior/HPrecorver");
 		Press(Shown<ItemUseDialog>().gameObject, "itemuse_2dokurog/dokurog/btn_use");
 		Assert.Equal("label_warrior_HPrecovery", Message());
-		Assert.Equal("100/100", Label(card, "warrior/HP/name"));
+		Assert.Equal("100/100", Text(card, "warrior/HP/name"));
 		Assert.Equal(100, GameData.GetWarriorParam("w2").param.warrior_hp_now);
 		// A full warrior is refused before any item dialog.
 		Press(card, "warrior/HPrecorver");
@@ -136,7 +112,7 @@ public class WarriorTests : MapTest
 		// The third warrior's detail (its /warrior/info), sacrificed after the party warning; the list loses it.
 		Press(Util.Find(grid, "warrior_w_0002"), "btn_warriorDetail");
 		WarriorDetailSet detail = Shown<WarriorDetailSet>();
-		Assert.True(RunUntil(() => Label(detail.gameObject, "PartySet/param/label_name") == "戦士3", 300));
+		Assert.True(RunUntil(() => Text(detail.gameObject, "PartySet/param/label_name") == "戦士3", 300));
 		Assert.NotNull(GameData.GetWarriorParam("w3").info);
 		Press(detail.gameObject, "btn_sacrifice");
 		Press(Shown<SacrificeWarriorDialog>().gameObject, "Button/ButtonApply");
@@ -146,14 +122,14 @@ public class WarriorTests : MapTest
 		for (int i = 0; i < 3; i++)
 			Util.Find(scene, "DummyCollider").SendMessage("OnClick");
 		SacrificeWarriorResultDialog result = Shown<SacrificeWarriorResultDialog>();
-		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Label(result.gameObject, "WarriorLevel/ResultLv"));
+		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Text(result.gameObject, "WarriorLevel/ResultLv"));
 		Press(result.gameObject, "ButtonOK");
 		Assert.True(RunUntil(() => detail == null, 120));
-		Assert.Equal("2/30", Label(list, "WarriorsMax"));
+		Assert.Equal("2/30", Text(list, "WarriorsMax"));
 		// The list is made again at the kept sort's kind, whose direction InitFilterSort sets back to descending.
 		Assert.Equal("戦士2 ユバ", order(2));
 		Assert.Null(GameData.GetWarriorParam("w3"));
-		NoErrors(errors);
+		NoErrors();
 	}
 
 	const string Card = "UI Main/PartySet/Warriors/grid/Warrior1/";

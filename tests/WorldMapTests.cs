@@ -33,6 +33,12 @@ public abstract class MapTest : GameTest
 		_Debug.DebugWebAPI.SetWebMode(false);
 		base.Dispose();
 	}
+
+	/// <summary>Where the out-game dialogs show: the dialog camera's parent.</summary>
+	protected static Prirerex.DialogParent Parent()
+	{
+		return ErrorMessageUI.Get().dialogParent;
+	}
 }
 
 public class WorldMapTests : MapTest
