@@ -46,11 +46,6 @@ public class ActionDialogViewTests : GameTest
 		base.Dispose();
 	}
 
-	static void Click(Component dialog, string path)
-	{
-		Util.Find(dialog.gameObject, path).SendMessage("OnClick");
-	}
-
 	/// <summary>The prayer with no voice (PRAYER2), whose lines the voice dialogs show as text.</summary>
 	PrayerInfo Voiceless
 	{

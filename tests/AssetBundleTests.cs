@@ -138,15 +138,8 @@ public class AssetBundleTests : GameTest
 
 		// HomeStage.WebLoad's asset loads: the friend and kokoroe views' folders, and once the lists are in, the
 		// first prayer's voices.
-		AssetHolder holder = AssetResource.MakeAssetHolder();
-		holder.AddLoadAsset("/Archive/Data/Friend/");
-		holder.AddLoadAsset("/Archive/Data/Kokoroe/");
-		bool loaded = false, voiced = false;
-		holder.StartLoadAsset(() => loaded = true);
-		ListsTest.LoadLists();
-		GameData.CheckFirstPrayer(() => GeneAsset.FirstPrayerVoiceLoad(() => voiced = true));
-		Assert.True(RunUntil(() => loaded && voiced, 3000));
-		Assert.NotNull(holder.GetObject<Prirerex.Dialog>("/Archive/Data/Kokoroe/KokoroeDialog"));
+		TempleTests.LoadHome();
+		Assert.NotNull(FriendAchievementList.asset.GetObject<Prirerex.Dialog>("/Archive/Data/Kokoroe/KokoroeDialog"));
 		Assert.False(string.IsNullOrEmpty(GeneAsset.FirstPrayerVoiceText(5010)));
 
 		// An action-part table, read from its bundle by the title's ActionTableUtil.Initialize.

@@ -8,7 +8,6 @@ using Game;
 using Prirerex;
 using UnityEngine;
 using Xunit;
-using static ListsTest;
 
 public class BreedingTests : MapTest
 {
@@ -59,7 +58,7 @@ public class BreedingTests : MapTest
 		ServerRows("warrior_list")[1]["warrior_attribute"] = 0;
 		foreach (int i in new[] { 1, 2 })
 			ServerRows("prayer_list")[i]["prayer_evolution_level"] = 1;
-		LoadLists();
+		TempleTests.LoadHome();
 
 		// ChigiriStage: the warrior is picked in WarriorSelectDialog, where only w2 may be picked; a bloomed prayer with a seed is chosen.
 		ChigiriStage chigiri = Chigiri();
@@ -86,7 +85,8 @@ public class BreedingTests : MapTest
 
 		// Back on the screen after the home's reload, with the room for pregnancies full: a second pairing is refused.
 		server.FindUser(WebAPI.user_unique_name).info["user_warrior_max"] = 4;
-		UserData user = LoadLists();
+		TempleTests.LoadHome();
+		UserData user = UserData.userData;
 		chigiri = Chigiri();
 		Assert.Equal(father.param.warrior_name, Text(chigiri, "UI Main/warrior/label_name"));
 		Assert.NotEqual(motherName, Text(chigiri, "UI Main/prayer/label_name"));

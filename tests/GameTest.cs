@@ -106,6 +106,12 @@ public abstract class GameTest : IDisposable
 		Press(root.gameObject, button);
 	}
 
+	/// <summary>Clicks the object at path under dialog, as the engine sends OnClick to it.</summary>
+	protected static void Click(Component dialog, string path)
+	{
+		Prirerex.Util.Find(dialog.gameObject, path).SendMessage("OnClick");
+	}
+
 	protected static string Text(GameObject root, string label)
 	{
 		return Prirerex.Util.FindAndGetComponent<UILabel>(root, label).text;

@@ -5,7 +5,6 @@ using Game;
 using UnityEngine;
 using Xunit;
 using static HomeTests;
-using static ListsTest;
 
 public class PartyTests : MapTest
 {
@@ -33,7 +32,7 @@ public class PartyTests : MapTest
 	[Fact]
 	public void PartySetShowsTheSavedSlotAndTheSelectedPreset()
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		PartySetStage2 stage = Stage();
 		string[] names = GameData.MakeWarriorParamList().Select(w => w.param.warrior_name).ToArray();
 		Assert.Equal(names, Shown(stage));
@@ -69,7 +68,7 @@ public class PartyTests : MapTest
 	[InlineData("w1", "w9", "", 1, 1, false)]
 	public void TeamSetNeedsAMemberAndNoneDeadOrMissing(string w1, string w2, string w3, int w1Status, int p1Status, bool ready)
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		var teams = user.partySlot[user.selectSlot].partyTeam;
 		teams[0].warrior = w1;
 		teams[1].warrior = w2;
@@ -82,7 +81,7 @@ public class PartyTests : MapTest
 	[Fact]
 	public void RepairClearsSacrificedWarriorsAndLostPrayers()
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		Assert.False(user.RepairTeamSet());
 
 		user.warriorList.Single(w => w.user_warriors_id == "w2").status = 3;
@@ -97,7 +96,7 @@ public class PartyTests : MapTest
 	[Fact]
 	public void SaveDataHasASlotPerPartyAndRestoresTheSelectedOne()
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		user.data.user_party_charge_add = 1;
 		PlayerPrefs.SetInt("select_slot", 1);
 		user.InitSaveData();

@@ -14,11 +14,6 @@ public class TransferTests : GameTest
 		PlayerLoop.Run(3);
 	}
 
-	static void Click(Component dialog, string path)
-	{
-		Prirerex.Util.Find(dialog.gameObject, path).SendMessage("OnClick");
-	}
-
 	// Device A shows its transfer code; returns (user id, code) as the dialog shows them.
 	static string[] ShowCode()
 	{

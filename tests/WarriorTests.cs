@@ -1,48 +1,12 @@
 // Job 10, warriors: WarriorListStage3 on its scene's root (the list from /warrior/list, the sort kept in PlayerPrefs
 // warrior_sort, heal through ItemUseDialog, one warrior's info and its sacrifice through WarriorDetailSet and
-// SacrificeWarriorDialog). ListsTest logs in the way the program does (GameLogin) and loads the master data and the
-// home's lists, for the tests of jobs 12 and 13.
+// SacrificeWarriorDialog).
 using System.Linq;
 using Game;
 using Prirerex;
 using UnityEngine;
 using Xunit;
 using static HomeTests;
-
-public abstract class ListsTest : GameTest
-{
-	protected ListsTest()
-	{
-		HomeTests.Login();
-	}
-
-	/// <summary>The lists the home screen loads (HomeStage.WebLoad) into UserData and GameData.</summary>
-	internal static UserData LoadLists()
-	{
-		Call(api => { api.UserInfo(); api.WarriorList(1, 0, 1000); api.PrayerList(0, 0, 1000); api.PartyList(0, 1000); });
-		UserData user = UserData.userData;
-		user.SetUserData(WebAPI._UserInfoData);
-		user.warriorList = WebAPI._WarriorListData.warrior_list;
-		user.prayerList = WebAPI._PrayerListData.prayer_list;
-		user.partyList = WebAPI._PartyListData.party_list;
-		GameData.MakeWarriorParamList();
-		GameData.MakePrayerParamList();
-		user.InitSaveData();
-		return user;
-	}
-
-	/// <summary>This user's rows of a list on the server stand-in.</summary>
-	internal static Newtonsoft.Json.Linq.JArray ServerRows(string name)
-	{
-		return (Newtonsoft.Json.Linq.JArray)server.FindUser(WebAPI.user_unique_name).lists[name];
-	}
-
-	/// <summary>Clicks a button of the sort and filter dialog.</summary>
-	internal static void Click(SortFilter sf, string path)
-	{
-		Util.Find(sf.gameObject, path).SendMessage("OnClick");
-	}
-}
 
 public class WarriorTests : MapTest
 {
@@ -60,7 +24,7 @@ public class WarriorTests : MapTest
 	public void TheListSortsAsKeptHealsAndSacrificesAWarrior()
 	{
 		// The second warrior is the strongest and hurt: full in 30 seconds.
-		var rows = ListsTest.ServerRows("warrior_list");
+		var rows = ServerRows("warrior_list");
 		rows[1]["warrior_attack"] = 30;
 		rows[2]["warrior_attack"] = 20;
 		rows[1]["warrior_hp_max_term"] = GameData.DateToString(System.DateTime.Now.AddSeconds(30));
@@ -104,8 +68,8 @@ public class WarriorTests : MapTest
 		// The sort button's dialog, ascending: the order and the kept sort follow.
 		Press(list, "btn_sort");
 		SortFilter sort = Object.FindObjectsOfType<SortFilter>().Single();
-		ListsTest.Click(sort, "sort/radiobtn_up");
-		ListsTest.Click(sort, "btn_decide");
+		Click(sort, "sort/radiobtn_up");
+		Click(sort, "btn_decide");
 		Assert.Equal("ユバ 戦士3 戦士2", order(3));
 		Assert.Equal(4, PlayerPrefs.GetInt("warrior_sort", 0));
 

@@ -39,6 +39,12 @@ public abstract class MapTest : GameTest
 	{
 		return ErrorMessageUI.Get().dialogParent;
 	}
+
+	/// <summary>This user's rows of a list on the server stand-in.</summary>
+	protected static Newtonsoft.Json.Linq.JArray ServerRows(string name)
+	{
+		return (Newtonsoft.Json.Linq.JArray)server.FindUser(WebAPI.user_unique_name).lists[name];
+	}
 }
 
 public class WorldMapTests : MapTest
