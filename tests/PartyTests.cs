@@ -1,10 +1,10 @@
 // Job 12, party and presets: PartySetStage2.WebLoad on its scene's root, into UserData's slots and the warrior cards;
 // the slots saved back (UserData.SaveSlot); presets saved, listed and selected; the departure check and repair of UserData.
 using System.Linq;
+using System.Reflection;
 using Game;
 using UnityEngine;
 using Xunit;
-using static HomeTests;
 
 public class PartyTests : MapTest
 {
@@ -29,6 +29,16 @@ public class PartyTests : MapTest
 			card.gameObject.activeSelf ? card.Find("name").GetComponent<UILabel>().text : "").ToArray();
 	}
 
+	// A preset dialog's own save or load of preset 1, on just the dialog's component and its list of the presets.
+	static void Preset<T>(string method, System.Collections.Generic.List<WebAPIData.PartyList> presets) where T : Component
+	{
+		T dialog = new GameObject(typeof(T).Name).AddComponent<T>();
+		typeof(T).GetField("party_list", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, presets);
+		bool done = false;
+		typeof(T).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { 1, (System.Action)(() => done = true) });
+		Assert.True(RunUntil(() => done));
+	}
+
 	[Fact]
 	public void PartySetShowsTheSavedSlotAndTheSelectedPreset()
 	{
@@ -46,14 +56,12 @@ public class PartyTests : MapTest
 		Assert.True(RunUntil(() => saved));
 		Assert.Equal(new[] { names[2], names[1], "" }, Shown(stage));
 
-		// Presets: PresetSaveDialog and PresetLoadDialog send these; their view (UI/Dialog/PresetLoadDialog) is not
-		// shipped, as nothing in the program opens them. A preset selected is the party that the screen loads.
-		Call(api => api.PartyPreset(1, "w1", "p1", "", "", "", "w2", "", "", "", "", "", "", "", "", ""));
-		Call(api => api.PartyPrelist(0, 1000));
-		var party = new WebAPIData.PartyList();
-		PresetLoadDialog.PartySet(party, WebAPI._PartyPrelistData.preset_list.Single(p => p.preset_id == 1));
-		Assert.Equal(new[] { "w1", "w2", "" }, new[] { party.warrior1_serial_id, party.warrior2_serial_id, party.warrior3_serial_id });
-		Call(api => api.PartySelect(1));
+		// Presets, through PresetSaveDialog's and PresetLoadDialog's own save and load (their view, UI/Dialog/PresetLoadDialog,
+		// is not shipped, as nothing in the program opens them): the party saved as preset 1 is the one the screen loads.
+		var presets = Enumerable.Range(0, 3).Select(i => new WebAPIData.PartyList()).ToList();
+		stage.getPartyList().warrior1_serial_id = "w1";
+		Preset<PresetSaveDialog>("SavePreset", presets);
+		Preset<PresetLoadDialog>("LoadPreset", presets);
 		Assert.Equal(new[] { names[0], names[1], "" }, Shown(stage));
 		Assert.Equal(new[] { "w1", "w2", "" }, user.partySlot[0].partyTeam.Select(t => t.warrior));
 		Assert.DoesNotContain("[Exception]", errors.ToString());
