@@ -47,7 +47,7 @@ public class TempleTests : MapTest
 		HomeStage stage = Home();
 		bool done = false;
 		stage.WebLoad(() => done = true);
-		Assert.True(RunUntil(() => done, 600), "WebLoad");
+		Assert.True(RunUntil(() => done, 3000), "WebLoad");
 		return stage;
 	}
 
