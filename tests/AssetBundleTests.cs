@@ -136,17 +136,19 @@ public class AssetBundleTests : GameTest
 		LoginTests.TitleToNextScene(Root.SceneType.homemain);
 		Assert.Equal(MappingType.AssetBundle, AssetResource.setting.mappingType);
 
-		// HomeStage.WebLoad's asset loads: the friend and kokoroe views' folders, and once the lists are in, the
-		// first prayer's voices.
-		TempleTests.LoadHome();
+		// The home's scene root, which HomeTask loads through HomeStage.WebLoad: the friend and kokoroe views' folders,
+		// and once the lists are in, the first prayer's voices.
+		TempleTests.Home();
+		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is HomeTask, 3000), "HomeTask");
 		Assert.NotNull(FriendAchievementList.asset.GetObject<Prirerex.Dialog>("/Archive/Data/Kokoroe/KokoroeDialog"));
 		Assert.False(string.IsNullOrEmpty(GeneAsset.FirstPrayerVoiceText(5010)));
 
 		// An action-part table, read from its bundle by the title's ActionTableUtil.Initialize.
 		Assert.Equal("Stage1", ValriNex.DefStage.ByStageID("STAGE1").sceneName);
-		// No error but that of the server calls' wait dialog, which WebAPI hides where it was not shown.
+		// No error but that of the server calls' wait dialog, which WebAPI hides where it was not shown, and HomeTask's
+		// look for a gacha layer to remove.
 		Assert.All(errors.ToString().Split(System.Environment.NewLine, System.StringSplitOptions.RemoveEmptyEntries),
-			line => Assert.EndsWith("みつからない path:Dialog parent:/DialogCamera", line));
+			line => Assert.Matches("みつからない path:(Dialog parent:/DialogCamera|NewGachaDialog\\(Clone\\))$", line));
 		ValriNex.ActionTableUtil.Clear();
 	}
 }

@@ -65,28 +65,7 @@ public class HomeTests : GameTest
 		Assert.True(RunUntil(() => Root.Get().taskRootNode.currentTask is LogoTask, 30), "LogoTask");
 	}
 
-	/// <summary>Part of a scene's root, as the engine's scene load makes it: the objects on each path under root (made
-	/// where missing), with a T on the last one.</summary>
-	internal static void Add<T>(GameObject root, params string[] paths) where T : Component
-	{
-		foreach (string path in paths)
-		{
-			Transform parent = root.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform child = parent.Find(name);
-				if (child == null)
-				{
-					child = new GameObject(name).transform;
-					child.parent = parent;
-				}
-				parent = child;
-			}
-			parent.gameObject.AddComponent<T>();
-		}
-	}
-
-	// HomeStage.WebLoad on the home scene's root (just the objects its build looks up): its batch fills UserData and
+	// HomeStage.WebLoad on the home scene's root (TempleTests.Home): its batch fills UserData and
 	// the param lists of GameData, and the home shows the user's figures and the badges of the floats.
 	[Fact]
 	public void WebLoadFillsUserDataAndTheParamListsAndTheHomeShowsThem()
@@ -96,40 +75,8 @@ public class HomeTests : GameTest
 		// The assets from the local resources, and the asset cache as the title sets it up.
 		Prirerex.AssetResource.Initialize(null, null);
 		GeneAsset.Initialize();
-		GameObject root = new GameObject("Home");
-		string conv = "UI Main/UI Main/conversation/", home = "UI Main/HomeUI_Main/", chigiri = "UI Main/HomeUI_Chigiri/";
-		Add<Transform>(root, "UI Effect/ModalPanel", conv + "bg/clicktpnext", conv + "modal", home + "banner", "banner",
-			"L3_Pyramid/PyramidEye", chigiri + "collider");
-		foreach (string name in new[] { "left", "right", "left_warrior", "right_warrior", "left_prayer", "right_prayer" })
-			Add<Transform>(root, conv + "character/" + name);
-		for (int i = 2; i <= 7; i++)
-			Add<Transform>(root, home + "EyeCollider/height" + i);
-		Add<Prirerex.DialogParent>(root, "UI Effect/DialogParent");
-		Add<Animator>(root, "UI Main/HomeUI_Main", "UI Main/HomeUI_Chigiri", "HomeBG/HomeBackgrounds_HomeBG/HomeBackgrounds_HomeBG/AnimController");
-		Add<UILabel>(root, home + "info_pyramidlv/Label_lv", home + "info_dokuro/Label_cnt", home + "info_dokurogold/Label_cnt");
-		foreach (string name in new[] { "u01heaven", "u02wind", "u03fire", "u04water" })
-			Add<UILabel>(root, chigiri + "info/info_uru/" + name + "/Label_cnt");
-		foreach (string name in new[] { "k01glassland", "k02forest", "k03canyon", "k04island", "k05highmountain", "k06cave" })
-			Add<UILabel>(root, chigiri + "info_kioku/" + name + "/Label_cnt");
-		foreach (string name in new[] { "btn_gotochigiri", "btn_quest", "btn_pyramid", "btn_gacha", "btn_shop", "btn_menu" })
-			Add<UIButton>(root, home + "button/" + name);
-		foreach (string name in new[] { "btn_warrior_details", "btn_warrior_list", "btn_chigiri", "btn_inori_list", "btn_inori_details", "btn_back" })
-			Add<UIButton>(root, chigiri + "button/" + name);
-		// Seven float slots; the two this user's home fills (an ordeal, the present box) show an icon and a badge.
-		for (int i = 1; i <= 7; i++)
-			Add<UIButton>(root, home + "float/float/float" + i);
-		for (int i = 1; i <= 2; i++)
-		{
-			string move = home + "float/float/float" + i + "/move/";
-			Add<UILabel>(root, move + "badge/Label_cnt");
-			Add<Transform>(root, move + "badge/base_s", move + "badge/base_m", move + "badge/base_l");
-			for (int icon = 1; icon <= 7; icon++)
-				Add<Transform>(root, move + "float" + icon);
-		}
-		HomeStage stage = root.AddComponent<HomeStage>();
-		bool done = false;
-		stage.WebLoad(() => done = true);
-		Assert.True(RunUntil(() => done, 600), "WebLoad");
+		GameObject root = TempleTests.LoadHome().gameObject;
+		string home = "UI Main/HomeUI_Main/";
 
 		UserData user = UserData.userData;
 		Assert.Equal(WebAPI.user_unique_name, user.data.user_unique_name);
@@ -158,15 +105,9 @@ public class HomeTests : GameTest
 		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
 		tree.FindChild<LogoTask>().GetSibling<FadeTask>().SetCurrentTo(tree.FindChild<UserInfoTask>());
 		Assert.True(RunUntil(() => Application.requestedLevels.Contains("userinfo"), 120), "userinfo asked");
-		GameObject root = new GameObject("UserInfo");
-		Add<UIButton>(root, "title/btn_return");
-		Add<UILabel>(root, "objectUserName/labelUserName", "objectPyramidInfo/labelVal1");
-		for (int i = 1; i <= 6; i++)
-			Add<UILabel>(root, "labelStatics3/labelVal" + i);
-		for (int i = 1; i <= 5; i++)
-			Add<UILabel>(root, "labelStatics/labelVal" + i);
-		Add<UILabel>(root, "labelStatics2/labelVal2", "labelStatics2/labelVal3", "labelStatics2/labelVal4");
-		root.AddComponent<UserInfoStage>();
+		GameObject root = SceneRoot<UserInfoStage>("UserInfo", new[] { "title/btn_return:UIButton", "objectUserName/labelUserName:UILabel", "objectPyramidInfo/labelVal1:UILabel" }
+			.Concat(Enumerable.Range(1, 6).Select(i => "labelStatics3/labelVal" + i + ":UILabel")).Concat(Enumerable.Range(1, 5).Select(i => "labelStatics/labelVal" + i + ":UILabel"))
+			.Concat(Enumerable.Range(2, 3).Select(i => "labelStatics2/labelVal" + i + ":UILabel")).ToArray()).gameObject;
 		Assert.True(RunUntil(() => tree.currentTask is UserInfoTask, 120), "UserInfoTask");
 		PlayerLoop.Run(10);	// the figures count up
 

@@ -71,10 +71,8 @@ public class OutGameDialogViewTests : MapTest
 	[Fact]
 	public void TheEventQuestListsChooseAQuest()
 	{
-		Call(api => { api.QuestList(0, 1000); api.EventList(0, 1000); });
-		MasterQuestData.SetQuestData(WebAPI._QuestListData);
-		MasterQuestData.AddEventQuestData(WebAPI._EventListData);
-		MasterQuestData.SplitYubaQuest();
+		// The quests as the world map loads them.
+		WorldMapStage2 map = WorldMapTests.WebLoad();
 
 		WebAPIData.EventQuestList chosen = null;
 		LimitedQuestDialog limited = LimitedQuestDialog.create();
@@ -92,7 +90,7 @@ public class OutGameDialogViewTests : MapTest
 		Press(yuba.GetComponentInChildren<LimitedYubaQuestItemView>(), "button/btn_decide");
 		Assert.Equal(3, chosen.master_quest_id);
 
-		new GameObject("UIEffectObject").transform.parent = new GameObject("UI Effect").transform;
+		new GameObject("UIEffectObject").transform.parent = map.transform.Find("UI Effect");
 		Call(api => api.EventRewardList(100001, 0, 1000));
 		WebAPI._EventRewardListData.event_item_image_url = image;
 		bool returned = false;

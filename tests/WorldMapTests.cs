@@ -65,30 +65,22 @@ public class WorldMapTests : MapTest
 
 	// WorldMapStage2.WebLoad on the map scene's root, with just the objects its build looks up; the map's parts are
 	// inactive templates, which the build clones (and whose active copies it clears away).
-	void WebLoad()
+	internal static WorldMapStage2 WebLoad()
 	{
-		GameObject root = new GameObject("WorldMap");
 		string map = "UI Main/questmap/map2/";
-		Add<Prirerex.DialogParent>(root, "UI Effect/DialogParent");	// where the quest info's dialogs show
-		Add<Transform>(root, "UI Effect/ModalPanel", "UI Main/questinfo", "UI Main/questmap/pivot_x", "UI Main/questmap/pivot_z", map + "map2/bg");
-		foreach (string name in new[] { "pyramid", "tree", "mountain", "item1", "item2", "item3", "item4", "itemLQ", "itemYubaQ" })
-			Add<Transform>(root, map + name);
-		Transform parts = root.transform.Find("UI Main/questmap/map2");
+		var children = new[] { "UI Effect/DialogParent:Prirerex.DialogParent", "UI Effect/ModalPanel", "UI Main/questinfo", "UI Main/questmap/pivot_x",
+			"UI Main/questmap/pivot_z", map + "map2/bg", "UI Main/CameraUI:UnityEngine.Camera", "UI Main/questmap/Camera:UnityEngine.Camera", "UI Main/title/btn/btn_home:UIButton" }
+			.Concat(new[] { "pyramid", "tree", "mountain", "item1", "item2", "item3", "item4", "itemLQ", "itemYubaQ" }.Select(name => map + name))
+			.Concat(Enumerable.Range(1, 4).Select(i => "UI Main/title/Label" + i + ":UILabel"))
+			.Concat(Enumerable.Range(1, 6).SelectMany(i => new[] { "selecter/btn" + i + ":UIButton", "selecter/name" + i + ":UISprite", "selecter/name" + i + "/Sprite:UISprite" }));
+		WorldMapStage2 stage = SceneRoot<WorldMapStage2>("WorldMap", children.ToArray());
+		Transform parts = stage.transform.Find("UI Main/questmap/map2");
 		for (int i = 0; i < parts.childCount; i++)
 			parts.GetChild(i).gameObject.SetActive(false);
-		Add<Camera>(root, "UI Main/CameraUI", "UI Main/questmap/Camera");
-		Add<UIButton>(root, "UI Main/title/btn/btn_home");
-		for (int i = 1; i <= 4; i++)
-			Add<UILabel>(root, "UI Main/title/Label" + i);
-		for (int i = 1; i <= 6; i++)
-		{
-			Add<UIButton>(root, "selecter/btn" + i);
-			Add<UISprite>(root, "selecter/name" + i, "selecter/name" + i + "/Sprite");
-		}
-		this.stage = root.AddComponent<WorldMapStage2>();
 		bool done = false;
-		this.stage.WebLoad(() => done = true);
+		stage.WebLoad(() => done = true);
 		Assert.True(RunUntil(() => done, 300), "WebLoad");
+		return stage;
 	}
 
 	// QuestInfo.QuestStart as the go button calls it, on the map's dialog parent; the shown panel or null.
@@ -116,7 +108,7 @@ public class WorldMapTests : MapTest
 	[Fact]
 	public void TheMapLoadsItsQuestsAndAPartyStartsAQuest()
 	{
-		WebLoad();
+		this.stage = WebLoad();
 		Assert.Equal("1-1", MasterQuestData.ByQuestID(1).quest_number);
 		// The event quest carries its event and cost; an event from 100000 on is split off as the Yuba quests.
 		Assert.Equal(1000, MasterQuestData.ByQuestID(2).entry_cost_num);
@@ -137,7 +129,7 @@ public class WorldMapTests : MapTest
 	[InlineData("hp", "common_text")]
 	public void TheEntryChecksRefuseTheQuest(string check, string panel)
 	{
-		WebLoad();
+		this.stage = WebLoad();
 		int quest = 1;
 		UserData user = UserData.userData;
 		GameData.PrayerParam prayer = GameData.GetPrayerParam(user.partySlot[0].partyTeam[0].prayer[0]);
@@ -156,7 +148,7 @@ public class WorldMapTests : MapTest
 	[Fact]
 	public void ATiredPrayerOnlyWarnsItsOKStartsTheQuest()
 	{
-		WebLoad();
+		this.stage = WebLoad();
 		UserData user = UserData.userData;
 		GameData.GetPrayerParam(user.partySlot[0].partyTeam[0].prayer[0]).param.prayer_tiredness_level = 5;
 		Assert.Equal("common_prayertired", QuestStart(1));
@@ -172,9 +164,9 @@ public class WorldMapTests : MapTest
 	[Fact]
 	public void ATiredPrayerCuredForGoldLetsTheQuestStart()
 	{
-		WebLoad();
+		this.stage = WebLoad();
 		// The map scene's effect layer, where the cure dialogs show.
-		Add<Transform>(this.stage.gameObject, "UI Effect/UIEffectObject");
+		new GameObject("UIEffectObject").transform.parent = this.stage.transform.Find("UI Effect");
 		string id = UserData.userData.partySlot[0].partyTeam[0].prayer[0];
 		GameServerStandIn.ServerUser account = server.FindUser(WebAPI.user_unique_name);
 		var row = account.lists["prayer_list"].First(r => (string)r["user_prayers_id"] == id);
@@ -210,7 +202,7 @@ public class WorldMapTests : MapTest
 	[Fact]
 	public void AQuestFromTheMapFightsWithTheChosenPartyAndReportsItsScore()
 	{
-		WebLoad();
+		this.stage = WebLoad();
 		Prirerex.TaskRootNode tree = Root.Get().taskRootNode;
 		ActionPartTask part = tree.FindChild<ActionPartTask>();
 		typeof(WorldMapTask2).GetMethod("OnQuestStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree.FindChild<WorldMapTask2>(), new object[] { MasterQuestData.ByQuestID(1) });
