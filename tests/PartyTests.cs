@@ -1,11 +1,10 @@
 // Job 12, party and presets: PartySetStage2.WebLoad on its scene's root, into UserData's slots and the warrior cards;
 // the slots saved back (UserData.SaveSlot); presets saved, listed and selected; the departure check and repair of UserData.
 using System.Linq;
+using System.Reflection;
 using Game;
 using UnityEngine;
 using Xunit;
-using static HomeTests;
-using static ListsTest;
 
 public class PartyTests : MapTest
 {
@@ -30,10 +29,20 @@ public class PartyTests : MapTest
 			card.gameObject.activeSelf ? card.Find("name").GetComponent<UILabel>().text : "").ToArray();
 	}
 
+	// A preset dialog's own save or load of preset 1, on just the dialog's component and its list of the presets.
+	static void Preset<T>(string method, System.Collections.Generic.List<WebAPIData.PartyList> presets) where T : Component
+	{
+		T dialog = new GameObject(typeof(T).Name).AddComponent<T>();
+		typeof(T).GetField("party_list", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, presets);
+		bool done = false;
+		typeof(T).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { 1, (System.Action)(() => done = true) });
+		Assert.True(RunUntil(() => done));
+	}
+
 	[Fact]
 	public void PartySetShowsTheSavedSlotAndTheSelectedPreset()
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		PartySetStage2 stage = Stage();
 		string[] names = GameData.MakeWarriorParamList().Select(w => w.param.warrior_name).ToArray();
 		Assert.Equal(names, Shown(stage));
@@ -47,14 +56,12 @@ public class PartyTests : MapTest
 		Assert.True(RunUntil(() => saved));
 		Assert.Equal(new[] { names[2], names[1], "" }, Shown(stage));
 
-		// Presets: PresetSaveDialog and PresetLoadDialog send these; their view (UI/Dialog/PresetLoadDialog) is not
-		// shipped, as nothing in the program opens them. A preset selected is the party that the screen loads.
-		Call(api => api.PartyPreset(1, "w1", "p1", "", "", "", "w2", "", "", "", "", "", "", "", "", ""));
-		Call(api => api.PartyPrelist(0, 1000));
-		var party = new WebAPIData.PartyList();
-		PresetLoadDialog.PartySet(party, WebAPI._PartyPrelistData.preset_list.Single(p => p.preset_id == 1));
-		Assert.Equal(new[] { "w1", "w2", "" }, new[] { party.warrior1_serial_id, party.warrior2_serial_id, party.warrior3_serial_id });
-		Call(api => api.PartySelect(1));
+		// Presets, through PresetSaveDialog's and PresetLoadDialog's own save and load (their view, UI/Dialog/PresetLoadDialog,
+		// is not shipped, as nothing in the program opens them): the party saved as preset 1 is the one the screen loads.
+		var presets = Enumerable.Range(0, 3).Select(i => new WebAPIData.PartyList()).ToList();
+		stage.getPartyList().warrior1_serial_id = "w1";
+		Preset<PresetSaveDialog>("SavePreset", presets);
+		Preset<PresetLoadDialog>("LoadPreset", presets);
 		Assert.Equal(new[] { names[0], names[1], "" }, Shown(stage));
 		Assert.Equal(new[] { "w1", "w2", "" }, user.partySlot[0].partyTeam.Select(t => t.warrior));
 		Assert.DoesNotContain("[Exception]", errors.ToString());
@@ -69,7 +76,7 @@ public class PartyTests : MapTest
 	[InlineData("w1", "w9", "", 1, 1, false)]
 	public void TeamSetNeedsAMemberAndNoneDeadOrMissing(string w1, string w2, string w3, int w1Status, int p1Status, bool ready)
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		var teams = user.partySlot[user.selectSlot].partyTeam;
 		teams[0].warrior = w1;
 		teams[1].warrior = w2;
@@ -82,7 +89,7 @@ public class PartyTests : MapTest
 	[Fact]
 	public void RepairClearsSacrificedWarriorsAndLostPrayers()
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		Assert.False(user.RepairTeamSet());
 
 		user.warriorList.Single(w => w.user_warriors_id == "w2").status = 3;
@@ -97,7 +104,7 @@ public class PartyTests : MapTest
 	[Fact]
 	public void SaveDataHasASlotPerPartyAndRestoresTheSelectedOne()
 	{
-		UserData user = LoadLists();
+		UserData user = UserData.userData;
 		user.data.user_party_charge_add = 1;
 		PlayerPrefs.SetInt("select_slot", 1);
 		user.InitSaveData();

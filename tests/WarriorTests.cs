@@ -1,7 +1,6 @@
 // Job 10, warriors: WarriorListStage3 on its scene's root (the list from /warrior/list, the sort kept in PlayerPrefs
 // warrior_sort, heal through ItemUseDialog, one warrior's info and its sacrifice through WarriorDetailSet and
-// SacrificeWarriorDialog). ListsTest logs in the way the program does (GameLogin) and loads the master data and the
-// home's lists, for the tests of jobs 12 and 13.
+// SacrificeWarriorDialog).
 using System.Linq;
 using Game;
 using Prirerex;
@@ -9,56 +8,8 @@ using UnityEngine;
 using Xunit;
 using static HomeTests;
 
-public abstract class ListsTest : GameTest
-{
-	protected ListsTest()
-	{
-		HomeTests.Login();
-	}
-
-	/// <summary>The lists the home screen loads (HomeStage.WebLoad) into UserData and GameData.</summary>
-	internal static UserData LoadLists()
-	{
-		Call(api => { api.UserInfo(); api.WarriorList(1, 0, 1000); api.PrayerList(0, 0, 1000); api.PartyList(0, 1000); });
-		UserData user = UserData.userData;
-		user.SetUserData(WebAPI._UserInfoData);
-		user.warriorList = WebAPI._WarriorListData.warrior_list;
-		user.prayerList = WebAPI._PrayerListData.prayer_list;
-		user.partyList = WebAPI._PartyListData.party_list;
-		GameData.MakeWarriorParamList();
-		GameData.MakePrayerParamList();
-		user.InitSaveData();
-		return user;
-	}
-
-	/// <summary>This user's rows of a list on the server stand-in.</summary>
-	internal static Newtonsoft.Json.Linq.JArray ServerRows(string name)
-	{
-		return (Newtonsoft.Json.Linq.JArray)server.FindUser(WebAPI.user_unique_name).lists[name];
-	}
-
-	/// <summary>Clicks a button of the sort and filter dialog.</summary>
-	internal static void Click(SortFilter sf, string path)
-	{
-		Util.Find(sf.gameObject, path).SendMessage("OnClick");
-	}
-}
-
 public class WarriorTests : MapTest
 {
-	internal static void Press(GameObject parent, string button)
-	{
-		EventDelegate.Execute(Util.FindAndGetComponent<UIButton>(parent, button).onClick);
-	}
-
-	// The dialog of class T once it is shown.
-	internal static T Shown<T>() where T : Component
-	{
-		T found = null;
-		Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().LastOrDefault(d => d.GetComponent<Dialog>().state == Dialog.State.Show)) != null, 300), typeof(T).Name);
-		return found;
-	}
-
 	// The one label a shown CommonMessageDialog shows, which it then closes.
 	internal static string Message()
 	{
@@ -69,22 +20,11 @@ public class WarriorTests : MapTest
 		return shown;
 	}
 
-	// Nothing logged as an error but WebAPI's lookup of a wait dialog it may not have made yet.
-	internal static void NoErrors(System.IO.StringWriter errors)
-	{
-		Assert.Empty(errors.ToString().Split('\n').Where(l => (l.StartsWith("[Error]") || l.StartsWith("[Exception]")) && !l.Contains("path:Dialog parent:/DialogCamera")));
-	}
-
-	internal static string Label(GameObject parent, string path)
-	{
-		return Util.FindAndGetComponent<UILabel>(parent, path).text;
-	}
-
 	[Fact]
 	public void TheListSortsAsKeptHealsAndSacrificesAWarrior()
 	{
 		// The second warrior is the strongest and hurt: full in 30 seconds.
-		var rows = ListsTest.ServerRows("warrior_list");
+		var rows = ServerRows("warrior_list");
 		rows[1]["warrior_attack"] = 30;
 		rows[2]["warrior_attack"] = 20;
 		rows[1]["warrior_hp_max_term"] = GameData.DateToString(System.DateTime.Now.AddSeconds(30));
@@ -107,18 +47,18 @@ public class WarriorTests : MapTest
 		Assert.True(RunUntil(() => tree.currentTask is WarriorListTask3, 300));
 		GameObject list = Util.Find(stage.gameObject, "UI Main/PartySet");
 		GameObject grid = Util.Find(list, "Warriors/grid");
-		System.Func<int, string> order = n => string.Join(" ", Enumerable.Range(1, n).Select(i => Label(grid, $"warrior_w_{i:D4}/warrior/warrior/name")));
-		Assert.Equal("3/30", Label(list, "WarriorsMax"));
+		System.Func<int, string> order = n => string.Join(" ", Enumerable.Range(1, n).Select(i => Text(grid, $"warrior_w_{i:D4}/warrior/warrior/name")));
+		Assert.Equal("3/30", Text(list, "WarriorsMax"));
 		Assert.Equal("戦士2 戦士3 ユバ", order(3));
 		Assert.Equal(-4, PlayerPrefs.GetInt("warrior_sort", 0));
 
 		// The hurt warrior's recovery: the skull gold button of the item dialog heals it, and the card shows it full.
 		GameObject card = Util.Find(grid, "warrior_w_0001");
-		Assert.NotEqual("100/100", Label(card, "warrior/HP/name"));
+		Assert.NotEqual("100/100", Text(card, "warrior/HP/name"));
 		Press(card, "warrior/HPrecorver");
 		Press(Shown<ItemUseDialog>().gameObject, "itemuse_2dokurog/dokurog/btn_use");
 		Assert.Equal("label_warrior_HPrecovery", Message());
-		Assert.Equal("100/100", Label(card, "warrior/HP/name"));
+		Assert.Equal("100/100", Text(card, "warrior/HP/name"));
 		Assert.Equal(100, GameData.GetWarriorParam("w2").param.warrior_hp_now);
 		Assert.Equal(90, UserData.userData.data.user_dokuro_gold);
 		// A full warrior is refused before any item dialog.
@@ -129,15 +69,15 @@ public class WarriorTests : MapTest
 		// The sort button's dialog, ascending: the order and the kept sort follow.
 		Press(list, "btn_sort");
 		SortFilter sort = Object.FindObjectsOfType<SortFilter>().Single();
-		ListsTest.Click(sort, "sort/radiobtn_up");
-		ListsTest.Click(sort, "btn_decide");
+		Click(sort, "sort/radiobtn_up");
+		Click(sort, "btn_decide");
 		Assert.Equal("ユバ 戦士3 戦士2", order(3));
 		Assert.Equal(4, PlayerPrefs.GetInt("warrior_sort", 0));
 
 		// The third warrior's detail (its /warrior/info), sacrificed after the party warning; the list loses it.
 		Press(Util.Find(grid, "warrior_w_0002"), "btn_warriorDetail");
 		WarriorDetailSet detail = Shown<WarriorDetailSet>();
-		Assert.True(RunUntil(() => Label(detail.gameObject, "PartySet/param/label_name") == "戦士3", 300));
+		Assert.True(RunUntil(() => Text(detail.gameObject, "PartySet/param/label_name") == "戦士3", 300));
 		Assert.NotNull(GameData.GetWarriorParam("w3").info);
 		Press(detail.gameObject, "btn_sacrifice");
 		Press(Shown<SacrificeWarriorDialog>().gameObject, "Button/ButtonApply");
@@ -147,14 +87,14 @@ public class WarriorTests : MapTest
 		for (int i = 0; i < 3; i++)
 			Util.Find(scene, "DummyCollider").SendMessage("OnClick");
 		SacrificeWarriorResultDialog result = Shown<SacrificeWarriorResultDialog>();
-		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Label(result.gameObject, "WarriorLevel/ResultLv"));
+		Assert.Equal(WebAPI._ExecuteWarriorSacrificeData.warrior_type_level.ToString(), Text(result.gameObject, "WarriorLevel/ResultLv"));
 		Press(result.gameObject, "ButtonOK");
 		Assert.True(RunUntil(() => detail == null, 120));
-		Assert.Equal("2/30", Label(list, "WarriorsMax"));
+		Assert.Equal("2/30", Text(list, "WarriorsMax"));
 		// The list is made again at the kept sort's kind, whose direction InitFilterSort sets back to descending.
 		Assert.Equal("戦士2 ユバ", order(2));
 		Assert.Null(GameData.GetWarriorParam("w3"));
-		NoErrors(errors);
+		NoErrors();
 	}
 
 	const string Card = "UI Main/PartySet/Warriors/grid/Warrior1/";
