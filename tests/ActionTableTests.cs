@@ -75,9 +75,9 @@ public class ActionTableTests : GameTest
 		StageInfo stage = maker.MakeStageInfo(1);
 		Assert.Equal("1", stage.stageID);
 
-		// Warrior 1 named Yuba has its own row, others are "id_attribute"; one the table lacks gets the dummy fighter.
+		// Warrior 1 named Yuba has its own row, others are "id_attribute".
 		List<FighterInfo> fighters = WebAPI._WarriorListData.warrior_list.ConvertAll(_w => maker.MakeFighterInfo(FighterPlace.First, _w));
-		Assert.Equal(new[] { "1_YUBA", "2_1", "DUMMY_FIGHTER" }, fighters.ConvertAll(_f => _f.fighterID));
+		Assert.Equal(new[] { "1_YUBA", "2_1", "3_1" }, fighters.ConvertAll(_f => _f.fighterID));
 		WebAPIData.WarriorList warrior = WebAPI._WarriorListData.warrior_list[2];
 		Assert.Equal(warrior.warrior_name, fighters[2].name);
 		Assert.Equal(warrior.warrior_hp_max, fighters[2].maxShield);

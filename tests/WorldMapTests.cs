@@ -212,6 +212,8 @@ public class WorldMapTests : MapTest
 		List<FighterInfo> fighters = part.partyInfo.fighterInfoList;
 		Assert.Equal(names, fighters.Select(f => f.name));
 		Assert.Equal(3, fighters.Select(f => f.name).Distinct().Count());
+		// Each warrior fights as its own fighter of the action tables, none as the dummy.
+		Assert.DoesNotContain("DUMMY_FIGHTER", fighters.Select(f => f.fighterID));
 		Assert.All(fighters, f => Assert.Single(f.prayerInfoList));
 
 		// The battle's core, retreating with one uru caught.
