@@ -47,6 +47,12 @@ public abstract class GameTest : IDisposable
 		Game.AssetResourceControl.Clear();
 		// Nor does it wait for a scene an earlier test asked AssetResourceSceneLoader for.
 		Game.AssetResourceSceneLoader.GetCurrent()?.Clear();
+		// WebAPI keeps the server's answers in static fields: a test starts with none, as the program does.
+		foreach (System.Reflection.FieldInfo answer in typeof(WebAPI).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+			.Where(f => f.FieldType.Namespace == "WebAPIResponse"))
+		{
+			answer.SetValue(null, null);
+		}
 	}
 
 	/// <summary>Runs frames of the engine stand-in until done is true; false when maxFrames pass first. What the game

@@ -63,15 +63,16 @@ public class PathTests : GameTest
 	}
 
 	// The cost of an edge is the pass cost of its kind times its length: the cheaper kind wins, not the shorter way.
+	// The wall's last relay point is taken first and reaches G first; the search ends only when G is the cheapest open point.
 	[Fact]
 	public void TheCostOfAnEdgeIsItsPassCostTimesItsLength()
 	{
 		EdgePassInfo pass = new EdgePassInfo();
 		pass.SetPass(EdgeType.Ground, 1f);
-		pass.SetPass(EdgeType.ClingUp, 5f);
+		pass.SetPass(EdgeType.ClingUp, 3.5f);
 		AStarResult2 result = new AStarAlgorithm2().Search(pass, this.S.wayPoint, this.G.wayPoint);
 
-		// The wall (2 units at 5) costs more than the ground way (6 units at 1).
+		// The wall (2 units at 3.5) costs more than the ground way (6 units at 1).
 		Assert.True(result.calcSuccess);
 		Assert.Equal(6f, result.totalDistance, 3);
 		Assert.Contains(this.B.wayPoint, result.wayPointList);
