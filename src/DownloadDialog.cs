@@ -52,7 +52,7 @@ public class DownloadDialog : Prirerex.Dialog
 		}
 		else
 		{
-			DownloadDialog dlg2 = Prirerex.Util.FindAndGetComponent<DownloadDialog>(singleObj.gameObject, "Dialog", false);
+			DownloadDialog dlg2 = Prirerex.Util.FindAndGetComponent<DownloadDialog>(singleObj.gameObject, "DownloadDialog", false);
 			if (dlg2)
 				dlg2.Hide(true);
 		}
