@@ -568,7 +568,8 @@ namespace Game {
             common.SetActive(true);
 
             UILabel[] labels = common.GetComponentsInChildren<UILabel>();
-            // Buttons have labels too, so this also hides the OK button's own text label.
+            // Buttons have labels too, so this also hides the OK button's own text label; it is
+            // shown again below.
             for (int i = 0;i < labels.Length;i++) {
                 labels[i].gameObject.SetActive(false);
             }
@@ -602,6 +603,9 @@ namespace Game {
             }
 
             UIButton _btnOk = Prirerex.Util.FindAndGetComponent<UIButton>(common,"btn_ok");
+            foreach (UILabel btnLabel in _btnOk.GetComponentsInChildren<UILabel>(true)) {
+                btnLabel.gameObject.SetActive(true);
+            }
 
             GeneUtil.SetButtonScale(_btnOk);
             GeneUtil.SetButtonSe(_btnOk, GeneSound.SE.CLICK);
