@@ -136,4 +136,13 @@ public class HomeTests : GameTest
 		Assert.Equal(WebAPI._WarriorListData.warrior_list.Count, GameData.warriorParam.Count);
 		Assert.Equal(WebAPI._PrayerListData.prayer_list.Count, GameData.prayerParam.Count);
 	}
+
+	// A date the server leaves out or sends unreadable is the game's time now, not the year 1.
+	[Fact]
+	public void AnUnreadableDateIsTheGameTimeNow()
+	{
+		System.DateTime before = GameData.GetNow();
+		Assert.InRange(GameData.StringToDate("2015/01/01"), before, GameData.GetNow());
+		Assert.InRange(GameData.StringToDate(null), before, GameData.GetNow());
+	}
 }

@@ -543,8 +543,10 @@ namespace Game
             // Empty strings and the all-zero date string return the current game time; a string
             // that fails to parse also leaves the current time, since TryParseExact's failure
             // result is not used.
-            if(str != String.Empty && str != "0000-00-00 00:00:00")
-                DateTime.TryParseExact(str,dateformat,null,System.Globalization.DateTimeStyles.None, out d);
+            DateTime parsed;
+            if(str != String.Empty && str != "0000-00-00 00:00:00"
+               && DateTime.TryParseExact(str,dateformat,null,System.Globalization.DateTimeStyles.None, out parsed))
+                d = parsed;
             return d;
         }
 
