@@ -181,6 +181,9 @@ namespace Game
 						uiTex.mainTexture = tex;
 					}
 				}
+				if( end != null ) {
+					end();
+				}
 			},
 			()=>{
 				// While the asset loads, the placeholder texture is shown, or the texture is
@@ -332,7 +335,8 @@ namespace Game
 				Prirerex.AssetHolder asset = (funcs.ContainsKey(asset_path))? funcs[asset_path].asset: null;
 				if( asset != null && !asset.nowLoading ) {
 					AudioClip ac = asset.GetAudioClip(asset_path+file+string.Format("_{0}",no));
-					return Prirerex.SoundUtil.PlayVoice(ac);
+					prayer_voice_serial = Prirerex.SoundUtil.PlayVoice(ac);
+					return prayer_voice_serial;
 				}
 			}
 			return 0;
