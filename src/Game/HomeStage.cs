@@ -912,6 +912,7 @@ namespace Game
 						current_home_bg2.setHomeBG(false);
 						InitPyramidEye();
 						DispFloat(true, true);
+						_ModalPanel.SetActive(false);
 						//ガイドを出す
 						if(!TutorialManager.IsTutorial())
 						{
