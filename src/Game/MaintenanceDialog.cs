@@ -65,8 +65,10 @@ namespace Game
 
 		public void Show(DialogParent dialogparent = null)
 		{
-			// dialogparent is dereferenced with no null check here, so the default null cannot be
-			// used.
+			// Without a parent, the error layer that WebAPI's error dialogs use is taken.
+			if (dialogparent == null) {
+				dialogparent = ErrorMessageUI.Get().dialogParent;
+			}
 			Util.SetLayerRecursive(this.gameObject, dialogparent.gameObject.layer);
 			this.gameObject.SetActive(true);
 
