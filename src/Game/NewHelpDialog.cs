@@ -93,6 +93,16 @@ namespace Game
 
 		public void Show(DialogParent dialogparent = null)
 		{
+			if (dialogparent == null) {
+				GameObject effectObject = Util.Find(Util.FindActive("UI Effect"), "UIEffectObject");
+				GameObject parentObject = Util.Find(effectObject, "DialogParent", false);
+				if (parentObject == null) {
+					parentObject = new GameObject("DialogParent");
+					parentObject.transform.parent = effectObject.transform;
+					parentObject.transform.localScale = Vector3.one;
+				}
+				dialogparent = Util.AddComponentIfNotExist<DialogParent>(parentObject);
+			}
 			Util.SetLayerRecursive(this.gameObject, dialogparent.gameObject.layer);
 			this.gameObject.SetActive(true);
 
