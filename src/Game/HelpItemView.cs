@@ -56,7 +56,7 @@ namespace Game
 		}
 
 		void OnHelpSelect(){
-
+			if (_param == null) return;
 			stage.OnHelpSelect(_param.id);
 		}
 

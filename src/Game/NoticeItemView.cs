@@ -87,6 +87,10 @@ namespace Game
             // message as read.
             GeneUtil._EventDelegate.Set(btn_detail.onClick, () =>
             {
+                if (this._param == null)
+                {
+                    return;
+                }
                 this.icon_unread.SetActive(false);
                 SaveAlreadyNoticeList(this._param.announce_message_id);
                 this.stage.OnDetail(this._param);
@@ -97,13 +101,14 @@ namespace Game
 			NoticeDialog parent,
 			WebAPIData.AnnounceMessageList param)
         {
-            // A null param blanks the row and leaves stage unset, so tapping such a row would
-            // fail.
+            // A null param blanks the row and clears the bound message, so tapping such a row
+            // does nothing.
             if (param == null)
             {
                 this.item_date.text = string.Empty;
                 this.item_time.text = string.Empty;
                 this.item_title.text = string.Empty;
+                this._param = null;
 
                 this.icon_unread.SetActive(false);
                 return;
