@@ -70,6 +70,8 @@ namespace Game
 		/// </summary>
 		public void Initialize(PRPrayerInfo[] prayerinfos, int current)
 		{
+			isInitialized = false;
+			blockColliderPanel.gameObject.SetActive(true);
 			assetHolder.Clear();
 			tabParent.SetCurrentTabNone();
 			tabButtons.SetIntroduceInsteadOfVoice(! prayerinfos[0].hasVoice);
