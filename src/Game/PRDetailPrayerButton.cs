@@ -72,13 +72,16 @@ namespace Game
 			iconImage.mainTexture = null;
 			uiSpriteFrame.spriteName = ArrayAt(frameSpriteNameTable, info.evolutionLevel);
 			uiSpriteUru.spriteName = ArrayAt(prayerBGSpriteNameTable, info.master.prayer_groupgene1);
-			// The load is started with no cancel first, so a quick second SetPrayer can be
-			// overwritten when the first load finishes.
+			// The load is started with no cancel first; a finished load sets its icon only
+			// while its prayer is still the one shown.
 			assetHolder.AddLoadAsset(prayerInfo.iconAssetPath);
 			assetHolder.StartLoadAsset(
 				() =>
 				{
-					iconImage.mainTexture = assetHolder.GetTexture2D(prayerInfo.iconAssetPath);
+					if( prayerInfo == info)
+					{
+						iconImage.mainTexture = assetHolder.GetTexture2D(info.iconAssetPath);
+					}
 				});
 		}
 
