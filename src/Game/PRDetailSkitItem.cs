@@ -92,6 +92,10 @@ namespace Game
 
 			if( is_dokuro_unlock)
 			{
+				GameObject dokuroLeftNode = Prirerex.Util.Find(goLock, "info_dokuro", true);
+				GameObject dokuroRightNode = Prirerex.Util.Find(goLock, "label_dokuro_cnt", true);
+				dokuroLeftNode.SetActive(true);
+				dokuroRightNode.SetActive(true);
 				var dokuro_cnt = Prirerex.Util.FindAndGetComponent<UILabel>(goLock, "label_dokuro_cnt");
 				dokuro_cnt.text = skitEpisodeInfo.master.release_dokuro_gold.ToString();
 			}
