@@ -112,13 +112,13 @@ public class PrayerRelationTask : TaskNode {
 	}
 
 	/// <summary>
-	/// When nextTask is set, Home may start two fades, first to nextTask and then to HomeTask.
+	/// When nextTask is set, Home fades to nextTask; otherwise it fades to HomeTask.
 	/// </summary>
 	void OnControllerHome() {
 		if( nextTask != null ) {
 			rootNode.FindChild<FadeTask>(true).SetCurrentTo( nextTask );
 		}
-		if( rootNode.FindChild<HomeTask>(false) != null ) {
+		else if( rootNode.FindChild<HomeTask>(false) != null ) {
 			GameData.ResetReturnTask( null );
 			rootNode.FindChild<FadeTask>(true).SetCurrentTo( rootNode.FindChild<HomeTask>(true) );
 		}
