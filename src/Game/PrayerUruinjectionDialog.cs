@@ -398,6 +398,7 @@ namespace Game
 				tween = gauge.AddComponent<TweenGauge> ();
 				tween.onChangeFinished += () => {
 					levelup_particle.SetActive (false);
+					levelup_skipcollision.gameObject.SetActive (false);
 					if (end != null) {
 						end ();
 					}
