@@ -150,8 +150,16 @@ public class EpisodeTests : MapTest
 		// The eye opens, then the story scrolls; its end leads home.
 		Assert.True(RunUntil(() => story.activeSelf, 300), "story");
 		Assert.False(eye.activeSelf);
+		bool ended = false;
+		stage.onTown += () => ended = true;
+		Assert.True(RunUntil(() => ended, 900), "story end");
+		// A hold from the story's end on, which the gone scene never releases, leaves the game at its normal pace.
+		Util.Find(stage.gameObject, "UIMainObject").SendMessage("OnPress", true);
+		Assert.Equal(20f, Time.timeScale);
 		Assert.True(RunUntil(() => Application.requestedLevels.Contains("homemain"), 600), "home asked");
 		Assert.IsType<HomeTask>(tree.taskTransitionInfo.nextCurrent);
+		Assert.True(RunUntil(() => stage == null, 600), "prologue gone");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

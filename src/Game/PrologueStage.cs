@@ -139,6 +139,7 @@ namespace Game
 				asset.Clear();
 			}
 
+			Time.timeScale = 1f;
 		}
 
 		/// <summary>
