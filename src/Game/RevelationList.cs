@@ -247,6 +247,12 @@ namespace Game
 			// 有効期限切れ
 			var end_term = Util.Find(obj, "end_term");
 			end_term.SetActive(ordeal.ordeal_transmission_remain == 0);
+
+			// タップで選択
+			var press = Util.AddComponentIfNotExist<PressCheck>(obj);
+			press.action = () => {
+				this.OnBtnList(ordeal);
+			};
 		}
 
 		/// <summary>
