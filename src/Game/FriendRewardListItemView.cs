@@ -22,11 +22,12 @@ namespace Game
 
         public void SetParam(FriendRewardListDialog parent, WebAPIData.FriendRewardList param)
         {
-            // item_name is never assigned in this class, so a null param reaches a null reference
-            // here.
             if (param == null)
             {
-                this.item_name.text = string.Empty;
+                if (this.item_name != null)
+                {
+                    this.item_name.text = string.Empty;
+                }
                 return;
             }
             // The dialog reference is kept so SetUI can run texture-loading coroutines on it.

@@ -32,7 +32,10 @@ namespace Game
         {
             if (param == null)
             {
-                item_name.text = string.Empty;
+                if (item_name != null)
+                {
+                    item_name.text = string.Empty;
+                }
                 return;
             }
 
