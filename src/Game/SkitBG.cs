@@ -67,6 +67,8 @@ namespace Game
 		//-----------------------------------------
 		public void ChangeBG(string id, float duration )
 		{
+			waitTimer.Clear();
+			
 			// カレントを差し替え.
 			GameObject preGO = currentBG;
 			AddBG(id);
