@@ -272,13 +272,14 @@ namespace Game
 
         /// <summary>
         /// The name is not checked: any start signal ends the step in event_start. event_start is
-        /// not cleared here, so later signals call it again.
+        /// cleared before it runs, so later signals do not call it again.
         /// </summary>
         public static void OnStart(string name)
         {
             if(event_start != null)
             {
                 System.Action action = event_start;
+                event_start = null;
                 if(action != null)
                 {
                     action();
@@ -995,8 +996,8 @@ namespace Game
             {
                 Log.Assert(command != null);
                 Log.Assert(command.name == "waitstart");
-                // If a start signal is already waiting, the step ends at once and event_start is
-                // kept.
+                // If an earlier waitstart step is still waiting, this step ends at once and the
+                // earlier step keeps event_start.
                 if (event_start == null)
                 {
                     event_start = () =>
