@@ -49,7 +49,7 @@ namespace Game
 
         public void StartTutorial(int no = 0)
         {
-            tutorial_no = no;
+            no = (no > 0) ? no : tutorial_no;
 
             if (no > 0)
 			{
@@ -64,7 +64,7 @@ namespace Game
 
             if (WebAPI.apimode == WebAPI.MODE.tutorial)
             {
-                // Uses no, not tutorial_no. With the default argument of 0 both are 0.
+                // Uses no, which by this point matches tutorial_no.
                 WebAPIRecord.LoadPoint(no);
             }
 
