@@ -346,7 +346,7 @@ namespace Game
 
 				warriorname = this._data.warrior_name;
 				prayername = master_prayer.prayer_name;
-				warriorname2 = this._warrior_param.param.warrior_name;
+				warriorname2 = (this._warrior_param != null) ? this._warrior_param.param.warrior_name : String.Empty;
 
 				warriorType = this._data.warrior_type;
 				warriorAttrib = this._data.warrior_attribute;
