@@ -171,7 +171,7 @@ namespace Game
 			if (++count < 60)
 				return;
 			count = 0;
-			if (_param != null)
+			if (_param != null && _param.param.user_warriors_id != string.Empty && _param.param.user_warriors_id != "0")
 			{
 				SetHP();
 			}
