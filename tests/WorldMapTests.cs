@@ -114,6 +114,14 @@ public class WorldMapTests : MapTest
 		Assert.Equal(1000, MasterQuestData.ByQuestID(2).entry_cost_num);
 		Assert.Equal(1, Assert.Single(WebAPI._EventListData.event_list).master_event_id);
 		Assert.True(MasterQuestData.checkYubaQuest(MasterQuestData.ByQuestID(3)));
+		// A tap on a quest's marker zooms the map in over frames, all the way to the zoomed-in place and angle.
+		GameObject marker = new GameObject("marker");
+		marker.transform.localPosition = new Vector3(100f, 0f, 0f);
+		bool zoomed = false;
+		typeof(WorldMapStage2).GetMethod("OnZoom", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this.stage, new object[] { marker, true, (System.Action)(() => zoomed = true), false });
+		Assert.True(RunUntil(() => zoomed, 120), "zoom");
+		Assert.Equal(-270f, this.stage.transform.Find("UI Main/questmap/pivot_x").localPosition.z, 1);
+		Assert.Equal(90f, this.stage.transform.Find("UI Main/questmap/pivot_z").localEulerAngles.z, 1);
 		Assert.Null(QuestStart(1));
 		Assert.Same(MasterQuestData.ByQuestID(1), this.started);
 		Assert.Contains("\"quest_id\":1", GameData.param["worldmap_return"]);

@@ -3037,7 +3037,7 @@ namespace Game
 				float frame = 8f;
 				AnimationCurve curve = AnimationCurve.EaseInOut(0, 0, frame, frame);
 				float delta = 0f;
-				for(int i=0; i <= frame; ++i)
+				for(int i=0; ; ++i)
 				{
 					// x is elapsed time in 60 fps frames, capped at 8, so the tween takes about
 					// 8/60 s whatever the frame rate.
@@ -3082,7 +3082,7 @@ namespace Game
 					frame = 8f;
 					curve = AnimationCurve.EaseInOut(0, 0, frame, frame);
 					delta = 0f;
-					for(int i=0; i <= frame; ++i)
+					for(int i=0; ; ++i)
 					{
 						float x = delta * 1000f / 60f;
 						if(x > frame) {
@@ -3183,7 +3183,7 @@ namespace Game
 				int frame = 8;
 				AnimationCurve curve = AnimationCurve.EaseInOut(0, 0, frame, frame);
 				float delta = 0f;
-				for(int i=0; i <= frame; ++i)
+				for(int i=0; ; ++i)
 				{
 					float x = delta * 1000f / 60f;
 					if(x > frame) {
