@@ -64,8 +64,8 @@ public class HMHierographController : MonoBehaviour {
 			int cnt = objsChildCount-hierLength;
 			// Destroys only the surplus children. DestroyImmediate is used so the child count is
 			// already reduced when GetChild runs below.
-			foreach(Transform t in objsContainer.transform){
-				DestroyImmediate(t.gameObject);
+			while(cnt > 0){
+				DestroyImmediate(objsContainer.transform.GetChild(0).gameObject);
 				if(--cnt <= 0) break;
 			}
 		}
