@@ -60,7 +60,9 @@ public class MasterDB
     static void LoadEnd()
     {
         Test();
-        if( funcLoadEnd != null ) funcLoadEnd();
+        Action func = funcLoadEnd;
+        funcLoadEnd = null;
+        if( func != null ) func();
     }
 
     static void Test()
