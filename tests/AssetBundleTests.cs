@@ -151,4 +151,16 @@ public class AssetBundleTests : GameTest
 			line => Assert.Matches("みつからない path:(Dialog parent:/DialogCamera|NewGachaDialog\\(Clone\\))$", line));
 		ValriNex.ActionTableUtil.Clear();
 	}
+
+	// Bytes that do not decrypt (a cut or corrupt bundle) end the worker's decrypt with no bytes, which the container
+	// reports as a failed load, instead of an exception on the worker thread.
+	[Fact]
+	public void BytesThatDoNotDecryptEndWithNoBytes()
+	{
+		bool called = false;
+		byte[] result = new byte[1];
+		new AssetBundleDecryptAsync().Decrypt(new byte[] { 1, 2, 3 }, bytes => { called = true; result = bytes; });
+		Assert.True(RunUntil(() => { System.Threading.Thread.Sleep(1); return called; }, 600));
+		Assert.Null(result);
+	}
 }

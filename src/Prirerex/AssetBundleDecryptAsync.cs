@@ -78,7 +78,13 @@ public class AssetBundleDecryptAsync
 	void DecryptThread(object obj)
 	{
 		DecryptData data = (DecryptData)obj;
-		byte[] out_bytes = AssetBundleEncrypt.Decrypt(data.encryptBytes);
+		byte[] out_bytes = null;
+		try{
+			out_bytes = AssetBundleEncrypt.Decrypt(data.encryptBytes);
+		}catch(Exception e){
+			Debug.LogException(e, null);
+			out_bytes = null;
+		}
 		lock(this){
 			if(currentData == data){
 				data.encryptBytes = null;
