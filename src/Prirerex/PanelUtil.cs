@@ -195,7 +195,7 @@ namespace Prirerex
 
 			e.Preorder(go, true, _go => {
 				UIPanel panel = _go.GetComponent<UIPanel>();
-				if (panel != null){
+				if (panel != null && _go != go){
 					return GameObjectEnumrate.Status.NoPush;
 				}
 
@@ -222,7 +222,7 @@ namespace Prirerex
 			int mindepth = int.MaxValue;
 			
 			e.Preorder(go, true, _go => {
-				if (_go.GetComponent<UIPanel>() != null){
+				if (_go != go && _go.GetComponent<UIPanel>() != null){
 					return GameObjectEnumrate.Status.NoPush;
 				}
 				
@@ -245,7 +245,7 @@ namespace Prirerex
 			int maxdepth = int.MinValue;
 			
 			e.Preorder(go, true, _go => {
-				if (_go.GetComponent<UIPanel>() != null){
+				if (_go != go && _go.GetComponent<UIPanel>() != null){
 					return GameObjectEnumrate.Status.NoPush;
 				}
 				
