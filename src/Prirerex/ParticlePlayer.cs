@@ -177,7 +177,7 @@ namespace Prirerex
       {
         if(child != particleSystem)
         {
-          child.gameObject.SetActive(false);
+          child.Play(false);
         }
       }
       if( particleTargetting != null )
