@@ -25,6 +25,7 @@ namespace Prirerex
 		{
 			if (isInitialize) return;
 			isInitialize = true;
+			enabled = false;
 
 			waitTimer = new WaitTimerSecond();
 			
