@@ -69,9 +69,9 @@ namespace Test3 {
 			int cnt1 = spPoints.Count - 1;
 			
 			// End slopes are taken from the first and last key differences divided by the width
-			// stored at that key.
-			float startDash = (spPoints[1] - spPoints[0]) / spWidth[1];
-			float endDash = (spPoints[cnt1] - spPoints[cnt1 - 1]) / spWidth[cnt1];
+			// of that segment.
+			float startDash = (spPoints[1] - spPoints[0]) / (spWidth[1] - spWidth[0]);
+			float endDash = (spPoints[cnt1] - spPoints[cnt1 - 1]) / (spWidth[cnt1] - spWidth[cnt1 - 1]);
 			
 			a[0] = startDash;
 			b[0] = 0.0f;
@@ -79,8 +79,8 @@ namespace Test3 {
 			// Forward sweep of a tridiagonal solve for the interior tangents; a and b hold the
 			// reduced coefficients.
 			for(int k = 1; k < spPoints.Count - 1; ++k) {
-				float t1 = spWidth[k];
-				float t2 = spWidth[k + 1];
+				float t1 = spWidth[k] - spWidth[k - 1];
+				float t2 = spWidth[k + 1] - spWidth[k];
 				
 				float t = 3.0f * (t1 * t1 * (spPoints[k + 1] - spPoints[k]) + t2 * t2 * (spPoints[k] - spPoints[k - 1])) / (t1 * t2);
 				a[k] = (t - t2 * a[k - 1]) / (2.0f * (t1 + t2) - t2 * b[k - 1]);
