@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 namespace TinyJSON {
 public sealed class ProxyNumber : Variant {
 	IConvertible value;
@@ -29,7 +30,7 @@ public sealed class ProxyNumber : Variant {
 			}
 		} else {
 			double tmp_double;
-			double.TryParse(value, out tmp_double);
+			double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out tmp_double);
 			return tmp_double;
 		}
 	}
