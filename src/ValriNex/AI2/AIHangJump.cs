@@ -184,7 +184,7 @@ namespace ValriNex.AI2
 
 			if(!ok)
 			{
-				this.work.figure.Jump(v);
+				return;
 			}
 			this.work.figure.Jump(v);
 		}
