@@ -97,11 +97,12 @@ namespace ValriNex {
 
         /// <summary>
         /// Lists the waypoints comma-separated inside brackets; a failed search has a null path,
-        /// which this loop does not check.
+        /// which gives empty brackets.
         /// </summary>
         public override string ToString() {
             string str = string.Empty;
             bool first = false;
+            if (nodePath == null) return "[]";
             foreach (AStarAlgorithm.Node node in nodePath) {
                 if (first) {
                     str += ",";
