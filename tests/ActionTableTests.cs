@@ -153,4 +153,16 @@ public class ActionTableTests : GameTest
 		string csv = "stageID,questType,raceType\nOK,Normal,Grass\nBAD," + cells + "\n";
 		Assert.Empty(DefCSVUtil.ToObject<DefStage.Row>(csv, "test"));
 	}
+
+	// A caller that asks while the tables load waits for that load: each caller's callback runs once, at its end.
+	[Fact]
+	public void ACallDuringTheLoadWaitsForItAndEveryCallbackRunsOnce()
+	{
+		int first = 0, second = 0;
+		ActionTableUtil.Initialize(() => first++);
+		ActionTableUtil.Initialize(() => second++);
+		Assert.True(RunUntil(() => first == 1 && second == 1, 60));
+		UnityEngine.PlayerLoop.Run(5);
+		Assert.Equal(new[] { 1, 1 }, new[] { first, second });
+	}
 }

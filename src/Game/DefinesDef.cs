@@ -151,9 +151,11 @@ namespace Game {
 				return;
 			}
 			assetHolder.LoadCancel();
+			loadingEnd = null;
 		}
 		
 		public static Prirerex.AssetHolder assetHolder { get; private set; }
+		static System.Action loadingEnd;
 
 		public static bool isInitialized { get; private set; }
 
@@ -169,12 +171,13 @@ namespace Game {
 				return;
 			}
 
-			// A second call during loading clears the first request, so the earlier callback may
-			// never run.
+			// A second call during loading waits for that load; every callback runs at its end.
 			if(assetHolder.nowLoading) {
 				Prirerex.Log.Warning("すでにロード中");
-				assetHolder.Clear();
+				loadingEnd += end;
+				return;
 			}
+			loadingEnd = end;
 
 			assetHolder.AddLoadAsset(DefEtcSetting.Path);
 			assetHolder.AddLoadAsset(DefSoundBGM.Path);
@@ -191,8 +194,10 @@ namespace Game {
 
 				isInitialized = true;
 
-				if(end != null) {
-					end();
+				System.Action ends = loadingEnd;
+				loadingEnd = null;
+				if(ends != null) {
+					ends();
 				}
 			});
 

@@ -617,6 +617,14 @@ namespace ValriNex
 				}
 				return;
 			}
+			// A call during the load waits for it: every callback runs at its end.
+			if (isLoading)
+			{
+				loadingEnd += end;
+				return;
+			}
+			isLoading = true;
+			loadingEnd = end;
 			assetHolder.Clear();
 			// The sound tables load first, and the action-part tables load inside that callback.
 			Game.DefSoundTableUtil.Initialize(() =>
@@ -654,11 +662,14 @@ namespace ValriNex
 					DefFighterParamID.Initialize(assetHolder);
 					DefMarsh.Initialize(assetHolder);
 					// The flag becomes true only after every table above has been parsed, and only
-					// then is end invoked.
+					// then are the waiting callbacks invoked.
+					isLoading = false;
 					isInitialized = true;
-					if (end != null)
+					System.Action ends = loadingEnd;
+					loadingEnd = null;
+					if (ends != null)
 					{
-						end();
+						ends();
 					}
 				});
 			});
@@ -670,6 +681,8 @@ namespace ValriNex
 			// reloads everything.
 			Game.DefSoundTableUtil.LoadCancel();
 			assetHolder.Clear();
+			isLoading = false;
+			loadingEnd = null;
 			isInitialized = false;
 		}
 
@@ -678,5 +691,7 @@ namespace ValriNex
 		/// </summary>
 		public static Prirerex.AssetHolder assetHolder { get; private set; }
 		public static bool isInitialized { get; private set; }
+		private static bool isLoading;
+		private static System.Action loadingEnd;
 	}
 }
