@@ -55,8 +55,8 @@ public class ActionTitleTask : TaskNode {
 		// BGM再生
 		SoundUtil.PlayBGMIfNotPlaying( lobbyTask.soundMaker.GetBGM("TITLE"), true);
 
-		// These handlers are added every time the screen is switched to, but OnDeactive removes
-		// only onTouch.
+		// These handlers are added every time the screen is switched to, and OnDeactive removes
+		// them.
 		titleUI.onTouch += OnTouch;
 		titleUI.onSetting += OnSetting;
 		titleUI.onGacha += OnGacha;
@@ -69,6 +69,10 @@ public class ActionTitleTask : TaskNode {
 		// Touch is disabled before unhooking, so a late tap cannot start party selection.
 		titleUI.touchEnabled = false;
 		titleUI.onTouch -= OnTouch;
+		titleUI.onSetting -= OnSetting;
+		titleUI.onGacha -= OnGacha;
+		titleUI.onPrayerRelation -= OnPrayerRelation;
+		titleUI.onQuestTutorial -= OnQuestTutorial;
 	}
 
 	/// 破棄
