@@ -138,6 +138,17 @@ public class BattleTests : GameTest
 		Assert.Equal(2, Logic.request.HitEnemyAttackToFighter(enemy, plain).hitHP);
 	}
 
+	// Logic.Ready copies the party: a copied attack keeps the fighter's attack and goes on to its next hit.
+	[Fact]
+	public void ACopiedAttackKeepsTheFightersAttackAndGoesOnToItsNextHit()
+	{
+		AttackInfo info = new AttackInfo();
+		info.DetectFighterAttackInfo(this.data.MakeFighterInfo("2_1", FighterPlace.First));
+		AttackInfo copy = new AttackInfo(info);
+		Assert.True(copy.fighterAttack);
+		copy.NextHit();
+	}
+
 	// As WorldMapTask2.OnQuestStart moves to the battle: LoadingTask loads ActionPartTask, with a stage and a party from
 	// the tables, and the task asks for the stage's scene; the bar, as LoadingTask shows it, rises and never falls. (The
 	// scene's root, which is not written, would report its load; under the "Resources" mapping no scene is requested.)

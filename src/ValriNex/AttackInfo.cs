@@ -30,6 +30,10 @@ public class AttackInfo {
 		attackCount = info.attackCount;
 		attackFigureInfo = info.attackFigureInfo;
 		splashBackEffect = info.splashBackEffect;
+		bulletInfo = info.bulletInfo;
+		fighterAttack = info.fighterAttack;
+		barrierBreakEffect = info.barrierBreakEffect;
+		waitTimer = new LogicWaitTimer();
 		damagedFigureInfoList = new List<FigureInfo>( info.damagedFigureInfoList );
 	}
 
