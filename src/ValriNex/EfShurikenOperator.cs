@@ -68,6 +68,7 @@ namespace ValriNex
             {
                 targetParticle .Play ( );
             }
+            destEnable = false ;
             playFlg = true ;
         }
         public void SetupParams ( )
