@@ -230,10 +230,13 @@ namespace ValriNex
 				return;
 
 			BeamPlug beamPlug = new BeamPlug(enemyInfo);
+			spawnedBeam = beamPlug;
 
 			PlugCtl.Get().beamPlugSet.Add(beamPlug);
 			beamPlug.Start();
 		}
+
+		private BeamPlug spawnedBeam;
 
 		/// <summary>
 		/// ビーム終了
@@ -241,10 +244,10 @@ namespace ValriNex
 		public void ClearSpawnBeam()
 		{
 			BeamPlug beam = null;
-			// Ends the first BeamPlug in the shared set, whichever enemy owns it.
+			// Ends this enemy's own BeamPlug if it is still in the shared set.
 			foreach (var kv in PlugCtl.Get().beamPlugSet)
 			{
-				if (kv.Value is BeamPlug)
+				if (kv.Value == spawnedBeam)
 				{
 					beam = kv.Value as BeamPlug;
 					break;
