@@ -156,6 +156,10 @@ namespace ValriNex{
 		void OnRepeatTimer(int serial){
 			//チェック
 			foreach(Feature feature in enterFeatureBuf){
+				if(feature == null){
+					exitFeatureBuf.Add(feature);
+					continue;
+				}
 				Bounds rect1 = boxCollider2D.bounds;
 				Bounds rect2 = feature.boxCollider2D.bounds;
 				// Both boxes get 0.1 of margin so features that only touch at an edge are not
