@@ -55,9 +55,11 @@ namespace ValriNex
 
     public void Clear()
     {
-      // Stops all plugs before clearing the map; the list is not cleared here.
+      // Stops all plugs before clearing the map and the list.
       EndAll();
+      foreach (var plug in playerPlugs) plug.plugSet = null;
       serialMap.Clear();
+      playerPlugs.Clear();
     }
 
     public IEnumerable<FighterFigure> figures
