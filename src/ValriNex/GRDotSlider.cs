@@ -15,8 +15,7 @@ namespace ValriNex
 
 		// Use this for initialization
 		void Start () {
-			// The references are looked up in Start, so calling SetPrayer before Start has run
-			// finds them null.
+			// The references are looked up in Start, or in SetPrayer if it is called before Start has run.
 			this.dotGrid = Util.FindAndGetComponent<Game.DotGrid>(this.gameObject,"DotGrid",true);
 			this.cloneChildItem = Util.FindAndGetComponent<CloneChildItem>(this.gameObject,"DotGrid",true);
 		}
@@ -36,6 +35,10 @@ namespace ValriNex
 			}
 			// 表示
 			this.gameObject.SetActive(true);
+			if (this.dotGrid == null || this.cloneChildItem == null) {
+				this.dotGrid = Util.FindAndGetComponent<Game.DotGrid>(this.gameObject,"DotGrid",true);
+				this.cloneChildItem = Util.FindAndGetComponent<CloneChildItem>(this.gameObject,"DotGrid",true);
+			}
 
 			// クリアして
 			this.dotGrid.Clear();
@@ -63,7 +66,10 @@ namespace ValriNex
 		/// </summary>
 		/// <param name="prayers">Prayers.</param>
 		public void SetSelectedPrayers(PrayerInfo[] prayers) {
-			
+			// No dots were made when SetPrayer hid the slider before Start ran.
+			if (this.dotGrid == null) {
+				return;
+			}
 
 			GRDot[] dots = this.dotGrid.GetComponentsInChildren<GRDot>();
 			foreach (GRDot dot in dots) {
