@@ -97,4 +97,18 @@ public class GachaTests : MapTest
 		Assert.True(RunUntil(() => rates == null, 120));
 		return text.text;
 	}
+
+	// One or two candidates rescue one prayer, so the result's confirmation opens on the first pick.
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void OneOrTwoCandidatesRescueOnePrayer(int candidates)
+	{
+		BattleTests.LoadTables();
+		ActionData data = new ActionData();
+		GachaLogic.Initialize();
+		GachaLogic.Ready(data.MakeFighterInfo("1_YUBA", FighterPlace.First), Enumerable.Range(0, candidates).Select(i => data.MakePrayerInfo("PRAYER1", -1)).ToList());
+		Assert.Equal(1, GachaLogic.status.rescurePrayerCount);
+		ActionTableUtil.Clear();
+	}
 }

@@ -41,7 +41,7 @@ namespace ValriNex
 			this.prayerInfoList = list;
 
 			// 祈り人1人か5人か
-			this.prayerRescueMode = (list.Count == 2) ? PrayerRescueMode.Prayer1 : PrayerRescueMode.Prayer5;
+			this.prayerRescueMode = (list.Count <= 2) ? PrayerRescueMode.Prayer1 : PrayerRescueMode.Prayer5;
 			
 			GachaDebugOption debugOption = GachaLogic.debugOption;
 
