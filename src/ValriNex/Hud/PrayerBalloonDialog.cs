@@ -93,6 +93,8 @@ namespace ValriNex.Hud
 				tPos = pos;
 				AdjustRange(ref tPos);
 				transform.localPosition = tPos;
+			}else{
+				transform.localPosition = tPos;
 			}
 		}
 
