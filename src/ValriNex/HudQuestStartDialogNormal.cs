@@ -110,8 +110,9 @@ namespace ValriNex
 					// Other voices are stopped so that the start line plays alone.
 					SoundUtil.StopVoiceAll( );
 					SoundUtil.PlayVoice( voice );
-					// Hide delay = clip length + waitTime2; for example, 1.5 + 0.1 = 1.6 s.
-					endWait = voice.length + waitTime2;
+					// Hide delay = clip length + waitTime2; for example, 1.5 + 0.1 = 1.6 s. With no
+					// clip the fixed wait is 1 second.
+					endWait = voice != null ? voice.length + waitTime2 : 1.0f;
 				}
 				else{
 					// With no character the fixed wait is 1 second.

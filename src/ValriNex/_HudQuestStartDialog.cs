@@ -113,8 +113,8 @@ namespace ValriNex
 					SoundUtil.StopVoiceAll( );
 					SoundUtil.PlayVoice( voice );
 					// For example, a 1.5 s clip with waitTime2 0.1 gives 1.6 s before the hide
-					// starts.
-					endWait = voice.length + waitTime2;
+					// starts; with no clip the fixed wait is 1 second.
+					endWait = voice != null ? voice.length + waitTime2 : 1.0f;
 				}
 				else{
 					// With no character the banner stays up for a fixed 1 second.
