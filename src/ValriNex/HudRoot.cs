@@ -87,7 +87,7 @@ namespace ValriNex
 		public void Hide2DUI()
 		{
 			// HUDそのもののスケールを０に
-			string[] excludeObj = { "EffectParent", "Camera" };
+			string[] excludeObj = { "EffectParent2D", "Camera" };
 
 			for (int i = 0; i < transform.childCount; i++)
 			{
