@@ -9,6 +9,7 @@ namespace ValriNex.Human
     public class GroundJump : JumpState
     {
         JobLinear jobLinear;
+        bool updateLocked;
 
         #region states
 
@@ -24,6 +25,7 @@ namespace ValriNex.Human
 
             //Enter/Exitの切り替わりをロックし、ジャンプ上昇の間に新たなFeatureに触れないようにする
             a.figure.groundCheck.LockUpdateCount();
+            updateLocked = true;
 
             //垂直方向の変化だけ行うので、初期化しておかないとめり込んでくる
             a.actionParamInfo.workVelocitySetPoint = a.figureRigidbody2D.velocity.x;
@@ -33,8 +35,9 @@ namespace ValriNex.Human
             jobLinear = new JobLinear();
             jobLinear.Add(new JobFigureAnim(a.figure, "Jump"));
             jobLinear.Add(new JobAction(() => {
-                // Enter/Exit updates unlock only after the Jump animation completes.
+                // Enter/Exit updates unlock after the Jump animation completes, or when the state is left early.
                 a.figure.groundCheck.UnLockUpdateCount();
+                updateLocked = false;
             }));
             jobLinear.endCallback = () => {
 
@@ -64,6 +67,10 @@ namespace ValriNex.Human
         public override void OnDeactive(StateTransitionInfo info)
         {
             jobLinear.Clear();
+            if(updateLocked) {
+                a.figure.groundCheck.UnLockUpdateCount();
+                updateLocked = false;
+            }
         }
 
         //FixedUpdateだとブレくさ
