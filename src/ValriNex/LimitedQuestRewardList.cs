@@ -101,9 +101,9 @@ namespace ValriNex
         /// </summary>
         public List<LimitedQuestRewardList.Data> GetObtainedDataList()
         {
-            // Includes the entry at startIndex, e.g. startIndex 2 gives entries 0 to 2; throws if
-            // the list has no more than startIndex entries.
-            return allDataList.GetRange(0, startIndex + 1);
+            // Entries before startIndex, e.g. startIndex 2 gives entries 0 to 1; throws if
+            // the list has fewer than startIndex entries.
+            return allDataList.GetRange(0, startIndex);
         }
 
         /// <summary>
