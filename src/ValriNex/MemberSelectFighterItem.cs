@@ -46,9 +46,9 @@ public class MemberSelectFighterItem : MonoBehaviour {
 	public FighterInfo MakeFighterInfo(){
 		FighterInfo finfo = new FighterInfo( fighterInfo );
 		finfo.prayerInfoList.Clear();
-		// Loops over the fighter's prayers and indexes prayerItems with the same counter, so there
-		// must be at least as many slots as prayers.
-		for( int i=0; i<fighterInfo.prayerInfoList.Count; i++ ){
+		// Loops over the fighter's prayers and indexes prayerItems with the same counter; prayers
+		// beyond the slot count are not included.
+		for( int i=0; i<fighterInfo.prayerInfoList.Count && i<prayerItems.Length; i++ ){
 			if( prayerItems[i].selected ) finfo.prayerInfoList.Add( new PrayerInfo(fighterInfo.prayerInfoList[i]) );
 		}
 		return finfo;
