@@ -78,7 +78,7 @@ namespace ValriNex
 			// 演出開始したのでBGMの変更
 			SoundUtil.NextBGM(Service.serviceAsset.soundMaker.GetBGM("CLEAR_INTRO"), false);
 
-			// An unknown reason only logs, leaving questEndDialog null for the Show below.
+			// An unknown reason logs and skips the end dialog, going straight to the end report.
 			switch(Logic.status.gameResult.resultReason){
 			case ResultReason.Clear:
 				// クエストメッセージ
@@ -97,7 +97,8 @@ namespace ValriNex
 				break;
 			default:
 				Log.Error("UnknownType reason:{0}", Logic.status.gameResult.resultReason);
-				break;
+				OnEndQuestEndDialog();
+				return;
 			}
 
 			questEndDialog.Show(Context.hud.dialogParent,
