@@ -168,8 +168,7 @@ namespace ValriNex
                 false);
 
             // Daily quests have no TimeOut case here, so that reason falls to default. The error
-            // is logged, but questEndDialog stays null and the Show call below then dereferences
-            // it.
+            // is logged and the end dialog is skipped, going straight on to the end report.
             switch (Logic.status.gameResult.resultReason)
             {
                 case ResultReason.Clear:
@@ -183,7 +182,8 @@ namespace ValriNex
                     break;
                 default:
                     Log.Error("UnknownType reason:{0}", Logic.status.gameResult.resultReason);
-                    break;
+                    OnEndQuestEndDialog();
+                    return;
             }
             questEndDialog.Show(
                 Context.hud.dialogParent,
