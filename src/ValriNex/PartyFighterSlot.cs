@@ -82,6 +82,8 @@ namespace ValriNex
            {
                waitTimer.Clear();
            }
+
+            nowShowAnimation = false;
         }
 
         /// <summary>
