@@ -181,9 +181,11 @@ namespace ValriNex
         void ConvertNormalizedRatio(float[] slotratio) // 正規化
         {
             float total = 0.0f;
-            // Sums the whole array, including entries past slotCount, so arrays are sized to
-            // MaxSlotCount.
-            Array.ForEach(slotratio, (_t) => { total += _t; });
+            // Sums only the entries in use; arrays are sized to MaxSlotCount.
+            for (int i = 0; i < slotCount; ++i)
+            {
+                total += slotratio[i];
+            }
 
             for (int i = 0; i < slotCount; ++i)
             {
