@@ -65,6 +65,7 @@ namespace ValriNex
                 enabled = false;
                 pressCollider = false;
                 flickFlg = false;
+                isPress = false;
             }
         }
 
