@@ -40,6 +40,8 @@ namespace ValriNex
         /// </summary>
         public bool nowLoading { get; private set; }
 
+        private bool loadStarting;
+
         /// <summary>
         /// ロード 必要になるアセットはここで指定する
         /// </summary>
@@ -48,6 +50,7 @@ namespace ValriNex
             // Stays true until the scene holder, the stage items and the action tool have all
             // finished, since each calls OnLoadEnd.
             nowLoading = true;
+            loadStarting = true;
             
             // ガチャで使用するシーンをロードしておく
             assetHolder.AddLoadAsset( DefActionSetting.assetPathGachaScene );
@@ -84,10 +87,13 @@ namespace ValriNex
             int nowRemainsize = AssetResource.loadRemainSize;
             stageItemMaker.LoadStart( ()=>{ OnLoadEnd(); } );
             actionTool.StartLoad( ()=>{ OnLoadEnd(); } ); 
+            loadStarting = false;
             
             // The rise in remaining load size after queuing, used as this load's size. For
             // example, 100 before and 350 after gives 250.
             loadSize = AssetResource.loadRemainSize - nowRemainsize;
+
+            OnLoadEnd();
         }
         
         /// <summary>
@@ -146,6 +152,10 @@ namespace ValriNex
         private void OnLoadEnd()
         {            
             // Returns until the last of the three loaders finishes, so onEndAction runs once.
+            if( loadStarting )
+            {
+                return;
+            }
             if( assetHolder.nowLoading )
             {
                 return;

@@ -23,6 +23,7 @@ namespace ValriNex
 
 
 		private System.Action	onEndAction;
+		private bool			loadStarting;
 
 
 
@@ -96,12 +97,16 @@ namespace ValriNex
 			int beforeLoadRemainSize = AssetResource.loadRemainSize;
 			
 			// Both loads report to the same OnLoadEnd, which waits until neither is still loading.
+			loadStarting = true;
 			stageItemMaker.LoadStart( OnLoadEnd );	// ステージアイテム
 			actionTool.StartLoad( OnLoadEnd );		//	モーションほか
+			loadStarting = false;
 
 			// If either load finishes synchronously inside StartLoad, the measured size is smaller
 			// than the real total.
 			loadSize = AssetResource.loadRemainSize - beforeLoadRemainSize;
+
+			OnLoadEnd();
 		}
 
 
@@ -132,6 +137,7 @@ namespace ValriNex
 		{
 			// Each loader calls this handler when it finishes, so the first call returns early and
 			// only the last one completes.
+			if ( loadStarting == true )					return;
 			if ( stageItemMaker.nowLoading == true )	return;			
 			if ( actionTool.nowLoading == true )		return;			
 			
