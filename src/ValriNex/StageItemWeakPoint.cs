@@ -28,10 +28,10 @@ namespace ValriNex
             Initialize();
         }
 
-        void OnDisable()
+        void OnDestroy()
         {
-            // Clearing stops a pending timer from ending invincibility after the object is turned
-            // off.
+            // Clearing stops a pending timer from calling back after the object is gone; while the
+            // object is only turned off, the timer runs on and still ends the timed invincibility.
             if (logicWaitTimer != null)
                 logicWaitTimer.Clear();
         }
