@@ -23,7 +23,7 @@ namespace ValriNex{
 			get { 
 				// Returns the first goal found. Returns null when no goal exists, or before
 				// Connect() has run, because the array is null until then.
-				if (wayGroupGoals.Length <= 0) { return null; }
+				if (wayGroupGoals == null || wayGroupGoals.Length <= 0) { return null; }
 				return wayGroupGoals[0];
 			}
 		}
