@@ -54,12 +54,16 @@ namespace ValriNex
 
 		/// <summary>
 		/// Runs its body only while wayPoints is null. Once the list exists, including one restored
-		/// by serialization, every later call returns at once.
+		/// by serialization, later calls only make sure the gizmo reference is set, then return.
 		/// </summary>
 		void Initialize()
 		{
 			if (wayPoints != null)
 			{
+				if (mWayGroupGizmo == null)
+				{
+					mWayGroupGizmo	= Prirerex.Util.AddComponentIfNotExist<WayGroupGizmo>(gameObject);
+				}
 				return;
 			}
 			// The list must be assigned first, because its non-null value is what marks the group
