@@ -10,6 +10,8 @@ namespace ValriNex
     {
         private Mesh mMesh;
 
+        private Mesh mSourceMesh;
+
         private Material mMaterial;
 
         private GameObject gameObject;
@@ -29,22 +31,22 @@ namespace ValriNex
         {
             // The material only exists after UpdateProperty has succeeded once, so no draw happens
             // before a mesh is given.
-            if(mMaterial == null)
-            {
-                return;
-            }
-
             if(updateFlg)
             {
                 UpdateProperty();
             }
 
-            // The scale matrix sits on the left of the object's matrix, so it scales in world
-            // space about the world origin. With scale 2, an object at x=3 is drawn at x=6.
+            if(mMaterial == null)
+            {
+                return;
+            }
+
+            // The scale matrix sits on the right of the object's matrix, so it scales in local
+            // space about the object's pivot.
             Matrix4x4 scaleMatrix = Matrix4x4.Scale(Vector3.one * scale);
 
             //描画
-            Graphics.DrawMesh(mMesh, scaleMatrix * gameObject.transform.localToWorldMatrix, mMaterial, gameObject.layer);
+            Graphics.DrawMesh(mMesh, gameObject.transform.localToWorldMatrix * scaleMatrix, mMaterial, gameObject.layer);
         }
 
         public Color color
@@ -94,13 +96,14 @@ namespace ValriNex
         public void UpdateMesh(Mesh mesh)
         {
             mMesh = mesh;
+            mSourceMesh = mesh;
 
             updateFlg = true;
         }
 
         /// <summary>
         /// Each call makes a new Material and replaces mMesh with its line version. Later rebuilds
-        /// start again from that line mesh, not from the mesh first passed in.
+        /// start again from the mesh last passed to UpdateMesh.
         /// </summary>
         public void UpdateProperty()
         {
@@ -114,7 +117,7 @@ namespace ValriNex
             var shader = Prirerex.Util.FindShader("Layout/Line");
             mMaterial = new Material(shader);
             mMaterial.color = color;
-            mMesh = LayoutUtil.MakeLineMeshFromTriangle(mesh);
+            mMesh = LayoutUtil.MakeLineMeshFromTriangle(mSourceMesh);
         }
     }
 }
