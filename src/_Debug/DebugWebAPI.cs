@@ -166,7 +166,8 @@ namespace _Debug {
 			} catch {
 				return false;
 			}
-			verification (path);
+			if (null != verification)
+				verification (path);
 			return true;
 		}
 
