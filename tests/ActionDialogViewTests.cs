@@ -1,4 +1,4 @@
-// Job 15, the quest battle: the action part's dialogs made from their prefab views (resources/ActionPart/Prefab) through
+// The quest battle: the action part's dialogs made from their prefab views (resources/ActionPart/Prefab) through
 // their own classes, as the quest's controllers and the result states make them: MakeDialog, then Show with what the
 // battle core gives (the shipped tables, Logic's GameResult, a CharacterDataMaker), and a button where there is one.
 // The quest scene is not loaded: the check makes just its roots, the HUD's UI root with the dialogs' parent and the

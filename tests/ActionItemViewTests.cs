@@ -1,4 +1,4 @@
-// Job 15, the quest battle: the prefab views of its HUD parts and stage items, each made through its own class as the
+// The quest battle: the prefab views of its HUD parts and stage items, each made through its own class as the
 // action part makes it (StageItemMaker over the shipped tables with the battle core started, or the class's Make), then
 // taken through its first step, with nothing logged as an error.
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 16, the action tables: ActionTableUtil.Initialize loads the sound tables and the Def* tables of
+// The action tables: ActionTableUtil.Initialize loads the sound tables and the Def* tables of
 // "/Archive/Table/ActionPart/" (resources/Table/ActionPart/ through the resource setting PrirerexAsset/LoadSetting),
 // and ActionData builds a stage, a party, its fighters and prayers, and an item from them.
 using System.Collections.Generic;

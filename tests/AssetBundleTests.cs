@@ -1,4 +1,4 @@
-// Job 23, asset bundles: AssetResourceControl reads the bundle table from the server stand-in (resource
+// Asset bundles: AssetResourceControl reads the bundle table from the server stand-in (resource
 // AssetBundleDirectoryURL), AssetBundleCaching downloads the bundles it lists into the cache, and
 // AssetBundleContainer loads their assets decrypted; after the title every asset folder loads from them.
 // AssetBundleCachingTask asks before the download and offers Retry when a bundle fails.

@@ -1,4 +1,4 @@
-// Job 15, the quest battle: its scene-free core, as src/Test/LogicTest.cs and src/Test/ReadyAndStart.cs drive it:
+// The quest battle: its scene-free core, as src/Test/LogicTest.cs and src/Test/ReadyAndStart.cs drive it:
 // the action tables loaded, a stage and a party made from them, Logic.Initialize, Ready and Start, the requests a scene
 // sends (attack, hit, catch, goal, retreat, dead end), and the logic controllers on the frame loop until a GameResult.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 13, breeding and childbirth, through the stages on their scenes' roots: ChigiriStage's pairing (a warrior picked
+// Breeding and childbirth, through the stages on their scenes' roots: ChigiriStage's pairing (a warrior picked
 // in WarriorSelectDialog, the default prayer, /execute/sharebed, the ShareBed dialog, the result) and its room-full
 // refusal; GravidaListStage2.WebLoad and BirthChild, its roster-full refusal and the birth (/execute/childbearing, the
 // WarriorBorn dialogs) that brings a new warrior. (The item that refills the seeds is tested with the prayers.)

@@ -1,4 +1,4 @@
-// Job 4, the browser callbacks: Root.callback(json) dispatches GetUserID (/user/login/dmm, /user/info),
+// The browser callbacks: Root.callback(json) dispatches GetUserID (/user/login/dmm, /user/info),
 // ResetSession (/user/session/refresh), GetUserInfo and payment_item (/payment/dmm/execute -> PaymentItemCall's result).
 using Game;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 19, the collections: WCollectionTask brings in WCollectionStage, whose own list (/album/warrior/list), job page
+// The collections: WCollectionTask brings in WCollectionStage, whose own list (/album/warrior/list), job page
 // (Character/WarriorDescription.csv) and sacrifice history (/album/warrior/sacrifice) show what the server holds;
 // PrayerRelationTask loads its data (/album/prayer/list and the episode table) before its scenes; PrayerCollection,
 // made by the master load, keeps its seen flags in PlayerPrefs.

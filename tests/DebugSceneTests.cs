@@ -1,4 +1,4 @@
-// Job 25, the debug scenes: their roots start on the asset setting "ActionPartLoadSetting"
+// The debug scenes: their roots start on the asset setting "ActionPartLoadSetting"
 // (resources/ActionPartLoadSetting.json), then load the action tables.
 using Prirerex;
 using ValriNex;

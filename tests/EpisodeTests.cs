@@ -1,4 +1,4 @@
-// Job 20, the story episodes: PrayerDetailController with its PrayerDetailDialogTask (/episode/list), an episode played
+// The story episodes: PrayerDetailController with its PrayerDetailDialogTask (/episode/list), an episode played
 // through SkitTask from the skit scene's root (/episode/get -> SkitRoot -> ADVScriptParser.Parse -> the Job* steps), a
 // locked one refused or released through PRPrayerEpisodeUnlockDialog and ItemUseDialog (/execute/episode/release);
 // PrologueTask from its scene's root to HomeTask.

@@ -1,4 +1,4 @@
-// Job 18, the gacha: GachaDialog's buttons -> /gacha/start -> GachaTask (filled by the dialog, entered through the
+// The gacha: GachaDialog's buttons -> /gacha/start -> GachaTask (filled by the dialog, entered through the
 // loading task; GachaLogic made ready by its fleet task) -> the end report (/gacha/end, /prayer/list); its rate buttons
 // (GachaProbability, /text/message).
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 6, the home: HomeStage.WebLoad's batch of server calls fills UserData and the param lists of GameData;
+// The home: HomeStage.WebLoad's batch of server calls fills UserData and the param lists of GameData;
 // the same batch runs headless through _Debug.DebugWebAPI.Login in web mode; UserInfoTask shows the profile.
 using System.Linq;
 using Game;

@@ -1,5 +1,5 @@
-// Job 2, the log in (GameLogin on the Android path as TitleTask runs it; the key kept by GameLoginUtil), and
-// job 3, the master data (WebAPI.MastarLoad), against the server stand-in.
+// The log in (GameLogin on the Android path as TitleTask runs it; the key kept by GameLoginUtil), and
+// the master data (WebAPI.MastarLoad), against the server stand-in.
 using System.Linq;
 using Game;
 using UnityEngine;

@@ -25,7 +25,7 @@ public class OutGameDialogViewTests : MapTest
 		Assert.False(log.Contains("[Exception]") || log.Split('\n').Any(l => l.StartsWith("[Error]") && l.Contains("(Clone)")), log);
 	}
 
-	// Job 6, the home's dialogs: the skull gold info and the login card.
+	// The home's dialogs: the skull gold info and the login card.
 	[Fact]
 	public void TheHomeDialogsOpenAndClose()
 	{
@@ -67,7 +67,7 @@ public class OutGameDialogViewTests : MapTest
 		NoViewErrors();
 	}
 
-	// Job 14, the event quests of the world map: both lists, a quest chosen, and the rewards and how-to dialogs.
+	// The event quests of the world map: both lists, a quest chosen, and the rewards and how-to dialogs.
 	[Fact]
 	public void TheEventQuestListsChooseAQuest()
 	{
@@ -113,7 +113,7 @@ public class OutGameDialogViewTests : MapTest
 		NoViewErrors();
 	}
 
-	// Job 13, the breeding's choice of a prayer: the list fills the collection's size; the party confirmation.
+	// The breeding's choice of a prayer: the list fills the collection's size; the party confirmation.
 	[Fact]
 	public void ThePrayerListListsTheCollection()
 	{

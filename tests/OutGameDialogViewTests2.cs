@@ -1,4 +1,4 @@
-// Issue 13, the prefab views of the out-game dialogs (second share): each view opens through its own class as its
+// The prefab views of the out-game dialogs (second share): each view opens through its own class as its
 // job opens it, with the state of a logged-in user whose home batch is loaded, and one of its buttons answers, with
 // no exception and no lookup of the class missing from the view.
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 13, the prefab views of the out-game dialogs and panels (resources/UI, Loading, Scene, Tutorial): each opens
+// The prefab views of the out-game dialogs and panels (resources/UI, Loading, Scene, Tutorial): each opens
 // through its own class as its job opens it, with the state of that job, and answers one button.
 using System.Linq;
 using System.Reflection;

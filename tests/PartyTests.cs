@@ -1,4 +1,4 @@
-// Job 12, party and presets: PartySetStage2.WebLoad on its scene's root, into UserData's slots and the warrior cards;
+// Party and presets: PartySetStage2.WebLoad on its scene's root, into UserData's slots and the warrior cards;
 // the slots saved back (UserData.SaveSlot); presets saved, listed and selected; the departure check and repair of UserData.
 using System.Linq;
 using System.Reflection;

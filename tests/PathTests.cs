@@ -1,4 +1,4 @@
-// Job 17, path-finding: a way graph built as a stage builds it (StageWayGraph with StageWayPoints linked through their
+// Path-finding: a way graph built as a stage builds it (StageWayGraph with StageWayPoints linked through their
 // original links, a WayGroupWall typing its edges, Connect), searched with AStarAlgorithm2 and AStarAlgorithm.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The prefab views of job 20 and the screens around it (Help/, PrayerRelation/, Data/SkitBG/), each opened through its
+// The prefab views of the story episodes and the screens around them (Help/, PrayerRelation/, Data/SkitBG/), each opened through its
 // own class as the program opens it: a pyramid SkitRoot with its backgrounds, the relation screen's dialogs and locked
 // box, and the help overlays of the screens. (PrayerDetailController, its unlock dialog and a skit's title, images and
 // messages: EpisodeTests.)

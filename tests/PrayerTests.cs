@@ -1,4 +1,4 @@
-// Job 11, prayers: PrayerListStage2 on its scene's root, as PrayerListTask2 takes it, and a tap on the list's first
+// Prayers: PrayerListStage2 on its scene's root, as PrayerListTask2 takes it, and a tap on the list's first
 // prayer, whose PrayerMenuDialog locks it (its release is then refused), evolves it (PrayerEvolutionDialog,
 // EvolutionPrayerDialog), fills its seeds and levels it up with uru (PrayerUruinjectionDialog), raises its level limit
 // (ItemUseDialog, LimitbreakPrayerDialog) and releases it (PrayerSacrificeDialog), the list emptying its cell.

@@ -1,4 +1,4 @@
-// Job 8, the present box: HomeStage.ShowPresentBoxDialog opens PresentBoxDialog, which lists the box (/present/list)
+// The present box: HomeStage.ShowPresentBoxDialog opens PresentBoxDialog, which lists the box (/present/list)
 // and takes one present (a row's button) or all of them (/present/get) with the refresh calls beside, showing the count
 // left; the home's onGetPresent then takes the user data in and shows it.
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 9, rewards and codes, each through its dialog's own methods and buttons: SerialcodeDialog from the home's menu
+// Rewards and codes, each through its dialog's own methods and buttons: SerialcodeDialog from the home's menu
 // (/execute/campaign/code), the reward pop-ups that HomeStage queues (RevelationDialog, AchievementDialog,
 // FriendRewardDialog, FriendAchievementDialog: /ordeal/reward, /achievement/reward, /friend/reward/get,
 // /friend/achievement/get), ReviewDialog (/execute/achievement/review), the reward lists and FriendcodeDialog

@@ -1,4 +1,4 @@
-// Job 22, the shop: PurchaseBootstrap at login, DmmItemListController over DmmItemListData (the article list and its
+// The shop: PurchaseBootstrap at login, DmmItemListController over DmmItemListData (the article list and its
 // rules: the gold limit, the purchase count), and a purchase through PaymentMobile/AndroidPurchase:
 // /payment/android/reserve, the store plug-in stand-in, /payment/android/execute. Unpaid unless the test allows it.
 using System.Linq;

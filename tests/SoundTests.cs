@@ -1,4 +1,4 @@
-// Job 24, sound: the volumes and mutes saved by SoundVolumePrefs (PlayerPrefs) go to SoundUtil's
+// Sound: the volumes and mutes saved by SoundVolumePrefs (PlayerPrefs) go to SoundUtil's
 // channels at the start (Root) and from the option dialog.
 using Game;
 using Prirerex;

@@ -1,4 +1,4 @@
-// Job 1, the start: Root and its task tree, as LogoUI's Awake starts them; the action part's root and its tree.
+// The start: Root and its task tree, as LogoUI's Awake starts them; the action part's root and its tree.
 using System.Linq;
 using Game;
 using UnityEngine;

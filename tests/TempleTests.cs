@@ -1,4 +1,4 @@
-// Job 7, the temple level-up: the home's pyramid menu opens HomeStage.PyramidDialog, whose evolution background offers
+// The temple level-up: the home's pyramid menu opens HomeStage.PyramidDialog, whose evolution background offers
 // the level-up when the skulls cover pyramid_level_next; its confirmation sends /execute/pyramid/levelup with the refresh
 // calls and the home takes the new user data in; the menu's achievement list replays a temple episode (/pyramid/episode).
 // The engine's animation events of the background are sent as the animator would send them.

@@ -1,4 +1,4 @@
-// Job 5, the account transfer: ReplacecodeController2 shows the pass code (/passcode/get2); on another device
+// The account transfer: ReplacecodeController2 shows the pass code (/passcode/get2); on another device
 // ReplacecodeInputController2 takes the user id and the code (/passcode/put2), stores the moved key, and the
 // next full login is the moved account.
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 21, the tutorial: TutorialManager reads Tutorial/Script/Tutorial.csv and plays its chapters'
+// The tutorial: TutorialManager reads Tutorial/Script/Tutorial.csv and plays its chapters'
 // scripts as TutorialCommand steps; in tutorial mode WebAPI takes answers from WebAPIRecord first.
 using System.Collections.Generic;
 using Game;

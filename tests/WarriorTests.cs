@@ -1,4 +1,4 @@
-// Job 10, warriors: WarriorListStage3 on its scene's root (the list from /warrior/list, the sort kept in PlayerPrefs
+// Warriors: WarriorListStage3 on its scene's root (the list from /warrior/list, the sort kept in PlayerPrefs
 // warrior_sort, heal through ItemUseDialog, one warrior's info and its sacrifice through WarriorDetailSet and
 // SacrificeWarriorDialog).
 using System.Linq;

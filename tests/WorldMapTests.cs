@@ -1,4 +1,4 @@
-// Job 14, the world map and the quest choice: WorldMapStage2.WebLoad (/quest/list, /event/list, /text/message) on the
+// The world map and the quest choice: WorldMapStage2.WebLoad (/quest/list, /event/list, /text/message) on the
 // map scene's root into MasterQuestData, and the entry checks of QuestInfo.coQuestStart, each refusal shown in
 // CommonMessageDialog.
 // MapTest logs in as the program does (GameLogin), loads the home batch headless (_Debug.DebugWebAPI in web mode) and
