@@ -50,7 +50,7 @@ public class ContainerDependency {
 		endAction = endaction;
 
 		//AdditiveでLoadするリストをファイルパスから作る
-		// ex. "/a/b/c/" -> "/", "/a/", "/a/b/", "/a/b/c/"
+		// ex. "/a/b/c/" -> "/a/", "/a/b/", "/a/b/c/"
 		string[] arrPath = assetpath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 		string str = "/";
 		for (int i = 0; i < arrPath.Length; i++) {
