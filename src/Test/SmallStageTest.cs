@@ -237,27 +237,27 @@ namespace Test.FUITest
 		// 弾の作成
 		void MakeBullet()
 		{
-			Bullet tmp = m.stageItemMaker.MakeBullet(m.gunBulletID);
+			Bullet bullet = m.stageItemMaker.MakeBullet(m.gunBulletID);
 			
 			// 速度設定
-			tmp.rigidbody2D.velocity = initialVelocity;
+			bullet.rigidbody2D.velocity = initialVelocity;
 			
 			// 弾をstage内に表示する
-			Util.AddChildKeepLocalParam( m.goTop1, tmp.gameObject );
+			Util.AddChildKeepLocalParam( m.goTop1, bullet.gameObject );
 
 			// タイマー設定
 			waitTimer.Start(5.0f, (n)=>
 			{
 				// Each bullet is destroyed five seconds after it is made, whether or not newer
 				// ones exist.
-				Object.Destroy(tmp.gameObject);
+				Object.Destroy(bullet.gameObject);
 			});
 			
-			moveBullet = tmp;
+			moveBullet = bullet;
 		}
 		
 		// 弾の削除
-		void ClearGoalGate()
+		void ClearBullet()
 		{
 			Object.Destroy(moveBullet.gameObject);
 		}
@@ -306,15 +306,15 @@ namespace Test.FUITest
 				// Each hit lowers the HP rate by 0.1 but never below 0; the tower counts as dead
 				// at 0.
 				remainHP = Mathf.Max(0.0f, remainHP - 0.1f);
-				CrashItemDamageActionInfo tmpInfo = new CrashItemDamageActionInfo
+				CrashItemDamageActionInfo damageInfo = new CrashItemDamageActionInfo
 				{
 					hitPosition = skullTower.bodyPosition,
 					remainHPRate = remainHP
 				};
-				tmpInfo.isAlive = remainHP > 0.0f;
-				tmpInfo.hitPosition = skullTower.bodyPosition;
+				damageInfo.isAlive = remainHP > 0.0f;
+				damageInfo.hitPosition = skullTower.bodyPosition;
 				
-				skullTower.Damage(tmpInfo);
+				skullTower.Damage(damageInfo);
 				
 				UpdateLabelGUI();
 			}
