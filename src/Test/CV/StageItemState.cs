@@ -64,8 +64,7 @@ namespace Test.CV
                 // SkullTower and Rock are both built as crash items.
                 case ValriNex.StageItemType.SkullTower:
                 case ValriNex.StageItemType.Rock:
-                    var crashItem = CVUtil.cv.stageItemMaker.MakeCrashItem(stageitemid);
-                    stageItem = crashItem;
+                    stageItem = CVUtil.cv.stageItemMaker.MakeCrashItem(stageitemid);
                     break;
                 case ValriNex.StageItemType.Skull:
                     var skull = CVUtil.cv.stageItemMaker.MakeSkull(stageitemid);

@@ -38,8 +38,7 @@ namespace Test.SmallS
 			{
 				Vector2 rayStart = new Vector2(1.0f, 100.0f);
 				LayerMask checkLayerMask = ActionLayer.actionGroundLayer;
-				RaycastHit2D hit;
-				hit = Physics2D.Raycast( raycastStartPos, new Vector2(0,-1), raycastDistance );
+				RaycastHit2D hit = Physics2D.Raycast( raycastStartPos, new Vector2(0,-1), raycastDistance );
 			});
 			
 			// CalcStartPosition currently returns zero, so the start position is the origin.
