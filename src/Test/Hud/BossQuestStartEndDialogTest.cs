@@ -12,16 +12,16 @@ namespace Test.Hud {
     public override void MainStart()
     {
       m.debugGUI.AddLabel("ボスクエスト開始終了ダイアログ");
-      m.debugGUI.AddButton("QuestStart", (System.Action) (() =>
+      m.debugGUI.AddButton("QuestStart", () =>
       {
         ValriNex._HudQuestStartDialog dialog = ValriNex._HudQuestStartDialog.MakeBossQuestStartDialog();
-        dialog.Show(m.hudRoot.dialogParent, m.characterDataMaker, this.GetRandomPrayerInfo(), (System.Action) (() => { }));
-      }));
-      m.debugGUI.AddButton("QuestEnd", (System.Action) (() =>
+        dialog.Show(m.hudRoot.dialogParent, m.characterDataMaker, this.GetRandomPrayerInfo(), () => { });
+      });
+      m.debugGUI.AddButton("QuestEnd", () =>
       {
         ValriNex._HudBossQuestEndDialog dialog = ValriNex._HudBossQuestEndDialog.MakeDialog();
-        dialog.Show(m.hudRoot.dialogParent, (System.Action) (() => { }));
-      }));
+        dialog.Show(m.hudRoot.dialogParent, () => { });
+      });
     }
 
     private ValriNex.PrayerInfo GetRandomPrayerInfo()

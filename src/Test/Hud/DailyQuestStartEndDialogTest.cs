@@ -12,26 +12,26 @@ namespace Test.Hud {
     public override void MainStart()
     {
       this.m.debugGUI.AddLabel(nameof (DailyQuestStartEndDialogTest));
-      this.m.debugGUI.AddButton("QuestStart", (System.Action) (() =>
+      this.m.debugGUI.AddButton("QuestStart", () =>
       {
         ValriNex._HudQuestStartDialog dialog = ValriNex._HudQuestStartDialog.MakeDailyQuestStartDialog();
-        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), (System.Action) (() => { }));
-      }));
-      this.m.debugGUI.AddButton("QuestEnd Success", (System.Action) (() =>
+        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), () => { });
+      });
+      this.m.debugGUI.AddButton("QuestEnd Success", () =>
       {
         ValriNex.HudDailyQuestEndDialog dialog = ValriNex.HudDailyQuestEndDialog.MakeDialog();
-        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), ValriNex.HudDailyQuestEndDialog.ShowType.Success, (System.Action) (() => { }));
-      }));
-      this.m.debugGUI.AddButton("QuestEnd TimeUp", (System.Action) (() =>
+        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), ValriNex.HudDailyQuestEndDialog.ShowType.Success, () => { });
+      });
+      this.m.debugGUI.AddButton("QuestEnd TimeUp", () =>
       {
         ValriNex.HudDailyQuestEndDialog dialog = ValriNex.HudDailyQuestEndDialog.MakeDialog();
-        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), ValriNex.HudDailyQuestEndDialog.ShowType.TimeUp, (System.Action) (() => { }));
-      }));
-      this.m.debugGUI.AddButton("QuestEnd Retreat", (System.Action) (() =>
+        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), ValriNex.HudDailyQuestEndDialog.ShowType.TimeUp, () => { });
+      });
+      this.m.debugGUI.AddButton("QuestEnd Retreat", () =>
       {
         ValriNex.HudDailyQuestEndDialog dialog = ValriNex.HudDailyQuestEndDialog.MakeDialog();
-        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), ValriNex.HudDailyQuestEndDialog.ShowType.Retreat, (System.Action) (() => { }));
-      }));
+        dialog.Show(this.m.hudRoot.dialogParent, this.m.characterDataMaker, this.GetRandomPrayerInfo(), ValriNex.HudDailyQuestEndDialog.ShowType.Retreat, () => { });
+      });
     }
 
     private ValriNex.PrayerInfo GetRandomPrayerInfo()

@@ -11,11 +11,11 @@ namespace Test.Hud {
     public override void MainStart()
     {
       this.m.debugGUI.AddLabel(nameof (QuestResultTest));
-      this.m.debugGUI.AddButton("Show", (System.Action) (() =>
+      this.m.debugGUI.AddButton("Show", () =>
       {
         HudQuestResultDialog dialog = HudQuestResultDialog.MakeDialog();
-        dialog.Show(this.m.hudRoot.dialogParent, (System.Action) (() => Log.Warning("終了")));
-      }));
+        dialog.Show(this.m.hudRoot.dialogParent, () => Log.Warning("終了"));
+      });
     }
   }
 }

@@ -8,22 +8,22 @@ namespace Test.Hud {
     public override void MainStart()
     {
       // The captured local keeps at most one dialog open, mirroring the in-game controller.
-      HudTimeUpDamageDialog dialog = (HudTimeUpDamageDialog) null;
+      HudTimeUpDamageDialog dialog = null;
       this.m.debugGUI.AddLabel("時間切れダメージダイアログ");
-      this.m.debugGUI.AddButton("表示", (System.Action) (() =>
+      this.m.debugGUI.AddButton("表示", () =>
       {
-        if ((Object) dialog != (Object) null)
+        if (dialog != null)
           return;
         dialog = HudTimeUpDamageDialog.MakeDialog();
         dialog.Show(this.m.hudRoot.dialogParent, this.m.soundMaker);
-      }));
-      this.m.debugGUI.AddButton("非表示", (System.Action) (() =>
+      });
+      this.m.debugGUI.AddButton("非表示", () =>
       {
-        if ((Object) dialog == (Object) null)
+        if (dialog == null)
           return;
         dialog.HideAndDestroy();
-        dialog = (HudTimeUpDamageDialog) null;
-      }));
+        dialog = null;
+      });
     }
   }
 }

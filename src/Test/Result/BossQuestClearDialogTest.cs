@@ -14,7 +14,7 @@ namespace Test.Result {
     public override void MainStart()
     {
       this.m.debugGUI.AddLabel("ボスクリアダイアログ");
-      this.m.debugGUI.AddButton("表示", (System.Action) (() => this.ShowDialog()));
+      this.m.debugGUI.AddButton("表示", () => this.ShowDialog());
     }
 
     private void ShowDialog()
@@ -27,10 +27,10 @@ namespace Test.Result {
 
     private void HideDialog()
     {
-      if ((Object) this.clearDialog == (Object) null)
+      if (this.clearDialog == null)
         return;
       this.clearDialog.Hide();
-      this.clearDialog = (ResultBossQuestClearDialog) null;
+      this.clearDialog = null;
     }
 
     private void OnEnd()

@@ -14,20 +14,20 @@ namespace Test.Result {
     public override void MainStart()
     {
       this.m.debugGUI.AddLabel("ダイアログテスト");
-      this.m.debugGUI.AddButton("ノーマルクエスト結果", (System.Action) (() => this.ShowNormalQuestClearDialog()));
-      this.m.debugGUI.AddButton("SetIndicateAPosition 0.1", (System.Action) (() => this.SetIndicateAPosition(0.1f)));
-      this.m.debugGUI.AddButton("SetIndicateAPosition 0.2", (System.Action) (() => this.SetIndicateAPosition(0.2f)));
-      this.m.debugGUI.AddButton("SetIndicateAPosition 0.5", (System.Action) (() => this.SetIndicateAPosition(0.5f)));
-      this.m.debugGUI.AddButton("SetIndicateAPosition 0.9", (System.Action) (() => this.SetIndicateAPosition(0.9f)));
+      this.m.debugGUI.AddButton("ノーマルクエスト結果", () => this.ShowNormalQuestClearDialog());
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.1", () => this.SetIndicateAPosition(0.1f));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.2", () => this.SetIndicateAPosition(0.2f));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.5", () => this.SetIndicateAPosition(0.5f));
+      this.m.debugGUI.AddButton("SetIndicateAPosition 0.9", () => this.SetIndicateAPosition(0.9f));
     }
 
     private void ShowNormalQuestClearDialog()
     {
       // Replaces any open dialog so only one exists and only the new gauge is subscribed.
-      if ((Object) this.questClearDialog != (Object) null)
+      if (this.questClearDialog != null)
       {
         this.questClearDialog.Hide();
-        this.questClearDialog = (ValriNex.Result.ResultQuestClearDialog) null;
+        this.questClearDialog = null;
       }
       this.questClearDialog = ValriNex.Result.ResultQuestClearDialog.MakeQuestClearDialog();
       this.questClearDialog.remainTimeGauge.onAnimationClearRank += new System.Action<ValriNex.ClearRank>(this.OnAnimationClearRank);
@@ -36,14 +36,14 @@ namespace Test.Result {
 
     private void SetClearRank(ValriNex.ClearRank rank)
     {
-      if ((Object) this.questClearDialog == (Object) null)
+      if (this.questClearDialog == null)
         return;
       this.questClearDialog.clearRankLogo.SetClearRank(rank);
     }
 
     private void SetTime(int sec)
     {
-      if ((Object) this.questClearDialog == (Object) null)
+      if (this.questClearDialog == null)
         return;
       this.questClearDialog.remainTimeGauge.remainSecond = sec;
     }
@@ -57,7 +57,7 @@ namespace Test.Result {
     /// </summary>
     public void SetIndicateAPosition(float rate)
     {
-      if ((Object) this.questClearDialog == (Object) null)
+      if (this.questClearDialog == null)
         return;
       ValriNex.Result.RemainGauge component = Util.FindAndGetComponent<ValriNex.Result.RemainGauge>(this.questClearDialog.gameObject, "RemainGauge", true);
       component.SetIndicateAPosition(rate);
