@@ -100,7 +100,7 @@ namespace ValriNex
 
 			// Type 6 items resolve through the memory piece path, which falls back to server
 			// master data.
-			if (treasurelist.item_type == 6)//かけら
+			if (treasurelist.item_type == (int)ItemType.MEMORY_PIECE)//かけら
 			{
 				TreasureInfo info = new TreasureInfo();
 				info.itemInfo = MakeMemoryPieceItemInfo(treasurelist.item_id);
@@ -114,7 +114,7 @@ namespace ValriNex
 				info.itemNum = treasurelist.item_num;
 				return info;
 			}
-			else if (treasurelist.item_type == 2)//願い
+			else if (treasurelist.item_type == (int)ItemType.PRAYER)//願い
 			{
 				// Prayer rewards are built from master data only; the user's own genes and levels
 				// are not known yet.

@@ -63,14 +63,14 @@ namespace ValriNex {
         return;
       // Deals the first hit at once instead of waiting for the first 0.2 second interval.
       this.OnRepeatFighterTimeUpDamage(0);
-      this.damageRepeatTimer.Start(0.2f, new System.Action<int>(this.OnRepeatFighterTimeUpDamage));
-      this.damageLimitTimer.Start(5f, (System.Action<int>) (_n =>
+      this.damageRepeatTimer.Start(TimeUpDamageInterval, new System.Action<int>(this.OnRepeatFighterTimeUpDamage));
+      this.damageLimitTimer.Start(5f, _n =>
       {
         // After 5 seconds of time-up damage, End stops every timer, including this check, so
         // damage does not restart during the quest.
         this.End();
         Logic.logicEvent.InvokeLimitRemainTimeFighterDamage();
-      }));
+      });
     }
 
     private void OnRepeatFighterTimeUpDamage(int serial)
@@ -86,7 +86,7 @@ namespace ValriNex {
         if (fighter.Value.isAlive && !fighter.Value.isEnterGoal)
         {
           Damage damage = new Damage();
-          damage.AttackDeathWindToFighter(0.2f, fighter.Value);
+          damage.AttackDeathWindToFighter(TimeUpDamageInterval, fighter.Value);
           this.tmpDamageList.Add(damage);
         }
       }

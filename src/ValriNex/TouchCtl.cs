@@ -32,7 +32,7 @@ namespace ValriNex {
     {
       this.uruTouchCursor.onPress -= new System.Action<bool>(this.OnPress);
       this.uruTouchCursor.onDrag -= new System.Action(this.OnDrag);
-      this.uruTouchCursor = (HudTouchCursor) null;
+      this.uruTouchCursor = null;
       this.touchCircleMaxFlg = false;
     }
 
@@ -58,7 +58,7 @@ namespace ValriNex {
         return;
       // Once the cap of 20 is hit, the flag blocks further circles until the finger is released,
       // even if old circles expire meanwhile.
-      if (this.touchCircleMaxFlg || this.touchCircleList.Count >= 20)
+      if (this.touchCircleMaxFlg || this.touchCircleList.Count >= CircleMaxCount)
       {
         this.touchCircleMaxFlg = true;
       }
@@ -73,11 +73,11 @@ namespace ValriNex {
         this.touchCircleList.Add(circle);
         // The completion callback removes the circle from the list, which is what frees room under
         // the cap.
-        circle.Show((System.Action) (() =>
+        circle.Show(() =>
         {
           this.touchCircleList.Remove(circle);
           circle.HideAndDestroy();
-        }));
+        });
       }
     }
   }

@@ -134,11 +134,11 @@ namespace ValriNex.AI2
             float dmin = work.actionParamInfo.aiAttackDistanceMin * attackDistanceScaling;
             // The upper range is capped at 5 and then scaled. With a max of 8 and a scaling of
             // 0.5, dmax is 2.5.
-            float dmax = Mathf.Min(work.actionParamInfo.aiAttackDistanceMax, 5.0f) * attackDistanceScaling;
+            float dmax = Mathf.Min(work.actionParamInfo.aiAttackDistanceMax, AIAttackDistanceMax) * attackDistanceScaling;
             foreach(FigureNeighborhood.Info info in work.wrkNeighborhood) {
-                float fatatdist = (info.wayPoint.position - toPos).magnitude;
-                if (IsAttackablePoint(fatatdist, info.wayPoint, dmin, dmax)) {
-                    info.approachValue += Slope.AttackDistanceSlope2(fatatdist, dmin, dmax, 0.1f, 0.5f) * 3.0f;
+                float targetDistance = (info.wayPoint.position - toPos).magnitude;
+                if (IsAttackablePoint(targetDistance, info.wayPoint, dmin, dmax)) {
+                    info.approachValue += Slope.AttackDistanceSlope2(targetDistance, dmin, dmax, 0.1f, 0.5f) * 3.0f;
                 }
                 else {
                     // A point that cannot be used for attacking gets -10, so it loses to any
