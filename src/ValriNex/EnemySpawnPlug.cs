@@ -59,10 +59,10 @@ namespace ValriNex
       // Counted before spawning; with a limit of 2, the third fighter entry does nothing.
       spawnCount++;
 
-      var plug2 = new EnemyPlug(wayGroupEnemySpawn.MakeEnemySpawnParam());
+      var enemyPlug = new EnemyPlug(wayGroupEnemySpawn.MakeEnemySpawnParam());
       // The enemy must be in the set before Start so lookups by EnemyInfo work during start.
-      PlugCtl.Get().enemyPlugSet.Add(plug2);
-      plug2.Start();
+      PlugCtl.Get().enemyPlugSet.Add(enemyPlug);
+      enemyPlug.Start();
     }
   }
 }

@@ -48,8 +48,8 @@ namespace ValriNex
       mBullet.rigidbody2D.velocity = ActionUtil.ShootToTargetVelocity(vel, gravity, shotPosition, targetPosition);
 
       // onRemoveBulletにイベント追加
-      mBullet.onHitGround += OnEnemyBulletHitGround;
-      mBullet.onHitStageItem += OnEnemyBulletAttack;
+      mBullet.onHitGround += OnBulletHitGround;
+      mBullet.onHitStageItem += OnHitStageItem;
 
       // Called after velocity is set so the facing follows the launch direction.
       mBullet.UpdateDirection();
@@ -57,8 +57,8 @@ namespace ValriNex
     
     protected override void EndMain()
     {
-      mBullet.onHitGround -= OnEnemyBulletHitGround;
-      mBullet.onHitStageItem -= OnEnemyBulletAttack;
+      mBullet.onHitGround -= OnBulletHitGround;
+      mBullet.onHitStageItem -= OnHitStageItem;
 
       mBullet.StopMove();
       Logic.request.RemoveBullet(bulletInfo);
@@ -68,12 +68,12 @@ namespace ValriNex
       GameObject.Destroy(mBullet.gameObject, 3);
     }
 
-    private void OnEnemyBulletHitGround(Bullet b)
+    private void OnBulletHitGround(Bullet b)
     {
       End();
     }
 
-    private void OnEnemyBulletAttack(Bullet b, StageItem figure)
+    private void OnHitStageItem(Bullet b, StageItem figure)
     {
       if (figure.stageItemType == StageItemType.EnemyFigure)
       {

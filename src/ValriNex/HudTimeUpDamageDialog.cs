@@ -68,8 +68,8 @@ namespace ValriNex {
 
     public static HudTimeUpDamageDialog MakeDialog()
     {
-      GameObject a = Util.ResourceInstantiate<GameObject>("ActionPart/Prefab/Dialog/Quest/TimeUpDamageDialog", true);
-      return Util.GetComponent<HudTimeUpDamageDialog>(a, true);
+      GameObject go = Util.ResourceInstantiate<GameObject>("ActionPart/Prefab/Dialog/Quest/TimeUpDamageDialog", true);
+      return Util.GetComponent<HudTimeUpDamageDialog>(go, true);
     }
   }
 }
