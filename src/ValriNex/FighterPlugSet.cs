@@ -124,7 +124,7 @@ namespace ValriNex
       var before = new Dictionary<FighterInfo, FighterPlug>(this.serialMap);
       foreach (var i in before)
       {
-        var plug = i.Value as FighterPlug;
+        var plug = i.Value;
         if (plug.isActive) plug.End();
       }
 

@@ -1,5 +1,4 @@
 using Prirerex;
-using System;
 using UnityEngine;
 
 namespace ValriNex
@@ -28,10 +27,10 @@ namespace ValriNex
 			this.jobParticle.Skip();
 			this.jobParticle.particlePlayer = this.particlePlayer;
 			// Hide the effect again once playback ends, so it stays hidden until the next call.
-			this.jobParticle.endCallback = (Action)(()=>
+			this.jobParticle.endCallback = ()=>
 			{
 				base.gameObject.SetActive(false);
-			});
+			};
 			this.jobParticle.Start();
 		}
     }

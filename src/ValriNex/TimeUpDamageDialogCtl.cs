@@ -61,7 +61,7 @@ namespace ValriNex {
       if ((double) Logic.status.remainTime <= 0.0)
       {
         // Only one dialog at a time; later polls at zero do nothing while it exists.
-        if (!((UnityEngine.Object) this.timeUpDamageDialog == (UnityEngine.Object) null))
+        if (this.timeUpDamageDialog != null)
           return;
         this.timeUpDamageDialog = HudTimeUpDamageDialog.MakeDialog();
         this.timeUpDamageDialog.Show(ValriNex.Context.hud.dialogParent, Service.serviceAsset.soundMaker);
@@ -72,10 +72,10 @@ namespace ValriNex {
 
     private void HideTimeUpDamageDialog()
     {
-      if ((UnityEngine.Object) this.timeUpDamageDialog == (UnityEngine.Object) null)
+      if (this.timeUpDamageDialog == null)
         return;
       this.timeUpDamageDialog.HideAndDestroy();
-      this.timeUpDamageDialog = (HudTimeUpDamageDialog) null;
+      this.timeUpDamageDialog = null;
     }
 
     private void OnResult()
@@ -83,7 +83,7 @@ namespace ValriNex {
       // Polling stops here so the dialog stays as it is after the result, with only the damage
       // loop silenced.
       this.repeatTimer.Clear();
-      if ((UnityEngine.Object) this.timeUpDamageDialog == (UnityEngine.Object) null)
+      if (this.timeUpDamageDialog == null)
         return;
       this.timeUpDamageDialog.PlayBlowSoundOnly();
     }

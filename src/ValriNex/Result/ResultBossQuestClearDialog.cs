@@ -39,23 +39,23 @@ namespace ValriNex.Result {
 
     private void OnDialogShowAnimationEnd()
     {
-      this.questClearLogo.StartAnimation((System.Action) (() =>
+      this.questClearLogo.StartAnimation(() =>
       {
         this.clearRankLogo.SetClearRank(this.gameResult.clearRank);
         // With the default pitch of 0.5, boxes appear at 0.5, 1.0 and 1.5 seconds after the clear
         // logo ends. Exactly three reveal steps are scheduled, whatever the reward list holds.
-        this.waitTimer.Start(this.treasureBoxShowPitch, (System.Action<int>) (_n => this.treasureBoxParent.SetShowTreasureBoxCount(1)));
-        this.waitTimer.Start(this.treasureBoxShowPitch * 2f, (System.Action<int>) (_n => this.treasureBoxParent.SetShowTreasureBoxCount(2)));
-        this.waitTimer.Start(this.treasureBoxShowPitch * 3f, (System.Action<int>) (_n =>
+        this.waitTimer.Start(this.treasureBoxShowPitch, _n => this.treasureBoxParent.SetShowTreasureBoxCount(1));
+        this.waitTimer.Start(this.treasureBoxShowPitch * 2f, _n => this.treasureBoxParent.SetShowTreasureBoxCount(2));
+        this.waitTimer.Start(this.treasureBoxShowPitch * 3f, _n =>
         {
           this.treasureBoxParent.SetShowTreasureBoxCount(3);
           // endAction is cleared after one call so the end callback fires at most once.
           if (this.endAction == null)
             return;
           this.endAction();
-          this.endAction = (System.Action) null;
-        }));
-      }));
+          this.endAction = null;
+        });
+      });
     }
 
     public void Show(DialogParent dlgparent, GameResult result, SoundMaker sound, System.Action endaction)
@@ -88,8 +88,8 @@ namespace ValriNex.Result {
 
     public static ResultBossQuestClearDialog MakeDialog()
     {
-      GameObject a = Util.ResourceInstantiate<GameObject>("ActionPart/Prefab/Dialog/Result/ResultBossQuestClearDialog", true);
-      return Util.GetComponent<ResultBossQuestClearDialog>(a, true);
+      GameObject go = Util.ResourceInstantiate<GameObject>("ActionPart/Prefab/Dialog/Result/ResultBossQuestClearDialog", true);
+      return Util.GetComponent<ResultBossQuestClearDialog>(go, true);
     }
   }
 }
