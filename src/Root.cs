@@ -96,7 +96,7 @@ public class Root : MonoBehaviour
 		{
 			Log.onOutput += new System.Action<Log.LogLevel, string>(delegate(Log.LogLevel _level, string _s)
 			{
-				Application.ExternalCall("reciveUnity", new object[]
+				Application.ExternalCall(WebAPI.ReciveUnity, new object[]
 				{
 					_s
 				});
@@ -181,8 +181,8 @@ public class Root : MonoBehaviour
 				{
 					Log.Info("api.UserInfo OK", new object[0]);
 					Log.Info("user_unique_name:" + WebAPI._UserInfoData.user_unique_name, new object[0]);
-					string @string = PlayerPrefs.GetString("user_unique_name", string.Empty);
-					if (@string != WebAPI._UserInfoData.user_unique_name)
+					string savedUniqueName = PlayerPrefs.GetString("user_unique_name", string.Empty);
+					if (savedUniqueName != WebAPI._UserInfoData.user_unique_name)
 					{
 						this.ClearPlayerPrefs();
 					}

@@ -415,15 +415,15 @@ namespace Game
                     {
                         // Attack and defense combine the companion's base value with its skill
                         // bonus, while the other stats show the skill value alone.
-                        int hoge = _param.param.prayer_attack + _param.param.skill_attack;
-                        label.text = string.Format("攻撃力:{0}", hoge);
+                        int attack = _param.param.prayer_attack + _param.param.skill_attack;
+                        label.text = string.Format("攻撃力:{0}", attack);
 
                     }
                     break;
                 case SortFilter.P_SORT_TYPE.DEF:
                     {
-                        int hoge = _param.param.prayer_defense + _param.param.skill_defense;
-                        label.text = string.Format("防御力:{0}", hoge);
+                        int defense = _param.param.prayer_defense + _param.param.skill_defense;
+                        label.text = string.Format("防御力:{0}", defense);
                     }
                     break;
                 case SortFilter.P_SORT_TYPE.RUN:

@@ -1215,9 +1215,9 @@ namespace Game
     		var prayer_id = prayer_id1 - prayer_id2;
     		var prayer_no = a.param.user_prayers_id;
     		var prayer_no2 = b.param.user_prayers_id;
-    		int gim = prayer_id1 == 0 ? -1 : 0;
-    		int fim = prayer_id2 == 0 ? -1 : 0;
-    		var im = fim - gim;
+    		int aim = prayer_id1 == 0 ? -1 : 0;
+    		int bim = prayer_id2 == 0 ? -1 : 0;
+    		var im = bim - aim;
     		var cif = _sort_dir == 1 ? diff : -diff;
             var no = IdDiff(prayer_no,prayer_no2);
             if (im != 0) return im;

@@ -125,22 +125,22 @@ namespace Game
 		{
 			target				= Prirerex.Util.FindAndAddComponentIfNotExist<TutorialTarget>( this.gameObject, "ScreenEffect" );
 
-			var test			= Prirerex.Util.FindActive( name );
-			Bounds bounds		= NGUIMath.CalculateRelativeWidgetBounds(test.transform, test.transform);
+			var obj				= Prirerex.Util.FindActive( name );
+			Bounds bounds		= NGUIMath.CalculateRelativeWidgetBounds(obj.transform, obj.transform);
 
 			Transform root		= dialogParent.transform;
-			Vector3 pos			= root.InverseTransformVector(test.transform.position - root.position);
+			Vector3 pos			= root.InverseTransformVector(obj.transform.position - root.position);
 
 			target.Init();
 
 			// When the control sits on a different layer, its position is mapped through both
 			// cameras via screen space, because local offsets from another camera's hierarchy
 			// would not line up.
-			if( test.layer != target.gameObject.layer )
+			if( obj.layer != target.gameObject.layer )
 			{
-				var beforecamera	= Prirerex.Util.FindNearestLayerCamera( null, test );
+				var beforecamera	= Prirerex.Util.FindNearestLayerCamera( null, obj );
 				var cameracamera	= Prirerex.Util.FindNearestLayerCamera( null, target.gameObject );
-				var beforePosition	= beforecamera.WorldToScreenPoint( test.transform.position );
+				var beforePosition	= beforecamera.WorldToScreenPoint( obj.transform.position );
 				var cameraPosition	= cameracamera.ScreenToWorldPoint( beforePosition );
 				var localPosition	= target.transform.parent.worldToLocalMatrix.MultiplyPoint3x4(cameraPosition);
 				pos.x				= localPosition.x;
@@ -154,13 +154,13 @@ namespace Game
 			{
 				size			= new Vector3(w, h);
 			}
-			target.SetTarget( test, pos, size, end );
+			target.SetTarget( obj, pos, size, end );
 		}
 
 		public void SetTarget( int x, int y, int w, int h, System.Action end = null )
 		{
 			target				= Prirerex.Util.FindAndAddComponentIfNotExist<TutorialTarget>( this.gameObject, "ScreenEffect" );
-			var test			= Prirerex.Util.FindActive( name );
+			var obj				= Prirerex.Util.FindActive( name );
 
 			target.Init();
 			target.SetTarget( null, new Vector3(x, y), new Vector3(w, h), end );
@@ -203,8 +203,8 @@ namespace Game
 			Prirerex.Util.SetLayerRecursive( obj, uibase.gameObject.layer );
 			obj.SetActive(true);
 
-			TutorialTarget.TutorialTargetClick test = Prirerex.Util.AddComponentIfNotExist<TutorialTarget.TutorialTargetClick>( obj );
-			test.onClick = delegate()
+			TutorialTarget.TutorialTargetClick click = Prirerex.Util.AddComponentIfNotExist<TutorialTarget.TutorialTargetClick>( obj );
+			click.onClick = delegate()
 			{
 				obj.transform.parent = root;
 				Prirerex.Util.SetLayerRecursive( obj, layer );
@@ -213,7 +213,7 @@ namespace Game
 				obj.SetActive(true);
 				// The click hook is removed after one use so later clicks on the control behave
 				// normally.
-				Object.Destroy(test);
+				Object.Destroy(click);
 				if( this.target != null ) { this.target.gameObject.SetActive(false); }
 				if( arrow != null ) { arrow.gameObject.SetActive(false); }
 				OnNextButton();
@@ -224,11 +224,11 @@ namespace Game
 		{
 			arrow				= Prirerex.Util.FindAndAddComponentIfNotExist<TutorialArrow>(this.gameObject, "ArrowBase");
 
-			var test			= Prirerex.Util.FindActive( name );
-			Bounds bounds		= NGUIMath.CalculateRelativeWidgetBounds(test.transform, test.transform);
+			var obj				= Prirerex.Util.FindActive( name );
+			Bounds bounds		= NGUIMath.CalculateRelativeWidgetBounds(obj.transform, obj.transform);
 
 			Transform root		= dialogParent.transform;
-			Vector3 pos			= root.InverseTransformVector(test.transform.position - root.position);
+			Vector3 pos			= root.InverseTransformVector(obj.transform.position - root.position);
 
 			float lx			= bounds.size.x / 2f;
 			float ly			= bounds.size.y / 2f;
@@ -236,11 +236,11 @@ namespace Game
 			// 100x40 control with dist 1.5 gives 75.
 			float d				= Mathf.Max(lx, ly) * dist;
 
-			if( test.layer != arrow.gameObject.layer )
+			if( obj.layer != arrow.gameObject.layer )
 			{
-				var beforecamera	= Prirerex.Util.FindNearestLayerCamera( null, test );
+				var beforecamera	= Prirerex.Util.FindNearestLayerCamera( null, obj );
 				var cameracamera	= Prirerex.Util.FindNearestLayerCamera( null, arrow.gameObject );
-				var beforePosition	= beforecamera.WorldToScreenPoint( test.transform.position );
+				var beforePosition	= beforecamera.WorldToScreenPoint( obj.transform.position );
 				var cameraPosition	= cameracamera.ScreenToWorldPoint( beforePosition );
 				var localPosition	= arrow.transform.worldToLocalMatrix.MultiplyPoint3x4(cameraPosition);
 				pos.x				= localPosition.x;
@@ -271,11 +271,11 @@ namespace Game
 			var obj				= Prirerex.Util.FindActive( name );
 			// The one-shot click hook removes itself after calling func, so func runs at most once
 			// per SetWaitButton call.
-			var gdatest			= Prirerex.Util.AddComponentIfNotExist<TutorialTarget.TutorialTargetClick>( obj );
-			gdatest.onClick		= delegate()
+			var click			= Prirerex.Util.AddComponentIfNotExist<TutorialTarget.TutorialTargetClick>( obj );
+			click.onClick		= delegate()
 			{
 				if( func != null ) { func(); }
-				Object.Destroy(gdatest);
+				Object.Destroy(click);
 			};
 		}
 

@@ -64,34 +64,32 @@ namespace Game
 
 			btn_return.gameObject.SetActive( true );
 			
-			var test1			= WebAPI._HomeInfoData;
-			var test2			= WebAPI._UserInfoData;
+			var homeInfo		= WebAPI._HomeInfoData;
+			var userInfo		= WebAPI._UserInfoData;
 			int puramidExpMax	= 100;
-			int updateCntMax	= 99999;
-			int prayerMax		= 99;
 			
 			SetText("objectUserName/labelUserName", WebAPI.user_unique_name);
 			
 			// The level display is capped at 100.
-			SetNumericText("objectPyramidInfo/labelVal1", "Lv.{0,2}", test2.pyramid_level, puramidExpMax);
+			SetNumericText("objectPyramidInfo/labelVal1", "Lv.{0,2}", userInfo.pyramid_level, puramidExpMax);
 			
-			SetNumericText("labelStatics/labelVal1", "{0}人", test1.total_sacrifice_prayer_num);
-			SetNumericText("labelStatics/labelVal2", "{0}回", test1.total_sharebed_num);
-			SetNumericText("labelStatics/labelVal3", "{0}回", test1.total_quest_num);
-			SetNumericText("labelStatics/labelVal4", "{0}回", test1.total_quest_clear);
-			SetNumericText("labelStatics/labelVal5", "{0}％", CalcQuestClearRate(test1.total_quest_clear, test1.total_quest_num));
+			SetNumericText("labelStatics/labelVal1", "{0}人", homeInfo.total_sacrifice_prayer_num);
+			SetNumericText("labelStatics/labelVal2", "{0}回", homeInfo.total_sharebed_num);
+			SetNumericText("labelStatics/labelVal3", "{0}回", homeInfo.total_quest_num);
+			SetNumericText("labelStatics/labelVal4", "{0}回", homeInfo.total_quest_clear);
+			SetNumericText("labelStatics/labelVal5", "{0}％", CalcQuestClearRate(homeInfo.total_quest_clear, homeInfo.total_quest_num));
 			
 			// Each capacity shown is the base maximum plus the amount added by purchases.
-			SetNumericText("labelStatics2/labelVal2", "{0}人", test2.user_warrior_max + test2.user_warrior_charge_add);
-			SetNumericText("labelStatics2/labelVal3", "{0}人", test2.user_prayer_max + test2.user_prayer_charge_add);
-			SetNumericText("labelStatics2/labelVal4", "{0}人", test2.pregnant_max + test2.pregnant_charge_add);
+			SetNumericText("labelStatics2/labelVal2", "{0}人", userInfo.user_warrior_max + userInfo.user_warrior_charge_add);
+			SetNumericText("labelStatics2/labelVal3", "{0}人", userInfo.user_prayer_max + userInfo.user_prayer_charge_add);
+			SetNumericText("labelStatics2/labelVal4", "{0}人", userInfo.pregnant_max + userInfo.pregnant_charge_add);
 			
-			SetNumericText("labelStatics3/labelVal1", "{0}個", test2.user_ticket1);
-			SetNumericText("labelStatics3/labelVal2", "{0}個", test2.user_ticket2);
-			SetNumericText("labelStatics3/labelVal3", "{0}個", test2.user_ticket3);
-			SetNumericText("labelStatics3/labelVal4", "{0}個", test2.user_ticket4);
-			SetNumericText("labelStatics3/labelVal5", "{0}個", test2.user_ticket5);
-			SetNumericText("labelStatics3/labelVal6", "{0}個", test2.user_ticket6);
+			SetNumericText("labelStatics3/labelVal1", "{0}個", userInfo.user_ticket1);
+			SetNumericText("labelStatics3/labelVal2", "{0}個", userInfo.user_ticket2);
+			SetNumericText("labelStatics3/labelVal3", "{0}個", userInfo.user_ticket3);
+			SetNumericText("labelStatics3/labelVal4", "{0}個", userInfo.user_ticket4);
+			SetNumericText("labelStatics3/labelVal5", "{0}個", userInfo.user_ticket5);
+			SetNumericText("labelStatics3/labelVal6", "{0}個", userInfo.user_ticket6);
 		}
 		
 		private void SetText(string objname, string text)
