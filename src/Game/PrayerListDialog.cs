@@ -225,7 +225,7 @@ namespace Game {
 			// and old items would otherwise stay.
 			var gridview = Prirerex.Util.AddComponentIfNotExist<Prirerex.GridScrollView>(prayer);
 			gridview.Clear();
-			gridview.uiGrid.maxPerLine = 5;
+			gridview.uiGrid.maxPerLine = VIEW_COLUMN_NUM;
 			// The static cell sizes are taken from the grid, and both the hover math and the
 			// scroll limits depend on them.
 			CELL_WIDTH  = (int)gridview.uiGrid.cellWidth;
@@ -267,12 +267,12 @@ namespace Game {
 			var boxCollider = Prirerex.Util.AddBoxCollider(gridview.uiGrid.gameObject, true);
 			// Row count rounded up for five columns. For example, 12 slots give (12 + 4) / 5 = 3
 			// rows.
-			var grid_line_num = (full_num + 5 - 1) / 5;
+			var grid_line_num = (full_num + VIEW_COLUMN_NUM - 1) / VIEW_COLUMN_NUM;
 			// The collider is centred on the grid, whose first cell sits at the origin and rows
 			// grow downward. With 220x256 cells and 3 rows the centre is (440, -256) and the size
 			// is 1100x768.
 			boxCollider.center = new Vector3((float)((CELL_WIDTH * 4) / 2), (float)((CELL_HEIGHT * (-(grid_line_num - 1))) / 2));
-			boxCollider.size   = new Vector3((float)(CELL_WIDTH * 5),       (float)(CELL_HEIGHT * (grid_line_num)));
+			boxCollider.size   = new Vector3((float)(CELL_WIDTH * VIEW_COLUMN_NUM),       (float)(CELL_HEIGHT * (grid_line_num)));
 
 			Prirerex.Util.AddComponentIfNotExist<UIDragScrollView>(gridview.uiGrid.gameObject);
 			var grid = Prirerex.Util.AddComponentIfNotExist<ViewGrid>(gridview.uiGrid.gameObject);
@@ -431,7 +431,7 @@ namespace Game {
 				int cell_y = (int)(-p.y + 88 + 86 - 40) / CELL_HEIGHT;
 				int grid_x = (int)(p.x + 88 + 18) % CELL_WIDTH;
 				int grid_y = (int)(-p.y + 88 + 86 - 40) % CELL_HEIGHT;
-				int idx    = cell_y * 5 + cell_x;
+				int idx    = cell_y * VIEW_COLUMN_NUM + cell_x;
 				// The cell index is read against _sort_list order, so hover and tap depend on the
 				// list and the grid being laid out in the same order.
 				if (idx >= 0 && idx < PrayerListDialog.stage._sort_list.Count) {
@@ -481,7 +481,7 @@ namespace Game {
 						int cell_y = (int)(-p.y + 88 + 86 - 40) / PrayerListDialog.CELL_HEIGHT;
 						int grid_x = (int)(p.x + 88 + 18) % PrayerListDialog.CELL_WIDTH;
 						int grid_y = (int)(-p.y + 88 + 86 - 40) % PrayerListDialog.CELL_HEIGHT;
-						int idx    = cell_y * 5 + cell_x;
+						int idx    = cell_y * VIEW_COLUMN_NUM + cell_x;
 						if (idx < PrayerListDialog.stage._sort_list.Count) {
 							GameData.PrayerParam param = PrayerListDialog.stage._sort_list[idx];
 							PrayerListDialogView item = PrayerListDialog.stage._obj_list[param.param.user_prayers_id].GetComponent<PrayerListDialogView>();
@@ -556,10 +556,10 @@ namespace Game {
 					// With 12 slots: rest = 2, rows = 3. Because there is more than one row, rest
 					// becomes 5, so limitx = -4 * 220 = -880, clamped to -848. limity = 2 * 256 -
 					// 220 = 292.
-					int    rest    = _prayer_num % 5;
-					int    rows    = _prayer_num / 5;
+					int    rest    = _prayer_num % VIEW_COLUMN_NUM;
+					int    rows    = _prayer_num / VIEW_COLUMN_NUM;
 					if (rest > 0) rows++;
-					if (rows > 1) rest = 5;
+					if (rows > 1) rest = VIEW_COLUMN_NUM;
 					int    limitx  = (rest - 1) * -CELL_WIDTH;
 					float  limity  = (rows - 1) * CELL_HEIGHT * ZOOM_OUT_SCALE - 220;
 					if (limitx < -848) limitx = -848;

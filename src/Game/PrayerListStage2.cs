@@ -312,16 +312,15 @@ namespace Game
                 p3.y -= -134.0f;
 
                 // Column and row come from integer division of the offset position by the cell
-                // size. Only the left half of the rows is shown in the index math, which uses a
-                // fixed 5 columns.
+                // size. Only the left half of the rows is shown in the index math, which uses
+                // VIEW_COLUMN_NUM columns.
                 int l_x = (int)(p3.x + 106.0f) / CELL_WIDTH;
                 int l_y = (int)(-p3.y + 174.0f - 40.0f) / CELL_HEIGHT;
 
                 int l_x_m = (int)(p3.x + 106.0f) % CELL_WIDTH;
                 int l_y_m = (int)(-p3.y + 174.0f - 40.0f) % CELL_HEIGHT;
 
-                // The fixed 5 here matches VIEW_COLUMN_NUM; both must change together.
-                int cell_no = l_y * 5 + l_x; 
+                int cell_no = l_y * VIEW_COLUMN_NUM + l_x; 
 
                 if (cell_no >= 0 && cell_no < stage._sort_list.Count)
                 {
@@ -391,13 +390,13 @@ namespace Game
                         int l_x_m = (int)(p3.x + 106.0f) % CELL_WIDTH;
                         int l_y_m = (int)(-p3.y + 174.0f - 40.0f) % CELL_HEIGHT;
 
-                        int cell_no = l_y * 5 + l_x;
+                        int cell_no = l_y * VIEW_COLUMN_NUM + l_x;
 
                         // Unlike hover, this has no lower bound check, and the index is computed
                         // again inline.
                         if (cell_no < stage._sort_list.Count)
                         {
-                            GameData.PrayerParam param = stage._sort_list[l_y * 5 + l_x];
+                            GameData.PrayerParam param = stage._sort_list[l_y * VIEW_COLUMN_NUM + l_x];
                             PrayerListView2 item = stage._obj_list[param.param.user_prayers_id].GetComponent<PrayerListView2>();
 
                             int l_x_m2 = l_x_m - (CELL_WIDTH / 2) + 88;

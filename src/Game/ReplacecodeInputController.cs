@@ -84,7 +84,7 @@ namespace Game
 			webAPI.SetErrorFunction(_err=>{
 				// Error 205 is treated as a wrong code: the NG dialog is shown and the input
 				// dialog stays open for another try; any other error goes to the default handling.
-				if( _err == 205 )
+				if( _err == (int)WebAPIStatus.CODE.InvalidPassCode )
 				{ // 入力コード誤り.
 					ShowInputNGDialog();
 					return true;

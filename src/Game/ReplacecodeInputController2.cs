@@ -86,7 +86,7 @@ namespace Game
 			webAPI.SetErrorFunction(_err=>{
 				// Error 205 is treated as a wrong code: the NG dialog is shown and input stays
 				// open; other errors go to the default handling.
-				if( _err == 205 )
+				if( _err == (int)WebAPIStatus.CODE.InvalidPassCode )
 				{ // 入力コード誤り.
 					ShowInputNGDialog();
 					return true;
