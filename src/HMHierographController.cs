@@ -179,10 +179,10 @@ public class HMHierographController : MonoBehaviour {
 		// Only nPos 1 reaches this else branch, which returns the final point exactly.
 		if(routeLoop < routeCount-1) {
 			position = getBezierCurvePosition( posX,
-			                                  routePoint[(int)routeLoop].posT.position, 
-			                                  routePoint[(int)routeLoop].anchor2T.position, 
-			                                  routePoint[(int)routeLoop+1].anchor1T.position, 
-			                                  routePoint[(int)routeLoop+1].posT.position);	// ｔ，開始点，アンカー１０，アンカー２１，終点
+			                                  routePoint[routeLoop].posT.position, 
+			                                  routePoint[routeLoop].anchor2T.position, 
+			                                  routePoint[routeLoop+1].anchor1T.position, 
+			                                  routePoint[routeLoop+1].posT.position);	// ｔ，開始点，アンカー１０，アンカー２１，終点
 			
 		} else {
 			position = routePoint[routeCount-1].posT.position;

@@ -236,8 +236,8 @@ namespace Game
 			});
 			
 			// 保存Sort, Filter か 初期状態に戻す
-			int sort = (int)PlayerPrefs.GetInt("warrior_sort", 1);
-			int filter = (int)PlayerPrefs.GetInt("warrior_filter", -1);
+			int sort = PlayerPrefs.GetInt("warrior_sort", 1);
+			int filter = PlayerPrefs.GetInt("warrior_filter", -1);
 
 			_filter_type = filter;
 			// Direction is always set to -1 here, so SetSort gets true whatever sign was stored.
@@ -670,7 +670,6 @@ namespace Game
 					// 更新
 					UserData user = UserData.userData;
 					user.SetUserData(WebAPI._UserInfoData);
-					var recvHealData = WebAPI._ExecuteWarriorHealData;
 					var infoData = WebAPI._WarriorInfoData;
 					// Copies the new health and recovery term into the shared param so the card's
 					// timer restarts from them.
