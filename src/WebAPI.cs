@@ -468,7 +468,6 @@ public class WebAPI {
 
 		//-- マスター受け取り。
 
-		var master_setting_data = WebAPI._MasterSettingData;
 		//-- マスターをどこかに登録する
 		Game.GameData.SetSetting(_MasterSettingData);
 		// Each Initialize reads a list from the stored result. These lines depend on every master
@@ -492,9 +491,7 @@ public class WebAPI {
 	{
 		// Same wait pattern as coMastarLoad: queue, register the end action, then yield until it
 		// fires.
-		bool wait;
-
-		wait = true;
+		bool wait = true;
 
 		UserInfo ();
 

@@ -38,8 +38,7 @@ namespace Game
 		}
 		private void OnReturn()
 		{
-			Prirerex.TaskNode node;
-			node=GameData.GetReturnTask(this);
+			Prirerex.TaskNode node=GameData.GetReturnTask(this);
 			// A registered return task takes priority over the world map and home routes, and is
 			// cleared before the switch so it is used only once.
 			if(node!=null)

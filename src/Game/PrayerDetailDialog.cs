@@ -143,8 +143,6 @@ namespace Game {
 			UILabel label_level = Prirerex.Util.FindAndGetComponent<UILabel>(dialog, "label_level", true);
 
 			//状態レベルスプライト
-			int fa = prayer_list.prayer_tiredness;
-
 			//スプライトを表示にも反映したい
 			fatigueLv.spriteName = "icon_fatiguelv" + prayer_list.prayer_tiredness_level;
 

@@ -100,8 +100,6 @@ namespace Game
 			int num1 = s10 % 10;
 			int num2 = s20 % 10;
 			
-			int sum = num1 + num2;
-			
 			// ウォーリア強化計算
 			bool uruflag = false;
 			int b = g10 % 10;
@@ -223,8 +221,6 @@ namespace Game
 			UITexture prayer3dTexture = Util.FindAndGetComponent<UITexture>(gameObject, "Scene2WarriorAndPrayer/3DScene/PrayerImage/Image", true);
 			GeneAsset.GetPrayerImage(prayer3dTexture, master_prayer_id, evolution_level);
 			
-			GameObject jobsprite;
-			UISprite spjobsprite;
 			string strName = string.Empty;
 			
 			ChangeSprite("geneWarrior/geneW/job" ,"Job_Icon1",GetGeneSpriteName(k[8]),k[8]);
@@ -253,11 +249,8 @@ namespace Game
 
 		private void ChangeSprite(string strPath = "geneWarrior/geneW/slot", string strUISprite = "Slot_Icon1", string strSpriteName="icon_gene_04",int kind=10)
 		{
-			GameObject jobsprite;
-			UISprite spjobsprite;
-			
-			jobsprite = Util.Find(gameObject, strPath, true);
-			spjobsprite= Util.FindAndGetComponent<UISprite>(jobsprite, strUISprite , true);
+			GameObject jobsprite = Util.Find(gameObject, strPath, true);
+			UISprite spjobsprite= Util.FindAndGetComponent<UISprite>(jobsprite, strUISprite , true);
 			spjobsprite.spriteName = strSpriteName;
 			
 			GameObject ef = Util.Find(gameObject, strPath + "/" + strUISprite+ "/effect",true);

@@ -637,7 +637,6 @@ public class WCollectionStage : MonoBehaviour{
 		GeneUtil.SetButtonScale( ib );
 		GeneUtil.SetButtonSe( ib );
 
-		GameData.WarriorParam temp = data;
 		GeneUtil._EventDelegate.Set(ib.onClick, ()=>{
 			// ダイアログ格納対象
 			DialogParent dialogParent = Util.FindAndGetComponent<DialogParent>(gameObject, "UI Effect/UIEffectObject/DialogParent");

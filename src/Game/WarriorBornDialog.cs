@@ -231,7 +231,6 @@ namespace Game
 			animator.SetInteger("SlotNum Int", kaisyo);
 
 			GameObject obj;
-			UISprite ui;
 
 			string spriteName = System.String.Empty;
 

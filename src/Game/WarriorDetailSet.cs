@@ -666,7 +666,6 @@ namespace Game
 						
 						UserData userData = UserData.userData;
 						userData.SetUserData(WebAPI._UserInfoData);
-						WebAPIResponse.ExecuteWarriorHealData sndata = WebAPI._ExecuteWarriorHealData;
 						WebAPIResponse.WarriorInfoData data = WebAPI._WarriorInfoData;
 						// Writes the refreshed HP and recovery term into the cached warrior entry,
 						// then SetHP restarts the countdown from the new term.

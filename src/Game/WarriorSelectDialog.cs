@@ -837,7 +837,6 @@ namespace Game {
 					UserData userdata = UserData.userData;
 					userdata.SetUserData(WebAPI._UserInfoData);
 
-					WebAPIResponse.ExecuteWarriorHealData recov_data = WebAPI._ExecuteWarriorHealData;
 					WebAPIResponse.WarriorInfoData info_data = WebAPI._WarriorInfoData;
 
 					// Server values replace the local HP fields before the item is redrawn, so the

@@ -114,7 +114,6 @@ namespace Game
 						msg_dialog.SetType(CommonMessageDialog.TextType.WarriorHPRecovery);
 						msg_dialog.Show(dialogParent);
 						UserData.userData.SetUserData(WebAPI._UserInfoData);
-						var data = WebAPI._ExecuteWarriorHealData;
 						var warrior_data = WebAPI._WarriorInfoData;
 						// Only the hit point fields are copied back, so SetHP works from the
 						// server's new deadline rather than the old one.

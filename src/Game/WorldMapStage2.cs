@@ -1355,13 +1355,11 @@ namespace Game
 				{
 					transform.LookAt(target.transform.position);
 					transform.Rotate(0,180,0);
-					Quaternion y;
-					y = new Quaternion();
+					Quaternion y = new Quaternion();
 					// This is worked out once per frame by the pyramid (type -1). Every ToScreen
 					// billboard then applies the shared static qt in LateUpdate.
 					y.eulerAngles = new Vector3(0, 0, -pivot_z.transform.eulerAngles.z);
-					Quaternion x;
-					x = new Quaternion();
+					Quaternion x = new Quaternion();
 					x.eulerAngles = new Vector3(-pivot_x.transform.eulerAngles.x, 0, 0);
 					qt = y * x;
 				}
@@ -1397,11 +1395,9 @@ namespace Game
 							transform.LookAt(target.transform.position);
 							transform.Rotate(0,180,0);
 							// 地形対応解除
-							Quaternion qtz;
-							qtz = new Quaternion();
+							Quaternion qtz = new Quaternion();
 							qtz.eulerAngles = new Vector3(0, 0, transform.localRotation.eulerAngles.z);
-							Quaternion qtx;
-							qtx = new Quaternion();
+							Quaternion qtx = new Quaternion();
 							qtx.eulerAngles = new Vector3(-90, 0, 0);
 							Quaternion qty = qtz * qtx;
 							transform.localRotation = qty;
@@ -1410,11 +1406,9 @@ namespace Game
 						case BillBoardType.ToScreenYAxis: // スクリーンへ(Y軸のみ)
 						{
 							// 地形対応(カメラへ)
-							Quaternion qtz;
-							qtz = new Quaternion();
+							Quaternion qtz = new Quaternion();
 							qtz.eulerAngles = new Vector3(0, 0, -pivot_z.transform.eulerAngles.z);
-							Quaternion qtx;
-							qtx = new Quaternion();
+							Quaternion qtx = new Quaternion();
 							qtx.eulerAngles = new Vector3(-90, 0, 0);
 							Quaternion qty = qtz * qtx;
 							transform.localRotation = qty;
@@ -1428,11 +1422,9 @@ namespace Game
 				else if(type == 1) {
 					if( !_stage.Parse )
 					{
-						Quaternion y;
-						y = new Quaternion();
+						Quaternion y = new Quaternion();
 						y.eulerAngles = new Vector3(0, 0, -pivot_z.transform.eulerAngles.z);
-						Quaternion x;
-						x = new Quaternion();
+						Quaternion x = new Quaternion();
 						x.eulerAngles = new Vector3(pivot_x.transform.eulerAngles.x, 0, 0);
 						Quaternion qt = y * x;
 						transform.localRotation = qt;
@@ -2205,7 +2197,6 @@ namespace Game
 				DialogParent dialogParent = Prirerex.Util.FindAndGetComponent<DialogParent>(WorldMapStage2.UI_Effect, "DialogParent");
 				UserData user = UserData.userData;
 				user.selectSlot = selectSlot;
-				WebAPIResponse.HomeInfoData home_info = WebAPI._HomeInfoData;
 				int wait = 0;
 
 				//------------
