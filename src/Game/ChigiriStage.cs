@@ -207,8 +207,8 @@ namespace Game
 			// place that changes either selection repeats this check.
 			btn.isEnabled = (select_warrior == null || select_prayer == null)?false:true;
 
-			GameObject gameobj1 = Prirerex.Util.Find (UI_Effect, "chigiri_result", true);
-			Prirerex.FadeSetActive fade = Prirerex.FadeSetActive.Get (gameobj1.gameObject);
+			GameObject chigiri_result = Prirerex.Util.Find (UI_Effect, "chigiri_result", true);
+			Prirerex.FadeSetActive fade = Prirerex.FadeSetActive.Get (chigiri_result.gameObject);
 			fade.SetActive (false);
 
 
@@ -317,8 +317,8 @@ namespace Game
 				int index = UnityEngine.Random.Range (0, nametype_select_list.Count);
 				SetPrayer (nametype_select_list [index]);
 
-				GameObject gameobj1 = Prirerex.Util.Find (UI_Effect, "chigiri_result", true);
-				Prirerex.FadeSetActive fade = Prirerex.FadeSetActive.Get (gameobj1.gameObject);
+				GameObject chigiri_result = Prirerex.Util.Find (UI_Effect, "chigiri_result", true);
+				Prirerex.FadeSetActive fade = Prirerex.FadeSetActive.Get (chigiri_result.gameObject);
 				fade.SetActive (false);
 			}
 			UIButton btn = Prirerex.Util.FindAndGetComponent<UIButton>(UI_Main, "Button",true); 

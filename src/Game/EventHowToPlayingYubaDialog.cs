@@ -74,19 +74,19 @@ namespace Game
             // so repeated calls reuse one object.
             if (dialogparent == null)
             {
-                GameObject obj1 = Prirerex.Util.FindActive("UI Effect");
-                GameObject obj2 = Prirerex.Util.Find(obj1, "UIEffectObject");
-                GameObject obj3 = Prirerex.Util.Find(obj2, "DialogParent", false);
-                if (obj3 == null)
+                GameObject uiEffect = Prirerex.Util.FindActive("UI Effect");
+                GameObject uiEffectObject = Prirerex.Util.Find(uiEffect, "UIEffectObject");
+                GameObject dialogParentObject = Prirerex.Util.Find(uiEffectObject, "DialogParent", false);
+                if (dialogParentObject == null)
                 {
                     // 作成したオブジェクトはUIEffectObjectの子にする
-                    obj3 = new GameObject("DialogParent");
-                    obj3.transform.parent = obj2.transform;
+                    dialogParentObject = new GameObject("DialogParent");
+                    dialogParentObject.transform.parent = uiEffectObject.transform;
                     // Scale is reset to one because a new object parented this way keeps its world
                     // scale.
-                    obj3.transform.localScale = Vector3.one;
+                    dialogParentObject.transform.localScale = Vector3.one;
                 }
-                dialogparent = Prirerex.Util.AddComponentIfNotExist<Prirerex.DialogParent>(obj3);
+                dialogparent = Prirerex.Util.AddComponentIfNotExist<Prirerex.DialogParent>(dialogParentObject);
             }
             // The dialog takes the parent's layer so the parent's UI camera renders it.
             Prirerex.Util.SetLayerRecursive(gameObject, dialogparent.gameObject.layer);

@@ -47,13 +47,13 @@ namespace Game {
             if (dialogparent == null) {
                 GameObject uiEffect = Util.FindActive("UI Effect");
                 GameObject uiEffectObject = Util.Find(uiEffect, "UIEffectObject");
-                GameObject obj2 = Util.Find(uiEffectObject, "DialogParent", false);
-                if (obj2 == null) {
-                    obj2 = new GameObject("DialogParent");
-                    obj2.transform.parent = uiEffectObject.transform;
-                    obj2.transform.localScale = Vector3.one;
+                GameObject dialogParentObject = Util.Find(uiEffectObject, "DialogParent", false);
+                if (dialogParentObject == null) {
+                    dialogParentObject = new GameObject("DialogParent");
+                    dialogParentObject.transform.parent = uiEffectObject.transform;
+                    dialogParentObject.transform.localScale = Vector3.one;
                 }
-                dialogparent = Util.AddComponentIfNotExist<DialogParent>(obj2);
+                dialogparent = Util.AddComponentIfNotExist<DialogParent>(dialogParentObject);
             }
             Util.SetLayerRecursive(gameObject, dialogparent.gameObject.layer);
             gameObject.SetActive(true);

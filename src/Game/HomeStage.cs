@@ -1399,7 +1399,7 @@ namespace Game
 		 */
 		void InitFloatMenu() {
 			WebAPIResponse.HomeInfoData home_info = WebAPI._HomeInfoData;
-			int bright_num = home_info.pregnancy_num;
+			int birth_num = home_info.pregnancy_num;
 			int present_num = home_info.present_num;
 			GameData.Setting setting = GameData.GetSetting();
 			// The badge is capped at the setting's present box limit.
@@ -1424,10 +1424,10 @@ namespace Game
 				item.num = ordeal_num;
 				float_list.Add(item);
 			}
-			if(bright_num > 0) {
+			if(birth_num > 0) {
 				FloatNum item = new FloatNum();
 				item.ftype = FloatItem.FloatType.BIRTH;
-				item.num = bright_num;
+				item.num = birth_num;
 				float_list.Add(item);
 			}
 			if(present_num > 0) {
@@ -1684,15 +1684,15 @@ namespace Game
 					{
 						Prirerex.DialogParent effect_parent = null;
 						if(effect_parent == null) {
-							GameObject acitve = Prirerex.Util.FindActive("UI Effect", true);
-							GameObject ui_main = Prirerex.Util.Find(acitve, "UIEffectObject", true);
-							GameObject cache2 = Prirerex.Util.Find(ui_main, "DialogParent", false);
-							if(cache2 == null) {
-								cache2 = new GameObject("DialogParent");
-								cache2.transform.parent = ui_main.transform;
-								cache2.transform.localScale = Vector3.one;
+							GameObject uiEffect = Prirerex.Util.FindActive("UI Effect", true);
+							GameObject uiEffectObject = Prirerex.Util.Find(uiEffect, "UIEffectObject", true);
+							GameObject dialogParentObject = Prirerex.Util.Find(uiEffectObject, "DialogParent", false);
+							if(dialogParentObject == null) {
+								dialogParentObject = new GameObject("DialogParent");
+								dialogParentObject.transform.parent = uiEffectObject.transform;
+								dialogParentObject.transform.localScale = Vector3.one;
 							}
-							effect_parent = Prirerex.Util.AddComponentIfNotExist<Prirerex.DialogParent>(cache2);
+							effect_parent = Prirerex.Util.AddComponentIfNotExist<Prirerex.DialogParent>(dialogParentObject);
 						}
 						SkitDialog dialog = SkitDialog.MakeSkitDialogFromScript(WebAPI._PyramidEpisodeData.episode_text);
 						dialog.Show(effect_parent, WebAPI._PyramidEpisodeData.episode_text, GeneDB.MasterPrayer.ByPrayerID, delegate() {

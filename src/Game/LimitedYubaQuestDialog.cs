@@ -291,16 +291,16 @@ namespace Game
 							DialogParent dialogParent = null;
 							if (dialogParent == null)
 							{
-								GameObject gameObject6 = Util.FindActive("UI Effect", true);
-								GameObject gameObject7 = Util.Find(gameObject6, "UIEffectObject", true);
-								GameObject gameObject8 = Util.Find(gameObject7, "DialogParent", false);
-								if (gameObject8 == null)
+								GameObject uiEffect = Util.FindActive("UI Effect", true);
+								GameObject uiEffectObject = Util.Find(uiEffect, "UIEffectObject", true);
+								GameObject dialogParentObject = Util.Find(uiEffectObject, "DialogParent", false);
+								if (dialogParentObject == null)
 								{
-									gameObject8 = new GameObject("DialogParent");
-									gameObject8.transform.parent = gameObject7.transform;
-									gameObject8.transform.localScale = Vector3.one;
+									dialogParentObject = new GameObject("DialogParent");
+									dialogParentObject.transform.parent = uiEffectObject.transform;
+									dialogParentObject.transform.localScale = Vector3.one;
 								}
-								dialogParent = Util.AddComponentIfNotExist<DialogParent>(gameObject8);
+								dialogParent = Util.AddComponentIfNotExist<DialogParent>(dialogParentObject);
 							}
 							SkitDialog skitDialog = SkitDialog.MakeSkitDialogFromScript(_episode_text);
 							skitDialog.Show(dialogParent, _episode_text, new Func<int, WebAPIData.MasterPrayerList>(GeneDB.MasterPrayer.ByPrayerID), delegate()
@@ -341,16 +341,16 @@ namespace Game
 							DialogParent dialogParent = null;
 							if (dialogParent == null)
 							{
-								GameObject gameObject6 = Util.FindActive("UI Effect", true);
-								GameObject gameObject7 = Util.Find(gameObject6, "UIEffectObject", true);
-								GameObject gameObject8 = Util.Find(gameObject7, "DialogParent", false);
-								if (gameObject8 == null)
+								GameObject uiEffect = Util.FindActive("UI Effect", true);
+								GameObject uiEffectObject = Util.Find(uiEffect, "UIEffectObject", true);
+								GameObject dialogParentObject = Util.Find(uiEffectObject, "DialogParent", false);
+								if (dialogParentObject == null)
 								{
-									gameObject8 = new GameObject("DialogParent");
-									gameObject8.transform.parent = gameObject7.transform;
-									gameObject8.transform.localScale = Vector3.one;
+									dialogParentObject = new GameObject("DialogParent");
+									dialogParentObject.transform.parent = uiEffectObject.transform;
+									dialogParentObject.transform.localScale = Vector3.one;
 								}
-								dialogParent = Util.AddComponentIfNotExist<DialogParent>(gameObject8);
+								dialogParent = Util.AddComponentIfNotExist<DialogParent>(dialogParentObject);
 							}
 							SkitDialog skitDialog = SkitDialog.MakeSkitDialogFromScript(_episode_text);
 							skitDialog.Show(dialogParent, _episode_text, new Func<int, WebAPIData.MasterPrayerList>(GeneDB.MasterPrayer.ByPrayerID), delegate()
@@ -420,16 +420,16 @@ namespace Game
 		{
 			if (dialogparent == null)
 			{
-				GameObject gameObject = Util.FindActive("UI Effect", true);
-				GameObject gameObject2 = Util.Find(gameObject, "UIEffectObject", true);
-				GameObject gameObject3 = Util.Find(gameObject2, "DialogParent", false);
-				if (gameObject3 == null)
+				GameObject uiEffect = Util.FindActive("UI Effect", true);
+				GameObject uiEffectObject = Util.Find(uiEffect, "UIEffectObject", true);
+				GameObject dialogParentObject = Util.Find(uiEffectObject, "DialogParent", false);
+				if (dialogParentObject == null)
 				{
-					gameObject3 = new GameObject("DialogParent");
-					gameObject3.transform.parent = gameObject2.transform;
-					gameObject3.transform.localScale = Vector3.one;
+					dialogParentObject = new GameObject("DialogParent");
+					dialogParentObject.transform.parent = uiEffectObject.transform;
+					dialogParentObject.transform.localScale = Vector3.one;
 				}
-				dialogparent = Util.AddComponentIfNotExist<DialogParent>(gameObject3);
+				dialogparent = Util.AddComponentIfNotExist<DialogParent>(dialogParentObject);
 			}
 			// Matches the dialog's layer to the parent's so the parent's camera renders it.
 			Util.SetLayerRecursive(base.gameObject, dialogparent.gameObject.layer);
@@ -529,9 +529,8 @@ namespace Game
 
 		public void ScrollToTop(GridScrollView tableScrollView, GameObject item)
 		{
-			GridScrollView limitedYubaQuestDialog = tableScrollView;
-			UIPanel panel = limitedYubaQuestDialog.panel;
-			UIScrollView scrollView = limitedYubaQuestDialog.uiScrollView;
+			UIPanel panel = tableScrollView.panel;
+			UIScrollView scrollView = tableScrollView.uiScrollView;
 			Vector4 finalClipRegion = panel.finalClipRegion;
 			Bounds bounds = scrollView.bounds;
 			// A list shorter than the clip height cannot scroll, so the panel is left as it is.
