@@ -68,15 +68,15 @@ namespace Game
 		public static void SetRewardIcon( UITexture uiTex , int item_type, int item_id, int item_level ) {
 			// Unlisted item types leave the texture as it was.
 			switch( item_type ) {
-			case 1://armor
+			case (int)GameManager.ItemType.Warrior://armor
 				//masterTable::warrior_typeからURLを求める
 				WebAPIData.MasterWarriorList mw = GeneDB.MasterWarrior.ByWarriorID(item_id);
 				GeneAsset.GetWarriorIcon( uiTex, mw.warrior_type, item_level );
 				return;
-			case 2://お守り
+			case (int)GameManager.ItemType.Prayer://お守り
 				GeneAsset.GetPrayerIcon( uiTex, item_id, item_level );
 				return;
-			case 3://ガチャチケット
+			case (int)GameManager.ItemType.WarriorUru://ガチャチケット
 				Texture tex = Util.ResourceLoad<Texture>( string.Format("ItemIcon/icon_uru_{0:D02}",item_id ), true );
 				uiTex.mainTexture = tex;
 				return;
@@ -84,7 +84,7 @@ namespace Game
 				Texture tex2 = GameData.getItemIcon( 5, item_id, null );
 				uiTex.mainTexture = tex2;
 				return;
-			case 6://記憶の欠片？
+			case (int)GameManager.ItemType.MemoryPiece://記憶の欠片？
 				uiTex.mainTexture = null;
 				WebAPIData.MasterMemoryPieceList mmp = GeneDB.MasterMemoryPiece.ByMemoryPieceType(item_id);
 				// Cleared first so an old icon does not show while the image loads.
@@ -92,7 +92,7 @@ namespace Game
 					uiTex.mainTexture = tex;
 				}));
 				return;
-			case 10://黄色骨
+			case (int)GameManager.ItemType.DokuroGold://黄色骨
 				Texture tex3 = Util.ResourceLoad<Texture>( string.Format("ItemIcon/icon_dokuro_gold" ), true );
 				uiTex.mainTexture = tex3;
 				return;

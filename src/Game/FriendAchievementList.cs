@@ -67,16 +67,16 @@ namespace Game
         {
             switch (item_type)
             {
-                case 1:
+                case (int)GameManager.ItemType.Warrior:
                     var warrior = GeneDB.MasterWarrior.ByWarriorID(item_id);
                     GeneAsset.GetWarriorIcon(uiTex, warrior.warrior_type, item_level);
                     break;
 
-                case 2:
+                case (int)GameManager.ItemType.Prayer:
                     GeneAsset.GetPrayerIcon(uiTex, item_id, item_level);
                     break;
 
-                case 3:
+                case (int)GameManager.ItemType.WarriorUru:
                     {
                         var tex = Prirerex.Util.ResourceLoad<Texture>(string.Format("ItemIcon/icon_uru_{0:D02}", item_id));
                         uiTex.mainTexture = tex;
@@ -90,7 +90,7 @@ namespace Game
                         break;
                     }
 
-                case 6:
+                case (int)GameManager.ItemType.MemoryPiece:
                     uiTex.mainTexture = null;
                     var item_param = GeneDB.MasterMemoryPiece.ByMemoryPieceType(item_id);
                     Root.Get().StartCoroutine(GeneUtil.coTextureLoad(item_param.memory_piece_image_url, (Texture2D tex) =>
@@ -100,7 +100,7 @@ namespace Game
 
                     break;
 
-                case 10:
+                case (int)GameManager.ItemType.DokuroGold:
                     {
                         var tex = Prirerex.Util.ResourceLoad<Texture>(string.Format("ItemIcon/icon_dokuro_gold"));
                         uiTex.mainTexture = tex;

@@ -68,7 +68,7 @@ namespace Game
             // Reward type 2 is shown with a character icon and a name from MasterPrayer; type 6
             // with an image loaded from MasterMemoryPiece; any other type with the generic item
             // icon and name.
-            if (param.reward1_item_type == 2)
+            if (param.reward1_item_type == (int)GameManager.ItemType.Prayer)
             {
                 Util.Find(objReward, "char_icon").SetActive(true);
                 Util.Find(objReward, "tex_itemicon").SetActive(false);
@@ -79,7 +79,7 @@ namespace Game
                 Util.FindAndGetComponent<UILabel>(objReward, "label_name").text = prayerParam.prayer_name;
                 Util.FindAndGetComponent<UILabel>(objReward, "label_count").text = "x" + param.reward1_item_num;
             }
-            else if (param.reward1_item_type == 6)
+            else if (param.reward1_item_type == (int)GameManager.ItemType.MemoryPiece)
             {
                 Util.Find(objReward, "char_icon").SetActive(false);
                 Util.Find(objReward, "tex_itemicon").SetActive(true);

@@ -107,18 +107,18 @@ namespace Game
             string name = String.Empty;
             switch(type)
             {
-                case 1:
+                case (int)GameManager.ItemType.Warrior:
                     name = "戦士";
                     break;
-                case 2:
+                case (int)GameManager.ItemType.Prayer:
                     name = "祈り人";
                     break;
-                case 3:
+                case (int)GameManager.ItemType.WarriorUru:
                     string[] uru = { "天のウル","風のウル","火のウル","水のウル" };
                     // id must be 1 to 4 here, otherwise the array index throws.
                     name = uru[id - 1];
                     break;
-                case 4:
+                case (int)GameManager.ItemType.KingDokuro:
                     name = "ドクロ";
                     break;
                 case 5:
@@ -127,7 +127,7 @@ namespace Game
                     if(id >= 1 && id <= 10)
                         name = item_list[id - 1];
                     break;
-                case 6:
+                case (int)GameManager.ItemType.MemoryPiece:
                     // Ids 1 to 6 are the fixed group memories; larger ids are looked up in the
                     // memory piece master and stay empty if not found.
                     if(id >= 1 && id <= 6)
@@ -139,7 +139,7 @@ namespace Game
                             name = m.memory_piece_name;
                     }
                     break;
-                case 10:
+                case (int)GameManager.ItemType.DokuroGold:
                     name = "ドクロゴールド";
                     break;
             }
@@ -150,13 +150,13 @@ namespace Game
         {
             Texture tex = null;
             string name;
-            if(item_type == 1)
+            if(item_type == (int)GameManager.ItemType.Warrior)
                 name = "ItemIcon/item_fighter";
-            else if(item_type == 2)
+            else if(item_type == (int)GameManager.ItemType.Prayer)
                 name = "ItemIcon/item_pray";
-            else if(item_type == 3)
+            else if(item_type == (int)GameManager.ItemType.WarriorUru)
                 name = String.Format("ItemIcon/icon_uru_{0:D2}",item_id);
-            else if(item_type == 4)
+            else if(item_type == (int)GameManager.ItemType.KingDokuro)
                 name = "ItemIcon/icon_dokuro_normal";
             else if(item_type == 5)
             {
@@ -166,9 +166,9 @@ namespace Game
                 else
                     name = String.Format("ItemIcon/icon_dokuro_sp2");
             }
-            else if(item_type == 6)
+            else if(item_type == (int)GameManager.ItemType.MemoryPiece)
                 name = String.Format("ItemIcon/icon_kioku_{0:D2}",item_id);
-            else if(item_type == 10)
+            else if(item_type == (int)GameManager.ItemType.DokuroGold)
                 name = String.Format("ItemIcon/icon_dokuro_gold");
             else
                 name = "ItemIcon/item_empty";
@@ -176,7 +176,7 @@ namespace Game
             // Memory items outside 1 to 6 have no bundled icon: the texture is fetched from the
             // master's URL in a coroutine and only reaches uiTexture later, so this path always
             // returns null.
-            if(item_type == 6)
+            if(item_type == (int)GameManager.ItemType.MemoryPiece)
             {
                 if(item_id >= 1 && item_id <= 6)
                 {
@@ -632,10 +632,7 @@ namespace Game
 
         public static WarriorParam GetWarriorParam(string id)
         {
-            WarriorParam ret = null;
-            ret = warriorParam.Find((WarriorParam w)=>{ return w.param.user_warriors_id == id;});
-
-            return ret;
+            return warriorParam.Find((WarriorParam w)=>{ return w.param.user_warriors_id == id;});
         }
         public static WarriorParam GetWarriorParamYuba()
         {
@@ -858,10 +855,7 @@ namespace Game
 
         public static PrayerParam GetPrayerParam(string id)
         {
-            PrayerParam ret = null;
-            ret = prayerParam.Find((PrayerParam p)=>{ return p.param.user_prayers_id == id;});
-
-            return ret;
+            return prayerParam.Find((PrayerParam p)=>{ return p.param.user_prayers_id == id;});
         }
         public static PrayerParam UpdatePrayerPamam(string id,WebAPIResponse.PrayerInfoData info)
         {
@@ -987,10 +981,7 @@ namespace Game
 
         public static GravidaParam GetGravidaParam(string id)
         {
-            GravidaParam ret = null;
-            ret = gravidaParam.Find((GravidaParam g)=>{ return g.user_child_warriors_id == id;});
-
-            return ret;
+            return gravidaParam.Find((GravidaParam g)=>{ return g.user_child_warriors_id == id;});
         }
 
         public static GravidaParam GetGravidaParam2(string warrior_id,string prayer_id)
@@ -1232,8 +1223,8 @@ namespace Game
              int num = 0;
              foreach(var x in prayerParam)
              {
-                 // Counts prayers with status 2.
-                 if(x.param.status == 2)
+                 // Counts prayers with status Wait (2), the pregnant ones.
+                 if(x.param.status == PrayerParam.Status.Wait)
                      num++;
              }
              return num;

@@ -70,7 +70,7 @@ namespace Game
 
 					string iconname = string.Format("item{0}/item_icon", i);
 					string iconname2 = string.Format("item{0}/char_icon", i);
-					if (one.item_type == 2) { 
+					if (one.item_type == (int)GameManager.ItemType.Prayer) { 
               			Util.Find(this.gameObject, iconname, true).SetActive(false);
               			Util.Find(this.gameObject, iconname2, true).SetActive(true);
               			PrayerIcon icon1 = Util.FindAndAddComponentIfNotExist<PrayerIcon>(this.gameObject, iconname2);
@@ -81,7 +81,7 @@ namespace Game
 
 						// Type 6 has no ItemIconImage path, so its image is loaded by URL and set
 						// on the texture when the download completes.
-						if (one.item_type == 6) {
+						if (one.item_type == (int)GameManager.ItemType.MemoryPiece) {
 							// t欠片の場合はちょっと特殊
 							WebAPIData.MasterMemoryPieceList mp = GeneDB.MasterMemoryPiece.ByMemoryPieceType(one.item_id);
 							this.StartCoroutine(GeneUtil.coTextureLoad(
