@@ -79,13 +79,13 @@ public class AssetBundleCachingTask : Prirerex.TaskNode {
 		});
 	}
 	public override void OnExit(Prirerex.TaskTransitionInfo info) {
-		// Cast to UnityEngine.Object so Unity's == also treats destroyed objects as null.
-		if ((UnityEngine.Object)this.loadingUI != (UnityEngine.Object)null) {
+		// Unity's == also treats destroyed objects as null.
+		if (this.loadingUI != null) {
 			UnityEngine.Object.Destroy(this.loadingUI.gameObject);
 		}
 		this.nextTask = null;
 		this.assetBundleCaching.Clear();
-		if ((UnityEngine.Object)this.errorMessageDialog != (UnityEngine.Object)null) {
+		if (this.errorMessageDialog != null) {
 			this.errorMessageDialog.HideAndDestroy();
 			this.errorMessageDialog = null;
 		}
@@ -153,7 +153,7 @@ public class AssetBundleCachingTask : Prirerex.TaskNode {
 			this.labelErrorMessage += "\n";
 		}
 		// Only one error dialog exists at a time; the previous one is destroyed first.
-		if ((UnityEngine.Object)this.errorMessageDialog != (UnityEngine.Object)null) {
+		if (this.errorMessageDialog != null) {
 			this.errorMessageDialog.HideAndDestroy();
 			this.errorMessageDialog = null;
 		}

@@ -38,9 +38,8 @@ namespace Game
 		public SkitObject GetSkitObject(string name, bool force = true)
 		{
 			SkitObject skitObject = skitRoot.skitObjectParent.GetSkitObject(name);
-			// The cast to Object uses Unity's equality, so a destroyed object also counts as
-			// missing.
-			if(force && (Object)skitObject == (Object)null)
+			// Unity's equality also counts a destroyed object as missing.
+			if(force && skitObject == null)
 			{
 				throw new JobSkitException("不明なオブジェクト名 name:" + string.Format("{0}", name));
 			}
@@ -53,7 +52,7 @@ namespace Game
 		public SkitImage GetSkitImage(string name)
 		{
 			SkitImage skitImage = skitRoot.skitObjectParent.GetImage(name);
-			if((Object)skitImage == (Object)null)
+			if(skitImage == null)
 			{
 				skitImage = skitRoot.skitObjectParent.CreateSkitImage(name);
 			}
@@ -62,7 +61,7 @@ namespace Game
 		public SkitAccessory GetSkitAccessory(string name)
 		{
 			SkitAccessory skitAccessory = skitRoot.skitObjectParent.GetAccessory(name);
-			if((Object)skitAccessory == (Object)null)
+			if(skitAccessory == null)
 			{
 				skitAccessory = skitRoot.skitObjectParent.CreateSkitAccessory(name);
 			}
@@ -74,11 +73,11 @@ namespace Game
 			// are named in lower case.
 			name = name.ToLower();
 			GameObject pointObject = Prirerex.Util.Find(skitRoot.goSkitPoints, name, false);
-			if(force && (Object)pointObject == (Object)null)
+			if(force && pointObject == null)
 			{
 				throw new JobSkitException("不明な基準点 name:" + string.Format("{0}", name));
 			}
-			if ((Object)pointObject != (Object)null)
+			if (pointObject != null)
 				return pointObject.transform;
 			else
 				return null;
