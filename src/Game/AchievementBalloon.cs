@@ -32,16 +32,13 @@ namespace Game {
             // closing it.
             collider.size = new Vector3(2000f, 2000f);
             UIEventListener listener = Prirerex.Util.AddComponentIfNotExist<UIEventListener>(collider.gameObject);
-            UIEventListener.VoidDelegate onClickBg = null;
-            onClickBg = go => OnBtnReturn();
-
-            listener.onClick = onClickBg;
+            listener.onClick = go => OnBtnReturn();
             GameObject AchievementObj = Prirerex.Util.Find(obj, "AchievementDetail", true);
             GameObject RewardAll = Prirerex.Util.Find(AchievementObj, "RewardItem", true);
             Game.Achievement.SetReward(RewardAll, achieve);
-            UILabel achivement1 = Prirerex.Util.FindAndGetComponent<UILabel>(AchievementObj, "achievement", true);
+            UILabel achievementLabel = Prirerex.Util.FindAndGetComponent<UILabel>(AchievementObj, "achievement", true);
             UILabel titleLabel = Prirerex.Util.FindAndGetComponent<UILabel>(AchievementObj, "Title", true);
-            achivement1.text = string.Format("達成度：{0}/{1}", achieve.achievement_count, achieve.achievement_count_max);
+            achievementLabel.text = string.Format("達成度：{0}/{1}", achieve.achievement_count, achieve.achievement_count_max);
             titleLabel.text = achieve.achievement_name;
             GameObject completeObj = Prirerex.Util.Find(obj, "Complete", true);
             UIButton btn = Prirerex.Util.FindAndGetComponent<UIButton>(completeObj, "ButtonForward", true);

@@ -50,10 +50,9 @@ namespace Game
 
             UILabel Message_Type = Util.FindAndGetComponent<UILabel>(message, "Message_Type");
             UILabel Message_TargetTitle = Util.FindAndGetComponent<UILabel>(message, "Message_TargetTitle");
-            string mtype = _mtype;
 
             // The type is shown orange and the rest of the line white using NGUI color tags.
-            Message_Type.text = string.Format("[FF8800]{0}[FFFFFF]を達成しました", mtype);
+            Message_Type.text = string.Format("[FF8800]{0}[FFFFFF]を達成しました", _mtype);
             Message_TargetTitle.text = _text;
 
             GameObject RewardItem = Util.Find(FG, "RewardItem");

@@ -491,12 +491,9 @@ namespace Game {
             bool hasTicket5 = ownNum5 > 0 ? true : false;
             bool hasTicketDC = ownDiviNum > 0 ? true : false;
 
-            UILabel obj = null;
-            obj = Util.FindAndGetComponent<UILabel>(gameObject, "gacha/info/own/Label");
+            UILabel obj = Util.FindAndGetComponent<UILabel>(gameObject, "gacha/info/own/Label");
             obj.text = string.Format("{0}", ownGold);
-            UILabel obj2 = null;
-            obj2 = Util.FindAndGetComponent<UILabel>(gameObject, "gacha/info/dcn/Label");
-            obj2.text = string.Format("{0}", diviSeat);
+            Util.FindAndGetComponent<UILabel>(gameObject, "gacha/info/dcn/Label").text = string.Format("{0}", diviSeat);
 
             // gacha 1?
             obj = Util.FindAndGetComponent<UILabel>(gameObject, "gacha/GachaGrid/Gacha1/ok/btn_gacha/dokuroNum");
