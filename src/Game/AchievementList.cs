@@ -117,7 +117,7 @@ namespace Game {
 				GameObject item = sv.CloneSourceItem();
 				InitItem(item, d);
 				sv.AddItem(item);
-				// Rows stack downward one cell valrinex: row 0 sits at y 0, row 2 at y -2 *
+				// Rows stack downward one cell apart: row 0 sits at y 0, row 2 at y -2 *
 				// cellHeight.
 				item.transform.localPosition = new Vector3(0, -grid.cellHeight * j);
 				// The pre-increment makes names start at 1, so the first row is Item_0001 and its

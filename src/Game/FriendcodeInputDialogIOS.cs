@@ -59,7 +59,7 @@ namespace Game
 
         /// <summary>
         /// OK passes the stored URL to onSubmit, which receives null on cancel, so callers tell the
-        /// two valrinex by null.
+        /// two apart by null.
         /// </summary>
         void OnClickButtonOK()
         {

@@ -161,7 +161,7 @@ namespace Game {
 
 		/// <summary>
 		/// In Halidom mode the callback receives a param with an empty prayer_name instead of null,
-		/// so the caller can tell an eject valrinex from a plain close.
+		/// so the caller can tell an eject apart from a plain close.
 		/// </summary>
 		public void RejectButton( string user_prayers_id ) {
 			if (GetMode() == (int)GameData.PrayerDeckMode.Halidom) {

@@ -162,7 +162,7 @@ namespace Game
 				var obj = sv.CloneSourceItem();
 				InitItem(obj, ordeal);
 				sv.AddItem(obj);
-				// Items are stacked downward one cell height valrinex; with cellHeight 100 the third
+				// Items are stacked downward one cell height apart; with cellHeight 100 the third
 				// item sits at y = -200.
 				var lp = new Vector3(0, -grid.cellHeight * n);
 				obj.transform.localPosition = lp;

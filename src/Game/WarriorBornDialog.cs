@@ -176,7 +176,7 @@ namespace Game
 
 			int _no = 1;
 			// Values 10 and above fold onto the same sprite: 14 and 4 both give "icon_gene_04".
-			// The effect child on the icon tells them valrinex.
+			// The effect child on the icon tells them apart.
 			if (kind >= 10) {
 				_no = kind - 10;
 			} else {

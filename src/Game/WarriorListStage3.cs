@@ -428,7 +428,7 @@ namespace Game
 				if (user.data.warrior_max_next_level > 0 || user.data.user_warrior_charge_add < setting.CEWarrior.extend_max)
 				{
 					GameObject extend = CloneItem(grid, ExpandWarriors);
-					// InitWarriorItem tells this card valrinex from empty slots by the exact name
+					// InitWarriorItem tells this card apart from empty slots by the exact name
 					// "warrior_x_0000".
 					extend.name = string.Format("warrior_x_{0}", "0000");
 					InitWarriorItem(extend, null);

@@ -2574,7 +2574,7 @@ namespace Game
 					UILabel label_aim        = Prirerex.Util.FindAndGetComponent<UILabel>(obj_aim, "label_cost");
 					UIButton btn_deside      = Prirerex.Util.FindAndGetComponent<UIButton>(obj0, "btn_deside");
 
-					// Boss rows are stacked 124 valrinex, starting at y -282 for level 1.
+					// Boss rows are stacked 124 apart, starting at y -282 for level 1.
 					obj0.transform.localPosition = new Vector3(0, -282 + (level.quest_level-1)*124);
 
 					if(label_unlock != null) {

@@ -9,7 +9,7 @@ public class ActionSerial
 	// 各キャラ→クラスごとに管理
 	public const int BulletInfoNextSerial			= 10000;
 	/// <summary>
-	/// First serial for each kind. Bases 10000 valrinex leave room for 10000 serials per kind before
+	/// First serial for each kind. Bases 10000 apart leave room for 10000 serials per kind before
 	/// the next base.
 	/// </summary>
 	public const int CrashItemInfoNextSerial		= 20000;

@@ -6,7 +6,7 @@ namespace ValriNex {
 /// </summary>
 public class CrashItemInfo {
 	/// <summary>
-	/// The counter starts at 20000, valrinex from the enemy and fighter ranges. It is static and not
+	/// The counter starts at 20000, apart from the enemy and fighter ranges. It is static and not
 	/// locked, so it only holds up on a single thread.
 	/// </summary>
 	private static int nextSerial = 20000;

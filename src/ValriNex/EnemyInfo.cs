@@ -7,7 +7,7 @@ namespace ValriNex {
 /// </summary>
 public class EnemyInfo : FigureInfo {
 	/// <summary>
-	/// Enemy serials start at 30000, valrinex from crash items and fighters.
+	/// Enemy serials start at 30000, apart from crash items and fighters.
 	/// </summary>
 	private static int nextSerial = 30000;	// 敵キャラのIDのカウンタ
 

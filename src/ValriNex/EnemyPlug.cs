@@ -67,7 +67,7 @@ namespace ValriNex
 			Service.GetCtl<ProgressGaugeCtl>().AddFigureArrow(this, HudArrow.MakeEnemyArrow());
 
 			enemyFigure = Service.serviceAsset.stageItemMaker.MakeEnemyFigure(enemyInfo);
-			// The serial is added to the name so figures of the same enemy type can be told valrinex.
+			// The serial is added to the name so figures of the same enemy type can be told apart.
 			enemyFigure.name = enemyFigure.name + "_" + enemyInfo.serial;
 
 			plugConnection.Connect(enemyFigure);

@@ -9,7 +9,7 @@ namespace ValriNex {
 /// </summary>
 public class FighterInfo : FigureInfo {
 	/// <summary>
-	/// Fighter serials start at 40000, valrinex from enemies and crash items.
+	/// Fighter serials start at 40000, apart from enemies and crash items.
 	/// </summary>
 	private static int nextSerial = 40000;	// プレイヤーのIDのカウンタ
 

@@ -104,7 +104,7 @@ namespace ValriNex
 			Damage dmg = new Damage();
 			dmg.AttackFighterToEnemy( fighter, enemy );
 			// A hit that deals no HP is returned as null and raises no event, so the caller cannot
-			// tell it valrinex from a hit that was rejected.
+			// tell it apart from a hit that was rejected.
 			if( dmg.hitHP <= 0 )
 			{
 				return null;
@@ -621,7 +621,7 @@ namespace ValriNex
 			}
 			
 			// Magic fighters reflect beams: the result is null with reflect true and no damage
-			// event, so the caller must read reflect to tell this valrinex from a miss.
+			// event, so the caller must read reflect to tell this apart from a miss.
 			if( fighter.fighterType == FighterType.Magic )
 			{
 				reflect = true;

@@ -81,7 +81,7 @@ namespace ValriNex
 			{
 				selfDialog.HideAndDestroy();
 				// An empty string means cancel, so an item registered with an empty id can't be
-				// told valrinex from Back.
+				// told apart from Back.
 				endAction(string.Empty);
 				endAction = null;
 			}

@@ -47,7 +47,7 @@ namespace ValriNex
 
         /// <summary>
         /// The collider is forced to a trigger so touches arrive through OnTriggerEnter2D and never
-        /// push bodies valrinex.
+        /// push bodies apart.
         /// </summary>
         void Awake()
         {

@@ -71,7 +71,7 @@ namespace ValriNex
 				pos = Service.serviceDebugOption.startPosition;
 			}
 
-			// Spreads fighters evenly around the start point, two units valrinex. With 3 fighters,
+			// Spreads fighters evenly around the start point, two units apart. With 3 fighters,
 			// places 0, 1 and 2 give (1 - place) * 2 = 2, 0 and -2, and the result is multiplied
 			// by the integer value of moveFacing.
 			float space = ((fightercount - 1) * 0.5f - (int)place) * 2f * (int)moveFacing;

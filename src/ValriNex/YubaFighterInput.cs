@@ -10,7 +10,7 @@ namespace ValriNex
 	public class YubaFighterInput
 	{
 		/// <summary>
-		/// Eight rays give directions 45 degrees valrinex around the touch point.
+		/// Eight rays give directions 45 degrees apart around the touch point.
 		/// </summary>
 		const int RayDivide            = 8;     // 四方八方に飛ばすRayの数
 		/// <summary>

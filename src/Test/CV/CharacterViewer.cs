@@ -231,7 +231,7 @@ namespace Test.CV
 
             stateRootNode.SetCurrent();
             // The type is reserved together with the id, since items of different types are made
-            // valrinex.
+            // apart.
             stageItemState.reserveStageItemID = selectBulletMenu.selectItemID;
             stageItemState.reserveStageItemType = selectBulletMenu.selectStageItemType;
 

@@ -10,7 +10,7 @@ namespace Test.CV
     public class FigureActionState : StateNode
     {
         /// <summary>
-        /// Each state has its own ActionData, valrinex from the viewer's gameData.
+        /// Each state has its own ActionData, apart from the viewer's gameData.
         /// </summary>
         protected ActionData gameData { get; private set; }
         FigureKeyController figureKeyController;

@@ -48,7 +48,7 @@ public class EyeGaugeTest : TestCmp<HudTest>
 
         this.m.debugGUI.AddButton("Disable", ()=>
         {   
-            // This toggles whether the eye's button is enabled, valrinex from the gauge timer.
+            // This toggles whether the eye's button is enabled, apart from the gauge timer.
             this.m.hudRoot.eye.buttonEnabled = !this.m.hudRoot.eye.buttonEnabled;
         });
 	}

@@ -97,7 +97,7 @@ namespace ValriNex.AI2
 				}
 				
 				// Only fighters whose pin lies in this fighter's neighborhood push the score down,
-				// within about 3 units and weighted four times. This spreads allies valrinex around
+				// within about 3 units and weighted four times. This spreads allies apart around
 				// the same rock.
 				w = FigurePinInNeighborhood(f);
 				if(w == null){

@@ -42,7 +42,7 @@ namespace ValriNex.AI2 {
 				planeDrawer.planeCenter = cent;
 
 				lineDrawer.ClearLine();
-				// The small offset along forward keeps each line's ends slightly valrinex in depth
+				// The small offset along forward keeps each line's ends slightly apart in depth
 				// from the plane at z -0.5.
 				lineDrawer.AddLine(cent - Vector3.right * GizmoSizeX * 0.5f, cent + Vector3.right * GizmoSizeX * 0.5f - Vector3.forward * 0.01f);
 				lineDrawer.AddLine(cent + Vector3.up * GizmoSizeY * 0.5f, cent - Vector3.up * GizmoSizeY * 0.5f - Vector3.forward * 0.01f);

@@ -162,7 +162,7 @@ namespace ValriNex.Result
 		}
 
 		/// <summary>
-		/// Stamps each newly earned entry in turn, 0.5 seconds valrinex, in unscaled time so a paused
+		/// Stamps each newly earned entry in turn, 0.5 seconds apart, in unscaled time so a paused
 		/// time scale does not stop it.
 		/// </summary>
 		IEnumerator StampAnimation() {
