@@ -152,6 +152,29 @@ public class AssetBundleTests : GameTest
 		ValriNex.ActionTableUtil.Clear();
 	}
 
+	// An asset asked for while the table reloads waits for the table; a failed reload keeps it waiting, and the
+	// next load that succeeds brings it in.
+	[Fact]
+	public void AnAssetWaitingThroughAFailedTableLoadLoadsAfterTheNextLoad()
+	{
+		Initialize();
+		AssetBundleContainerFactory factory = AssetResource.containerFactory.assetBundleContainerFactory;
+		string url = factory.assetBundleDirectoryURL;
+		bool? tableLoaded = null;
+		factory.assetBundleDirectoryURL = "http://127.0.0.1:1/AssetBundle/";    // no server there
+		factory.assetBundleTable.Load(ok => tableLoaded = ok);
+		AssetHolder holder = AssetResource.MakeAssetHolder();
+		holder.AddLoadAsset(DefEtcSetting.Path);
+		bool loaded = false;
+		holder.StartLoadAsset(() => loaded = true);
+		Assert.True(RunUntil(() => tableLoaded == false, 300));
+
+		factory.assetBundleDirectoryURL = url;
+		factory.assetBundleTable.Load(ok => tableLoaded = ok);
+		Assert.True(RunUntil(() => tableLoaded == true, 300));
+		Assert.True(RunUntil(() => loaded, 3000));
+	}
+
 	// Bytes that do not decrypt (a cut or corrupt bundle) end the worker's decrypt with no bytes, which the container
 	// reports as a failed load, instead of an exception on the worker thread.
 	[Fact]

@@ -66,10 +66,12 @@ public class AssetBundleTable {
     }
 
     /// <summary>
-    /// Clear cancels any load in flight and drops ready callbacks registered before this call.
+    /// Clear cancels any load in flight; ready callbacks registered before this call stay queued.
     /// </summary>
     public void Load(Action<bool> end) {
+    	var ready_action = readyAction;
     	Clear();
+    	readyAction = ready_action;
     	// The random query number keeps a cached copy of the table from being returned.
     	string url = string.Format("{0}?{1}", assetBundleTableURL, (int)(UnityEngine.Random.value * 100000));
     	if (onLoadStart != null) { onLoadStart(); }
