@@ -112,6 +112,27 @@ public class FrameworkTests : GameTest
 		yield return null;
 	}
 
+	// A show and a hide with nothing to animate, which end in their start hooks.
+	class InstantShowHide : UIShowHideAnim
+	{
+		public override void OnShowStart() { EndAnimation(); }
+		public override void OnHideStart() { EndAnimation(); }
+	}
+
+	[Fact]
+	public void AShowOrHideEndedInItsStartHookEnds()
+	{
+		GameObject dialog = new GameObject("Dialog");
+		dialog.AddComponent<UIPanel>();
+		InstantShowHide anim = dialog.AddComponent<InstantShowHide>();
+		bool shown = false;
+		bool hidden = false;
+		anim.Show(() => shown = true);
+		Assert.True(RunUntil(() => shown, 30));
+		anim.Hide(() => hidden = true);
+		Assert.True(RunUntil(() => hidden, 30));
+	}
+
 	[Fact]
 	public void UtilFindsAChildByPath()
 	{

@@ -170,6 +170,8 @@ namespace Prirerex
                 // saved.
                 yield return 0;
             }
+            // フラグリセット
+            animationEndFlg = false;
             OnShowStart();
             // UIAnchorが無い場合にずれた表示になるのを防ぐ
             var local_pos = transform.localPosition;
@@ -177,8 +179,6 @@ namespace Prirerex
             // unset and ResetLocalPosition does nothing.
             originalLocalPositionFlg = true;
             originalLocalPosition = local_pos;
-            // フラグリセット
-            animationEndFlg = false;
 
             while (animationEndFlg == false)
             {
@@ -218,9 +218,9 @@ namespace Prirerex
             var local_pos = transform.localPosition;
             originalLocalPositionFlg = true;
             originalLocalPosition = local_pos;
-            OnHideStart();
             // フラグリセット
             animationEndFlg = false;
+            OnHideStart();
 
             while (animationEndFlg == false)
             {
