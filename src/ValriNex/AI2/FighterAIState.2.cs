@@ -191,11 +191,6 @@ namespace ValriNex.AI2
 		
 		public override void OnDeactive(StateTransitionInfo info)
 		{
-			// The spawn move range is set by the think state when it locks on in Daily/Boss
-			// quests. It is cleared here so that a later lock-on in another quest type is not
-			// limited by it.
-			work.enemySpawnParam = null;
-			
 			repeatTimer.Clear();
 			moveLoop.Clear();
 		}
@@ -501,6 +496,10 @@ namespace ValriNex.AI2
 			// Clearing the lock here lets the think state see a new target as different and lock
 			// on again, even if it is the same enemy.
 			work.lockOnEnemyPlug = null;
+			// The spawn move range is set by the think state when it locks on in Daily/Boss
+			// quests. It is cleared when the lock-on ends, not when the approach hands over to
+			// the attack, so that a later lock-on in another quest type is not limited by it.
+			work.enemySpawnParam = null;
 			
 			// コールバック
 			work.fighterAI.InvokeLockOnEnemy(null);
