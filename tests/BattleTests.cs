@@ -286,4 +286,49 @@ public class BattleTests : GameTest
 		Logic.request.FighterEnterWater(fighter, false);
 		Assert.False(RunUntil(() => damages.Count > 1, 90), "the marsh hurt out of the water");
 	}
+
+	// A fighter's figure in the air (no ground under it here) runs to a waypoint it does not reach, as AIMove's AIRun
+	// drives it: after 2 s on one pin the hook check reverses the input for a while, but in the air the input is not
+	// corrected, so it keeps its last value instead of flipping on every 0.1 s step.
+	[Fact]
+	public void ARunStuckInTheAirKeepsItsInput()
+	{
+		this.ReadyAndStart("STAGE1");
+		PartyInfo party = this.data.MakePartyInfo("PARTY1");
+		ActionTool tool = new ActionTool();
+		StageItemMaker maker = new StageItemMaker(tool);
+		bool loaded = false;
+		maker.AddLoadFighterFromParty(party);
+		tool.characterDataMaker.ReservePartyData(party);
+		maker.LoadStart(() => tool.StartLoad(() => loaded = true));
+		Assert.True(RunUntil(() => loaded, 300), "the figure did not load");
+		FighterFigure figure = maker.MakeFighterFigure(Logic.status.fighters.fighterInfoList[0]);
+		figure.MoveStart();
+		StageWayGraph graph = new GameObject("StageWayGraph").AddComponent<StageWayGraph>();
+		GameObject point = new GameObject("P");
+		Prirerex.Util.AddChildIdentity(graph.goPointParent, point);
+		point.transform.position = new Vector3(50, 0, 0);
+		StageWayPoint target = point.AddComponent<StageWayPoint>();
+		graph.Connect();
+
+		ValriNex.AI2.AIRun run = new ValriNex.AI2.AIRun(new ValriNex.AI2.AIWork(new TestFigurePlug { testFigure = figure }, graph));
+		figure.horizontalMove = 1;
+		run.Start(target.wayPoint, null, null);
+		// 4 s: the hook check reverses from about 2.1 s on, for 0.2 to 1.5 s.
+		bool flipped = RunUntil(() => figure.horizontalMove != 1, 120);
+		run.Clear();
+		maker.Clear();
+		tool.Clear();
+		Assert.False(flipped, "the input flipped in the air");
+	}
+
+	class TestFigurePlug : FigurePlug
+	{
+		public Figure testFigure;
+		public override ValriNex.AI2.FigureAI ai { get { return null; } }
+		public override Figure figure { get { return this.testFigure; } }
+		public override FigureInfo figureInfo { get { return null; } }
+		protected override void StartMain() { }
+		protected override void EndMain() { }
+	}
 }

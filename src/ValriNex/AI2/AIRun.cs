@@ -64,7 +64,7 @@ namespace ValriNex.AI2
 
 		/// <summary>
 		/// Steering is only corrected on ground or in water, so air steering keeps its last value.
-		/// While hooked the input is inverted to back off.
+		/// While hooked the corrected input is inverted to back off.
 		/// </summary>
 		void Move()
 		{
@@ -73,10 +73,10 @@ namespace ValriNex.AI2
 			{
 				// Heads toward the target x; when the gap is zero the current facing is kept.
 				this.work.figure.horizontalMove = (int)ActionUtil.FloatToFacing(this.targetWayPoint.position.x - this.work.wrkEstimateBodyPosition.x, this.work.figure.facing);
-			}
-			if(this.aiHookCheck.moveReverse)
-			{
-				this.work.figure.horizontalMove *= -1;
+				if(this.aiHookCheck.moveReverse)
+				{
+					this.work.figure.horizontalMove *= -1;
+				}
 			}
 		}
 
