@@ -76,6 +76,10 @@ public class PathTests : GameTest
 		Assert.True(result.calcSuccess);
 		Assert.Equal(6f, result.totalDistance, 3);
 		Assert.Contains(this.B.wayPoint, result.wayPointList);
+
+		// The stage-point search weighs its edges by the same pass costs.
+		AStarResult stage = new AStarAlgorithm().Search(pass, this.S, n => n.wayPoint == this.G);
+		Assert.Equal(new[] { this.S, this.A, this.B, this.G }, stage.pointList);
 	}
 
 	// Edges lead one way: X reaches G, but nothing leads back to X.

@@ -65,14 +65,14 @@ namespace ValriNex {
             Clear();
             Log.Assert(completion != null);
             completionPredicate = completion;
-            Traverse(w1);
+            Traverse(passinfo, w1);
             return aStarResult;
         }
 
         /// <summary>
         /// Traverse.
         /// </summary>
-        private void Traverse(StageWayPoint start) {
+        private void Traverse(EdgePassInfo passinfo, StageWayPoint start) {
             // The start node itself is never accepted, so a match has at least one edge.
             Node first = new Node(start, 0f, null, null);
             openList.AddLast(first);
@@ -92,9 +92,9 @@ namespace ValriNex {
 
                 {
                     foreach (StageEdge edge in n.wayPoint.edgeList) {
-                        // For example, a node with cost 3 and an edge of length 2 offers a cost of
-                        // 5 to the neighbour.
-                        float newcost = n.totalCost + edge.distance;
+                        // The edge costs the pass cost of its type times its length. For example, a
+                        // node with cost 3 and an edge of cost 1 and length 2 offers 5 to the neighbour.
+                        float newcost = n.totalCost + passinfo.GetPassCost(edge.edgeAttribute.edgeType) * edge.distance;
                         StageWayPoint w2 = edge.sw2;
                         if (nodeMap.ContainsKey(w2)) {
                             // A tie keeps the earlier parent.
