@@ -6,7 +6,7 @@ using UnityEngine;
 namespace ValriNex{
 	/// <summary>
 	/// Owns the runtime path network for one stage. Points and groups are tracked only while
-	/// playing; in the editor, Add only reparents and Destroy defers to Unity destruction.
+	/// playing; in the editor, Add only reparents and Destroy destroys the object at once.
 	/// </summary>
 	public class StageWayGraph : MonoBehaviour {
 		public WayGraph wayGraph{ get; private set; }
@@ -228,7 +228,7 @@ namespace ValriNex{
 				sw.transform.position = new Vector3(10000, 100000, 0);
 				sw.SetDestroyReserve(3f);
 			} else {
-				sw.SetDestroyReserve(3f);
+				DestroyImmediate(sw.gameObject);
 			}
 		}
 		
