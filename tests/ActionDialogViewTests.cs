@@ -164,6 +164,28 @@ public class ActionDialogViewTests : GameTest
 		Assert.Equal(string.Empty, this.errors.ToString());
 	}
 
+	// A gacha result entry set again after its prayer was dropped is kept anew: drop works again and back undoes it.
+	[Fact]
+	public void AResultEntrySetAgainAfterADropIsKeptAndDropsAgain()
+	{
+		GRPrayerSelect entry = SceneRoot<GRPrayerSelect>("prayer_0", "Race/Grass1", "Race/Forest2", "Race/Valley3", "Race/Island4",
+			"Race/HighMountain5", "Race/Cave6", "Race:ValriNex.RaceIcon", "Image:UITexture", "Image:TweenAlpha", "Image:ValriNex.CharacterImage",
+			"ButtonDrop:UIButton", "ButtonDetail:UIButton", "ButtonBack:UIButton", "Items", "NewIcon", "Rarity");
+		UITweener image = entry.transform.Find("Image").GetComponent<UITweener>();
+		PrayerInfo[] prayers = this.party.fighterInfoList.SelectMany(f => f.prayerInfoList).ToArray();
+		entry.SetPrayer(this.maker, prayers[0]);
+		Click(entry, "ButtonDrop");
+		Assert.False(entry.isSelected);
+
+		entry.SetPrayer(this.maker, prayers[1]);
+		Assert.True(entry.isSelected);
+		Assert.True(image.amountPerDelta < 0f, "the image is not turned back to kept");
+		Click(entry, "ButtonDrop");
+		Assert.False(entry.isSelected);
+		Click(entry, "ButtonBack");
+		Assert.True(entry.isSelected);
+	}
+
 	// The result screen: the scene's ResultRoot brings in its UI (frame, backgrounds, the prayers' dialog parent); on it
 	// the clear dialog with its rank and treasure boxes, the score count, the prayer's image with its OK button and,
 	// for a boss quest, the boss's damage.

@@ -50,6 +50,7 @@ namespace ValriNex
 			imageTweeners = Prirerex.Util.AddComponentIfNotExist<InvokeTweeners>(characterImage.gameObject);
 
 			buttonEnabledFlg = true;
+			isSelected = true;
 			btnDrop = Prirerex.Util.FindAndGetComponent<UIButton>(gameObject, "ButtonDrop");
 			btnDetail = Prirerex.Util.FindAndGetComponent<UIButton>(gameObject, "ButtonDetail");
 			btnBack = Prirerex.Util.FindAndGetComponent<UIButton>(gameObject, "ButtonBack");
@@ -74,7 +75,7 @@ namespace ValriNex
 			this.prayerInfo = info;
 			// A newly set entry is always kept, whatever state the object had before it was
 			// reused.
-			isSelected = true;
+			SetSelect(true);
 
 			raceIcon.SetRaceType(this.prayerInfo.raceType);
 			characterImage.SetPrayerImage(maker, info);
