@@ -15,8 +15,8 @@ namespace Game
 
 
 		//! カスタマイズ
-		System.Action<UIButton> onButtonOK { get; set; }
-		System.Action<UIButton> onButtonCancel { get; set; }
+		public System.Action<UIButton> onButtonOK { get; set; }
+		public System.Action<UIButton> onButtonCancel { get; set; }
 
 
 		//---------------------------------------------------
