@@ -66,6 +66,9 @@ public class OutGameUIViewTests : MapTest
 		GrayOutDialog gray = GrayOutDialog.MakeDialog();
 		gray.SetAlpha(1);
 		gray.Show(Parent());
+		Vector3 place = gray.transform.localPosition;
+		RunUntil(() => false, 30);
+		Assert.Equal(place, gray.transform.localPosition);
 		gray.HideAndDestroy();
 		Assert.True(RunUntil(() => gray == null, 120));
 		NoError();

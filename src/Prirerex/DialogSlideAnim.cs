@@ -15,7 +15,8 @@ namespace Prirerex
 		public override void OnShowStart()
 		{
 			progressTime = 0f;
-			Apply(0f);
+			// The place is saved after this hook, so the dialog is moved only from the first progress on.
+			alpha = 0f;
 		}
 
 		public override void OnShowProgress()
